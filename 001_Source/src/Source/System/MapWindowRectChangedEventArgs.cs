@@ -1,0 +1,11 @@
+using System;
+
+namespace Infragistics.Controls.Maps
+{
+	/// <summary>
+	/// Delegate used to define hanlder for ShapeLayer MapWindowRectChanged event.
+	/// </summary>
+	/// <param name="sender">Source object sending the event.</param>
+	/// <param name="e">Arguments for the event.</param>
+	public delegate void MapWindowRectChangedEventHandler(object sender, MapWindowRectChangedEventArgs e);
+}

@@ -1,0 +1,18 @@
+namespace Infragistics.Controls.Timelines
+{
+	/// <summary>
+	/// Specifies a position relative to the edge of an element.
+	/// </summary>
+	public enum Position
+	{
+		/// <summary>
+		/// Specifies a position at the top of an element.
+		/// </summary>
+		TopOrLeft,
+
+		/// <summary>
+		/// Specifies a position at the bottom of an element.
+		/// </summary>
+		BottomOrRight,
+	}
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Zalvovex.BrickControl.Presentation;
+
+namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
+{
+    public partial class UcCamion : UserControl
+    {
+        public UcCamion()
+        {
+            InitializeComponent();
+         }
+
+   
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
+{
+    public partial class UcLogo : UserControl
+    {
+
+
+        public UcLogo()
+        {
+            InitializeComponent();
+            this.LayoutRoot.Loaded += new RoutedEventHandler(LayoutRoot_Loaded);
+        }
+
+        private void LayoutRoot_Loaded(object sender, RoutedEventArgs e)
+        {
+            ST_LogoMotion.Begin();
+        }
+    }
+}

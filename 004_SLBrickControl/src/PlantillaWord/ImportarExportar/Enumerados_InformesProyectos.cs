@@ -1,0 +1,17 @@
+namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
+{
+	public enum NivelActivo
+	{
+		Proyecto,
+		Capitulo,
+		Descompuesto,
+	}
+
+	public enum NivelDetalle
+	{
+		DetalleCostoRealPeriodo,
+		DetalleCostoRealOrigen,
+		DetalleDesviacionPeriodo,
+		DetalleDesviacionOrigen
+	}
+}

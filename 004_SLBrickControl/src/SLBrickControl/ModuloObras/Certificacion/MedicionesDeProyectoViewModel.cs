@@ -1,0 +1,263 @@
+using System;
+using System.ServiceModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Zalvovex.BrickControl.Presentation.GridManager;
+using Zalvovex.BrickControl.ViewModel;
+using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using Zalvovex.WCFClientCommons;
+using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.Todos;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
+using Zalvovex.Renrerix.Core.Utiles;
+using Utility;
+
+
+
+namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion {
+    public class MedicionesDeProyectoViewModel : ViewModelBase {
+
+        //Datos y acciones necesarias para la Grid de Certificacion que contiene las unidades.
+        public GridManager GridMgr { get; set; }
+        public int Indice { get; set; }
+        public string Obra { get; set; }
+        public string TipoPresupuesto { get; set; }
+        public string Capitulo { get; set; }
+        public int ContratoDescompuesto { get; set; }
+        public string Descompuesto { get; set; }
+        public int Certificacion { get; set; }
+        public int LineaDescomp { get; set; }
+
+        public DateTime Fecha { get; set; }
+        public bool Editar { get; set; }
+        public int Precision { get; set; }
+
+
+        #region Grid Nomenclature
+
+        public const string COL_DESCRIPCION = "MedDes";
+        public const string COL_UNIDADES = "MedUni";
+        public const string COL_ALTURA = "MedAlt";
+        public const string COL_LATITUD = "MedLat";
+        public const string COL_LONGITUD = "MedLon";
+        public const string COL_CANTIDAD = "Cantidad";
+        public const string COL_SUBTOTAL = "SubTotal";
+        #endregion
+
+
+        private MedicionCertificacion objMedCerti;        
+        public decimal UnidadesTotales { get; set; }
+
+        public BusinessContainer<Unidad> LineasDeMedicion { get; set; }
+
+        private string totalProducidoString = "";
+        public string TotalProducidoString
+        {
+            get { return this.totalProducidoString; }
+            set
+            {
+                this.totalProducidoString = value;
+                OnPropertyChanged("TotalProducidoString");
+            }
+        }
+
+        private decimal totalProducido;
+        public decimal TotalProducido
+        {
+            get { return this.totalProducido; }
+            set
+            {
+                this.totalProducido = value;
+                OnPropertyChanged("TotalProducido");
+            }
+        }
+
+        private string formatoTotalProducido = string.Empty;
+        public string FormatoTotalProducido
+        {
+            get { return this.formatoTotalProducido; }
+            set
+            {
+                this.formatoTotalProducido = value;
+                OnPropertyChanged("FormatoTotalProducido");
+            }
+        }
+
+        public MedicionesDeProyectoViewModel()
+            : base()
+        {
+            Indice = 0;
+            LineasDeMedicion = new BusinessContainer<Unidad>();
+        }
+
+        /// <summary>
+        /// Inicializa las columnas de la grid
+        /// </summary>
+        public void inicializarColumnasGrid(int precision)
+        {
+            try
+            {
+                Precision = precision;                
+
+                GridMgr.ClearColumns();
+                GridMgr.AvoidEditingKeys = false;
+                GridMgr.Autosave = false;
+                GridMgr.AllowRecordFilter = false;
+                GridMgr.AllowSorting = true;
+                GridMgr.AllowGroupBy = false;
+                GridMgr.AllowPagination = false;
+                GridMgr.UseAddRowFeature = false;
+                GridMgr.AllowAlternateRows = true;
+                GridMgr.ValidateData = true;
+
+                GridMgr.addColumnTextMultiLine(COL_DESCRIPCION, "", "", "Descripción", false, true, 200, 250);
+
+                GridMgr.addDecimalColumn(COL_UNIDADES, "", "", "Unidades", false, true, false, 15 - precision, precision, 120);
+                GridMgr.addDecimalColumn(COL_LONGITUD, "", "", "Largo", false, true, false, 15 - precision, precision, 120);
+                GridMgr.addDecimalColumn(COL_LATITUD, "", "", "Ancho", false, true, false, 15 - precision, precision, 120);
+                GridMgr.addDecimalColumn(COL_ALTURA, "", "", "Alto", false, true, false, 15 - precision, precision, 120);
+                GridMgr.addDecimalColumn(COL_CANTIDAD, "", "", COL_CANTIDAD, false, true, false, 15 - precision, precision, 120);
+                GridMgr.addDecimalColumn(COL_SUBTOTAL, "", "", COL_SUBTOTAL, false, true, false, 15 - precision, precision, 120);
+                LineasDeMedicion.Clear();
+
+                GridMgr.SetSource(typeof(Unidad), LineasDeMedicion);
+
+                GridMgr.Start();
+            }
+            catch (Exception)
+            {
+                MsgException = Translator.Translate("Error al inicializar la grid");
+            }
+
+        }
+
+        /// <summary>
+        /// Inicializa la carga de datos.
+        /// </summary>
+        /// <param name="nodo"></param>
+        public void load(NodoMedicionCertificacion nodo)
+        {
+            IsBusy = false;
+
+            objMedCerti = nodo.ElementoMedicionCertificacion;
+            Obra = objMedCerti.Obra;
+            TipoPresupuesto = objMedCerti.Presupuesto;
+            Capitulo = objMedCerti.Capitulo;
+            ContratoDescompuesto = objMedCerti.Contrato;
+            Descompuesto = objMedCerti.Descompuesto;
+
+            IsBusy = true;
+
+            BrickControlService.Begin("ReadLineasDeMedicion", ReadLineasDeMedicionCallback, null, Obra, TipoPresupuesto, Capitulo, ContratoDescompuesto, Descompuesto);
+        }
+
+
+        private void ReadLineasDeMedicionCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+        {
+            UiThread.BeginInvoke(delegate()
+            {
+                try
+                {
+                    if (!(clientEventArgs.ReturnValue is Exception))
+                    {
+                        //Hemos obtenido las lineas de Medicion.
+                        LineasDeMedicion = clientEventArgs.LoadResult<BusinessContainer<Unidad>>();
+
+                        GridMgr.SetSource(typeof(Unidad), LineasDeMedicion);
+                        GridMgr.Refresh();
+
+                        calcularSubTotales(LineasDeMedicion);
+                        calcularCantidad(LineasDeMedicion);
+
+                        IsBusy = false;
+                    }
+                    else
+                        throw (FaultException)clientEventArgs.ReturnValue;
+                }
+                catch (Exception)
+                {
+                    IsBusy = false;
+                    MsgException = Translator.Translate("Error al cargar datos");
+                }
+            });
+        }
+
+
+        public void clean()
+        {
+            //Limpiamos el grid
+            LineasDeMedicion = new BusinessContainer<Unidad>();
+            GridMgr.SetSource(typeof(Unidad), LineasDeMedicion);
+            GridMgr.Refresh();
+            TotalProducidoString = string.Empty;
+        }
+
+        private void calcularCantidad(BusinessContainer<Unidad> objLineaContainer)
+        {
+            try
+            {
+                decimal total = new decimal(0);
+                foreach (Unidad linea in objLineaContainer)
+                {
+                    if (linea.PersistenceState != PersistenceStateEnum.ToDelete)
+                    {
+                        decimal unidades = decimal.Round(linea.Cantidad, Precision);
+                        total += unidades;
+                    }
+                }
+
+                string formato = string.Empty;
+                if (Precision > 0)
+                    formato = "#,#." + new string('0', Precision);
+                else
+                    formato = "#,#";
+
+                FormatoTotalProducido = formato;
+                TotalProducido = total;
+                TotalProducidoString = total.ToString(formato);
+            }
+            catch (Exception)
+            {
+                MsgException = Translator.Translate("Error al calcular cantidades");
+            }
+        }
+
+        private void calcularSubTotales(BusinessContainer<Unidad> unidades)
+        {
+            #region                  
+
+            //Variables necesarias para el calculo de los subtotales y totales
+            decimal subTotal = new decimal();
+            decimal totalServ = new decimal();
+
+
+            foreach (Unidad linea in unidades)
+            {
+                if (linea.PersistenceState != PersistenceStateEnum.ToDelete)
+                {                    
+                    subTotal += linea.Cantidad;
+                    totalServ += linea.Cantidad;
+
+                    switch (linea.MedDes)
+                    {
+                        case "#+":
+                            //Lineas de subtotal parcial                            
+                            linea.SubTotal = subTotal;                            
+                            subTotal = new decimal();
+                            break;
+                        case "#++":
+                            //Linea de subtotal servicio
+                            linea.SubTotal = totalServ;
+                            break;
+                    };
+                }
+                
+            }
+            #endregion
+        }
+
+    }
+}

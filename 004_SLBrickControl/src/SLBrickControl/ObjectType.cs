@@ -1,0 +1,5 @@
+internal enum ObjectType
+{
+    Style,
+    Template
+}

@@ -1,0 +1,11 @@
+public enum VisualMode
+{
+    FixedDocumentViewerStyle,
+    HStackPanelStyle,
+    RadialPanelStyle,
+    RadialPanelRotatedStyle,
+    RandomPanelStyle,
+    WrapPanelStyle,
+    WrapPanel3DStyle,
+    Book
+}

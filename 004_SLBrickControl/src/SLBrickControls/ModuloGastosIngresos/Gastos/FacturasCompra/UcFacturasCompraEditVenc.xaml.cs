@@ -1,0 +1,116 @@
+using Infragistics.Controls.Grids;
+using Zalvovex.BrickControl.Presentation.Controls;
+using Zalvovex.BrickControl.Presentation.GridManager;
+using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
+using Zalvovex.BrickControl.Silverlight.Estilos;
+using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
+using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.Comunes;
+using Zalvovex.Renrerix.Core.ImputacionCostos;
+using Zalvovex.Renrerix.Core.Terceros;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows.Controls;
+
+namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra
+{
+    public partial class UcFacturasCompraEditVenc : UserControl, IUserControlManager
+    {
+        private FacturasCompraEditVencViewModel vm;
+        private bool loaded;
+
+        public string ScreenId { get; set; }
+        
+        public UcFacturasCompraEditVenc()
+        {
+            InitializeComponent();
+            vm = (FacturasCompraEditVencViewModel)this.Resources["ViewModel"];
+            vm.init(this.Dispatcher, ScreenId);
+            loaded = false;
+        }
+        public void init()
+        {
+            vm.GrdMgr = new GridManager(xamGridVencimientos);
+
+            vm.GrdMgr.Grid.CellEnteringEditMode += new EventHandler<BeginEditingCellEventArgs>(Grid_CellEnteringEditMode);
+
+            vm.initGridVencimientos();
+        }
+        private void UserControl_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            try
+            {
+                if (loaded)
+                    return;
+
+                loaded = true;
+                this.regionalizar();
+            }
+            catch (Exception ex)
+            {
+                (new UcZalvovexMessageBox()).showChildWindow(ex.Message);
+            }
+        }
+        private void Grid_CellEnteringEditMode(object sender, BeginEditingCellEventArgs e)
+        {
+            try
+            {
+                if (e.Cell.Column.Key == "IdTipoDocumento")
+                    e.Cancel = vm.existeVencimientoPagoEnLinea();
+            }
+            catch (Exception ex)
+            {
+                (new UcZalvovexMessageBox()).showChildWindow(ex.Message);
+            }
+        }
+        public void setTiposDocumentos(ObservableCollection<KeyValuePair<object,object>> tiposDocumentos)
+        {
+            vm.TiposDocumentos = tiposDocumentos;
+        }
+        public void setFacturaConfirmada()
+        {
+            vm.setFacturaConfirmada();
+        }
+        public bool existenCambiosEnVencimientos()
+        {
+            return vm.GrdMgr != null && vm.GrdMgr.HasDataChanged;
+        }
+        public bool existeVencimientoPago()
+        {
+            return vm.existeVencimientoPago();
+        }
+        public void actualizarValoresClaveEnVencimientos(EmpresaBCtl empresaBCtl, ProveedorBCtl proveedorBCtl, string nroFactura, DateTime fechaFactura)
+        {
+            vm.actualizarValoresClaveEnVencimientos(empresaBCtl,proveedorBCtl,nroFactura,fechaFactura);
+        }
+        public void objectToScreen(FacturaDeCompra facturaDeCompra)
+        {
+            if (vm.GrdMgr != null)
+                vm.objectToScreen(facturaDeCompra);
+        }
+        public void screenToObject(ref FacturaDeCompra facturaDeCompra)
+        {
+            vm.screenToObject(ref facturaDeCompra);
+        }
+        public void habilitarGridVencimientos(bool habilitar)
+        {
+            vm.GridEnabled = !habilitar;
+        }        
+        #region IManager
+        public bool Dispose()
+        {
+            return true;
+        }
+        public string getName()
+        {
+            return Name;
+        }
+        public void regionalizar()
+        {
+            if (loaded)
+                Estilizar.recorrerControles(this.Content);
+        }
+        #endregion
+    }
+}

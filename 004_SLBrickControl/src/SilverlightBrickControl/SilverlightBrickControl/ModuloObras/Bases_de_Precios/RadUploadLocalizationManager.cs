@@ -1,0 +1,38 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Telerik.Windows.Controls;
+
+namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
+{
+    public class RadUploadLocalizationManager : LocalizationManager
+    {
+        public override string GetStringOverride(string key)
+        {
+            switch (key)
+            {
+                case "UploadCaptionSelect":
+                    return Zalvovex.BrickControl.Utility.Translator.Translate("Seleccionar archivos para subir");
+
+                case "UploadCancel":
+                    return Zalvovex.BrickControl.Utility.Translator.Translate("Cancelar");
+
+                case "UploadUpload":
+                    return Zalvovex.BrickControl.Utility.Translator.Translate("Importar");
+
+                case "UploadBrowse":
+                    return Zalvovex.BrickControl.Utility.Translator.Translate("Buscar ficheros");
+
+                case "UploadBrowseAppend":
+                    return Zalvovex.BrickControl.Utility.Translator.Translate("Añadir más archivos");
+
+                case "UploadCaptionSelected":
+                    return Zalvovex.BrickControl.Utility.Translator.Translate("Archivos seleccionados");
+
+                default:
+                    return base.GetStringOverride(key);
+            }
+        }
+    }
+}

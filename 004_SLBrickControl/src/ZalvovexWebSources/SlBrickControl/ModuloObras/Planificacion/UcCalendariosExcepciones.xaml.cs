@@ -1,0 +1,46 @@
+using System.Windows.Controls;
+
+using Zalvovex.BrickControl.Communications;
+using Zalvovex.BrickControl.Presentation.Command;
+using Zalvovex.BrickControl.Presentation.GridManager.CellProperties;
+using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
+using Zalvovex.BrickControl.Silverlight.Estilos;
+
+
+
+namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
+{
+    public partial class UcCalendariosExcepciones : UserControl, IUserControlManager
+    {
+        private CalendariosExcepcionesViewModel vm;
+
+        public UcCalendariosExcepciones()
+        {
+            InitializeComponent();
+
+            vm = (CalendariosExcepcionesViewModel)Resources["ViewModel"];
+            vm.init(this.Dispatcher, ScreenId);
+        }
+
+        #region IUserControlManager Members
+
+        public bool Dispose()
+        {
+            return true;
+        }
+
+        public string getName()
+        {
+            return this.Name;
+        }
+
+        public void regionalizar()
+        {
+            Estilizar.recorrerControles(this.Content);
+        }
+
+        public string ScreenId { get; set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace SlBrickControl.GridManager.NumericEditor
+{
+    public enum NumericType
+    {
+        None,
+        PositiveInteger,
+        Integer,
+        PositiveDecimal,
+        Decimal
+ 
+    }
+    
+}

@@ -1,0 +1,10 @@
+namespace Zalvovex.Windows.Utils
+{
+    public enum GridSummaryLocation
+    {
+        None,
+        Top,
+        Botton
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace   Zalvovex.BrickControl.Presentation.GridManager
+{
+    public class GridManagerAnchosInconsistentes : GridManagerException
+    {
+        public GridManagerAnchosInconsistentes()
+        {            
+        }        
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace   Zalvovex.BrickControl.Presentation.GridManager
+{
+    public class GridManagerException : Exception
+    {
+        public GridManagerException()
+        {            
+        }
+    }
+}

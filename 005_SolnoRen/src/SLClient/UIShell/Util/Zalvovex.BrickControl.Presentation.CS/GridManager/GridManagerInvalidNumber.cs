@@ -1,0 +1,10 @@
+namespace   Zalvovex.BrickControl.Presentation.GridManager
+{
+
+    public class GridManagerInvalidNumber : GridManagerException
+    {
+        public GridManagerInvalidNumber()
+        {            
+        }        
+    }
+}

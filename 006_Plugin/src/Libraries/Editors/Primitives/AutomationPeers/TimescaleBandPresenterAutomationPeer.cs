@@ -1,0 +1,72 @@
+using Infragistics.Controls.Primitives;
+using Infragistics.Controls.Schedules.Primitives;
+using System.Windows.Automation;
+using System.Windows.Automation.Peers;
+using System.Windows.Automation.Provider;
+
+namespace Infragistics.AutomationPeers
+{
+    /// <summary>
+    /// Exposes <see cref="TimescaleBandPresenter"/> types to UI automation.
+    /// </summary>
+    public class TimescaleBandPresenterAutomationPeer : FrameworkElementAutomationPeer
+    {
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new <see cref="TimescaleBandPresenterAutomationPeer"/>
+        /// </summary>
+        /// <param name="owner">The element that is associated with this automation peer.</param>
+        public TimescaleBandPresenterAutomationPeer(TimescaleBandPresenter owner)
+            : base(owner)
+        {
+        }
+        #endregion // Constructor
+
+        #region Overrides
+
+        #region GetAutomationControlTypeCore
+        /// <summary>
+        /// Gets the AutomationControlType for the peer.
+        /// </summary>
+        /// <returns>An enumeration that indicates the control type of the owner associated with this <see cref="System.Windows.Automation.Peers.AutomationPeer"/>, for use by automation technologies.</returns>
+        protected override AutomationControlType GetAutomationControlTypeCore()
+        {
+            return AutomationControlType.Custom;
+        }
+        #endregion // GetAutomationControlTypeCore
+
+        #region GetClassNameCore
+        /// <summary>
+        /// Gets the name of the class.
+        /// </summary>
+        /// <returns>The type name.</returns>
+        protected override string GetClassNameCore()
+        {
+            return "TimescaleBandPresenter";
+        }
+        #endregion // GetClassNameCore
+
+        #region GetNameCore
+
+        protected override string GetNameCore()
+        {
+            string result = base.GetNameCore();
+            if (string.IsNullOrEmpty(result))
+            {
+                TimescaleBandPresenter presenter = this.Owner as TimescaleBandPresenter;
+                var bandData = presenter.BandData;
+                if (bandData != null)
+                {
+                    result = bandData.Band.ToString();
+                }
+            }
+
+            return result;
+        }
+
+        #endregion
+
+        #endregion // Overrides
+    }
+}

@@ -1,0 +1,11 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum MissingResourceWarningAction
+    {
+        AddResource,
+        UseResource,
+        RemoveResource,
+        ThrowException,
+        Cancel
+    }
+}

@@ -1,0 +1,13 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectCalendarProperty
+    {
+        UniqueId,
+        DisplayName,
+        BaseCalendarId,
+        IsBaseCalendar,
+        DaysOfWeek,
+        Exceptions,
+        WorkWeeks
+    }
+}

@@ -1,0 +1,8 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectDateProperty
+    {
+        Start,
+        Finish
+    }
+}

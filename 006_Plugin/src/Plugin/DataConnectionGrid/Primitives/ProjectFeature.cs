@@ -1,0 +1,11 @@
+namespace Infragistics.Controls.Schedules
+{
+    internal enum ProjectFeature
+    {
+        ManualTasks,
+        PercentComplete,
+        Predecessors,
+        EstimatedTaskDurations,
+        Resources
+    }
+}

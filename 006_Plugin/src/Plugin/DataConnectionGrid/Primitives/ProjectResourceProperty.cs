@@ -1,0 +1,8 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectResourceProperty
+    {
+        UniqueId,
+        DisplayName
+    }
+}

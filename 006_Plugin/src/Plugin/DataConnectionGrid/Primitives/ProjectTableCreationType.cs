@@ -1,0 +1,9 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectTableCreationType
+    {
+        EntryTaskTable,
+        ConstraintDatesTaskTable,
+        ScheduleTaskTable
+    }
+}

@@ -1,0 +1,9 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectTaskConstraintWarningAction
+    {
+        DoNotModifyConstraint,
+        ModifyConstraint,
+        Cancel
+    }
+}

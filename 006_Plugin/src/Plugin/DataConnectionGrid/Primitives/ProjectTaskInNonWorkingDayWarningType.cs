@@ -1,0 +1,8 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectTaskInNonWorkingDayWarningType
+    {
+        TaskFinishMovedToNonWorkingDay,
+        TaskStartMovedToNonWorkingDay
+    }
+}

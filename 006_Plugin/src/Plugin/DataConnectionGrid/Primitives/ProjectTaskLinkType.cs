@@ -1,0 +1,10 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectTaskLinkType
+    {
+        FinishToFinish,
+        FinishToStart,
+        StartToFinish,
+        StartToStart
+    }
+}

@@ -1,0 +1,33 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectTaskProperty
+    {
+        DataItemId,
+        ActualDuration,
+        ActualFinish,
+        ActualStart,
+        ConstraintDate,
+        ConstraintType,
+        Deadline,
+        Duration,
+        DurationFormat,
+        DurationText,
+        IsEstimated,
+        Finish,
+        FinishText,
+        IsActive,
+        IsBarHidden,
+        IsExpanded,
+        IsManual,
+        IsMarked,
+        IsMilestone,
+        Notes,
+        PercentComplete,
+        Predecessors,
+        Resources,
+        Start,
+        StartText,
+        TaskName,
+        Tasks
+    }
+}

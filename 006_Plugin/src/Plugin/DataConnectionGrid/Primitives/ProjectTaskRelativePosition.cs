@@ -1,0 +1,10 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectTaskRelativePosition
+    {
+        FirstChild,
+        LastChild,
+        BeforeTask,
+        AfterTask
+    }
+}

@@ -1,0 +1,11 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectTaskWarningType
+    {
+        ConstraintOrDependencyCannotBeEnforced,
+        DeleteRootTask,
+        DeleteSummaryTask,
+        TaskMovedAfterProjectFinish,
+        TaskMovedBeforeProjectStart
+    }
+}

@@ -1,0 +1,11 @@
+namespace Infragistics.Controls.Schedules
+{
+    public enum ProjectWorkFormat
+    {
+        Minutes,
+        Hours,
+        Days,
+        Weeks,
+        Months
+    }
+}

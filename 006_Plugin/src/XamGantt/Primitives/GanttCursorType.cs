@@ -1,0 +1,10 @@
+namespace Infragistics.Controls.Schedules.Primitives
+{
+    internal enum GanttCursorType
+    {
+        MoveTaskBar,
+        ResizeTaskBarEnd,
+        ChangePercentComplete,
+        CreateDependencyLink
+    }
+}

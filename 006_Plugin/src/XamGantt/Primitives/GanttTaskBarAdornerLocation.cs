@@ -1,0 +1,11 @@
+namespace Infragistics.Controls.Schedules.Primitives
+{
+    public enum GanttTaskBarAdornerLocation
+    {
+        Top,
+        Bottom,
+        Left,
+        Right,
+        Inside
+    }
+}

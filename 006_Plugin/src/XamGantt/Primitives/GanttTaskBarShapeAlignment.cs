@@ -1,0 +1,10 @@
+namespace Infragistics.Controls.Schedules.Primitives
+{
+    public enum GanttTaskBarShapeAlignment
+    {
+        OverEdge,
+        InsideEdge,
+        InsideEdgeReserveSpace,
+        OutsideEdge
+    }
+}

@@ -1,0 +1,8 @@
+namespace Infragistics.Controls.Schedules.Primitives
+{
+    public enum GanttTaskDependencyDragAreaType
+    {
+        Start,
+        Finish
+    }
+}

@@ -1,0 +1,9 @@
+namespace Infragistics.Controls.Schedules.Primitives
+{
+    public enum GanttTaskDragAreaType
+    {
+        MoveTaskBar,
+        ResizeTaskBarEnd,
+        ChangePercentComplete
+    }
+}

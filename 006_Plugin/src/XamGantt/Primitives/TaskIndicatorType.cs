@@ -1,0 +1,12 @@
+namespace Infragistics.Controls.Schedules.Primitives
+{
+    public enum TaskIndicatorType
+    {
+        FlexibleConstraint,
+        InflexibleConstraint,
+        ConstraintViolation,
+        Completed,
+        Notes,
+        Deadline
+    }
+}

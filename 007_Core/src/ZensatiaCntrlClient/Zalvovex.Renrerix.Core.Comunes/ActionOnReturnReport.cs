@@ -1,0 +1,10 @@
+namespace Zalvovex.Renrerix.Core.Comunes
+{
+	public enum ActionOnReturnReport
+	{
+		None,
+		SaveFile,
+		DisplayContent
+	}
+
+}

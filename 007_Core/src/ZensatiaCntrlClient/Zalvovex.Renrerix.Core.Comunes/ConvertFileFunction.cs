@@ -1,0 +1,14 @@
+namespace Zalvovex.Renrerix.Core.Comunes
+{
+	public enum ConvertFileFormat
+	{
+		DOC,
+		DOCX,
+		RTF,
+		PDF,
+		XPS,
+		HTML,
+		TIFF
+	}
+
+}

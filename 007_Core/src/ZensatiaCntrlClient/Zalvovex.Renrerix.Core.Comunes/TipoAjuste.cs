@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
+{
+	[DataContract(Namespace = "Core", Name = "AdjustType")]
+    public enum TipoAjuste
+	{
+		Todo, 
+		NivelActual,
+		NivelActualInferior
+	};
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace Zalvovex.Renrerix.Core.Seguridad
+{
+	[DataContract]
+	public enum TipoAsociacionUser
+	{
+		[EnumMember]
+		Empresa,
+		[EnumMember]
+		Rol,
+		[EnumMember]
+		Obra,
+		[EnumMember]
+		NoAsignado
+	}
+}

@@ -1,0 +1,10 @@
+namespace Zalvovex.Renrerix.Core.Seguridad
+{
+	
+	public enum DateFormats
+	{
+		DDMMYYYY,
+		MMDDYYYY,
+		YYYYMMDD
+	}
+}
