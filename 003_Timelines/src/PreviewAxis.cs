@@ -410,7 +410,7 @@ namespace Infragistics.Controls.Timelines
                                     spanInfo.Series = series;
                                     spanInfo.Start = start;
                                     spanInfo.End = end;
-                                    if (series.Position == SeriesPosition.Top)
+                                    if (series.Position == Position.TopOrLeft)
                                     {
                                         topSpanInfos.Add(spanInfo);
                                     }
@@ -434,7 +434,7 @@ namespace Infragistics.Controls.Timelines
                                 spanInfo.Index = j;
                                 spanInfo.Start = entry.TimeValue;
                                 spanInfo.End = entry.EndTimeValue;
-                                if (series.Position == SeriesPosition.Top)
+                                if (series.Position == Position.TopOrLeft)
                                 {
                                     topSpanInfos.Add(spanInfo);
                                 }

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using Infragistics.Controls.Charts;
 
 namespace Infragistics.Controls.Timelines
 {

@@ -403,7 +403,7 @@ namespace Infragistics.Controls.Timelines
 			Panel parentPanel;
 			Point point = this.Axis.GetThumbLocation();
 
-			if (entry.Series.Position == TimelineSeriesPosition.Top)
+			if (entry.Series.Position == Position.TopOrLeft)
 			{
 				parentPanel = this.TitlesPanelTopOrLeft;
 				double centerY = point.Y;

@@ -215,7 +215,7 @@ namespace Infragistics.Controls.Timelines
 
         private EventEntry AddItemTitle(EventEntry entry, TimelineSeries series, object fastItem, double time)
         {
-            if (series.Position == TimelineSeriesPosition.Top)
+            if (series.Position == Position.TopOrLeft)
             {
                 if (CheckIfTitlePossible(TopTitlesValues, time - TitlesInterval, time))
                 {
@@ -286,7 +286,7 @@ namespace Infragistics.Controls.Timelines
                                 info.Series = series;
                                 info.Start = t;
                                 info.End = endT;
-                                if (series.Position == TimelineSeriesPosition.Top)
+                                if (series.Position == Position.TopOrLeft)
                                 {
                                     topSpans.Add(info);
                                 }
@@ -310,7 +310,7 @@ namespace Infragistics.Controls.Timelines
                             info.Index = i;
                             info.Start = entry.TimeValue;
                             info.End = entry.EndTimeValue;
-                            if (series.Position == TimelineSeriesPosition.Top)
+                            if (series.Position == Position.TopOrLeft)
                             {
                                 topSpans.Add(info);
                             }

@@ -1,11 +1,10 @@
 using System;
 using System.Runtime.Serialization;
-using Libreria_ORP.OrathorServicesFacade;
 
 namespace Zalvovex.Renrerix.Core.CRM
 {
     [DataContract]
-	public class CrmOportunidadesClase4Sub: Zalvovex.Renrerix.Lib.BusinessObject
+	public class CrmOportunidadesClase4Sub: Zalvovex.Renrerix.Core.BusinessObject
 	{
         #region Attributes
 
@@ -39,8 +38,8 @@ namespace Zalvovex.Renrerix.Core.CRM
 
         #region Properties
         
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("El campo Clase4 es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "El largo del campo Clase4 no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("El campo Clase4 es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "El largo del campo Clase4 no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 Clase4 { 
 			get { return clase4; }
@@ -48,14 +47,14 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (clase4 != value) {
 				    clase4 = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Clase4");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Clase4");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("El campo SubClase4 es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "El largo del campo SubClase4 no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("El campo SubClase4 es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "El largo del campo SubClase4 no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 SubClase4 { 
 			get { return subClase4; }
@@ -63,20 +62,20 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (subClase4 != value) {
 				    subClase4 = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "SubClase4");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "SubClase4");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(100, "El largo del campo Nombre no puede superar 100 caracteres.")]
+		[EvilAttributes.ValidateMaxLength(100, "El largo del campo Nombre no puede superar 100 caracteres.")]
 		[DataMember] 
 		public String Nombre { 
 			get { return nombre; }
 			set {
 				if (nombre != value) {
 				    nombre = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Nombre");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Nombre");
 				}
 			}		    
 		}
@@ -88,7 +87,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 			set {
 				if (activo != value) {
 				    activo = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Activo");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Activo");
 				}
 			}		    
 		}
@@ -114,7 +113,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 			return (CrmOportunidadesClase4Sub)GetClone();
 		}
 
-		public override void Copy(Zalvovex.Renrerix.Lib.BusinessObject objBO)
+		public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
 		{
 			CrmOportunidadesClase4Sub copy = (CrmOportunidadesClase4Sub)objBO;
 			Clase4 = copy.Clase4;

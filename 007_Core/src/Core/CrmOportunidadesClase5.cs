@@ -1,11 +1,10 @@
 using System;
 using System.Runtime.Serialization;
-using Libreria_ORP.OrathorServicesFacade;
 
 namespace Zalvovex.Renrerix.Core.CRM
 {
     [DataContract]
-	public class CrmOportunidadesClase5: Zalvovex.Renrerix.Lib.BusinessObject
+	public class CrmOportunidadesClase5: Zalvovex.Renrerix.Core.BusinessObject
 	{
         #region Attributes
 
@@ -35,8 +34,8 @@ namespace Zalvovex.Renrerix.Core.CRM
 
         #region Properties
         
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("El campo IdOportunidadClase5 es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "El largo del campo IdOportunidadClase5 no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("El campo IdOportunidadClase5 es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "El largo del campo IdOportunidadClase5 no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 IdOportunidadClase5 { 
 			get { return idOportunidadClase5; }
@@ -44,15 +43,15 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase5 != value) {
 				    idOportunidadClase5 = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "IdOportunidadClase5");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdOportunidadClase5");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("El campo Nombre es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(100, "El largo del campo Nombre no puede superar 100 caracteres.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateNotBlankString("El Nombre no puede quedar en blanco.")]
+		[EvilAttributes.ValidateRequired("El campo Nombre es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(100, "El largo del campo Nombre no puede superar 100 caracteres.")]
+		[EvilAttributes.ValidateNotBlankString("El Nombre no puede quedar en blanco.")]
 		[DataMember] 
 		public String Nombre { 
 			get { return nombre; }
@@ -60,7 +59,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (nombre != value) {
 				    nombre = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Nombre");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Nombre");
 				}
 			}		    
 		}
@@ -72,7 +71,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 			set {
 				if (activo != value) {
 				    activo = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Activo");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Activo");
 				}
 			}		    
 		}
@@ -98,7 +97,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 			return (CrmOportunidadesClase5)GetClone();
 		}
 
-		public override void Copy(Zalvovex.Renrerix.Lib.BusinessObject objBO)
+		public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
 		{
 			CrmOportunidadesClase5 copy = (CrmOportunidadesClase5)objBO;
 			IdOportunidadClase5 = copy.IdOportunidadClase5;

@@ -1,11 +1,10 @@
 using System;
 using System.Runtime.Serialization;
-using Libreria_ORP.OrathorServicesFacade;
 
 namespace Zalvovex.Renrerix.Core.CRM
 {
     [DataContract]
-	public class CrmOportunidadesClase5Sub: Zalvovex.Renrerix.Lib.BusinessObject
+	public class CrmOportunidadesClase5Sub: Zalvovex.Renrerix.Core.BusinessObject
 	{
         #region Attributes
 
@@ -39,8 +38,8 @@ namespace Zalvovex.Renrerix.Core.CRM
 
         #region Properties
         
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("El campo Clase5 es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "El largo del campo Clase5 no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("El campo Clase5 es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "El largo del campo Clase5 no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 Clase5 { 
 			get { return clase5; }
@@ -48,14 +47,14 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (clase5 != value) {
 				    clase5 = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Clase5");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Clase5");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("El campo SubClase5 es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "El largo del campo SubClase5 no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("El campo SubClase5 es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "El largo del campo SubClase5 no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 SubClase5 { 
 			get { return subClase5; }
@@ -63,20 +62,20 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (subClase5 != value) {
 				    subClase5 = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "SubClase5");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "SubClase5");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(100, "El largo del campo Nombre no puede superar 100 caracteres.")]
+		[EvilAttributes.ValidateMaxLength(100, "El largo del campo Nombre no puede superar 100 caracteres.")]
 		[DataMember] 
 		public String Nombre { 
 			get { return nombre; }
 			set {
 				if (nombre != value) {
 				    nombre = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Nombre");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Nombre");
 				}
 			}		    
 		}
@@ -88,7 +87,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 			set {
 				if (activo != value) {
 				    activo = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Activo");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Activo");
 				}
 			}		    
 		}
@@ -114,7 +113,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 			return (CrmOportunidadesClase5Sub)GetClone();
 		}
 
-		public override void Copy(Zalvovex.Renrerix.Lib.BusinessObject objBO)
+		public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
 		{
 			CrmOportunidadesClase5Sub copy = (CrmOportunidadesClase5Sub)objBO;
 			Clase5 = copy.Clase5;

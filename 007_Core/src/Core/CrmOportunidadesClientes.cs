@@ -1,11 +1,10 @@
 using System;
 using System.Runtime.Serialization;
-using Libreria_ORP.OrathorServicesFacade;
 
 namespace Zalvovex.Renrerix.Core.CRM
 {
     [DataContract]
-	public class CrmOportunidadesClientes: Zalvovex.Renrerix.Lib.BusinessObject
+	public class CrmOportunidadesClientes: Zalvovex.Renrerix.Core.BusinessObject
 	{
         #region Attributes
 
@@ -48,8 +47,8 @@ namespace Zalvovex.Renrerix.Core.CRM
 
         #region Properties
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("el campo IdOportunidad es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "El largo del campo IdOportunidad no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("el campo IdOportunidad es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "El largo del campo IdOportunidad no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 IdOportunidad {
 			get { return idOportunidad; }
@@ -57,14 +56,14 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidad != value) {
 				    idOportunidad = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "IdOportunidad");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdOportunidad");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("el campo Oportunidad Version es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "El largo del campo Oportunidad Version no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("el campo Oportunidad Version es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "El largo del campo Oportunidad Version no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 IdOportunidadVersion {
 			get { return idOportunidadVersion; }
@@ -72,14 +71,14 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadVersion != value) {
 				    idOportunidadVersion = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "IdOportunidadVersion");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdOportunidadVersion");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("El campo IdCuenta es obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "El largo del campo IdCuenta no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("El campo IdCuenta es obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "El largo del campo IdCuenta no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 IdCuenta {
 			get { return idCuenta; }
@@ -87,7 +86,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idCuenta != value) {
 				    idCuenta = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "IdCuenta");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdCuenta");
 				}
 			}		    
 		}
@@ -99,20 +98,20 @@ namespace Zalvovex.Renrerix.Core.CRM
 			set {
 				if (principal != value) {
 				    principal = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Principal");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Principal");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(1000, "El largo del campo Comentario no puede superar 1000 caracteres.")]
+		[EvilAttributes.ValidateMaxLength(1000, "El largo del campo Comentario no puede superar 1000 caracteres.")]
 		[DataMember] 
 		public String Comentario {
 			get { return comentario; }
 			set {
 				if (comentario != value) {
 				    comentario = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Comentario");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Comentario");
 				}
 			}		    
 		}
@@ -178,7 +177,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 			return (CrmOportunidadesClientes)GetClone();
 		}
 
-		public override void Copy(Zalvovex.Renrerix.Lib.BusinessObject objBO)
+		public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
 		{
 			CrmOportunidadesClientes copy = (CrmOportunidadesClientes)objBO;
 			IdOportunidad = copy.IdOportunidad;

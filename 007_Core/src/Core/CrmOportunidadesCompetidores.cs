@@ -1,11 +1,10 @@
 using System;
 using System.Runtime.Serialization;
-using Libreria_ORP.OrathorServicesFacade;
 
 namespace Zalvovex.Renrerix.Core.CRM
 {
     [DataContract]
-	public class CrmOportunidadesCompetidores: Zalvovex.Renrerix.Lib.BusinessObject
+	public class CrmOportunidadesCompetidores: Zalvovex.Renrerix.Core.BusinessObject
 	{
         #region Attributes
 
@@ -88,8 +87,8 @@ namespace Zalvovex.Renrerix.Core.CRM
 
         #region Properties
         
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("Identificador de Oportunidad: Campo Obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "Identificador de Oportunidad: El largo no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("Identificador de Oportunidad: Campo Obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "Identificador de Oportunidad: El largo no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 IdOportunidad {
 			get { return idOportunidad; }
@@ -97,14 +96,14 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidad != value) {
 				    idOportunidad = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "IdOportunidad");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdOportunidad");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("Version de Oportunidad: Campo obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "Version de Oportunidad: El largo no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("Version de Oportunidad: Campo obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "Version de Oportunidad: El largo no puede superar 10 dígitos.")]
 		[DataMember] 
 		public Int64 IdOportunidadVersion {
 			get { return idOportunidadVersion; }
@@ -112,14 +111,14 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadVersion != value) {
 				    idOportunidadVersion = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "IdOportunidadVersion");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdOportunidadVersion");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("Identificador de Cuenta: Campo obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(10, "Identificador de Cuenta: El largo no puede superar 10 dígitos.")]
+		[EvilAttributes.ValidateRequired("Identificador de Cuenta: Campo obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(10, "Identificador de Cuenta: El largo no puede superar 10 dígitos.")]
 			[DataMember]
 		public Int64 IdCuenta {
 			get { return idCuenta; }
@@ -127,139 +126,139 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idCuenta != value) {
 				    idCuenta = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "IdCuenta");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdCuenta");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("Importe de Oferta: Campo obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(14, "Importe de Oferta: El largo no puede superar 14 dígitos.")]
+		[EvilAttributes.ValidateRequired("Importe de Oferta: Campo obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(14, "Importe de Oferta: El largo no puede superar 14 dígitos.")]
 		[DataMember] 
 		public Decimal ImporteOferta {
 			get { return importeOferta; }
 			set {
 				if (importeOferta != value) {
 				    importeOferta = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "ImporteOferta");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "ImporteOferta");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateRequired("Identificador de Moneda de Oferta: Campo obligatorio.")]
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(5, "Identificador de Moneda de Oferta: El largo no puede superar 5 caracteres.")]
+		[EvilAttributes.ValidateRequired("Identificador de Moneda de Oferta: Campo obligatorio.")]
+		[EvilAttributes.ValidateMaxLength(5, "Identificador de Moneda de Oferta: El largo no puede superar 5 caracteres.")]
 		[DataMember] 
 		public String IdMonedaOferta {
 			get { return idMonedaOferta; }
 			set {
 				if (idMonedaOferta != value) {
 				    idMonedaOferta = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "IdMonedaOferta");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdMonedaOferta");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(14, "Importe Real: El largo no puede superar 14 dígitos.")]
+		[EvilAttributes.ValidateMaxLength(14, "Importe Real: El largo no puede superar 14 dígitos.")]
 		[DataMember] 
 		public Decimal ImporteReal {
 			get { return importeReal; }
 			set {
 				if (importeReal != value) {
 				    importeReal = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "ImporteReal");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "ImporteReal");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(14, "Margen Teorico: El largo no puede superar 14 dígitos.")]
+		[EvilAttributes.ValidateMaxLength(14, "Margen Teorico: El largo no puede superar 14 dígitos.")]
 		[DataMember] 
 		public Decimal MargenTeorico {
 			get { return margenTeorico; }
 			set {
 				if (margenTeorico != value) {
 				    margenTeorico = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "MargenTeorico");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "MargenTeorico");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(14, "Calculo de Baja: El largo no puede superar 14 dígitos.")]
+		[EvilAttributes.ValidateMaxLength(14, "Calculo de Baja: El largo no puede superar 14 dígitos.")]
 		[DataMember] 
 		public Decimal CalculoBaja {
 			get { return calculoBaja; }
 			set {
 				if (calculoBaja != value) {
 				    calculoBaja = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "CalculoBaja");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "CalculoBaja");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(14, "Baja Temeraria: El largo no puede superar 14 dígitos.")]
+		[EvilAttributes.ValidateMaxLength(14, "Baja Temeraria: El largo no puede superar 14 dígitos.")]
 		[DataMember] 
 		public Decimal BajaTemeraria {
 			get { return bajaTemeraria; }
 			set {
 				if (bajaTemeraria != value) {
 				    bajaTemeraria = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "BajaTemeraria");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "BajaTemeraria");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(6, "Puntuacion 1: El largo no puede superar 6 dígitos.")]
+		[EvilAttributes.ValidateMaxLength(6, "Puntuacion 1: El largo no puede superar 6 dígitos.")]
 		[DataMember] 
 		public Int32 Puntuacion1 {
 			get { return puntuacion1; }
 			set {
 				if (puntuacion1 != value) {
 				    puntuacion1 = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Puntuacion1");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Puntuacion1");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(6, "Puntuacion 2: El largo no puede superar 6 dígitos.")]
+		[EvilAttributes.ValidateMaxLength(6, "Puntuacion 2: El largo no puede superar 6 dígitos.")]
 		[DataMember] 
 		public Int32 Puntuacion2 {
 			get { return puntuacion2; }
 			set {
 				if (puntuacion2 != value) {
 				    puntuacion2 = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Puntuacion2");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Puntuacion2");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(6, "Puntuacion 3: El largo no puede superar 6 dígitos.")]
+		[EvilAttributes.ValidateMaxLength(6, "Puntuacion 3: El largo no puede superar 6 dígitos.")]
 		[DataMember] 
 		public Int32 Puntuacion3 {
 			get { return puntuacion3; }
 			set {
 				if (puntuacion3 != value) {
 				    puntuacion3 = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Puntuacion3");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Puntuacion3");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(6, "Puntuacion Total: El largo no puede superar 6 dígitos.")]
+		[EvilAttributes.ValidateMaxLength(6, "Puntuacion Total: El largo no puede superar 6 dígitos.")]
 		[DataMember] 
 		public Int32 PuntuacionTotal {
 			get { return puntuacionTotal; }
 			set {
 				if (puntuacionTotal != value) {
 				    puntuacionTotal = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "PuntuacionTotal");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "PuntuacionTotal");
 				}
 			}		    
 		}
@@ -271,20 +270,20 @@ namespace Zalvovex.Renrerix.Core.CRM
 			set {
 				if (adjudicado != value) {
 				    adjudicado = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Adjudicado");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Adjudicado");
 				}
 			}		    
 		}
 
 
-		[Zalvovex.Renrerix.EvilAttributes.ValidateMaxLength(1000, "Comentario: El largo no puede superar 1000 caracteres.")]
+		[EvilAttributes.ValidateMaxLength(1000, "Comentario: El largo no puede superar 1000 caracteres.")]
 		[DataMember] 
 		public String Comentario {
 			get { return comentario; }
 			set {
 				if (comentario != value) {
 				    comentario = value;
-					ChangePersistenceState(Zalvovex.Renrerix.Lib.PersistenceStateEnum.Modified, "Comentario");
+					ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Comentario");
 				}
 			}		    
 		}
@@ -342,7 +341,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 			return (CrmOportunidadesCompetidores)GetClone();
 		}
 
-		public override void Copy(Zalvovex.Renrerix.Lib.BusinessObject objBO)
+		public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
 		{
 			CrmOportunidadesCompetidores copy = (CrmOportunidadesCompetidores)objBO;
 			IdOportunidad = copy.IdOportunidad;

@@ -4,7 +4,6 @@ using System;
 using System.Resources;
 using System.Runtime.Serialization;
 using System.Windows.Resources;
-using SlBrickControlClient;
 using IEnumerable = System.Collections.IEnumerable;
 
 #endregion
@@ -203,7 +202,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				{
 					idOportunidad = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidad");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidad");
 				}
 			}
 		}
@@ -220,7 +219,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				{
 					idOportunidadVersion = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadVersion");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadVersion");
 				}
 			}
 		}
@@ -235,7 +234,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadAsociada != value)
 				{
 					idOportunidadAsociada = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadAsociada");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadAsociada");
 				}
 			}
 		}
@@ -250,7 +249,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (nombre != value)
 				{
 					nombre = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Nombre");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Nombre");
 				}
 			}
 		}
@@ -264,7 +263,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (fechaCreacion != value)
 				{
 					fechaCreacion = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "FechaCreacion");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "FechaCreacion");
 				}
 			}
 		}
@@ -277,7 +276,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (fechaEntrega != value)
 				{
 					fechaEntrega = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "FechaEntrega");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "FechaEntrega");
 				}
 			}
 		}
@@ -290,7 +289,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (fechaEstimadaCierre != value)
 				{
 					fechaEstimadaCierre = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "FechaEstimadaCierre");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "FechaEstimadaCierre");
 				}
 			}
 		}
@@ -304,7 +303,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (importeOferta != value)
 				{
 					importeOferta = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "ImporteOferta");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "ImporteOferta");
 				}
 			}
 		}
@@ -318,7 +317,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idMonedaOferta != value)
 				{
 					idMonedaOferta = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdMonedaOferta");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdMonedaOferta");
 				}
 			}
 		}
@@ -333,7 +332,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (costoReferencia != value)
 				{
 					costoReferencia = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "CostoReferencia");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "CostoReferencia");
 				}
 			}
 		}
@@ -348,7 +347,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (calculoBaja != value)
 				{
 					calculoBaja = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "CalculoBaja");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "CalculoBaja");
 				}
 			}
 		}
@@ -362,7 +361,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (probabilidad != value)
 				{
 					probabilidad = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Probabilidad");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Probabilidad");
 				}
 			}
 		}
@@ -376,7 +375,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (estado != value)
 				{
 					estado = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Estado");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Estado");
 				}
 			}
 		}
@@ -390,7 +389,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (clasificacion != value)
 				{
 					clasificacion = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Clasificacion");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Clasificacion");
 				}
 			}
 		}
@@ -404,7 +403,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (responsable != value)
 				{
 					responsable = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Responsable");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Responsable");
 				}
 			}
 		}
@@ -418,7 +417,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (descripcion != value)
 				{
 					descripcion = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Descripcion");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Descripcion");
 				}
 			}
 		}
@@ -432,7 +431,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (referencia1 != value)
 				{
 					referencia1 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Referencia1");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Referencia1");
 				}
 			}
 		}
@@ -446,7 +445,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (referencia2 != value)
 				{
 					referencia2 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Referencia2");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Referencia2");
 				}
 			}
 		}
@@ -460,7 +459,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (referencia3 != value)
 				{
 					referencia3 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Referencia3");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Referencia3");
 				}
 			}
 		}
@@ -474,7 +473,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (referencia4 != value)
 				{
 					referencia4 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Referencia4");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Referencia4");
 				}
 			}
 		}
@@ -488,7 +487,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (producto != value)
 				{
 					producto = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Producto");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Producto");
 				}
 			}
 		}
@@ -503,7 +502,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idCuentaTipo != value)
 				{
 					idCuentaTipo = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdCuentaTipo");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdCuentaTipo");
 				}
 			}
 		}
@@ -518,7 +517,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase1 != value)
 				{
 					idOportunidadClase1 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase1");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase1");
 				}
 			}
 		}
@@ -532,7 +531,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase1Sub != value)
 				{
 					idOportunidadClase1Sub = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase1Sub");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase1Sub");
 				}
 			}
 		}
@@ -546,7 +545,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase2 != value)
 				{
 					idOportunidadClase2 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase2");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase2");
 				}
 			}
 		}
@@ -560,7 +559,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase2Sub != value)
 				{
 					idOportunidadClase2Sub = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase2Sub");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase2Sub");
 				}
 			}
 		}
@@ -574,7 +573,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase3 != value)
 				{
 					idOportunidadClase3 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase3");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase3");
 				}
 			}
 		}
@@ -588,7 +587,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase3Sub != value)
 				{
 					idOportunidadClase3Sub = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase3Sub");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase3Sub");
 				}
 			}
 		}
@@ -602,7 +601,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase4 != value)
 				{
 					idOportunidadClase4 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase4");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase4");
 				}
 			}
 		}
@@ -616,7 +615,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase4Sub != value)
 				{
 					idOportunidadClase4Sub = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase4Sub");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase4Sub");
 				}
 			}
 		}
@@ -630,7 +629,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase5 != value)
 				{
 					idOportunidadClase5 = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase5");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase5");
 				}
 			}
 		}
@@ -644,7 +643,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase5Sub != value)
 				{
 					idOportunidadClase5Sub = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase5Sub");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase5Sub");
 				}
 			}
 		}
@@ -658,7 +657,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOrigenDato != value)
 				{
 					idOrigenDato = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOrigenDato");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOrigenDato");
 				}
 			}
 		}
@@ -672,7 +671,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (asignada != value)
 				{
 					asignada = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Asignada");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Asignada");
 				}
 			}
 		}
@@ -686,7 +685,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (usuario != value)
 				{
 					usuario = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Usuario");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Usuario");
 				}
 			}
 		}
@@ -699,7 +698,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (activo != value)
 				{
 					activo = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Activo");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Activo");
 				}
 			}
 		}
@@ -712,7 +711,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadVersionActiva != value)
 				{
 					idOportunidadVersionActiva = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadVersionActiva");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadVersionActiva");
 				}
 			}
 		}
@@ -725,7 +724,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (fechaAlta != value)
 				{
 					fechaAlta = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "FechaAlta");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "FechaAlta");
 				}
 			}
 		}
@@ -835,7 +834,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (imagenPorDefecto != value)
 				{
 					imagenPorDefecto = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "ImagenPorDefecto");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "ImagenPorDefecto");
 				}
 			}
 		}
@@ -850,7 +849,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (moneda_NombreCompuesto != value)
 				{
 					moneda_NombreCompuesto = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Moneda_NombreCompuesto");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Moneda_NombreCompuesto");
 				}
 			}
 		}
@@ -863,7 +862,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (estado_NombreCompuesto != value)
 				{
 					estado_NombreCompuesto = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Estado_NombreCompuesto");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Estado_NombreCompuesto");
 				}
 			}
 		}
@@ -876,7 +875,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (estado_Nombre != value)
 				{
 					estado_Nombre = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "estado_Nombre");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "estado_Nombre");
 				}
 			}
 		}
@@ -889,7 +888,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (cuenta != value)
 				{
 					cuenta = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Cuenta");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Cuenta");
 				}
 			}
 		}
@@ -902,7 +901,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (contacto != value)
 				{
 					contacto = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Contacto");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Contacto");
 				}
 			}
 		}
@@ -915,7 +914,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (nombre_CodigoNombre != value)
 				{
 					nombre_CodigoNombre = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Nombre_CodigoNombre");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Nombre_CodigoNombre");
 				}
 			}
 		}
@@ -929,7 +928,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (cliente_IdCuenta != value)
 				{
 					cliente_IdCuenta = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Cliente_IdCuenta");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Cliente_IdCuenta");
 				}
 			}
 		}
@@ -943,7 +942,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (cliente_DescCuenta != value)
 				{
 					cliente_DescCuenta = value;
-					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Cliente_DescCuenta");
+					ChangePersistenceState(PersistenceStateEnum.Modified, "Cliente_DescCuenta");
 				}
 			}
 		}
@@ -1135,7 +1134,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 		public long getNextIdGarantia()
 		{
 			long idNext = 1;
-			foreach (var g in Garantias)
+			foreach (CrmOportunidadesGarantias g in Garantias)
 			{
 				if (g.IdGarantia >= idNext)
 				{
@@ -1148,7 +1147,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 		public long getNextIdNota()
 		{
 			long idNext = 1;
-			foreach (var g in Notas)
+			foreach (CrmOportunidadesNotas g in Notas)
 			{
 				if (g.IdNota >= idNext)
 				{
@@ -1160,7 +1159,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 		public long getNextArchivoCod()
 		{
 			long IdNext = 1;
-			foreach (var g in Archivos)
+			foreach (CrmOportunidadesArchivos g in Archivos)
 			{
 				if (g.IdArchivo >= IdNext)
 				{

@@ -242,13 +242,13 @@ namespace Infragistics.Controls.Timelines
 
         internal void EnsureProjection(EventEntry entry)
         {
-            if (entry.Projection != null)
+            if (entry.RenderTransform != Transform.Identity)
             {
-                this.Projection = entry.Projection;
+                this.RenderTransform = entry.RenderTransform;
             }
-            else if (entry.Series.Projection != null)
+            else if (entry.Series.RenderTransform != Transform.Identity)
             {
-                this.Projection = entry.Series.Projection;
+                this.RenderTransform = entry.Series.RenderTransform;
             }
 
             if (entry.Effect != null)

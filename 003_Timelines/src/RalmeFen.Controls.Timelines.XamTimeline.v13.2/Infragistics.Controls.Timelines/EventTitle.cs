@@ -95,7 +95,7 @@ namespace Infragistics.Controls.Timelines
             {
                 this.Style = entry.Series.EventTitleStyle;
             }
-            else if (entry.Series.Position == TimeLineSeriesPosition.Top)
+            else if (entry.Series.Position == Position.TopOrLeft)
             {
                 if (entry.Series.Timeline.EventTitleTopStyle != null)
                 {

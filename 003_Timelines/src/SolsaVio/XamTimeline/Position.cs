@@ -14,5 +14,15 @@ namespace Infragistics.Controls.Timelines
 		/// Specifies a position at the bottom of an element.
 		/// </summary>
 		BottomOrRight,
+
+		/// <summary>
+		/// Another name of <see cref="TopOrLeft"/>, used by the application's timeline view model.
+		/// </summary>
+		Above = TopOrLeft,
+
+		/// <summary>
+		/// Another name of <see cref="BottomOrRight"/>, used by the application's timeline view model.
+		/// </summary>
+		Below = BottomOrRight,
 	}
 }

@@ -1303,6 +1303,7 @@ namespace Infragistics.Controls.Timelines
 	internal enum DataType
 	{
 		Numeric,
-		DateTime
+		DateTime,
+		Unknown
 	}
 }

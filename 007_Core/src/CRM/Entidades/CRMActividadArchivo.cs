@@ -1,7 +1,6 @@
 #region using
 using System;
 using System.Runtime.Serialization;
-using System.Business;
 using System.Security.Cryptography;
 using EvilAttributes;
 using Zalvovex.Renrerix.Utils;

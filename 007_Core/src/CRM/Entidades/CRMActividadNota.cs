@@ -1,13 +1,10 @@
 #region using
 using System;
 using System.Runtime.Serialization;
-using System.Business;
+using Zalvovex.Renrerix.Core;
 using System.Security.Cryptography;
 using EvilAttributes;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.Renrerix.Core.SEC;
-using Zalvovex.Renrerix.Core.Desktop;
-using SlBrickControl.Desktop;
 #endregion
 
 namespace Zalvovex.Renrerix.Core.CRM

@@ -1,7 +1,7 @@
 #region using
 using System;
 using System.Runtime.Serialization;
-using System.Business;
+using Zalvovex.Renrerix.Core;
 using EvilAttributes;
 using System.Security.Cryptography;
 using Zalvovex.Renrerix.Utils;

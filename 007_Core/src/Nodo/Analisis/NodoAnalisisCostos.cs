@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Controls;
 using System.Runtime.Serialization;
-using Zalvovex.Renrerix.Core.Common;
-using NGenerics.DataStructures.Mathematical;
 using System.ComponentModel;
 using EvilAttributes;
 

@@ -1,7 +1,5 @@
 using System.Windows.Controls;
 using System.Runtime.Serialization;
-using Zalvovex.Renrerix.Core.Common;
-using NGenerics.DataStructures.Mathematical;
 using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Informes

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Core.LibDatosUtiles;
 using EvilAttributes;
-using NGenerics.Patterns.NCheckeable;
-using NGenerics.Patterns.NCheckeable.Validation;
-using NGenerics.Patterns.NVisitor;
 using Zalvovex.Renrerix.Utils;
+using MidpointRounding = Zalvovex.Renrerix.Utils.MidpointRounding;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.PropiedadesObra.Monedas;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos

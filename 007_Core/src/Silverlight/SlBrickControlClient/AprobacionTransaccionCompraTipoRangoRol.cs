@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using EvilAttributes = Zalvovex.Renrerix.Core.Comunes.ValidationAttributes;
+using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.Comunes
 {

@@ -3,7 +3,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes {
     
     
     [System.Runtime.Serialization.DataContractAttribute(Name="WarehouseData", Namespace="Core")]
-    public class AlmacenInfo : Zalvovex.Renrerix.Core.Core.BusinessObject {
+    public class AlmacenInfo : Zalvovex.Renrerix.Core.BusinessObject {
 
         public const string ALMACENES_CON_MOVIMIENTO = "almacenes_con_movimiento";
 
@@ -262,7 +262,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes {
             }
         }
 
-        public override void Copy(Zalvovex.Renrerix.Core.Core.BusinessObject objBO)
+        public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
         {
             AlmacenInfo info = (AlmacenInfo)objBO;
             Tipo = info.Tipo;

@@ -3,7 +3,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes {
     
     
     [System.Runtime.Serialization.DataContractAttribute(Name="ItemStockData", Namespace="Core")]
-    public class ArticuloStockInfo : Zalvovex.Renrerix.Core.Core.BusinessObject {
+    public class ArticuloStockInfo : Zalvovex.Renrerix.Core.BusinessObject {
 
         public const string STOCK_SI = "stock_si";
 
@@ -378,7 +378,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes {
         /// <summary>
         /// Método abstracto Copy
         /// </summary>
-        public override void Copy(Zalvovex.Renrerix.Core.Core.BusinessObject objBO)
+        public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
         {
             ArticuloStockInfo objInfo = objBO as ArticuloStockInfo;
 

@@ -5,7 +5,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
 {
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "Inventory", Namespace = "Core")]
-    public class Inventario : Core.Core.BusinessObject
+    public class Inventario : Zalvovex.Renrerix.Core.BusinessObject
     {
         public const string TIPO_PARCIAL = "PAR";
 
@@ -55,7 +55,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
 
         private string usuarioModificacionField;
 
-        private Core.Core.BusinessContainer<InventarioArticulo> inventarioArticuloContainerField;
+        private Zalvovex.Renrerix.Core.BusinessContainer<InventarioArticulo> inventarioArticuloContainerField;
         #endregion // Campos miembro
 
         #region Constructores
@@ -79,7 +79,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
             this.usuarioAltaField = string.Empty;
             this.fechaModificacionField = Renrerix.Utils.DateUtil.NullValueGenexus;
             this.usuarioModificacionField = string.Empty;
-            this.inventarioArticuloContainerField = new Core.Core.BusinessContainer<InventarioArticulo>();
+            this.inventarioArticuloContainerField = new Zalvovex.Renrerix.Core.BusinessContainer<InventarioArticulo>();
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
             this.usuarioAltaField = usuarioAlta;
             this.fechaModificacionField = fechaModificacion;
             this.usuarioModificacionField = usuarioModificacion;
-            this.inventarioArticuloContainerField = new Core.Core.BusinessContainer<InventarioArticulo>();
+            this.inventarioArticuloContainerField = new Zalvovex.Renrerix.Core.BusinessContainer<InventarioArticulo>();
         }
         #endregion // Constructores
 
@@ -140,7 +140,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.codEmpresaField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "CodEmpresa");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "CodEmpresa");
                 }
             }
         }
@@ -164,7 +164,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.tipoAlmacenField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "TipoAlmacen");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "TipoAlmacen");
                 }
             }
         }
@@ -189,7 +189,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.idAlmacenField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "IdAlmacen");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdAlmacen");
                 }
             }
         }
@@ -212,7 +212,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.fechaField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Fecha");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Fecha");
                 }
             }
         }
@@ -246,7 +246,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.idInventarioField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "IdInventario");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdInventario");
                 }
             }
         }
@@ -268,7 +268,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.Descripcion != value)
                 {
                     this.descripcionField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Descripcion");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Descripcion");
                 }
             }
         }
@@ -290,7 +290,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.Tipo != value)
                 {
                     this.tipoField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Tipo");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Tipo");
                 }
             }
         }
@@ -315,7 +315,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.Valor.Equals(value) != true))
                 {
                     this.valorField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Valor");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Valor");
                 }
             }
         }
@@ -337,7 +337,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.Moneda != value)
                 {
                     this.monedaField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Moneda");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Moneda");
                 }
             }
         }
@@ -358,7 +358,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.MovimientosNoIncluidos.Equals(value) != true))
                 {
                     this.movimientosNoIncluidosField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "MovimientosNoIncluidos");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "MovimientosNoIncluidos");
                 }
             }
         }
@@ -379,7 +379,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.FechaAlta.Equals(value) != true))
                 {
                     this.fechaAltaField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "FechaAlta");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "FechaAlta");
                 }
             }
         }
@@ -401,7 +401,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.UsuarioAlta != value)
                 {
                     this.usuarioAltaField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "UsuarioAlta");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "UsuarioAlta");
                 }
             }
         }
@@ -422,7 +422,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.FechaModificacion.Equals(value) != true))
                 {
                     this.fechaModificacionField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "FechaModificacion");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "FechaModificacion");
                 }
             }
         }
@@ -444,7 +444,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.UsuarioModificacion != value)
                 {
                     this.usuarioModificacionField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "UsuarioModificacion");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "UsuarioModificacion");
                 }
             }
         }
@@ -454,7 +454,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
         /// Wrapper para el atributo InventarioArticuloContainer
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute(Name = "Items", Order = 140)]
-        public Core.Core.BusinessContainer<InventarioArticulo> InventarioArticuloContainer
+        public Zalvovex.Renrerix.Core.BusinessContainer<InventarioArticulo> InventarioArticuloContainer
         {
             get
             {
@@ -505,7 +505,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
         /// <summary>
         /// Método abstracto Copy
         /// </summary>
-        public override void Copy(Core.Core.BusinessObject objBO)
+        public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
         {
             Inventario objInfo = (Inventario)objBO;
 

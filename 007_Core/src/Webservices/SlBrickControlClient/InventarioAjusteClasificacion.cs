@@ -4,7 +4,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
 {
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "InventoryAdjustmentType")]
-    public class InventarioAjusteClasificacion : Core.Core.BusinessObject
+    public class InventarioAjusteClasificacion : Zalvovex.Renrerix.Core.BusinessObject
     {
         #region Campos miembro
         private long idAjusteClaseField;
@@ -61,7 +61,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.idAjusteClaseField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "IdAjusteClase");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdAjusteClase");
                 }
             }
         }
@@ -84,7 +84,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.nombreField != value)
                 {
                     this.nombreField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Nombre");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Nombre");
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.activoField.Equals(value) != true))
                 {
                     this.activoField = value;
-                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Activo");
+                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Activo");
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
         /// <summary>
         /// Método abstracto Copy
         /// </summary>
-        public override void Copy(Core.Core.BusinessObject objBO)
+        public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
         {
             InventarioAjusteClasificacion objInfo = (InventarioAjusteClasificacion)objBO;
 

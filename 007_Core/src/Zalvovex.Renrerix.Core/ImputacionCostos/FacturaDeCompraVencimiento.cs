@@ -1,10 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using System.Windows.Browser;
-using Zalvovex.Renrerix.Import.CommonInterfaces.General;
-using NGenerics.DataStructures.Mathematical;
-using Zalvovex.Renrerix.Import.CommonInterfaces;
-using Zalvovex.Renrerix.Import.CommonInterfaces.Silverlight;
 using EvilAttributes;
 using Zalvovex.Renrerix.Utils;
 

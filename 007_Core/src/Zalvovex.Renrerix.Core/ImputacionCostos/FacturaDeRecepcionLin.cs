@@ -1,11 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using System.Windows.Browser;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.Renrerix.Import.CommonInterfaces.General;
-using NGenerics.DataStructures.Mathematical;
-using Zalvovex.Renrerix.Import.CommonInterfaces;
-using Zalvovex.Renrerix.Import.CommonInterfaces.Silverlight;
 using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos

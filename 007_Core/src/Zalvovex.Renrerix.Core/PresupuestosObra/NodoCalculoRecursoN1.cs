@@ -1,7 +1,6 @@
 using System;
 using EvilAttributes;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.PedidosCompras;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra {
 

@@ -1,23 +1,12 @@
 using System;
 
 using EvilAttributes;
-using NGenerics.DataStructures.Mathematical;
-using NGenerics.DataStructures.Trees;
-using NGenerics.Patterns.Visitor;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Objects;
-using Zalvovex.Renrerix.Core.Search;
-using Zalvovex.Renrerix.Core.Services;
-using Zalvovex.Renrerix.Infrastructure.Domain;
-using Zalvovex.Renrerix.Infrastructure.Utils;
 using System.Runtime.Serialization;
-using Zalvovex.WsEstimatesClient;
 using System.ComponentModel;
 using System.ServiceModel;
 using System.Windows;
 
-using ServiceNodoCalculoRecursoPrimerNivel=Zalvovex.WsEstimatesClient.DivisionAnalysisNode;
-using ServiceNodoCalculoRecursoFicha=Zalvovex.WsEstimatesClient.AnalysisSheetNode;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra
 {

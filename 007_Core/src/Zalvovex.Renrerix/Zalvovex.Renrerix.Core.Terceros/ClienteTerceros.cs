@@ -8,7 +8,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
 	#region Entity ClienteTerceros
     
 	[DataContract(Name = @"generalClient", Namespace = "Core")]
-    public class ClienteTerceros : Zalvovex.Renrerix.Core.Terceros.BusinessObject
+    public class ClienteTerceros : Zalvovex.Renrerix.Core.BusinessObject
 	{
 		#region Members
         

@@ -20,6 +20,10 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
 		[EnumMember]
 		DescompuestoPrecios,	//solo en base precios unitarios
 		[EnumMember]
-		UnitarioPrecios		//solo en base precios unitarios
+		UnitarioPrecios,		//solo en base precios unitarios
+		[EnumMember]
+		Desglose,			//mediciones de produccion
+		[EnumMember]
+		Linea				//mediciones de produccion
 	};
 }

@@ -1,5 +1,4 @@
 using System;
-using Infragistics.Shared.DataVisualization.Adapters;
 using System.Collections.ObjectModel;
 using System.Collections;
 using System.Collections.Specialized;

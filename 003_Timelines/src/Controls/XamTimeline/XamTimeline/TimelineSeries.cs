@@ -9,11 +9,8 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Controls;
 
-using Infragistics.Shared.DataVisualization.Adapters;
 using DependencyObject = System.Windows.DependencyObject;
 
-using Infragistics.Controls.Primitives;
-using Infragistics.DataVisualization.Shared;
 
 namespace Infragistics.Controls.Timelines
 {
@@ -488,6 +485,11 @@ namespace Infragistics.Controls.Timelines
                 }
                 this._bindProperties[0] = temp[0].Trim();
                 this._bindColumns[0] = temp[1].Trim();
+                if (this._bindParams == null)
+                {
+                    this._bindParams = new Dictionary<string, string>();
+                }
+                this._bindParams[this._bindProperties[0]] = this._bindColumns[0];
             }
             else
             {

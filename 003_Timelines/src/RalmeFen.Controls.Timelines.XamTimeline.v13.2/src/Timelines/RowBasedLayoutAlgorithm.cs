@@ -181,7 +181,7 @@ namespace Infragistics.Controls.Timelines
         private void SetRowPositioins(Rect window)
         {
             var rowCoords = new double[rowHeights.Count];
-            if (TitlesPanel.Position == TimeLineSeriesPosition.Top) 
+            if (TitlesPanel.Position == Position.TopOrLeft) 
             {
                 double y = 0;
                 for (int i = 0; i < rowHeights.Count; i++)

@@ -5,7 +5,6 @@ using System.Windows;
 using System.ComponentModel;
 using System.Windows.Controls;
 using Infragistics.Controls.Timelines;
-using Infragistics.Collections;
 using System.Windows.Data;
 using Infragistics.Controls.Timelines.AutomationPeers;
 using System.Windows.Automation.Peers;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Infragistics.Collections;
 using System.Collections;
 using Infragistics.Controls.Timelines.AutomationPeers;
 using System.Windows.Automation.Peers;

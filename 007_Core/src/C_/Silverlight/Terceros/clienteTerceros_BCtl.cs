@@ -1,8 +1,6 @@
 using System;
-using Zalvovex.Renrerix.Core.Contadores;
 using System.Runtime.Serialization;
 using NGenerics;
-using NGenerics.Extensions.Silverlight;
 using EvilAttributes;
 
 
@@ -313,9 +311,9 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// <returns></returns>
         public ClienteDireccionEntrega getDelegacionPredeterminada()
         {
-            if (this.i != null && this.i.Count > 0)
+            if (this.ClienteDireccionesEntrega != null && this.ClienteDireccionesEntrega.Count > 0)
             {
-                return this.i[0];
+                return this.ClienteDireccionesEntrega[0];
             }
 
             return null;
@@ -323,9 +321,9 @@ namespace Zalvovex.Renrerix.Core.Terceros
         }
         public ClienteDireccionEntrega getDelegacion(string codigoDireccion)
         {
-            if (this.i != null)
+            if (this.ClienteDireccionesEntrega != null)
             {
-                foreach (ClienteDireccionEntrega deleg in this.i)
+                foreach (ClienteDireccionEntrega deleg in this.ClienteDireccionesEntrega)
                 {
                     if (deleg.CodDireccion == codigoDireccion)
                     return deleg;

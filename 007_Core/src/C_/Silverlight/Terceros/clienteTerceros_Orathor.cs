@@ -1,8 +1,6 @@
 using System;
-using Zalvovex.Renrerix.Core.Contadores;
 using System.Runtime.Serialization;
 using EvilAttributes;
-using NGenerics.Extensions.Silverlight;
 
 
 

@@ -4,8 +4,6 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 using Zalvovex.Renrerix.Utils;
 using EvilAttributes;
-using NGenerics.Patterns.Visitor;
-using NGenerics.Patterns.ChainOfResponsability;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 {

@@ -5,8 +5,6 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 using Zalvovex.Renrerix.Utils;
 using EvilAttributes;
-using NGenerics.Patterns.Visitor;
-using NGenerics.Patterns.ChainOfResponsability;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using EvilAttributes;
 using NGenerics.DataStructures;
-using NGenerics.DataStructures.Mathematical;
 
 namespace Zalvovex.Renrerix.Core.Terceros
 {

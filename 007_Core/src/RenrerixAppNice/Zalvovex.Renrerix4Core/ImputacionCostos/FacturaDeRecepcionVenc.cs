@@ -3,11 +3,8 @@ using System.ServiceModel;
 using System.Runtime.Serialization;
 using Zalvovex.Renrerix.Utils;
 
-using Zalvovex.Renrerix.Core.BusinessObjects;
-using Zalvovex.Renrerix.Core.Xpo;
-using Zalvovex.Renrerix.Core.Common;
+using EvilAttributes;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
-using Zalvovex.Renrerix.Core.ImputacionCostos.Exceptions;
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos
 {

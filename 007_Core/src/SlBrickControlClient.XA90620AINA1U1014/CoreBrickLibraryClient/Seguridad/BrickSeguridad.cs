@@ -2,7 +2,6 @@ namespace Zalvovex.Renrerix.Core.Seguridad
 {
     using System.Runtime.Serialization;
     using System.ServiceModel;
-    using Zalvovex.Renrerix.Core.Base;
     using Zalvovex.Renrerix.Utils;
     
 

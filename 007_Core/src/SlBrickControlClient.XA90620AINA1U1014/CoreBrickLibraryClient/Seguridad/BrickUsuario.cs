@@ -2,7 +2,6 @@
     using System;
     using System.Runtime.Serialization;
     using System.ServiceModel;
-    using Zalvovex.Renrerix.Core.Base;
     using Zalvovex.Renrerix.Utils;
     #endregion
     #region Namespace Declaration
@@ -14,7 +13,7 @@
     /// Usuario es un sujeto que interactúa con el negocio.
     /// </summary>
     [DataContract(Name = "User", Namespace = "Core")]
-    public class Usuario : Zalvovex.Renrerix.Core.Base.BusinessObject
+    public class Usuario : Zalvovex.Renrerix.Core.BusinessObject
     {
         # region Miembros
         protected string codigo;
@@ -287,7 +286,6 @@ namespace Zalvovex.Renrerix.Core.Seguridad
     using System;
     using System.Runtime.Serialization;
     using System.ServiceModel;
-    using Zalvovex.Renrerix.Core.Base;
     using Zalvovex.Renrerix.Utils;
     
 

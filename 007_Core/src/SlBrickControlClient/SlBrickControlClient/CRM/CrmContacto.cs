@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Reflection;
 using EvilAttributes;
-using Zalvovex.Renrerix.BusinessLib;
 using System.Linq.Expressions;
 
 namespace Zalvovex.Renrerix.Core.CRM

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Reflection;
 using EvilAttributes;
-using Zalvovex.Renrerix.BusinessLib;
-using Zalvovex.Renrerix.Core.Util;
 using System.Linq.Expressions;
 using System.Windows;
 

@@ -2,11 +2,8 @@ namespace Zalvovex.Renrerix.Core.CRM
 {        
     using System;
     using Zalvovex.Renrerix.Core.CRM;
-    using ArticleVip.Business;
-    using ArticleVip.General;
     using System.ServiceModel;
     using System.Runtime.Serialization;
-    using BL = GenMeth.Base.BusinessLogicLayer.Commands;
     
         
     [DataContract]   

@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.Renrerix.Core.TablasBasicas;
-using Zalvovex.Renrerix.Core.ControlStock;
 using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using Zalvovex.Renrerix.Utils;
-using EvilAttributes = Evil;
+using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra
 {

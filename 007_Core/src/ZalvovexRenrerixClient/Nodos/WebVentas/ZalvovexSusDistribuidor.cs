@@ -3,7 +3,6 @@ using System.Windows;
 using System.ServiceModel;
 using System.Runtime.Serialization;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.General;
 using Zalvovex.Renrerix.Utils;
 using EvilAttributes;
 

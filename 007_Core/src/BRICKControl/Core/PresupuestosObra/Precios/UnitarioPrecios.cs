@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using NatUtil;
 using System.Runtime.Serialization;
 using EvilAttributes;
 using NGenerics.DataStructures.General;

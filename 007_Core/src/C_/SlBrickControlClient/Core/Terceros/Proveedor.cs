@@ -1,6 +1,5 @@
 using System;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Articulos;
 using System.Runtime.Serialization;
 
 namespace Zalvovex.Renrerix.Core.Terceros

@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using NGenerics.Extensions;
-using NGenerics.DataStructures.Trees;
 using Zalvovex.Renrerix.Utils;
 namespace Zalvovex.Renrerix.Core.Almacenes
 {

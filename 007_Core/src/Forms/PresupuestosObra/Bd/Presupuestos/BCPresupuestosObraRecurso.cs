@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Zalvovex.Renrerix.Core.Config;
-using Zalvovex.Renrerix.DataModel;
 using Zalvovex.Renrerix.Utils;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos

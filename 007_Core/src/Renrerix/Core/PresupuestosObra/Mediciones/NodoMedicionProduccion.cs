@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using EvilAttributes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Utils;
+using MidpointRounding = Zalvovex.Renrerix.Utils.MidpointRounding;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 {

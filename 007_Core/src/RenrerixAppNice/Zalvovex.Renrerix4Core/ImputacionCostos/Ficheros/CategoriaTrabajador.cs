@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.Runtime.Serialization;
 
-using Zalvovex.Renrerix.Core.BusinessObjects;
-using Zalvovex.Renrerix.Core.Xpo;
-using Zalvovex.Renrerix.Core.Serialization;
+using EvilAttributes;
 
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Zalvovex.Renrerix.Core.BusinessObjects;
+using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros
 {

@@ -1,4 +1,4 @@
-using Zalvovex.Renrerix.Core.BusinessObjects;
+using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros
 {

@@ -2,8 +2,7 @@ using System;
 using System.ServiceModel;
 using System.Runtime.Serialization;
 
-using Zalvovex.Renrerix.Core.BusinessObjects;
-using Zalvovex.Renrerix.Core.Xpo;
+using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using EvilAttributes;
-using Zalvovex.Interface;
-using NGenerics.Patterns.StatePattern;
-using NGenerics.Extensions;
 
 namespace Zalvovex.Renrerix.Core.Facturacion
 {

@@ -1,7 +1,6 @@
 #region
 
 using EvilAttributes;
-using Zalvovex.Renrerix.Core.DataBaseManager;
 
 #endregion
 

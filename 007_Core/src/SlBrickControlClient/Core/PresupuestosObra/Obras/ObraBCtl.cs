@@ -5,14 +5,8 @@ using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Windows;
 using EvilAttributes;
-using BrickControlClient;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Partners;
-using Zalvovex.Renrerix.Core.PresupuestosObra.General;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Tarifas;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.Renrerix.Utils.ValidationAttributes;
-using Zalvovex.Renrerix.ServicesClientArea.ReporterNFX.Services;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras
 {

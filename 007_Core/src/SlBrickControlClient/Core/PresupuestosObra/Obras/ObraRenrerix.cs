@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using EvilAttributes;
-using BrickControlClient;
 using Zalvovex.Renrerix.Utils;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras

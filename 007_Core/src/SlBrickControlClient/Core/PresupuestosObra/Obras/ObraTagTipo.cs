@@ -1,9 +1,7 @@
 using System;
 using System.Runtime.Serialization;
-using Zalvovex.Renrerix.Core.PresupuestosObra.General;
 
 using EvilAttributes;
-using BrickControlClient;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras
 {

@@ -3,7 +3,6 @@ using EvilAttributes;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 {
-    using OradbWeb.BusinessComponent;
     using Utils;
 
    [System.Runtime.Serialization.DataContractAttribute(Name="ProjectCertification", Namespace="Core")]

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Zalvovex.Renrerix.Core.General;
 
 namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
 {

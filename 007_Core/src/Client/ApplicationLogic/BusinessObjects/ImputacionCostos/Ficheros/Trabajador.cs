@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using EvilAttributes;
-using Zalvovex.Renrerix.ApplicationLogic.Enums;
-using Zalvovex.Renrerix.ApplicationLogic.Globals;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Utils;
 

@@ -1,10 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Base;
 using Zalvovex.Renrerix.Core.Promotora;
-using Zalvovex.Renrerix.Core.Sysadmin;
-using Zalvovex.Renrerix.Core.Variado;
 using System.ServiceModel;
 
 namespace Zalvovex.ClientAccess.ServiceContracts

@@ -8,7 +8,6 @@ using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Utils;
 
-using NGenerics.DataStructures.Trees;
 using Core = Zalvovex.Renrerix.Core;
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos

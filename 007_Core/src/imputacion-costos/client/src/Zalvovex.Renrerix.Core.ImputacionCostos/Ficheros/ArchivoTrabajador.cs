@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using ObveRio.CAF.Debug;
-using ObveRio.CAF.Utils;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 
 namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros

@@ -1,6 +1,5 @@
 using System;
 
-using Zalvovex.ORMLib.Renrerix;
 
 using EvilAttributes;
 using System.Runtime.Serialization;

@@ -7,7 +7,12 @@ namespace Zalvovex.Renrerix.Core
     MarkedForDeletion, 
     Deleted, 
     Modified,
-    Dummy
+    Dummy,
+    // the same states under the names the presentation layer (SolnoRen) uses
+    Added = New,
+    Updated = Modified,
+    Removed = Deleted,
+    Discarded = MarkedForDeletion
   }
   
 }

@@ -8,5 +8,15 @@ namespace Zalvovex.Renrerix.Core
         Error = 3,
         Busy = 4,
         Warning = 5,
+        // the same states under the names the presentation layer (SolnoRen) uses
+        Unchanged = None,
+        Normal = None,
+        Untouched = None,
+        Modified = Edit,
+        Added = New,
+        InValid = Error,
+        BrokenRules = Error,
+        InProcess = Busy,
+        BrokenRulesModified = Warning,
     }
 }

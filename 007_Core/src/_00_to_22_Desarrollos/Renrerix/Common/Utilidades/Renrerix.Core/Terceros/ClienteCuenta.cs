@@ -2,7 +2,6 @@ using System;
 using System.ServiceModel;
 using EvilAttributes;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.ConfiguracionSistema;
 using System.Runtime.Serialization;
 
 namespace Zalvovex.Renrerix.Core.Terceros

@@ -1,6 +1,5 @@
 using System;
 using Zalvovex.Renrerix.Utils;
-using NGenerics.Patterns.DataMapper;
 using System.Runtime.Serialization;
 
 namespace Zalvovex.Renrerix.Core.WebBrickPoints
