@@ -277,7 +277,7 @@ namespace Infragistics.Controls.Maps
 					this.WindowCenter = this.Map.WindowCenter;
 					this.Map.WindowCenter = matrix.GetInverse().Transform(e.GetPosition(RootCanvas));
 					e.Handled = true;
-					focussedElement = FocusManager.GetFocusedElement() as Control;
+					focussedElement = Keyboard.FocusedElement as Control;
 					this.Focus();
 
 					VisualStateManager.GoToState(this, PanningState, true);

@@ -13,9 +13,16 @@ namespace Infragistics
 
 		public event EventHandler CanExecuteChanged;
 
-		public abstract bool CanExecute(object parameter);
+		/// <summary>Whether the command can execute; a command that does not know the parameter (its target) cannot.</summary>
+		public virtual bool CanExecute(object parameter)
+		{
+			return false;
+		}
 
-		public abstract void Execute(object parameter);
+		/// <summary>Executes the command; derived commands act on their target and then call the base.</summary>
+		public virtual void Execute(object parameter)
+		{
+		}
 
 		/// <summary>Raises <see cref="CanExecuteChanged"/>.</summary>
 		public void RaiseCanExecuteChanged()

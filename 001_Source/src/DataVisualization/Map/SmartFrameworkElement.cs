@@ -1,5 +1,5 @@
 using System.Windows;
-using Infragistics.Controls.Primitives;
+// using Infragistics.Controls.Primitives; (nothing of it is used, and no assembly of this build holds it)
 using System.Windows.Controls;
 using System.Windows.Media;
 

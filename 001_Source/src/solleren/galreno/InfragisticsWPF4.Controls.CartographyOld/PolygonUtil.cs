@@ -13,10 +13,10 @@ namespace Infragistics.Controls.Maps
 			if (points == null)
 				return false;
 
-			// the sides of a polygon should consist of at least 4 points.
+			// a polygon needs at least 3 points (the shapefile reader drops a ring's repeated closing point).
 
 			int count = points.Count;
-			if (count < 4)
+			if (count < 3)
 				return false;
 
 			bool result = false;

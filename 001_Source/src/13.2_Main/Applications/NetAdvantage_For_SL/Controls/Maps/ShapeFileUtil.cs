@@ -192,14 +192,14 @@ namespace Infragistics.Controls.Maps
                     switch (entry.Type)
                     {
                         case XBaseDataType.Number:
-                            if (Double.TryParse(value, out doubleParseResult) == true)
+                            if (Double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out doubleParseResult) == true)
                             {
                                 row.Attributes.Add(new KeyValuePair<string, object>(entry.Name, doubleParseResult));
                             }
                             break;
 
                         case XBaseDataType.FloatingPoint:
-                            if (float.TryParse(value, out floatParseResult) == true)
+                            if (float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out floatParseResult) == true)
                             {
                                 row.Attributes.Add(new KeyValuePair<string, object>(entry.Name, floatParseResult));
                             }
@@ -210,7 +210,7 @@ namespace Infragistics.Controls.Maps
                             break;
 
                         case XBaseDataType.Date:
-                            if (DateTime.TryParse(value, out dateParseResult) == true)
+                            if (DateTime.TryParseExact(value, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateParseResult) == true)
                             {
                                 row.Attributes.Add(new KeyValuePair<string, object>(entry.Name, dateParseResult));
                             }

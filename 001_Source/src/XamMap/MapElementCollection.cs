@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace Infragistics.Controls.Maps
+{
+	/// <summary>
+	/// The elements of a <see cref="MapLayer"/>.
+	/// </summary>
+	public class MapElementCollection : ObservableCollection<MapElement>
+	{
+	}
+}

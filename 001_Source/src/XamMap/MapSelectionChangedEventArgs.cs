@@ -1,0 +1,11 @@
+using System;
+
+namespace Infragistics.Controls.Maps
+{
+	/// <summary>
+	/// Arguments of a map's selection change.
+	/// </summary>
+	public class MapSelectionChangedEventArgs : EventArgs
+	{
+	}
+}
