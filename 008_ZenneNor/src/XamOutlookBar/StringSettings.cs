@@ -51,7 +51,50 @@ namespace Infragistics.Controls.Menus
     /// </summary>
     public static readonly DependencyProperty ShowMoreButtonsToolTipProperty = DependencyProperty.Register("ShowMoreButtonsToolTip", typeof(string), typeof(StringSettings),
             new PropertyMetadata(OnShowMoreButtonsToolTipChanged));
+
+    /// <summary>
+    /// Identifies the <see cref="MinimizeButtonExpandTooltip"/> dependency property.
+    /// </summary>
+    public static readonly DependencyProperty MinimizeButtonExpandTooltipProperty = DependencyProperty.Register("MinimizeButtonExpandTooltip", typeof(string), typeof(StringSettings),
+            new PropertyMetadata(null));
+
+    /// <summary>
+    /// Identifies the <see cref="MinimizeButtonMinimizeTooltip"/> dependency property.
+    /// </summary>
+    public static readonly DependencyProperty MinimizeButtonMinimizeTooltipProperty = DependencyProperty.Register("MinimizeButtonMinimizeTooltip", typeof(string), typeof(StringSettings),
+            new PropertyMetadata(null));
+
+    /// <summary>
+    /// Identifies the <see cref="NavigationPaneMinimizedText"/> dependency property.
+    /// </summary>
+    public static readonly DependencyProperty NavigationPaneMinimizedTextProperty = DependencyProperty.Register("NavigationPaneMinimizedText", typeof(string), typeof(StringSettings),
+            new PropertyMetadata(null));
+
+    /// <summary>
+    /// Identifies the <see cref="NavigationPaneMinimizedTooltip"/> dependency property.
+    /// </summary>
+    public static readonly DependencyProperty NavigationPaneMinimizedTooltipProperty = DependencyProperty.Register("NavigationPaneMinimizedTooltip", typeof(string), typeof(StringSettings),
+            new PropertyMetadata(null));
     #endregion //DependencyProperties
+
+    #region Constructor
+    /// <summary>
+    /// Initializes a new instance of the <see cref="StringSettings"/> class with the texts of the string resources.
+    /// </summary>
+    public StringSettings()
+    {
+        CollapseNavigationPanelToolTip = GetString("CollapseNavigationPanelToolTip");
+        ExpandNavigationPanelToolTip = GetString("ExpandNavigationPanelToolTip");
+        MinimizeButtonExpandTooltip = GetString("MinimizeButtonExpandTooltip");
+        MinimizeButtonMinimizeTooltip = GetString("MinimizeButtonMinimizeTooltip");
+        NavigationOptionsToolTip = GetString("NavigationOptionsToolTip");
+        NavigationOptionsWindowTitle = GetString("NavigationOptionsWindowTitle");
+        NavigationPaneMinimizedText = GetString("NavigationPaneMinimizedText");
+        NavigationPaneMinimizedTooltip = GetString("NavigationPaneMinimizedTooltip");
+        ShowFewerButtonsToolTip = GetString("ShowFewerButtonsToolTip");
+        ShowMoreButtonsToolTip = GetString("ShowMoreButtonsToolTip");
+    }
+    #endregion //Constructor
 
     #region Properties
 
@@ -136,11 +179,65 @@ namespace Infragistics.Controls.Menus
     }
     #endregion //ShowMoreButtonsToolTip
 
+    #region MinimizeButtonExpandTooltip
+    /// <summary>
+    /// Gets or sets the tooltip of the minimize button while the navigation pane is minimized.
+    /// </summary>
+    public string MinimizeButtonExpandTooltip
+    {
+        get { return (string)GetValue(MinimizeButtonExpandTooltipProperty); }
+        set { SetValue(MinimizeButtonExpandTooltipProperty, value); }
+    }
+    #endregion //MinimizeButtonExpandTooltip
+
+    #region MinimizeButtonMinimizeTooltip
+    /// <summary>
+    /// Gets or sets the tooltip of the minimize button while the navigation pane is expanded.
+    /// </summary>
+    public string MinimizeButtonMinimizeTooltip
+    {
+        get { return (string)GetValue(MinimizeButtonMinimizeTooltipProperty); }
+        set { SetValue(MinimizeButtonMinimizeTooltipProperty, value); }
+    }
+    #endregion //MinimizeButtonMinimizeTooltip
+
+    #region NavigationPaneMinimizedText
+    /// <summary>
+    /// Gets or sets the text shown down the minimized navigation pane.
+    /// </summary>
+    public string NavigationPaneMinimizedText
+    {
+        get { return (string)GetValue(NavigationPaneMinimizedTextProperty); }
+        set { SetValue(NavigationPaneMinimizedTextProperty, value); }
+    }
+    #endregion //NavigationPaneMinimizedText
+
+    #region NavigationPaneMinimizedTooltip
+    /// <summary>
+    /// Gets or sets the tooltip of the minimized navigation pane.
+    /// </summary>
+    public string NavigationPaneMinimizedTooltip
+    {
+        get { return (string)GetValue(NavigationPaneMinimizedTooltipProperty); }
+        set { SetValue(NavigationPaneMinimizedTooltipProperty, value); }
+    }
+    #endregion //NavigationPaneMinimizedTooltip
+
 
     #endregion //Public
 
 
     #endregion //Properties
+
+    #region GetString
+    /// <summary>
+    /// Returns the localized string of the given name (see <see cref="XamOutlookBar.RegisterResources"/>).
+    /// </summary>
+    public static string GetString(string name)
+    {
+        return SR.GetString(name);
+    }
+    #endregion //GetString
 
     }// class StringSettings 
 }

@@ -1113,12 +1113,12 @@ namespace Infragistics.Controls.Menus
 
     	private void DialogWindow_Moving(object sender, MovingEventArgs e)
     	{
-    		if (Application.Current.RootVisual != null)
+    		if (Application.Current.MainWindow != null)
     		{
     			var dialog = sender as XamDialogWindow;
     			var dialogBounds = new Rect(dialog.Left, dialog.Top, dialog.ActualWidth, dialog.ActualHeight);
 
-    			var appBounds = new Rect(new Point(0, 0), Application.Current.RootVisual.RenderSize);
+    			var appBounds = new Rect(new Point(0, 0), Application.Current.MainWindow.RenderSize);
     			appBounds.Intersect(dialogBounds);
 
     			if (appBounds.Width < dialogBounds.Width || appBounds.Height < dialogBounds.Height)

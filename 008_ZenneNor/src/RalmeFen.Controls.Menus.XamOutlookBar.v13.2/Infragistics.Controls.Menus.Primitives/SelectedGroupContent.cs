@@ -335,10 +335,10 @@ namespace Infragistics.Controls.Menus.Primitives
 
 		private void PopupShowSelectedGroupContent_Closed(object sender, EventArgs e)
 		{
-			if (Application.Current.RootVisual != null)
+			if (Application.Current.MainWindow != null)
 			{
-				Application.Current.RootVisual.RemoveHandler(UIElement.MouseLeftButtonDownEvent, (MouseButtonEventHandler)RootVisual_MouseLeftButtonDown);
-				Application.Current.RootVisual.RemoveHandler(UIElement.MouseLeftButtonUpEvent, (MouseButtonEventHandler)RootVisual_MouseLeftButtonUp);
+				Application.Current.MainWindow.RemoveHandler(UIElement.MouseLeftButtonDownEvent, (MouseButtonEventHandler)RootVisual_MouseLeftButtonDown);
+				Application.Current.MainWindow.RemoveHandler(UIElement.MouseLeftButtonUpEvent, (MouseButtonEventHandler)RootVisual_MouseLeftButtonUp);
 			}
 
 			if (this.OutlookBar != null)
@@ -353,10 +353,10 @@ namespace Infragistics.Controls.Menus.Primitives
 		{
 
 			// hook in to root visual events to detect clicks outside of the popup
-			if (Application.Current.RootVisual != null)
+			if (Application.Current.MainWindow != null)
 			{
-				Application.Current.RootVisual.AddHandler(UIElement.MouseLeftButtonDownEvent, (MouseButtonEventHandler)RootVisual_MouseLeftButtonDown, true);
-				Application.Current.RootVisual.AddHandler(UIElement.MouseLeftButtonUpEvent, (MouseButtonEventHandler)RootVisual_MouseLeftButtonUp, true);
+				Application.Current.MainWindow.AddHandler(UIElement.MouseLeftButtonDownEvent, (MouseButtonEventHandler)RootVisual_MouseLeftButtonDown, true);
+				Application.Current.MainWindow.AddHandler(UIElement.MouseLeftButtonUpEvent, (MouseButtonEventHandler)RootVisual_MouseLeftButtonUp, true);
 			}
 
 			XamOutlookBar bar = this.OutlookBar;
@@ -418,7 +418,7 @@ namespace Infragistics.Controls.Menus.Primitives
 			if (PopupIsOpen)
 			{
 				// check if the currently focused element is a child of the show selected group content control
-				DependencyObject origSourceObject = FocusManager.GetFocusedElement() as DependencyObject;
+				DependencyObject origSourceObject = Keyboard.FocusedElement as DependencyObject;
 
 				while (origSourceObject != null)
 				{
@@ -529,7 +529,7 @@ namespace Infragistics.Controls.Menus.Primitives
 		{
 			if (PopupIsOpen)
 			{
-				DependencyObject childItem = FocusManager.GetFocusedElement() as DependencyObject;
+				DependencyObject childItem = Keyboard.FocusedElement as DependencyObject;
 				DependencyObject lastChildItem = null;
 
 				while (childItem != null)

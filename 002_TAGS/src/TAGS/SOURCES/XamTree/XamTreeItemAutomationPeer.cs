@@ -10,7 +10,7 @@ using System.ComponentModel;
 
 namespace Infragistics.AutomationPeers
 {
-	public class XamTreeItemAutomationPeer : ItemsControlAutomationPeer, ISelectionItemProvider, IScrollItemProvider, IExpandCollapseProvider
+	public class XamTreeItemAutomationPeer : FrameworkElementAutomationPeer, ISelectionItemProvider, IScrollItemProvider, IExpandCollapseProvider
 	{
 		#region Constructor
 		public XamTreeItemAutomationPeer(XamTreeItem owner)

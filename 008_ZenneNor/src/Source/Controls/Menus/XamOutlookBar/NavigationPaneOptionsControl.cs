@@ -13,7 +13,7 @@ using System.Windows.Input;
 
 using Infragistics.Controls.Interactions;
 using Infragistics.Controls.Menus;
-using Infragistics.ComponentModel;
+// using Infragistics.ComponentModel; (nothing here uses it, and no assembly holds that namespace)
 using Infragistics.Controls;
 using Infragistics.Controls.Menus.Primitives;
 
@@ -92,7 +92,7 @@ namespace Infragistics.Controls.Menus.Primitives
 		/// <param name="e">Object tha provides infromation about event data.</param>
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
-			var obj = FocusManager.GetFocusedElement();
+			var obj = Keyboard.FocusedElement;
 
 			if (e.Key == Key.Enter && obj is ListBoxItem)
 			{
@@ -282,7 +282,7 @@ namespace Infragistics.Controls.Menus.Primitives
 		// SelectionChanged event was raisedwhen mouse clicked/space key is down on same list item. Check for this condition or click that finishes on a different list item than clicked on.
 		void ListBox_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
-			var focusedElement = FocusManager.GetFocusedElement();
+			var focusedElement = Keyboard.FocusedElement;
 
 			// Handling double clicking.
 			if (this._focusedListItem == focusedElement)
@@ -319,7 +319,7 @@ namespace Infragistics.Controls.Menus.Primitives
 		#region ListBox_KeyDown
 		void ListBox_KeyDown(object sender, KeyEventArgs e)
 		{
-			var obj = FocusManager.GetFocusedElement();
+			var obj = Keyboard.FocusedElement;
 			
 			if (e.Key == Key.Space && obj is ListBoxItem)
 			{
@@ -336,7 +336,7 @@ namespace Infragistics.Controls.Menus.Primitives
 		#region ChangeIsSelected
 		private void ChangeIsSelected()
 		{
-			var obj = FocusManager.GetFocusedElement();
+			var obj = Keyboard.FocusedElement;
 			var doubleclickedItem = obj as ListBoxItem;
 			var outlookBarGroupProxyItem = doubleclickedItem.Content as OutlookBarGroupProxy;
 						

@@ -7,7 +7,7 @@ using System.Windows.Automation.Provider;
 
 namespace Infragistics.AutomationPeers
 {
-    public class XamTreeAutomationPeer : ItemsControlAutomationPeer, ISelectionProvider
+    public class XamTreeAutomationPeer : FrameworkElementAutomationPeer, ISelectionProvider
     {
         public XamTreeAutomationPeer(Infragistics.Controls.Menus.XamTree owner)
             : base(owner)
