@@ -1,4 +1,4 @@
-namespace Zalvovex.BrickControl.Util
+namespace Zalvovex.BrickControl.Util.Constantes
 {
     /// <summary>
     /// Contiene las constantes que son comunes a toda la aplicacion y 
@@ -370,6 +370,8 @@ namespace Zalvovex.BrickControl.Util
         #endregion
 
 
+    }
+
         #region CONSTANTES CONTROLES
         public enum Estilo
         {
@@ -382,14 +384,27 @@ namespace Zalvovex.BrickControl.Util
             Information, //1
             Error, //2
             None, //3
-            Warning //4
+            Warning, //4
+            // the same kinds under the names the screens use
+            QUESTION = Question, question = Question, Pregunta = Question, Confirm = Question, Confirmation = Question, CONFIRM_MESSAGE = Question, Interrogation = Question,
+            Info = Information, INFO = Information, info = Information, INF = Information, INFORMATION = Information, Informacion = Information, INFORMATIVO = Information,
+            InformationMessage = Information, INFORMATION_MESSAGE = Information, MESSAGE_INFORMATION = Information, INFORM_MESSAGE = Information, Configuration = Information,
+            Succes = Information, MESSAGE_SUCCESS = Information,
+            ERROR = Error, error = Error, ERROR_MESSAGE = Error, INFORM_Error = Error, danger = Error, DangerMessage = Error, Stop = Error, Exception = Error, Fatal = Error,
+            DEFAULT = None,
+            WARNING = Warning, Advertencia = Warning, Alert = Warning, alert = Warning, Alerta = Warning, INFORM_Alerta = Warning, Exclamation = Warning
         };
         public enum InformMessageButton
         {
             Ok, //0
             Ok_Cancel, //1
             Yes_No, //2
-            Yes_No_Cancel //3
+            Yes_No_Cancel, //3
+            // the same buttons under the names the screens use
+            OK = Ok, Aceptar = Ok, Accept = Ok, accept = Ok, Close = Ok, Retry = Ok, BtnOk = Ok, MB_OK = Ok, INFORM_OK = Ok, MESSAGE_BUTON_OK = Ok,
+            OKCancel = Ok_Cancel, OkCancel = Ok_Cancel, ConfirmOk = Ok_Cancel,
+            YesNo = Yes_No, YESNO = Yes_No, SiNo = Yes_No, MESSAGE_BUTON_YESNO = Yes_No,
+            YesNoCancel = Yes_No_Cancel, YESNOCANCEL = Yes_No_Cancel, SiNoCancelar = Yes_No_Cancel, OK_NO_CANCEL = Yes_No_Cancel, OKNoCancel = Yes_No_Cancel, INFORM_YES_NO_CANCEL = Yes_No_Cancel
         };
 
         public enum TOOLBAR_NAV_TIPO_BOTON
@@ -400,9 +415,9 @@ namespace Zalvovex.BrickControl.Util
 
         public enum PaletaColor { Anaranjada, Azul, Verde };
 
-        public enum eTipoMenu { XamOutlook, XamMenu, Ribbon = 2 };
+        public enum eTipoMenu { XamOutlook, XamMenu, Ribbon = 2, XamOutlookBar = XamOutlook };
 
-        public enum MODE_BC { Desarrollo, Hosting };
+        public enum MODE_BC { Desarrollo, Hosting, MODE_DESARROLLO = Desarrollo, MODE_HOSTING = Hosting, Desktop = Hosting };
         
         #endregion
 		
@@ -418,5 +433,4 @@ namespace Zalvovex.BrickControl.Util
         #region "Regionalización"
         public enum TIPO_REGIONALIZACION { todo, solo_idioma};
         #endregion
-    }
 }

@@ -1,20 +1,12 @@
 using System;
-using System.Json;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Zalvovex.EvleDor.WCFClient.ServiceAccess;
-using ReportesBusiness;
-using ReportesBusiness.Business;
-using ReportesPresentation.MenuPrincipal;
-using ReportesPresentation.Util;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.TransitionEffects;
-using ReportesPresentation.Controls;
-using CA.Lider.Module.ConfiguracionBC.Presentation.Util;
 
-namespace Zalvovex.EvleDor.Presentation.Util {
+namespace Zalvovex.BrickControl.Presentation.Util {
     public static class CookiesHelper {
 
         public const string ACCESS_DATA_COOKIE = "evledor-access";

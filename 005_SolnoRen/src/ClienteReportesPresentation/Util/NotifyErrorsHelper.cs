@@ -1,17 +1,13 @@
 using System;
 using System.Text;
-using Zalvovex.EvleDor.Forms.Util;
-using Zalvovex.EvleDor.WCFClient.ServiceAccess;
-using ReportesPresentation.Busquedas;
-using ReportesBusiness;
+using static Zalvovex.EvleDor.WCFClient.ServiceAccess;
 using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Zalvovex.WCFClientCommons;
 using WCFEvleDorServices;
-using CA.Lider.Module.ConfiguracionBC.Presentation.Util;
 
-namespace Zalvovex.EvleDor.Presentation.Util {
+namespace Zalvovex.BrickControl.Presentation.Util {
     /// <summary>
     /// Clase que contiene un método que envía una excepción al servicio a través de WCF
     /// </summary>

@@ -5,7 +5,6 @@ using System.Xml;
 using System.Windows.Resources;
 using System.Windows;
 using System.Xml.Linq;
-using Zalvovex.BrickControl.Presentation.Utility;
 
 namespace Zalvovex.BrickControl.Presentation.Mensajes
 {

@@ -9,14 +9,14 @@ using System.Windows.Input;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Grids.Primitives;
 using Infragistics.DragDrop;
-using Zalvovex.EvleDor.Presentation.GridManager.Pagination;
-using Zalvovex.EvleDor.Presentation.Util;
+using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
+using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.EvleDor.Presentation.Controls;
+using Zalvovex.BrickControl.Presentation.Controls;
 using System.Windows.Threading;
 using Infragistics.Collections;
 
-namespace Zalvovex.EvleDor.Presentation.GridManager {
+namespace Zalvovex.BrickControl.Presentation.GridManager {
     public partial class GridManager {
         public void RemoveSubscriptions() {
             this.ConfirmDone = null;

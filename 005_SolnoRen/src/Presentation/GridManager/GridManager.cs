@@ -9,13 +9,8 @@ using System.Windows.Markup;
 using Infragistics;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Grids.Primitives;
-using Zalvovex.BrickControl.Contracts;
-using Zalvovex.BrickControl.Controls.Model;
-using Zalvovex.BrickControl.Presentation.Validation;
 using Zalvovex.BrickControl.Silverlight;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Metadata;
-using Zalvovex.Renrerix.Core.Validation;
 namespace Zalvovex.BrickControl.Presentation.GridManager
 {
     public partial class GridManager

@@ -2,7 +2,7 @@ using SlBrickControl.Imagenes;
 using Utility;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
@@ -24,7 +24,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Zalvovex.Renrerix.Core.Exceptions;
 using ClientEventArgs = Zalvovex.WCFClientCommons.ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas

@@ -1,7 +1,7 @@
 using System;
-using Zalvovex.EvleDor.Silverlight.MenuPrincipal.Manager;
+using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 
-namespace Zalvovex.EvleDor.Presentation.Util {
+namespace Zalvovex.BrickControl.Presentation.Util {
     /// <summary>
     /// Singleton Pantalla.
     /// </summary>

@@ -6,7 +6,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Infragistics.Controls.Menus;             
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.Renrerix.Utils.Metadata;
 using Zalvovex.Renrerix.Utils.WCF;
 
 namespace Zalvovex.BrickControl.Presentation.Util

@@ -2,11 +2,11 @@ using System;
 using System.Text;
 using Infragistics.Controls.Layouts;
 using System.Windows;
-using Zalvovex.EvleDor.Presentation.Controls;
+using Zalvovex.BrickControl.Presentation.Controls;
 using System.Windows.Controls;
 using System.Windows.Markup;
 
-namespace Zalvovex.EvleDor.Presentation.Util {
+namespace Zalvovex.BrickControl.Presentation.Util {
     public class ZalvovexContentPane : ContentPane {
         
         public ZalvovexContentPane() {
@@ -35,7 +35,7 @@ namespace Zalvovex.EvleDor.Presentation.Util {
             xml.AppendLine("	</TextBlock>");
             xml.AppendLine("</DataTemplate>");
 
-            return (DataTemplate)XamlReader.Load(xml.ToString());
+            return (DataTemplate)XamlReader.Parse(xml.ToString());
         }
 
         private string rmvSpecialChars(string text) {

@@ -5,14 +5,12 @@ using System.Windows.Controls;
 using Infragistics;
 using Infragistics.Controls.Grids;
 using System.Windows;
-using Zalvovex.BrickControl.Util.Filter;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Util;
 using Infragistics.Controls.Grids.Primitives; 
 using System.Collections;
 using Zalvovex.BrickControl.Presentation.Controls;
 
-using Zalvovex.BrickControl.Silverlight.BusinessObjects;
 using Zalvovex.WCFClientCommons;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
@@ -21,7 +19,6 @@ using System.Windows.Input;
 using Zalvovex.ClientAccess.ServiceContracts;
 
 using Zalvovex.Renrerix.Utils.WCF;
-using Zalvovex.Renrerix.Utils.Exceptions;
 using Zalvovex.ClientAccess;
 using Zalvovex.BrickControl.Presentation.Util;
 

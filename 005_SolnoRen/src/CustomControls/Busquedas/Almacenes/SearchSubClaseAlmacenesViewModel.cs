@@ -8,9 +8,7 @@ using System.Windows.Input;
 using System.ComponentModel;
 
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.GridManager.Fields;
-using Zalvovex.BrickControl.Util.BindingWrite.Silverlight;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.WCFClientCommons;

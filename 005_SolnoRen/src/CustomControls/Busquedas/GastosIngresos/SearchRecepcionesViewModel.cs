@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zalvovex.BrickControl.Entities.ImputacionCostos.Transacciones;
-using Zalvovex.BrickControl.Entities.ImputacionCostos.Configuracion;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.ImputacionCostos.Transacciones;
-using Zalvovex.Renrerix.Core.ImputacionCostos.Configuracion;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.Log;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using Zalvovex.WCFClientCommons;

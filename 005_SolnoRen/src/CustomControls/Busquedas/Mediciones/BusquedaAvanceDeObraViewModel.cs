@@ -6,15 +6,12 @@ using System.Windows.Media.Animation;
 using System.ServiceModel;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.Vistas.Interfaces;
 using System.Windows.Threading;
 using Utility;
-using Shared.Properties;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.BrickControl.Common;
 using Zalvovex.BrickControl.Presentation.GridManager;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas

@@ -6,17 +6,12 @@ using System.Windows.Media.Animation;
 using System.ServiceModel;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.Vistas.Interfaces;
 using System.Windows.Threading;
-using Zalvovex.ServiceContracts.ICaja.QueryCenter;
 using Utility;
-using Shared.Properties;
-using Zalvovex.BrickControl.Common;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.BrickControl.Modulos.ICaja.QueryCenter;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Util;
 

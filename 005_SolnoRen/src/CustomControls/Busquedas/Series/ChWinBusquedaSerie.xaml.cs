@@ -8,18 +8,12 @@ using Utility;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using SlBrickControl;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.Entities;
-using Zalvovex.BrickControl.Presentation.Service;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.Busquedas.Empresas;
-using Zalvovex.BrickControl.Presentation.Chart;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Presentation.Excel;
-using Zalvovex.BrickControl.Presentation.Util.VariablesGlobales;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas
 {

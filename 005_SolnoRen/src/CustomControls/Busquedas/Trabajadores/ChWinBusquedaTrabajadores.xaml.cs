@@ -7,11 +7,9 @@ using System.Windows.Media.Animation;
 using Utility;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.Presentation.Service;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.Busquedas.Empresas;
 using SlBrickControl.GridManager;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas

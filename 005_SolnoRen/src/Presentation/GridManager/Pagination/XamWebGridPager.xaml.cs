@@ -4,7 +4,7 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 
-namespace Zalvovex.EvleDor.Presentation.GridManager.Pagination {
+namespace Zalvovex.BrickControl.Presentation.GridManager.Pagination {
     public partial class XamWebGridPager : UserControl {
         public XamWebGridPager() {
             InitializeComponent();

@@ -4,17 +4,13 @@ using System.Windows;
 using System.Collections.Generic;
 using Infragistics.Controls.Grids;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.BrickControl.Client;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.Renrerix.Core.Rules;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.Util;
 using System.Windows.Input;
-using Zalvovex.BrickControl.Silverlight.Wizard.Constantes;
 using Infragistics.Collections;
 using Infragistics.Controls.Editors;
-using Zalvovex.BrickControl.Security.Client;
 using Utility;
 
 namespace Zalvovex.BrickControl.Presentation.GridManager

@@ -11,7 +11,6 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using System.Windows.Controls.Data;
 
 namespace SlBrickControl.GridManager.ColumnComboBox
 {

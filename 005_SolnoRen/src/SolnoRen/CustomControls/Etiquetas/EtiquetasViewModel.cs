@@ -1,6 +1,6 @@
 using System;
 using WCFClientCommons = Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Newtonsoft.Json;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.WCFClient;

@@ -1,5 +1,4 @@
 using Infragistics.Controls.Interactions;
-using Zalvovex.BrickControl.Silverlight.Client;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.ViewModel;
@@ -12,31 +11,12 @@ using System.Windows.Controls.Primitives;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using System.Windows.Browser;
 using Utility;
-using Zalvovex.BrickControl.ViewModel.Auxiliar;
-using Infragistics.Documents.Report.Document;
-using Infragistics.Documents.Excel;
-using Infragistics.Windows.Licensing;
-using Zalvovex.BrickControl.Silverlight.Configuracion;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
-using Zalvovex.BrickControl.ViewModel.Auxiliares;
-using Zalvovex.BrickControl.Silverlight.Controladores;
-using Zalvovex.BrickControl.Silverlight.Controladores.Seguridad;
-using Zalvovex.BrickControl.Silverlight.Controladores.Informes;
 using Infragistics.Controls.Grids;
-using Infragistics.Controls.Grids.Excel;
 using System.Windows.Interactivity;
 using System.ServiceModel;
-using SlBrickControlClient;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.ScheduleView;
-using Telerik.Windows.Controls.GridView;
-using Zalvovex.BrickControl.ViewModel.General;
-using Infragistics.Controls.Editors;
 using Infragistics.Controls.Menus;
-using Utility.Threading.UI;
-using System.Windows.Browser.Net;
-using System.Windows.Controls.DataVisualization.Charting;
-using Telerik.Windows.Controls.Navigation;
 
 
 

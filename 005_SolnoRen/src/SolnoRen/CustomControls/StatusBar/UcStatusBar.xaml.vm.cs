@@ -2,13 +2,11 @@ using System;
 using System.Windows;
 using Zalvovex.BrickControl.ViewModel;
 using System.Windows.Interactivity;
-using Infragistics.Controls.Layouts;
 using System.Windows.Controls;
 using Infragistics.Controls.Menus;
 using Telerik.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Utility;
-using Zalvovex.BrickControl.Silverlight.Configuracion;
 
 namespace Zalvovex.BrickControl.Presentation.Controls
 {

@@ -4,13 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Controls.Layouts;
 using System.Windows.Controls.Primitives;
-using WPFExtensions.Controls;
-using Zalvovex.BrickControl.Silverlight.Xml;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using BrickControl.UI;
 using Utility;
 using Infragistics;
 

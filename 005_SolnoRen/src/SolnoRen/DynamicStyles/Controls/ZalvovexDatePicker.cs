@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Telerik.Windows.Controls;
@@ -102,7 +103,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
         /// </summary>
         public ZalvovexDatePicker()
         {
-            if (!System.ComponentModel.DesignerProperties.GetIsInDesignMode(Application.Current.RootVisual))
+            if (!System.ComponentModel.DesignerProperties.GetIsInDesignMode(new DependencyObject()))
             {
                 DateTimeWatermarkContent = string.Empty;
                 SelectionChanged += new SelectionChangedEventHandler(ZalvovexDatePicker_SelectionChanged);

@@ -268,13 +268,13 @@ namespace Zalvovex.BrickControl.Presentation.Recursos
 
         public static void addResourceFromStream(Stream s, string res)
         {
-            StreamResourceInfo sri = Application.GetResourceStream(new StreamResourceInfo(s, null), new Uri(res, UriKind.Relative));
+            System.IO.Compression.ZipArchiveEntry entrada = new System.IO.Compression.ZipArchive(s).GetEntry(res.TrimStart('/')); StreamResourceInfo sri = entrada == null ? null : new StreamResourceInfo(entrada.Open(), null);
             if (sri == null)
             {
                 new ChildWindow() { Content = "No se encontro path: " + res }.Show();
                 return;
             }
-            ResourceDictionary rd = XamlReader.Load(new StreamReader(sri.Stream).ReadToEnd()) as ResourceDictionary;
+            ResourceDictionary rd = XamlReader.Parse(new StreamReader(sri.Stream).ReadToEnd()) as ResourceDictionary;
             _estiloResources.Add(rd);
         }
         #endregion

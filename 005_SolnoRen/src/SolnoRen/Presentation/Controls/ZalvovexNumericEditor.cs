@@ -110,19 +110,19 @@ namespace Zalvovex.BrickControl.Presentation.Controls
            switch (filterType)
            {
               case NumericType.PositiveInteger:
-                 e.Handled = !IsValidIntegerKey(textBox, e.Key, e.PlatformKeyCode, false);
+                 e.Handled = !IsValidIntegerKey(textBox, e.Key, KeyInterop.VirtualKeyFromKey(e.Key), false);
                  break;
               case NumericType.Integer:
-                 e.Handled = !IsValidIntegerKey(textBox, e.Key, e.PlatformKeyCode, true);
+                 e.Handled = !IsValidIntegerKey(textBox, e.Key, KeyInterop.VirtualKeyFromKey(e.Key), true);
                  break;
               case NumericType.PositiveDecimal:
-                 e.Handled = !IsValidDecimalKey(textBox, e.Key, e.PlatformKeyCode, false);
+                 e.Handled = !IsValidDecimalKey(textBox, e.Key, KeyInterop.VirtualKeyFromKey(e.Key), false);
                  break;
               case NumericType.Decimal:
-                 e.Handled = !IsValidDecimalKey(textBox, e.Key, e.PlatformKeyCode, true);
+                 e.Handled = !IsValidDecimalKey(textBox, e.Key, KeyInterop.VirtualKeyFromKey(e.Key), true);
                  break;
               case NumericType.Double:
-                 e.Handled = !IsValidDoubleKey(textBox, e.Key, e.PlatformKeyCode, true);
+                 e.Handled = !IsValidDoubleKey(textBox, e.Key, KeyInterop.VirtualKeyFromKey(e.Key), true);
                  break;
            }
         }
@@ -152,7 +152,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
                 }
                 if (negativeAllowed)
                 {
-                    if (key == Key.Subtract || (key == Key.Unknown && platformKeyCode == 189))
+                    if (key == Key.Subtract || (key == KeyInterop.KeyFromVirtualKey(platformKeyCode) && platformKeyCode == 189))
                     {
                         return textBox.Text.Length == 0;
                     }
@@ -166,11 +166,11 @@ namespace Zalvovex.BrickControl.Presentation.Controls
                 {
                     return true;
                 }
-                if (key == Key.Unknown && platformKeyCode == 190)
+                if (key == KeyInterop.KeyFromVirtualKey(platformKeyCode) && platformKeyCode == 190)
                 {
                     return true;
                 }
-                return (key == Key.Unknown && platformKeyCode == 188) && !textBox.Text.Contains(",");  
+                return (key == KeyInterop.KeyFromVirtualKey(platformKeyCode) && platformKeyCode == 188) && !textBox.Text.Contains(",");  
             }
 
         private static bool IsValidDoubleKey(TextBox textBox, Key key, int platformKeyCode, bool negativeAllowed)
@@ -179,11 +179,11 @@ namespace Zalvovex.BrickControl.Presentation.Controls
             {
                 return true;
             }
-            if (key == Key.Unknown && platformKeyCode == 190)
+            if (key == KeyInterop.KeyFromVirtualKey(platformKeyCode) && platformKeyCode == 190)
             {
                 return true;
             }
-            return (key == Key.Unknown && platformKeyCode == 188) && !textBox.Text.Contains(",");  
+            return (key == KeyInterop.KeyFromVirtualKey(platformKeyCode) && platformKeyCode == 188) && !textBox.Text.Contains(",");  
         }
 
         private static bool IsValidAlphaKey(Key key)

@@ -11,9 +11,7 @@ using Zalvovex.BrickControl.Presentation.Util;
 using Infragistics.Controls.Grids.Primitives;
 using Zalvovex.Renrerix.Core;
 using System.Collections;
-using Zalvovex.BrickControl.Presentation.Base;
 using Infragistics.Controls.Editors;
-using Zalvovex.Renrerix.Data;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 

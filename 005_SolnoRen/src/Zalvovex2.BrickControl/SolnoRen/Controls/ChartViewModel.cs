@@ -6,7 +6,7 @@ using System.ServiceModel;
 using System.Windows;
 using Zalvovex.BrickControl.Presentation.Controls.Charts;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Presentation.Controls
 {

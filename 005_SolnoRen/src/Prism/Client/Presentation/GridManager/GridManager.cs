@@ -8,10 +8,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Resources;
 using Zalvovex;
-using Zalvovex.BrickControl.Anotacion;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using Zalvovex.BrickControl.Presentation.Util;
 using Infragistics.Controls.Grids;
@@ -19,10 +18,7 @@ using Infragistics.Controls.Grids.Primitives;
 using Infragistics;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Menus;
-using Zalvovex.TiposBricks;
-using Zalvovex.Harpya.Core;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.BrickControl.Presentation.Filtros;
 
 namespace Zalvovex.BrickControl.Presentation.GridManager
 {
@@ -94,7 +90,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
         string FILTER_LESS_THAN_OR_EQUAL = Utility.Translator.Translate("Menores o iguales");
 
         //Mantenemos la definición
-        Dictionary<ColumnKey, Definicion.ColumnDefinition> diccColDef;
+        Dictionary<ColumnKey, ColumnDefinition> diccColDef;
 
         FrameworkElement editor;
         Cell cell;
@@ -115,7 +111,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             Grid = grid;
             Grid.Language = System.Windows.Markup.XmlLanguage.GetLanguage(System.Threading.Thread.CurrentThread.CurrentCulture.Name);
             setTextEmptyGroupByAreaContent(String.Empty);
-            diccColDef = new Dictionary<ColumnKey, Definicion.ColumnDefinition>();
+            diccColDef = new Dictionary<ColumnKey, ColumnDefinition>();
             listModifiedRows = new List<Row>();
             listModifiedObjects = new BusinessContainer<BusinessObject>();
             listDeletedRows = new List<Row>();
@@ -928,7 +924,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                 {
                     foreach (Cell cell in item.Cells)
                     {
-                        if (((cell.Column).Tag as Definicion.ColumnDefinition).IsDecimal)
+                        if (((cell.Column).Tag as ColumnDefinition).IsDecimal)
                         {
                             //decimales
                             cell.IsActive = true;

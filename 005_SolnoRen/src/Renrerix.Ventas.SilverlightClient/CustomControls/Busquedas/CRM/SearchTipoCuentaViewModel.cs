@@ -7,7 +7,7 @@
     using Zalvovex.BrickControl.Presentation.GridManager;
     using Zalvovex.Renrerix.Core.CRM;
     using Zalvovex.BrickControl.Silverlight.Busquedas;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using Zalvovex.WCFClientCommons;
     using System.ServiceModel;
 

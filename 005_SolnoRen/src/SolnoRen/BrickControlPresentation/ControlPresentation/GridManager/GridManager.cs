@@ -13,14 +13,9 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Xml.Linq;
 using Infragistics;
-using System.Windows.Controls.DataVisualization;
-using System.Windows.Controls.DataVisualization.Charting;
 using Infragistics.Controls.Menus;
 using Infragistics.Documents.Excel;
-using Infragistics.Controls.Grids.TableExportAdapters;
-using Infragistics.Imaging;
 using System.Windows.Media.Imaging;
-using Infragistics.Controls.Grids.Columns;
 
 namespace Zalvovex.BrickControl.Presentation.GridManager
 {

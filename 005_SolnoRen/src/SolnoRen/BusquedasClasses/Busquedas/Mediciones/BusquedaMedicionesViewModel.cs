@@ -6,7 +6,7 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
@@ -14,7 +14,6 @@ using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.WCFClientCommons;
 using Utility;
 using WCFBrickControlServices;
-using Constantes=Zalvovex.BrickControl.Util.Constantes.Constantes;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas
 {

@@ -6,17 +6,15 @@ using System.ServiceModel;
 using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.SilverlightUtil;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.ViewModel;
 using Utility;
 using WCFBrickControlServices;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Util;
 using System.Windows.Threading;
 using Zalvovex.Renrerix.Core;
-using Constantes=Zalvovex.BrickControl.Util.Constantes.Constantes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.WCFClientCommons;
 

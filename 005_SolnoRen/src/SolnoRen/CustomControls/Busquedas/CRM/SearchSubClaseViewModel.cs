@@ -8,7 +8,7 @@ using System.Collections;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using System.ServiceModel;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Util;
 using System.Collections.ObjectModel;
 using Zalvovex.BrickControl.Silverlight.Busquedas;

@@ -11,7 +11,6 @@ using Zalvovex.Renrerix.Core.Comunes;
 using System.Collections.ObjectModel;
 using System.ServiceModel;
 using System.Windows.Interactivity;
-using Zalvovex.Renrerix.Core.Obras;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 

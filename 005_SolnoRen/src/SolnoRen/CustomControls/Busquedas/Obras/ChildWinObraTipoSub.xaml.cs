@@ -7,12 +7,8 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
     using System.Windows.Ink;
     using System.Windows.Input;
     using System.Windows.Media.Animation;
-    using SolnoRen.Util;
-    using SolnoRen.Util.Enums;
-    using Zalvovex.Renrerix.Core.Configuracion;
     using Utility;
     using Infragistics.Controls.Grids;
-    using SolnoRen.CustomControls.ListaProceso;
     using Zalvovex.BrickControl.Presentation.GridManager;
     using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
     using Zalvovex.BrickControl.Presentation.Controls;

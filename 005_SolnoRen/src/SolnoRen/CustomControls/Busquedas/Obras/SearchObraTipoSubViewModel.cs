@@ -1,32 +1,24 @@
 namespace SolnoRen.CustomControls.Busquedas.Obras
 {
     using System;
-    using System.Linq.Dynamic;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.Windows.Threading;
-    using BrickControlClient.WCFProxy;
-    using Zalvovex.BrickControl.Silverlight.WCFCommons;
 
     using Zalvovex.BrickControl.ViewModel;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
     using Zalvovex.BrickControl.Util.Constantes;
     using Zalvovex.WCFClientCommons;
 
     // Classes
     using Zalvovex.Renrerix.Core;
-    using Zalvovex.Renrerix.Core.Configuracion;
-    using Zalvovex.Renrerix.Core.Share;
     using Zalvovex.Renrerix.Core.Seguridad;
     using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
-    using SolnoRen.Util;
-    using SolnoRen.Util.Enums;
 
     using Zalvovex.BrickControl.Presentation.GridManager;
     using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
-    using SolnoRen.Global;
 
     public class SearchObraTipoSubViewModel : ViewModelBase
     {

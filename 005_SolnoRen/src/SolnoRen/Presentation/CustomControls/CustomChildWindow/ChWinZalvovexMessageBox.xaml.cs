@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Graphics;
 using System.Windows.Input;
 using Zalvovex.BrickControl.Util.Constantes;
 using System.Windows.Controls.Primitives;
@@ -79,9 +78,9 @@ namespace Zalvovex.BrickControl.Presentation.Controls
             this.HasCloseButton = false;
             this.Closed += new EventHandler(UcZALVOVEXMessageBox_Closed);
             //ES - PONER EL ESTILO DE LA VENTANA POR EL DE LA APLICACION
-            if (App.Current.Resources["Estilo_ChildWindowConFooter"] is Style)
+            if (Application.Current.Resources["Estilo_ChildWindowConFooter"] is Style)
             {
-                this.Style = App.Current.Resources["Estilo_ChildWindowConFooter"] as Style;
+                this.Style = Application.Current.Resources["Estilo_ChildWindowConFooter"] as Style;
             }
             
             loadContent(title, message, tipo, button, useCheck);

@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using Infragistics.Controls.Layouts;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.Extenders;
 using Zalvovex.BrickControl.Util;
 
 namespace Zalvovex.BrickControl.Presentation.Util

@@ -1,7 +1,6 @@
 using Zalvovex.Renrerix.Utils.WCF;
 using System.Windows.Controls;
 using System.Windows;
-using Zalvovex.BrickControl.Std;
 using Zalvovex.BrickControl.Util;
 
 namespace Zalvovex.BrickControl.Presentation.Util

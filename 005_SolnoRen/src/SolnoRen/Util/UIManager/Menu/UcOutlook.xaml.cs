@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Collections.Generic;
@@ -8,7 +9,6 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using System.Windows;
 using System.Windows.Input;
 using SlBrickControl.Imagenes;
-using Zalvovex.BrickControl.Std;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Util;
 using System.Windows.Media;
@@ -225,7 +225,7 @@ namespace Zalvovex.BrickControl.Presentation.Util
             {
                 if (_menu.IsMinimized)
                 {
-                    foreach (Popup popup in VisualTreeHelper.GetOpenPopups())
+                    foreach (Popup popup in PresentationSource.CurrentSources.OfType<PresentationSource>().Select(s => s.RootVisual).OfType<FrameworkElement>().Select(r => r.Parent).OfType<Popup>().ToList())
                     {
                         popup.IsOpen = false;
                     }

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using SlBrickControl.Imagenes;
 using System.Windows;
-using Zalvovex.BrickControl.Std;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 
 namespace Zalvovex.BrickControl.Presentation.Util
@@ -68,7 +67,7 @@ namespace Zalvovex.BrickControl.Presentation.Util
         {
             RadRibbonButton tmpBoton = new RadRibbonButton();
             tmpBoton.Text = nodo.Descripcion;
-            tmpBoton.Size = RibbonView.ButtonSize.Large;
+            tmpBoton.Size = Telerik.Windows.Controls.RibbonView.ButtonSize.Large;
             tmpBoton.IsAutoSize = true;
             tmpBoton.CollapseToSmall = CollapseThreshold.WhenGroupIsMedium;
             tmpBoton.CollapseToMedium = CollapseThreshold.Never;

@@ -8,7 +8,7 @@ using System;
 using System.Windows;
 using WCFBrickControlServices;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.WCFClientCommons;
 using System.ServiceModel;

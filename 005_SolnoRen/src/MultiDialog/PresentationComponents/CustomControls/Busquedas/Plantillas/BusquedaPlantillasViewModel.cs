@@ -5,8 +5,7 @@ using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.Renrerix.Core.Util;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas
 {

@@ -2,9 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using SilverlightToolTip.ToolTip;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Comun.Comun;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Presentation.Controls;
 

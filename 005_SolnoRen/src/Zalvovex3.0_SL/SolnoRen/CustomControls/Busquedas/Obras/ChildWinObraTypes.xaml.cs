@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Grids.Primitives;
-using Zalvovex.BrickControl.Presentation.Win;
 using Utility;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.Estilos;

@@ -5,7 +5,7 @@ using System.Windows.Media;
 using Infragistics.Controls.Timelines;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.WCFClientCommons;
@@ -146,7 +146,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
         {
             try
             {
-                Deployment.Current.Dispatcher.BeginInvoke(delegate
+                Deployment.Current.Dispatcher.BeginInvoke(delegate()
                 {
 
                     switch (TipoLinea)

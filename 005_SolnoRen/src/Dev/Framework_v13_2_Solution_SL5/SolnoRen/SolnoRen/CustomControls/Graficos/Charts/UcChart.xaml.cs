@@ -8,7 +8,6 @@ using Infragistics.Controls.Charts;
 using Zalvovex.BrickControl.Presentation.Controls.Charts;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.ViewModel.Interfaces;
 using Utility;
 using Infragistics;
 

@@ -1,22 +1,18 @@
 using System;
 using System.Windows.Threading;
-using Microsoft.Windows.Controls;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.Entidades;
-using Zalvovex.BrickControl.Presentation.Exceptions;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight.Exceptions;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.WCFClientCommons.ExceptionsWCF;
 
 using WCFBrickControlServices;
 using SlBrickControl.GridManager;
-using Zalvovex.BrickControl.Presentation.Util.Constants;
 using System.ServiceModel;
 using Zalvovex.Windows.Utils;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;

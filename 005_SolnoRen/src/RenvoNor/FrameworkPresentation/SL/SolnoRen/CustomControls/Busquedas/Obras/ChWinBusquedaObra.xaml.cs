@@ -15,7 +15,6 @@ using Infragistics.Controls.Grids;
 using Utility;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Windows.Utils;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Obras.Mediciones;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas
 {

@@ -7,7 +7,6 @@ using Infragistics.Controls.Grids.Primitives;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.Presentation.Win;
 using Utility;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.Exceptions;

@@ -3,7 +3,7 @@ using System.Windows.Data;
 using Infragistics.Controls.Grids;
 using Zalvovex.Renrerix.Core;
 
-namespace SolnoRen.GridManager.Converters
+namespace Zalvovex.BrickControl.Presentation.GridManager.Converters
 {
     public class RowSelectorConverters : IValueConverter
     {

@@ -4,7 +4,7 @@ using System.Windows.Data;
 using System.Collections.Generic;
 using Infragistics.Controls.Grids;
 using Zalvovex.Renrerix.Core;
-namespace SolnoRen.GridManager.Converters
+namespace Zalvovex.BrickControl.Presentation.GridManager.Converters
 {
     public class RowSelectorIconToolTipTextConverter : IValueConverter
     {

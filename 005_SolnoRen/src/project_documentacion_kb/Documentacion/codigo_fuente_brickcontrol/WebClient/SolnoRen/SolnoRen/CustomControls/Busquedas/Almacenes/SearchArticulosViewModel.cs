@@ -7,7 +7,6 @@ using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
-using Zalvovex.Renrerix.Core.Util;
 
 using WCFBrickControlServices;
 
@@ -15,7 +14,7 @@ using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core.Almacenes;
 using System.Collections.Generic;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.ViewModel;
 
 namespace SolnoRen.CustomControls.Busquedas.Almacenes
