@@ -1,0 +1,431 @@
+// Stand-in: the BrickControl server (IBrickControlServices, IGenericService, IEvleDorServices) can't be had.
+// This plain in-process server answers every operation by its name and declared types over an in-memory store.
+// Sign-in, subscription, trial, payment and points operations answer unpaid/expired.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.ServiceModel;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using EvilAttributes;
+using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Utils;
+using Zalvovex.Renrerix.Utils.WCF;
+using Zalvovex.WCFClientCommons;
+
+namespace BrickControlServer
+{
+    public class Server
+    {
+        private static readonly Regex billing = new Regex("Login|Suscri|Suscr|PruebaGratuita|Paypal|PayPal|Pago|Puntos|BPoints|Licencia", RegexOptions.IgnoreCase);
+        private static readonly Regex pay = new Regex("Comprar|Paypal|PayPal|Pagar", RegexOptions.IgnoreCase);
+        private static readonly Regex report = new Regex("^(Imprimir|Exportar|Export|Informe|Generar.*Informe|Generar.*(Excel|Pdf|Word))", RegexOptions.IgnoreCase);
+        private static readonly Regex write = new Regex("^(Write|Save|Update|Insert|Create|Guardar|Grabar|Actualizar)", RegexOptions.IgnoreCase);
+        private static readonly Regex delete = new Regex("^(Delete|Eliminar|Borrar|Remove)", RegexOptions.IgnoreCase);
+
+        private readonly Dictionary<string, Dictionary<Type, List<BusinessObject>>> stores = new Dictionary<string, Dictionary<Type, List<BusinessObject>>>();
+        private readonly object sync = new object();
+        private List<Type> businessTypes;
+
+        public Server()
+        {
+            LoginResult = LoginInfo.Result.Suscrption_NotPaid_Expired;
+        }
+
+        /// <summary>
+        /// Lo que responde el inicio de sesión (y el alta de pruebas o suscripciones): por omisión, suscripción impagada y vencida.
+        /// </summary>
+        public LoginInfo.Result LoginResult { get; set; }
+
+        /// <summary>
+        /// El canal de un contrato: lo que ServiceAccess.SetChannelFactory pide para cada dirección.
+        /// </summary>
+        public object CreateChannel(Type contract, string address)
+        {
+            MethodInfo create = typeof(DispatchProxy).GetMethod("Create", 2, Type.EmptyTypes).MakeGenericMethod(contract, typeof(Channel));
+            object proxy = create.Invoke(null, null);
+            ((Channel)proxy).Init(this, contract);
+            return proxy;
+        }
+
+        /// <summary>
+        /// Canal en proceso: Begin{Op} responde en otro hilo y End{Op} devuelve la respuesta o lanza el fallo.
+        /// </summary>
+        public class Channel : DispatchProxy
+        {
+            private Server server;
+            private Type contract;
+
+            internal void Init(Server server, Type contract)
+            {
+                this.server = server;
+                this.contract = contract;
+            }
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name.StartsWith("End"))
+                {
+                    Call ended = (Call)args[0];
+                    ended.AsyncWaitHandle.WaitOne();
+                    if (ended.Error != null)
+                        throw ended.Error;
+                    return ended.Result;
+                }
+                string operation = method.Name.Substring("Begin".Length);
+                AsyncCallback callback = (AsyncCallback)args[args.Length - 2];
+                Call call = new Call(args[args.Length - 1]);
+                ServiceCallHeaders headers = ServiceCallHeaders.Current;
+                string store = headers == null ? string.Empty : headers.UserConnectionString ?? string.Empty;
+                ParameterInfo[] parameters = method.GetParameters().Take(args.Length - 2).ToArray();
+                object[] values = args.Take(args.Length - 2).ToArray();
+                Type resultType = contract.GetMethod("End" + operation).ReturnType;
+                ThreadPool.QueueUserWorkItem(state =>
+                {
+                    try
+                    {
+                        call.Result = server.Answer(store, operation, resultType, parameters, values);
+                    }
+                    catch (Exception e)
+                    {
+                        call.Error = e;
+                    }
+                    call.Complete();
+                    if (callback != null)
+                        callback(call);
+                });
+                return call;
+            }
+        }
+
+        private class Call : IAsyncResult
+        {
+            private readonly ManualResetEvent done = new ManualResetEvent(false);
+
+            public Call(object state)
+            {
+                AsyncState = state;
+            }
+
+            public object Result { get; set; }
+            public Exception Error { get; set; }
+            public object AsyncState { get; private set; }
+            public WaitHandle AsyncWaitHandle { get { return done; } }
+            public bool CompletedSynchronously { get { return false; } }
+            public bool IsCompleted { get; private set; }
+
+            public void Complete()
+            {
+                IsCompleted = true;
+                done.Set();
+            }
+        }
+
+        internal object Answer(string storeKey, string operation, Type resultType, ParameterInfo[] parameters, object[] args)
+        {
+            lock (sync)
+            {
+                Dictionary<Type, List<BusinessObject>> store;
+                if (!stores.TryGetValue(storeKey, out store))
+                    stores[storeKey] = store = new Dictionary<Type, List<BusinessObject>>();
+
+                if (resultType == typeof(LoginInfo))
+                    return new LoginInfo { LoginResult = LoginResult };
+                if (billing.IsMatch(operation) && pay.IsMatch(operation))
+                    throw new FaultException("Payment not confirmed: the subscription is unpaid");
+
+                List<BusinessObject> sent = businessObjects(args).ToList();
+                switch (operation)
+                {
+                    case "ConfirmConcreteData":
+                    case "ConfirmData":
+                        return confirm(store, sent, false);
+                    case "DeleteObjects":
+                        return confirm(store, sent, true);
+                }
+
+                Type entity = entityType(operation, resultType, sent);
+                if (report.IsMatch(operation))
+                    return reportFile(operation, resultType, entity == null ? sent : stored(store, entity));
+                if (sent.Count > 0 && (delete.IsMatch(operation) || write.IsMatch(operation)))
+                    return written(resultType, confirm(store, sent, delete.IsMatch(operation)));
+
+                if (entity == null)
+                    return empty(resultType);
+                int textIndex = Array.FindIndex(parameters, p => p.ParameterType == typeof(string));
+                string filter = textIndex < 0 ? null : (string)args[textIndex];
+                List<BusinessObject> found = stored(store, entity).Where(o => matches(o, filter, resultType == entity)).ToList();
+                if (operation.StartsWith("Exists", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool))
+                    return found.Count > 0;
+                if (operation.StartsWith("Count", StringComparison.OrdinalIgnoreCase) && resultType == typeof(int))
+                    return found.Count;
+                List<BusinessObject> page = this.page(operation, parameters, args, found);
+                if (entity.IsAssignableFrom(resultType))
+                    return found.Select(o => o.GetClone()).FirstOrDefault();
+                if (isGeneric(resultType, typeof(BusinessContainer<>)))
+                    return container(resultType, page);
+                if (isGeneric(resultType, typeof(BusinessReadResult<>)))
+                {
+                    object result = Activator.CreateInstance(resultType);
+                    resultType.GetProperty("Objects").SetValue(result, container(resultType.GetProperty("Objects").PropertyType, page));
+                    resultType.GetProperty("Count").SetValue(result, found.Count);
+                    return result;
+                }
+                return empty(resultType);
+            }
+        }
+
+        /// <summary>
+        /// Aplica el estado de persistencia de cada objeto: los nuevos y modificados se guardan (si son válidos),
+        /// los marcados para borrar o borrados se quitan; los no válidos vuelven en un InvalidBusinessObjectFault.
+        /// </summary>
+        private BusinessContainer<BusinessObject> confirm(Dictionary<Type, List<BusinessObject>> store, List<BusinessObject> objects, bool deleteAll)
+        {
+            BusinessContainer<BusinessObject> saved = new BusinessContainer<BusinessObject>();
+            BusinessContainer<BusinessObject> invalid = new BusinessContainer<BusinessObject>();
+            foreach (BusinessObject bo in objects)
+            {
+                List<BusinessObject> list = stored(store, bo.GetType());
+                int index = list.FindIndex(o => Equals(key(o), key(bo)));
+                PersistenceStateEnum state = deleteAll ? PersistenceStateEnum.Deleted : bo.PersistenceState;
+                switch (state)
+                {
+                    case PersistenceStateEnum.MarkedForDeletion:
+                    case PersistenceStateEnum.Deleted:
+                        if (index >= 0)
+                            list.RemoveAt(index);
+                        break;
+                    case PersistenceStateEnum.New:
+                    case PersistenceStateEnum.Modified:
+                        if (!bo.IsValid())
+                        {
+                            invalid.Add(bo);
+                            break;
+                        }
+                        BusinessObject copy = bo.GetClone();
+                        copy.PersistenceState = PersistenceStateEnum.Unchanged;
+                        if (index >= 0)
+                            list[index] = copy;
+                        else
+                            list.Add(copy);
+                        saved.Add(copy.GetClone());
+                        break;
+                }
+            }
+            if (invalid.Count > 0)
+                throw new FaultException<InvalidBusinessObjectFault>(new InvalidBusinessObjectFault(invalid), "Invalid business objects");
+            return saved;
+        }
+
+        private object written(Type resultType, BusinessContainer<BusinessObject> saved)
+        {
+            BusinessObject first = saved.FirstOrDefault();
+            if (resultType == typeof(void))
+                return null;
+            if (first != null && resultType.IsInstanceOfType(first))
+                return first;
+            if (resultType == typeof(BusinessResult))
+            {
+                BusinessResult result = new BusinessResult { Count = saved.Count };
+                foreach (BusinessObject bo in saved)
+                    result.Objects.Add(bo);
+                if (first != null)
+                    result.PrimaryKey.Add(new PrimaryKeyField { Name = keyName(first), Value = Convert.ToString(key(first)) });
+                return result;
+            }
+            if (resultType == typeof(bool))
+                return true;
+            if (resultType.IsPrimitive || resultType == typeof(decimal))
+                return Convert.ChangeType(saved.Count, resultType);
+            return empty(resultType);
+        }
+
+        private static string reportFile(string operation, Type resultType, List<BusinessObject> rows)
+        {
+            StringBuilder csv = new StringBuilder();
+            PropertyInfo[] columns = rows.Count == 0 ? new PropertyInfo[0] : dataMembers(rows[0].GetType());
+            csv.AppendLine(string.Join(";", columns.Select(p => p.Name)));
+            foreach (BusinessObject row in rows)
+                csv.AppendLine(string.Join(";", columns.Select(p => Convert.ToString(valueOf(p, row)))));
+            string path = Path.Combine(Path.GetTempPath(), operation + "-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(path, csv.ToString());
+            return path;
+        }
+
+        private List<BusinessObject> page(string operation, ParameterInfo[] parameters, object[] args, List<BusinessObject> found)
+        {
+            int b = Array.FindIndex(parameters, p => p.Name.StartsWith("begin", StringComparison.OrdinalIgnoreCase));
+            int e = Array.FindIndex(parameters, p => p.Name.StartsWith("end", StringComparison.OrdinalIgnoreCase));
+            if ((b < 0 || e < 0) && operation.IndexOf("Pagin", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                for (int i = parameters.Length - 1; i > 0; i--)
+                    if (parameters[i].ParameterType == typeof(int) && parameters[i - 1].ParameterType == typeof(int))
+                    {
+                        b = i - 1;
+                        e = i;
+                        break;
+                    }
+            }
+            if (b < 0 || e < 0)
+                return found;
+            int begin = Math.Max(1, Convert.ToInt32(args[b]));
+            int end = Convert.ToInt32(args[e]);
+            if (end < begin)
+                end = int.MaxValue;
+            return found.Skip(begin - 1).Take(end - begin + 1).ToList();
+        }
+
+        private static bool matches(BusinessObject o, string filter, bool exact)
+        {
+            if (string.IsNullOrEmpty(filter))
+                return true;
+            foreach (PropertyInfo p in dataMembers(o.GetType()).Where(p => p.PropertyType == typeof(string)))
+            {
+                string value = (string)valueOf(p, o);
+                if (value == null)
+                    continue;
+                if (exact ? value == filter : value.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// La entidad de una operación: la del tipo que devuelve, la de los objetos que recibe o, si no, el tipo de
+        /// negocio de nombre más largo que aparece en el nombre de la operación.
+        /// </summary>
+        private Type entityType(string operation, Type resultType, List<BusinessObject> sent)
+        {
+            Type declared = elementType(resultType);
+            if (declared != null && declared != typeof(BusinessObject))
+                return declared;
+            if (sent.Count > 0)
+                return sent[0].GetType();
+            if (businessTypes == null)
+                businessTypes = loadableTypes(typeof(BusinessObject).Assembly).Concat(loadableTypes(typeof(LoginInfo).Assembly))
+                    .Where(t => typeof(BusinessObject).IsAssignableFrom(t) && !t.IsAbstract).ToList();
+            return businessTypes.Where(t => operation.IndexOf(t.Name, StringComparison.OrdinalIgnoreCase) >= 0)
+                .OrderByDescending(t => t.Name.Length).FirstOrDefault();
+        }
+
+        private static IEnumerable<Type> loadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
+        }
+
+        private static Type elementType(Type type)
+        {
+            if (typeof(BusinessObject).IsAssignableFrom(type))
+                return type;
+            if (type.IsGenericType && (isGeneric(type, typeof(BusinessContainer<>)) || isGeneric(type, typeof(BusinessReadResult<>))))
+                return type.GetGenericArguments()[0];
+            return null;
+        }
+
+        private static IEnumerable<BusinessObject> businessObjects(object[] args)
+        {
+            foreach (object arg in args)
+            {
+                if (arg is BusinessObject)
+                    yield return (BusinessObject)arg;
+                else if (arg is IEnumerable && !(arg is string))
+                    foreach (object item in (IEnumerable)arg)
+                        if (item is BusinessObject)
+                            yield return (BusinessObject)item;
+            }
+        }
+
+        private static List<BusinessObject> stored(Dictionary<Type, List<BusinessObject>> store, Type type)
+        {
+            List<BusinessObject> list;
+            if (!store.TryGetValue(type, out list))
+                store[type] = list = new List<BusinessObject>();
+            return list;
+        }
+
+        private static object container(Type containerType, IEnumerable<BusinessObject> items)
+        {
+            IList list = (IList)Activator.CreateInstance(containerType);
+            foreach (BusinessObject bo in items)
+                list.Add(bo.GetClone());
+            return list;
+        }
+
+        private static object empty(Type type)
+        {
+            if (type == typeof(void) || type == typeof(string) || type.IsInterface || type.IsAbstract || type.IsArray)
+                return null;
+            if (type.IsValueType)
+                return Activator.CreateInstance(type);
+            return type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
+        }
+
+        private static bool isGeneric(Type type, Type definition)
+        {
+            return type.IsGenericType && type.GetGenericTypeDefinition() == definition;
+        }
+
+        /// <summary>
+        /// Clave de un objeto: su primer dato de contrato obligatorio (o, si no tiene, el primero) por orden; a igual
+        /// orden, el de la clase más base; fuera de los de BusinessObject.
+        /// </summary>
+        private static object key(BusinessObject bo)
+        {
+            PropertyInfo p = keyProperty(bo.GetType());
+            return p == null ? bo : valueOf(p, bo);
+        }
+
+        private static object valueOf(PropertyInfo p, object o)
+        {
+            try
+            {
+                return p.GetValue(o);
+            }
+            catch (TargetInvocationException)
+            {
+                return null;
+            }
+        }
+
+        private static string keyName(BusinessObject bo)
+        {
+            PropertyInfo p = keyProperty(bo.GetType());
+            return p == null ? null : p.Name;
+        }
+
+        private static PropertyInfo keyProperty(Type type)
+        {
+            return dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject))
+                .OrderBy(p => p.GetCustomAttribute<ValidateRequiredAttribute>() == null)
+                .ThenBy(p => p.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>().Order).ThenBy(p => depth(p.DeclaringType))
+                .FirstOrDefault();
+        }
+
+        private static int depth(Type type)
+        {
+            int depth = 0;
+            for (; type != null; type = type.BaseType)
+                depth++;
+            return depth;
+        }
+
+        private static PropertyInfo[] dataMembers(Type type)
+        {
+            return type.GetProperties()
+                .Where(p => p.GetIndexParameters().Length == 0 && p.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>() != null)
+                .OrderBy(p => p.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>().Order)
+                .ToArray();
+        }
+    }
+}
