@@ -57,11 +57,20 @@ namespace Infragistics
 			}
 		}
 
+		/// <summary>True when the date lies in the range, its start and end included.</summary>
 		public bool Contains(DateTime date)
 		{
 			DateRange r = this;
 			r.Normalize();
-			return r._start <= date && date < r._end || (r.IsEmpty && date == r._start);
+			return r._start <= date && date <= r._end;
+		}
+
+		/// <summary>True when the date lies in the range, its end excluded.</summary>
+		public bool ContainsExclusive(DateTime date)
+		{
+			DateRange r = this;
+			r.Normalize();
+			return r._start <= date && date < r._end;
 		}
 
 		public bool Contains(DateRange range)

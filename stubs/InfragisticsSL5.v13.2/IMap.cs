@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace Infragistics
 {
-	/// <summary>A key/value map.</summary>
-	public interface IMap<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>
+	/// <summary>A key/value map; enumerating it gives its keys.</summary>
+	public interface IMap<TKey, TValue> : IEnumerable<TKey>
 	{
 		TValue this[TKey key] { get; set; }
 		int Count { get; }

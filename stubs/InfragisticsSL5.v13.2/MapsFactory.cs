@@ -40,9 +40,9 @@ namespace Infragistics
 
 			public IEnumerable<TValue> Values { get { return _dictionary.Values; } }
 
-			public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() { return _dictionary.GetEnumerator(); }
+			public IEnumerator<TKey> GetEnumerator() { return _dictionary.Keys.GetEnumerator(); }
 
-			IEnumerator IEnumerable.GetEnumerator() { return _dictionary.GetEnumerator(); }
+			IEnumerator IEnumerable.GetEnumerator() { return _dictionary.Keys.GetEnumerator(); }
 		}
 	}
 }

@@ -42,7 +42,7 @@ namespace Infragistics.Controls
 		}
 
 		/// <summary>The nearest ancestor (or the element itself) of type T that matches the filter, not going above stopAt.</summary>
-		public static T GetVisualAncestor<T>(DependencyObject descendant, Predicate<T> filter = null, DependencyObject stopAt = null) where T : DependencyObject
+		public static T GetVisualAncestor<T>(this DependencyObject descendant, Predicate<T> filter = null, DependencyObject stopAt = null) where T : DependencyObject
 		{
 			for (DependencyObject d = descendant; d != null; d = GetParent(d))
 			{

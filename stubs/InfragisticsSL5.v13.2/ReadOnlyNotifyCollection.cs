@@ -11,7 +11,7 @@ namespace Infragistics.Collections
 	/// <summary>A read-only wrapper around a list that raises the list's collection and property changes as its own.</summary>
 	public class ReadOnlyNotifyCollection<T> : IList<T>, IList, INotifyCollectionChanged, INotifyPropertyChanged, ISupportPropertyChangeNotifications
 	{
-		private readonly IList<T> _source;
+		private IList<T> _source;
 		private PropertyChangeListenerList _listeners;
 
 		public ReadOnlyNotifyCollection(IList<T> source)
@@ -28,6 +28,39 @@ namespace Infragistics.Collections
 
 			if (npc != null)
 				npc.PropertyChanged += this.OnSourcePropertyChanged;
+		}
+
+		/// <summary>Makes the collection a view of another list (raising a Reset).</summary>
+		public void SetSourceCollection(IList<T> source)
+		{
+			CoreUtilities.ValidateNotNull(source, "source");
+
+			if (source == _source)
+				return;
+
+			INotifyCollectionChanged oldNcc = _source as INotifyCollectionChanged;
+
+			if (oldNcc != null)
+				oldNcc.CollectionChanged -= this.OnSourceCollectionChanged;
+
+			INotifyPropertyChanged oldNpc = _source as INotifyPropertyChanged;
+
+			if (oldNpc != null)
+				oldNpc.PropertyChanged -= this.OnSourcePropertyChanged;
+
+			_source = source;
+
+			INotifyCollectionChanged ncc = source as INotifyCollectionChanged;
+
+			if (ncc != null)
+				ncc.CollectionChanged += this.OnSourceCollectionChanged;
+
+			INotifyPropertyChanged npc = source as INotifyPropertyChanged;
+
+			if (npc != null)
+				npc.PropertyChanged += this.OnSourcePropertyChanged;
+
+			this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 		}
 
 		protected IList<T> Source

@@ -47,8 +47,8 @@ namespace Infragistics
 
 			_propsByName = new Dictionary<string, PropInfo>();
 
-			foreach (var pair in map)
-				_propsByName[pair.Value._name] = pair.Value;
+			foreach (int key in map)
+				_propsByName[map[key]._name] = map[key];
 		}
 
 		protected abstract void Initialize(IMap<int, PropInfo> map);
@@ -74,10 +74,14 @@ namespace Infragistics
 		/// <summary>Returns the property info mapped under the given key (e.g. a property enum value).</summary>
 		public PropInfo GetMappedPropInfo(object mappedKey)
 		{
-			foreach (var pair in this.Props)
+			var props = this.Props;
+
+			foreach (int key in props)
 			{
-				if (pair.Value._mappedKey != null && pair.Value._mappedKey.Equals(mappedKey))
-					return pair.Value;
+				PropInfo info = props[key];
+
+				if (info._mappedKey != null && info._mappedKey.Equals(mappedKey))
+					return info;
 			}
 
 			return null;

@@ -12,6 +12,7 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.ViewModel;
+using DecimalConverter = Zalvovex.BrickControl.ViewModel.DecimalConverter;
 using Zalvovex.BrickControl.WCFClient;
 using Zalvovex.ClientAccess.ServiceContracts;
 using Zalvovex.Renrerix.Core;
@@ -20,6 +21,7 @@ using SlBrickControl.GridManager;
 using SlBrickControl.GridManager.ColumnComboBox;
 using SlBrickControl.GridManager.ColumnSearch;
 using SlBrickControl.GridManager.NumericEditor;
+using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 
 using System;
 using System.Collections.Generic;
@@ -1245,8 +1247,8 @@ namespace Zalvovex.Windows.Utils
                                         Image imgControl = (Image)e.Cell.Control.Content;
                                         if (imgControl.Visibility == Visibility.Visible)
                                         {
-                                            imgControl.ImageOpened -= new EventHandler<RoutedEventArgs>(ImgControl_ImageOpened);
-                                            imgControl.ImageOpened += new EventHandler<RoutedEventArgs>(ImgControl_ImageOpened);
+                                            imgControl.Loaded -= new RoutedEventHandler(ImgControl_ImageOpened);
+                                            imgControl.Loaded += new RoutedEventHandler(ImgControl_ImageOpened);
                                         }
                                     }
                                 }
@@ -1589,7 +1591,7 @@ namespace Zalvovex.Windows.Utils
         private void Grid_KeyUp(object sender, KeyEventArgs e)
         {
             string defaultDecimalSeparator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            int keyCode = e.PlatformKeyCode;
+            int keyCode = KeyInterop.VirtualKeyFromKey(e.Key);
             if ((keyCode == 110 || keyCode == 190) && defaultDecimalSeparator != ".")
             {
                 //Se sustituye el punto por el separador decimal de la configuración regional
@@ -2423,8 +2425,8 @@ namespace Zalvovex.Windows.Utils
                     }
                     else
                     {
-                        textColumn.ValueConverter = new IntConverter();
-                        textColumn.EditorValueConverter = new IntConverter();
+                        textColumn.ValueConverter = new LongConverter();
+                        textColumn.EditorValueConverter = new LongConverter();
                     }
 
                     textColumn.Tag = CONTROL_NUMERIC;
@@ -2589,7 +2591,7 @@ namespace Zalvovex.Windows.Utils
         private DataTemplate DataTemplateHeader(StructColumnInfo objColumnInfo)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' >");
             sb.Append(" <Grid  Width='" + objColumnInfo.Width + "' > ");
             sb.Append(" <Grid.ColumnDefinitions> ");
             sb.Append(" <ColumnDefinition Width='20'/> ");
@@ -2608,7 +2610,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(" </Grid> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
      
         /// Mostrar la descripción de la llave
@@ -2616,7 +2618,7 @@ namespace Zalvovex.Windows.Utils
         { //Template para mostrar la grilla el código de la llave foranea
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  xmlns:busquedas='clr-namespace:SlBrickControl.GridManager.ColumnSearch;assembly=SolnoRen' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  xmlns:busquedas='clr-namespace:SlBrickControl.GridManager.ColumnSearch;assembly=SolnoRen' >");
             sb.Append(" <Grid HorizontalAlignment='Left' Height= '" + DEFUALT_HEIGHT + "'  Width='" + (240) + "' > ");
             sb.Append("   <Grid.ColumnDefinitions> ");
             sb.Append("       <ColumnDefinition Width='Auto'/> ");
@@ -2631,7 +2633,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(" </Grid> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
      
         /// Templae para campos de textbox search
@@ -2639,7 +2641,7 @@ namespace Zalvovex.Windows.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  xmlns:busquedas='clr-namespace:SlBrickControl.GridManager.ColumnSearch;assembly=SolnoRen' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  xmlns:busquedas='clr-namespace:SlBrickControl.GridManager.ColumnSearch;assembly=SolnoRen' >");
             sb.Append(" <Grid HorizontalAlignment='Left' Height= '" + DEFUALT_HEIGHT + "'  Width='" + (240) + "'  > ");
             sb.Append("   <Grid.ColumnDefinitions> ");
             sb.Append("       <ColumnDefinition Width='Auto'/> ");
@@ -2654,7 +2656,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(" </Grid> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
      
         /// Template Color
@@ -2662,7 +2664,7 @@ namespace Zalvovex.Windows.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
             sb.Append(" <Grid Height= '" + DEFUALT_HEIGHT + "'  HorizontalAlignment='Left' > ");
             sb.Append("   <Grid.ColumnDefinitions> ");
             sb.Append("       <ColumnDefinition Width='" + objColumnInfo.Width + "'/> ");
@@ -2674,7 +2676,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(" </Grid> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
        
         /// Template para campos TextAndButton (TextBox + Botón)
@@ -2684,7 +2686,7 @@ namespace Zalvovex.Windows.Utils
 
             #region Resources
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' >");
 
             sb.Append(" <Grid HorizontalAlignment='Left' Height= '" + DEFUALT_HEIGHT + "'  Width='" + ((objColumnInfo.Width != 0 ? objColumnInfo.Width : (objColumnInfo.Width = 120)) - 5) + "' > ");
             #endregion
@@ -2709,7 +2711,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(" </Grid> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
       
         #region Controles acciones
@@ -2719,7 +2721,7 @@ namespace Zalvovex.Windows.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:presentControls='clr-namespace:Zalvovex.BrickControl.Presentation.Controls;assembly=SolnoRen' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:presentControls='clr-namespace:Zalvovex.BrickControl.Presentation.Controls;assembly=SolnoRen' >");
             sb.Append(" <Grid Height= '" + DEFUALT_HEIGHT + "'  Width='" + ((objColumnInfo.Width) - 5) + "'  > ");
             sb.Append("   <Grid.ColumnDefinitions> ");
             sb.Append("       <ColumnDefinition Width='*'/> ");
@@ -2732,7 +2734,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(" </Grid> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
       
         /// Template para definir el estilo de controles checkbox
@@ -2742,12 +2744,12 @@ namespace Zalvovex.Windows.Utils
             DataTemplate template = new DataTemplate();
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
             sb.Append("   <CheckBox Height= '" + 20 + "' x:Name='CheckboxItem' IsChecked='{Binding " + objColumnInfo.ColumnName + ", Mode=TwoWay }'  Tag='" + objColumnInfo.ColumnName + "' > ");
             sb.Append(" </CheckBox> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
      
         /// Template para definir el estilo de controles combobox Modo TextBlock
@@ -2755,13 +2757,13 @@ namespace Zalvovex.Windows.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
             sb.Append("   <TextBlock Height= '" + 20 + "' Text='{Binding " + objColumnInfo.ColumnName + ", Mode=TwoWay, Converter={StaticResource  itemComboBoxConverter} , ConverterParameter={StaticResource itemsProvider" + objColumnInfo.ColumnName + "}  }' Tag='" + objColumnInfo.ColumnName + "'  ");
 
             sb.Append("    TextAlignment='" + objColumnInfo.HorizontalAlignment + "'  />");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
     
         /// Template para definir el estilo de controles combobox Modo Editable
@@ -2769,7 +2771,7 @@ namespace Zalvovex.Windows.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
             sb.Append(" <ComboBox Height= '" + 20 + "'   ");
             sb.Append(" ItemsSource='{StaticResource itemsProvider" + objColumnInfo.ColumnName + "}'  ");
             sb.Append(" SelectedItem='{Binding " + objColumnInfo.ColumnName + " ");
@@ -2784,7 +2786,7 @@ namespace Zalvovex.Windows.Utils
 
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
      
         /// Template para definir el estilo de controles combobox modo templatecolumn
@@ -2792,7 +2794,7 @@ namespace Zalvovex.Windows.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
             sb.Append(" <Grid Height= '" + DEFUALT_HEIGHT + "'  Width='" + ((objColumnInfo.Width) - 5) + "' > ");
             sb.Append(" <Grid.ColumnDefinitions> ");
             sb.Append(" <ColumnDefinition Width='*'/> ");
@@ -2822,7 +2824,7 @@ namespace Zalvovex.Windows.Utils
 
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
      
         /// Template para definir DataTemplateDataPicker, No es un control estandar, creado especialmente para este caso
@@ -2847,7 +2849,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(@" </controls:DatePicker>");
             sb.Append(@" </DataTemplate>");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
       
         /// Template que define presetancion de una imagen
@@ -2857,11 +2859,11 @@ namespace Zalvovex.Windows.Utils
             DataTemplate template = new DataTemplate();
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
             sb.Append("   <Image Source='{Binding " + objColumnInfo.ColumnName + "}'   Stretch='Fill' CacheMode = 'BitmapCache'/> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
   
         /// Template para definir el estilo de controles template numérico
@@ -2869,7 +2871,7 @@ namespace Zalvovex.Windows.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns:Num='clr-namespace:Zalvovex.BrickControl.ViewModel;assembly=SolnoRen' xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' xmlns:editor='clr-namespace:Infragistics.Silverlight.Controls;assembly=Infragistics.Silverlight.XamWebEditors.v11.1' xmlns:src='clr-namespace:SlBrickControl.GridManager.NumericEditor;assembly=SolnoRen' >");
+            sb.Append(" <DataTemplate xmlns:Num='clr-namespace:Zalvovex.BrickControl.ViewModel;assembly=SolnoRen' xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' xmlns:editor='clr-namespace:Infragistics.Silverlight.Controls;assembly=Infragistics.Silverlight.XamWebEditors.v11.1' xmlns:src='clr-namespace:SlBrickControl.GridManager.NumericEditor;assembly=SolnoRen' >");
             sb.Append("   <TextBlock  ");
 
             if (objColumnInfo.IsDecimal)
@@ -2886,7 +2888,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(" Tag='" + objColumnInfo.ColumnName + "' /> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
 
         /// Template para definir el estilo de controles template Editor numérico
@@ -2894,7 +2896,7 @@ namespace Zalvovex.Windows.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns:Num='clr-namespace:Zalvovex.BrickControl.ViewModel;assembly=SolnoRen' xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' xmlns:editor='clr-namespace:Infragistics.Silverlight.Controls;assembly=Infragistics.Silverlight.XamWebEditors.v11.1' xmlns:src='clr-namespace:SlBrickControl.GridManager.NumericEditor;assembly=SolnoRen' >");
+            sb.Append(" <DataTemplate xmlns:Num='clr-namespace:Zalvovex.BrickControl.ViewModel;assembly=SolnoRen' xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' xmlns:editor='clr-namespace:Infragistics.Silverlight.Controls;assembly=Infragistics.Silverlight.XamWebEditors.v11.1' xmlns:src='clr-namespace:SlBrickControl.GridManager.NumericEditor;assembly=SolnoRen' >");
             sb.Append("  <TextBox  x:Name='TextBoxNumeric' ");
 
             if (objColumnInfo.IsDecimal)
@@ -2919,7 +2921,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append(" Tag='" + objColumnInfo.ColumnName + "'  BorderThickness='0' BorderBrush='Transparent'  /> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
 
         /// Template para contraseña
@@ -2928,7 +2930,7 @@ namespace Zalvovex.Windows.Utils
             DataTemplate template = new DataTemplate();
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
             sb.Append(" <PasswordBox Password='{Binding " + objColumnInfo.ColumnName + ", Mode=TwoWay  }' ");
             sb.Append("  PasswordChar='*' Tag='" + objColumnInfo.ColumnName + "' ");
             if (bEditCell == false)
@@ -2941,7 +2943,7 @@ namespace Zalvovex.Windows.Utils
 
             sb.Append(" /> </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
 
         /// Template para definir el estilo de controles de texto
@@ -2950,11 +2952,11 @@ namespace Zalvovex.Windows.Utils
             DataTemplate template = new DataTemplate();
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls ' >");
             sb.Append("   <TextBlock  Text='{Binding " + objColumnInfo.ColumnName + "}' Tag='" + objColumnInfo.ColumnName + "' /> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
        
         /// Template para definir el estilo de controles string
@@ -2963,7 +2965,7 @@ namespace Zalvovex.Windows.Utils
             DataTemplate template = new DataTemplate();
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
+            sb.Append(" <DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
             sb.Append(" <TextBox Text='{Binding " + objColumnInfo.ColumnName + ", Mode=TwoWay }' ");
             sb.Append("  IsReadOnly='" + objColumnInfo.ReadOnly.ToString() + "' ");
             sb.Append("  TextAlignment='" + objColumnInfo.HorizontalAlignment + "' ");
@@ -2976,7 +2978,7 @@ namespace Zalvovex.Windows.Utils
             sb.Append("  Tag='" + objColumnInfo.ColumnName + "' BorderThickness='0.6' /> ");
             sb.Append(" </DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(sb.ToString());
+            return (DataTemplate)XamlReader.Parse(sb.ToString());
         }
         #endregion
 

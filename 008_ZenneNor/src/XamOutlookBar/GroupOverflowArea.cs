@@ -110,7 +110,7 @@ namespace Infragistics.Controls.Menus.Primitives
 			}
 
 			menu.PlacementTarget = _menuButton;
-			menu.Placement = PlacementMode.Top;
+			menu.Placement = System.Windows.Controls.Primitives.PlacementMode.Top;
 			menu.IsOpen = true;
 		}
 

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Infragistics;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Grids.Primitives;
 using Infragistics.DragDrop;
@@ -321,6 +322,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager {
             BeginCount = 1;
             EndCount = PageSize;
             PageIndex = 0;
+            currentPageIndex = 0;
 
             if (PageSize == 0) {
                 PageSize = 10;

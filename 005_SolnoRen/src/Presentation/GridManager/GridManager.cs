@@ -127,7 +127,7 @@ private DataTemplate DataTemplateHeader(ColumnDefinition columnInfo)
 {
     StringBuilder columnHeaderTemplate = new StringBuilder();
     
-    columnHeaderTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
+    columnHeaderTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
 
     columnHeaderTemplate.AppendLine("\t<Grid  Width='" + columnInfo.Width + "'>");
     columnHeaderTemplate.AppendLine("\t\t<Grid.ColumnDefinitions>");
@@ -139,7 +139,7 @@ private DataTemplate DataTemplateHeader(ColumnDefinition columnInfo)
     columnHeaderTemplate.AppendLine("</Grid>");
 
 columnHeaderTemplate.AppendLine("</DataTemplate>");
-return XamlReader.Load(columnHeaderTemplate.ToString()) as DataTemplate;
+return XamlReader.Parse(columnHeaderTemplate.ToString()) as DataTemplate;
   
 }
 private DataTemplate DataTemplateTextSearchBlock(ColumnDefinition columnInfo)
@@ -148,7 +148,7 @@ private DataTemplate DataTemplateTextSearchBlock(ColumnDefinition columnInfo)
 
     if (columnInfo.Description != null)
     {
-        txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+        txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
         txtTemplate.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
         txtTemplate.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
         txtTemplate.AppendLine("\t<TextBlock VerticalAlignment='Center' ");
@@ -159,7 +159,7 @@ private DataTemplate DataTemplateTextSearchBlock(ColumnDefinition columnInfo)
     }
     else
     {
-        txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  xmlns:busquedas='clr-namespace:Zalvovex.BrickControl.Silverlight.Busquedas;assembly=SolnoRen'>");
+        txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  xmlns:busquedas='clr-namespace:Zalvovex.BrickControl.Silverlight.Busquedas;assembly=SolnoRen'>");
         txtTemplate.AppendLine("\t<busquedas:UcCodeDescription");
         txtTemplate.AppendLine("\t\tSelectedCode='{Binding " + columnInfo.Name + ", Mode=TwoWay}'");
 
@@ -169,14 +169,14 @@ private DataTemplate DataTemplateTextSearchBlock(ColumnDefinition columnInfo)
         txtTemplate.AppendLine("</DataTemplate>");
     }
 
-return (DataTemplate)XamlReader.Load(txtTemplate.ToString());
+return (DataTemplate)XamlReader.Parse(txtTemplate.ToString());
 }
 
 private DataTemplate DataTemplateTextSearch(ColumnDefinition columnInfo)
 {
     StringBuilder txtTemplate = new StringBuilder();
 
-    txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  xmlns:busquedas='clr-namespace:Zalvovex.BrickControl.Silverlight.Busquedas;assembly=SolnoRen'>");
+    txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  xmlns:busquedas='clr-namespace:Zalvovex.BrickControl.Silverlight.Busquedas;assembly=SolnoRen'>");
     txtTemplate.AppendLine("\t<busquedas:UcCodeDescription ");
     txtTemplate.AppendLine("\t\tSelectedCode='{Binding " + columnInfo.Name + ", Mode=TwoWay, NotifyOnValidationError=True, ValidatesOnNotifyDataErrors=True, ValidatesOnDataErrors=True}' ");
     txtTemplate.AppendLine("\t\tTypeObject='" + columnInfo.SearchType + "'");
@@ -190,13 +190,13 @@ private DataTemplate DataTemplateTextSearch(ColumnDefinition columnInfo)
     txtTemplate.AppendLine("\t\tVerticalAlignment='Top' HorizontalAlignment='Left' /> ");
     txtTemplate.AppendLine("</DataTemplate> ");
 
-    return (DataTemplate)XamlReader.Load(txtTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(txtTemplate.ToString());
 }
 private DataTemplate DataTemplateColor(ColumnDefinition columnInfo)
 {
     StringBuilder ColorTemplate = new StringBuilder();
 
-    ColorTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
+    ColorTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
     ColorTemplate.AppendLine("\t<Grid Height= '" + DEFAULT_ROW_HEIGHT + "'  HorizontalAlignment='Left' > ");
     ColorTemplate.AppendLine("\t\t<Grid.ColumnDefinitions> ");
     ColorTemplate.AppendLine("\t\t\t<ColumnDefinition Width='" + columnInfo.Width + "'/> ");
@@ -206,13 +206,13 @@ private DataTemplate DataTemplateColor(ColumnDefinition columnInfo)
     ColorTemplate.AppendLine("\t</Grid> ");
     ColorTemplate.AppendLine("</DataTemplate> ");
 
-    return (DataTemplate)XamlReader.Load(ColorTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(ColorTemplate.ToString());
 }
 private DataTemplate DataTemplateTextAndButton(ColumnDefinition columnInfo)
 {
     StringBuilder txtBuscTemplate = new StringBuilder();
 
-    txtBuscTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+    txtBuscTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
     txtBuscTemplate.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
     txtBuscTemplate.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
 
@@ -241,12 +241,12 @@ private DataTemplate DataTemplateTextAndButton(ColumnDefinition columnInfo)
     txtBuscTemplate.AppendLine("\t\t\t</Button>");
     txtBuscTemplate.AppendLine("\t</Grid>");
     txtBuscTemplate.AppendLine("</DataTemplate>");
-    return (DataTemplate)XamlReader.Load(txtBuscTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(txtBuscTemplate.ToString());
 }
 private DataTemplate DataTemplateButton(ColumnDefinition columnInfo)
 {
     StringBuilder btnBuscTemplate = new StringBuilder();
-    btnBuscTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:presentControls='clr-namespace:Zalvovex.BrickControl.Presentation.Controls;assembly=SolnoRen' >");
+    btnBuscTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:presentControls='clr-namespace:Zalvovex.BrickControl.Presentation.Controls;assembly=SolnoRen' >");
     btnBuscTemplate.AppendLine("\t<Grid Width='" + (columnInfo.Width - 5) + "'> ");
     btnBuscTemplate.AppendLine("\t\t<Grid.ColumnDefinitions> ");
     btnBuscTemplate.AppendLine("\t\t\t<ColumnDefinition Width='*'/> ");
@@ -261,32 +261,32 @@ private DataTemplate DataTemplateButton(ColumnDefinition columnInfo)
     }
     btnBuscTemplate.AppendLine("\t</Grid> ");
     btnBuscTemplate.AppendLine("</DataTemplate> ");
-    return (DataTemplate)XamlReader.Load(btnBuscTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(btnBuscTemplate.ToString());
 }
 private DataTemplate DataTemplateCheckBox(ColumnDefinition columnInfo)
 {
     StringBuilder btnBuscTemplate = new StringBuilder();
 
-    btnBuscTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+    btnBuscTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
     btnBuscTemplate.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' ");
     btnBuscTemplate.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
     btnBuscTemplate.AppendLine("\t<CheckBox Height= '" + 21 + "' x:Name='CheckboxItem' IsChecked='{Binding " + columnInfo.Name + ", Mode=TwoWay }'  Tag='" + columnInfo.Name + "' HorizontalAlignment='Center' /> ");
     btnBuscTemplate.AppendLine("</DataTemplate> ");
 
-    return (DataTemplate)XamlReader.Load(btnBuscTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(btnBuscTemplate.ToString());
 }
 
 private DataTemplate DataTemplateItemCheckBox(ColumnDefinition columnInfo)
 {
     StringBuilder btnBuscTemplate = new StringBuilder();
 
-    btnBuscTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+    btnBuscTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
     btnBuscTemplate.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' ");
     btnBuscTemplate.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
     btnBuscTemplate.AppendLine("\t<CheckBox Height= '" + 21 + "' x:Name='CheckboxItem' IsChecked='{Binding " + columnInfo.Name + ", Mode=TwoWay }'  Tag='" + columnInfo.Name + "' IsHitTestVisible='False' /> ");
     btnBuscTemplate.AppendLine("</DataTemplate> ");
 
-    return (DataTemplate)XamlReader.Load(btnBuscTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(btnBuscTemplate.ToString());
 }
 
 
@@ -296,7 +296,7 @@ private DataTemplate DataTemplateComboBoxBlock(ColumnDefinition columnInfo)
     StringBuilder cboTemplate = new StringBuilder();
 
 
-    cboTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+    cboTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
     cboTemplate.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
     cboTemplate.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
     cboTemplate.AppendLine("\t<Grid>");
@@ -311,14 +311,14 @@ private DataTemplate DataTemplateComboBoxBlock(ColumnDefinition columnInfo)
     cboTemplate.AppendLine("\t</Grid>");
     cboTemplate.AppendLine("</DataTemplate>");
 
-    return (DataTemplate)XamlReader.Load(cboTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(cboTemplate.ToString());
 }
 private DataTemplate DataTemplateComboBox(ColumnDefinition columnInfo)
 {
     StringBuilder cboTemplate = new StringBuilder();
 
 
-    cboTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+    cboTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
     cboTemplate.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
     cboTemplate.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
     cboTemplate.AppendLine("\t<Grid>");
@@ -336,14 +336,14 @@ private DataTemplate DataTemplateComboBox(ColumnDefinition columnInfo)
     cboTemplate.AppendLine("\t</Grid>");
     cboTemplate.AppendLine("</DataTemplate>");
 
-    return (DataTemplate)XamlReader.Load(cboTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(cboTemplate.ToString());
 }
 private DataTemplate DataTemplateComboBoxAndButton(ColumnDefinition columnInfo)
 {
     StringBuilder cboTemplate = new StringBuilder();
 
 
-    cboTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+    cboTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
     cboTemplate.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
     cboTemplate.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
     cboTemplate.AppendLine("   <Grid VerticalAlignment='Top' Height= '" + DEFAULT_ROW_HEIGHT + "'>");
@@ -367,7 +367,7 @@ private DataTemplate DataTemplateComboBoxAndButton(ColumnDefinition columnInfo)
     cboTemplate.AppendLine("   </Grid> ");
     cboTemplate.AppendLine("</DataTemplate> ");
 
-    return (DataTemplate)XamlReader.Load(cboTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(cboTemplate.ToString());
 }
 
 public void setItemsComboBox(string name, string parentLayout, string layout, ObservableCollection<KeyValuePair<object, object>> items)
@@ -382,7 +382,7 @@ private DataTemplate DataTemplateImagen(ColumnDefinition columnInfo)
 {
     StringBuilder txtTemplate = new StringBuilder();
 
-    txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
+    txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
     if (columnInfo.IsHyperlink)
     {
         txtTemplate.AppendLine("\t<HyperlinkButton TargetName='_blank' Tag='" + columnInfo.Name + "'");
@@ -410,13 +410,13 @@ private DataTemplate DataTemplateImagen(ColumnDefinition columnInfo)
     }
     txtTemplate.AppendLine("</DataTemplate> ");
 
-    return (DataTemplate)XamlReader.Load(txtTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(txtTemplate.ToString());
 }
 private DataTemplate DataTemplateHorizontalBulletGraph(ColumnDefinition columnInfo)
 {
     StringBuilder txtTemplate = new StringBuilder();
 
-    txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007' ");
+    txtTemplate.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' ");
     txtTemplate.AppendLine("\txmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' ");
     txtTemplate.AppendLine("\txmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' ");
     txtTemplate.AppendLine("\txmlns:telerik='http://schemas.telerik.com/2008/xaml/presentation' >");
@@ -430,7 +430,7 @@ private DataTemplate DataTemplateHorizontalBulletGraph(ColumnDefinition columnIn
 
     txtTemplate.AppendLine("</DataTemplate> ");
 
-    return (DataTemplate)XamlReader.Load(txtTemplate.ToString());
+    return (DataTemplate)XamlReader.Parse(txtTemplate.ToString());
 }
     }
 

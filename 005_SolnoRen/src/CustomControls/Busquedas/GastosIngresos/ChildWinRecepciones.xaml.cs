@@ -9,6 +9,7 @@ using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Utils;
+using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas.GastosIngresos
 {

@@ -7,6 +7,7 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Presentation.Util;
 using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Utils;
+using Utility;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using Zalvovex.WCFClientCommons;

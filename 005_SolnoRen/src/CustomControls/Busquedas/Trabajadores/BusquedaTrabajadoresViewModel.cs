@@ -147,7 +147,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
         }
 
 
-        private void countTrabajadorBCtlCallback(object sender, ZalvovexWebClient.ClientEventArgs clientEventArgs)
+        private void countTrabajadorBCtlCallback(object sender, BrickControlService.ClientEventArgs clientEventArgs)
         {
             if (!(clientEventArgs.ReturnValue is Exception))
             {
@@ -166,7 +166,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
             }
         }
 
-        private void readTrabajadorBCtlPaginationCallback(object sender, ZalvovexWebClient.ClientEventArgs clientEventArgs)
+        private void readTrabajadorBCtlPaginationCallback(object sender, BrickControlService.ClientEventArgs clientEventArgs)
         {
             UiThread.BeginInvoke(
                delegate()

@@ -293,7 +293,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             {
                 if (sender is XamNumericInput)
                 {
-                    if (e.Key == Key.Decimal || e.PlatformKeyCode == 188 || e.PlatformKeyCode == 190)
+                    if (e.Key == Key.Decimal || KeyInterop.VirtualKeyFromKey(e.Key) == 188 || KeyInterop.VirtualKeyFromKey(e.Key) == 190)
                     {
                         var masks = (sender as XamNumericInput).Mask.Split('.');
                         var integerpart = masks[0].Split(':')[1];
@@ -470,7 +470,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
         {
             try
             {
-                if (System.Windows.Input.FocusManager.GetFocusedElement() is Infragistics.Controls.Grids.Primitives.AddNewRowCellControl)
+                if (System.Windows.Input.Keyboard.FocusedElement is Infragistics.Controls.Grids.Primitives.AddNewRowCellControl)
                 {
                     if (e.Row != null)
                     {

@@ -71,7 +71,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             }
             template.AppendLine("	Tag='" + columnInfo.Name + "' /> ");
             template.AppendLine("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateNumericBlock(ColumnDefinition columnInfo)
@@ -79,7 +79,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate numericBlockDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.Append("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.Append("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.Append(" xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
             template.Append(" xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
             template.Append("	<TextBlock Margin='0' TextAlignment='Right' ");
@@ -95,13 +95,13 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.Append("	Tag='" + columnInfo.Name + "' /> ");
             template.Append("</DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateDecimalAndButton(ColumnDefinition columnInfo)
         {
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
             template.AppendLine("   xmlns:ig='http://schemas.infragistics.com/xaml'");
             template.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
@@ -129,7 +129,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.AppendLine("       </Button>");
             template.AppendLine("	</Grid>");
             template.AppendLine("</DataTemplate>");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplatePasswordBox(ColumnDefinition columnInfo, bool bEditCell)
@@ -137,7 +137,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate passwordBoxDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
             template.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'  >");
             template.AppendLine("	<PasswordBox Password='{Binding " + columnInfo.Name + ", Mode=TwoWay  }' ");
@@ -148,7 +148,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.AppendLine("		/>");
 
             template.AppendLine("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateHyperLink(ColumnDefinition columnInfo)
@@ -156,7 +156,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate hyperLinkDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' ");
             template.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
             template.AppendLine("	<HyperlinkButton");
@@ -174,7 +174,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.AppendLine("	    Tag='" + columnInfo.Name + "'>");
             template.AppendLine("	</HyperlinkButton>");
             template.AppendLine("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateTextBlock(ColumnDefinition columnInfo)
@@ -182,7 +182,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate textBlockDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
             template.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
             template.AppendLine("	<TextBlock VerticalAlignment='Center' ");
@@ -190,7 +190,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.AppendLine("	    Tag='" + columnInfo.Name + "'>");
             template.AppendLine("	</TextBlock>");
             template.AppendLine("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateTextBox(ColumnDefinition columnInfo)
@@ -198,7 +198,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate textBoxDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
             template.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
             template.AppendLine("	<TextBox ");
@@ -210,7 +210,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.AppendLine("	    Tag='" + columnInfo.Name + "'> ");
             template.AppendLine("	</TextBox>");
             template.AppendLine("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateTextFilter(ColumnDefinition columnInfo)
@@ -218,7 +218,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate textBoxDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls' >");
             template.AppendLine("	<TextBox Text='{Binding " + columnInfo.Name + "}' ");
             template.AppendLine("		TextAlignment='" + columnInfo.HorizontalAlignment + "' " + getStyle());
             if (columnInfo.MaxLength > 0)
@@ -227,7 +227,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                 template.AppendLine("		Width='" + columnInfo.Width + "' ");
             template.AppendLine("		Tag='" + columnInfo.Name + "' BorderThickness='0.6' /> ");
             template.AppendLine("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateTextBlockMultiLine(ColumnDefinition columnInfo)
@@ -235,7 +235,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate textBlockDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
             template.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
             template.AppendLine("	<TextBlock ");
@@ -244,7 +244,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.AppendLine("	    Tag='" + columnInfo.Name + "'>");
             template.AppendLine("	</TextBlock>");
             template.AppendLine("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateTextBoxMultiLine(ColumnDefinition columnInfo)
@@ -252,7 +252,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate textBoxDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'");
             template.AppendLine("   xmlns:basics='clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls'>");
             template.AppendLine("	<TextBox ");
@@ -266,7 +266,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.AppendLine("	    Tag='" + columnInfo.Name + "'> ");
             template.AppendLine("	</TextBox>");
             template.AppendLine("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
         private DataTemplate DataTemplateDateBlock(ColumnDefinition columnInfo)
@@ -274,12 +274,12 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             DataTemplate dateBlockDataTemplate = new DataTemplate();
 
             StringBuilder template = new StringBuilder();
-            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/client/2007'");
+            template.AppendLine("<DataTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'");
             template.AppendLine("   xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' >");
             template.AppendLine("	<TextBlock Text='{Binding " + columnInfo.Name + ", Converter = {StaticResource TextboxDateConverter}}' />");
             template.AppendLine("</DataTemplate> ");
 
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
 
 
@@ -299,7 +299,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             template.Append("		ErrorTooltipContent='' ");
             template.Append("		DateTimeWatermarkContent='" + System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + "' />");
             template.Append("</DataTemplate> ");
-            return (DataTemplate)XamlReader.Load(template.ToString());
+            return (DataTemplate)XamlReader.Parse(template.ToString());
         }
         #endregion
 
@@ -393,7 +393,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                 }
                 if (AllowReordering)
                 {
-                    if (e.Key == Key.Subtract || e.PlatformKeyCode == 189 || e.Key == Key.Add || e.PlatformKeyCode == 187)
+                    if (e.Key == Key.Subtract || KeyInterop.VirtualKeyFromKey(e.Key) == 189 || e.Key == Key.Add || KeyInterop.VirtualKeyFromKey(e.Key) == 187)
                     {
                         RowBase row = this.Grid.ActiveCell.Row;
                         if (row != null)
@@ -408,7 +408,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                                     int curindex = coll.IndexOf(item);
 
 
-                                    if (e.Key == Key.Subtract || e.PlatformKeyCode == 189)
+                                    if (e.Key == Key.Subtract || KeyInterop.VirtualKeyFromKey(e.Key) == 189)
                                     {
                                         if (curindex > 0)
                                         {
@@ -425,7 +425,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                                             }
                                         }
                                     }
-                                    else if (e.Key == Key.Add || e.PlatformKeyCode == 187)
+                                    else if (e.Key == Key.Add || KeyInterop.VirtualKeyFromKey(e.Key) == 187)
                                     {
                                         if (curindex < coll.Count - 1)
                                         {

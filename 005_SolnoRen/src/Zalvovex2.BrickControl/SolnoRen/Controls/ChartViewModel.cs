@@ -323,7 +323,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
                         XAxis1 = new ObservableCollection<string>();
 
                         if (nodos != null)
-                            foreach (var nodo in nodos)
+                            foreach (Zalvovex.Renrerix.Core.Comunes.NodoDatosGrafico nodo in nodos)
                             {
                                 var s = nodo.Item.Split(new[] { ';' });
                                 var year = s.Length == 1
@@ -402,7 +402,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
                         Data1 = new CategoryDataPointCollection();
 
                         if (nodos != null)
-                            foreach (var nodo in nodos)
+                            foreach (Zalvovex.Renrerix.Core.Comunes.NodoDatosGrafico nodo in nodos)
                             {
                                 Data1.Add(
                                     new CategoryDataPoint
@@ -440,7 +440,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
                         Data1 = new CategoryDataPointCollection();
 
                         if (nodos != null)
-                            foreach (var nodo in nodos)
+                            foreach (Zalvovex.Renrerix.Core.Comunes.NodoDatosGrafico nodo in nodos)
                             {
                                 Data1.Add(
                                     new CategoryDataPoint

@@ -192,10 +192,12 @@ namespace Zalvovex.Renrerix.Core
         }
 
 
-        public new IEnumerator GetEnumerator()
+        public new IEnumerator<T> GetEnumerator()
         {
             return base.GetEnumerator();
         }
+
+        IEnumerator IBusinessContainer.GetEnumerator() => GetEnumerator();
 
         public new void Clear()
         {

@@ -193,7 +193,7 @@
                     CrmCuentasTipos cTipo = cellData as CrmCuentasTipos;
                     {
                         //Obtengo el mayor identificador de los registros cargados
-                        foreach (var item in _tipos)
+                        foreach (CrmCuentasTipos item in _tipos)
                         {
                             pCustomID = item.IdCuentaTipo > pCustomID ? item.IdCuentaTipo : pCustomID;
                         }

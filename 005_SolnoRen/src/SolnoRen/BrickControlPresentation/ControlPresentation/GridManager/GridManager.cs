@@ -16,6 +16,7 @@ using Infragistics;
 using Infragistics.Controls.Menus;
 using Infragistics.Documents.Excel;
 using System.Windows.Media.Imaging;
+using Microsoft.Win32;
 
 namespace Zalvovex.BrickControl.Presentation.GridManager
 {
@@ -293,7 +294,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                             // Background de celda
                             var colorStr = Convert.ToString(e.ExportObject);
                             e.ExportObject = string.Empty;
-                            e.CellFormat.Fill = CellFill.CreateSolidFill(new WorkbookColorInfo(ColorConverter.FromString(colorStr)));
+                            e.CellFormat.Fill = CellFill.CreateSolidFill(new WorkbookColorInfo((Color)ColorConverter.ConvertFromString(colorStr)));
 
                         }
                         catch // Convert exception

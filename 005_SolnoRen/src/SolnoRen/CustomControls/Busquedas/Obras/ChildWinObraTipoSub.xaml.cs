@@ -9,6 +9,7 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
     using System.Windows.Media.Animation;
     using Utility;
     using Infragistics.Controls.Grids;
+    using Infragistics.Controls.Grids.Primitives;
     using Zalvovex.BrickControl.Presentation.GridManager;
     using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
     using Zalvovex.BrickControl.Presentation.Controls;

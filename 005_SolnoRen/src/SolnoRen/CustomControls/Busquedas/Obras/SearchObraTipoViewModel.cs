@@ -11,6 +11,7 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
 
     using Zalvovex.BrickControl.Util.Constantes;
     using Zalvovex.WCFClientCommons;
+    using Utility;
 
     // Classes
     using Zalvovex.Renrerix.Core;

@@ -206,7 +206,7 @@ namespace Zalvovex.BrickControl.Presentation.Util
             String guid = string.Empty;
             if (!_dicPantallas.ContainsKey ((key)))
             {
-                guid = System.Guid.NewGuid().ToString();
+                guid = "P" + System.Guid.NewGuid().ToString("N");
                 _dicPantallas.Add(key, guid);
             }
             else

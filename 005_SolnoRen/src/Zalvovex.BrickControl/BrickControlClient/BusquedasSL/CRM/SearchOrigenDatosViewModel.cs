@@ -124,7 +124,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
             GrdMgr.UseAddRowFeature = true;
             GrdMgr.AllowDelete = true;
             GrdMgr.PagerXamWebGrid = xamWebGridPager;
-            GrdMgr.PageSize = Presentation.Util.UserData.RegistrosGrid;
+            GrdMgr.PageSize = Zalvovex.BrickControl.Presentation.Util.UserData.RegistrosGrid;
             GrdMgr.addColumn(COL_DESCRIPCION, "", "", Utility.Translator.Translate(COL_DESCRIPCION), false, false, 50, 200);
             GrdMgr.addCheckColumn(COL_TIPO_FIJO, "", "", Utility.Translator.Translate(COL_TIPO_FIJO), false, 50);
 

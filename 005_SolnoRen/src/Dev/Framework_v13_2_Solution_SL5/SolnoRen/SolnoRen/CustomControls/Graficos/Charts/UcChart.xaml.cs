@@ -396,7 +396,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
         {
             try
             {
-                GraficoManager.setNuevoEstadoGrafico(this.Content, Visibility.Visible);
+                GraficoManager.setNuevoEstadoGrafico(this.Content as UIElement, Visibility.Visible);
             }
             catch (Exception ex)
             {
@@ -411,7 +411,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
         {
             try
             {
-                GraficoManager.setNuevoEstadoGrafico(this.Content, Visibility.Collapsed);
+                GraficoManager.setNuevoEstadoGrafico(this.Content as UIElement, Visibility.Collapsed);
             }
             catch (Exception ex)
             {

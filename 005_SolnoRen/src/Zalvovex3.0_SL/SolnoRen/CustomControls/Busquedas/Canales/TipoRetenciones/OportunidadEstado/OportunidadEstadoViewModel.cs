@@ -10,6 +10,7 @@ using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core;
 using Utility;
 using Zalvovex.BrickControl.Util;
+using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;

@@ -1,0 +1,9 @@
+// Stand-in for Infragistics' XamGrid (outside code).
+namespace Infragistics.Controls.Grids
+{
+	public enum DeleteKeyAction
+	{
+		None,
+		DeleteSelectedRows,
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for Infragistics' XamGrid (outside code).
+namespace Infragistics.Controls.Grids
+{
+	public enum DropOperationType
+	{
+		ColumnMove,
+		ColumnResize,
+		ColumnSplitterMove,
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for Infragistics' XamGrid (outside code).
+using System;
+
+namespace Infragistics.Controls.Grids
+{
+	/// <summary>A row was made for a data item (or made again: <see cref="ReInitialize"/>).</summary>
+	public class InitializeRowEventArgs : EventArgs
+	{
+		public Row Row { get; set; }
+
+		public bool ReInitialize { get; set; }
+	}
+}
