@@ -11,18 +11,11 @@ using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Renrerix.Core.Almacenes;
-using Repository.Comunes;
-using Zalvovex.BrickControl.Silverlight.Utility.ModelViews;
 using System.ServiceModel;
-using Zalvovex.BrickControl.Presentation.BindableCommands;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Util.UI;
-using Zalvovex.Renrerix.Core.Common;
-using Zalvovex.Renrerix.Presentation;
-using Zalvovex.BrickControl.Presentation.Controls.ChildWindowMessageBox;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.RecepcionDeMateriales
 {

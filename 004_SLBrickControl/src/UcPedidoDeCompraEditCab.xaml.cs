@@ -5,26 +5,16 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-using Zalvovex.BrickControl.Silverlight.ClientServices.BCtl.Comunes;
-using Zalvovex.BrickControl.Silverlight.ClientServices.BCtl.Proyectos;
-using Zalvovex.BrickControl.Silverlight.ModuloComun.Empresas;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using System.Windows.Controls.Primitives;
-using SolnoRen.Controls;
-using Zalvovex.Renrerix.Core.Exceptions;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Silverlight.Busquedas.Viewmodels;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.Renrerix.Core.Configuracion;
-using Zalvovex.BrickControl.Silverlight.Presentation.Controls;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager.Dialogs;
 using System.IO;
 using System.Xml.Serialization;
-using Zalvovex.Renrerix.Core.Locales;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 {

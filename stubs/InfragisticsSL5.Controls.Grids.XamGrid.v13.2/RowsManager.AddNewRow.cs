@@ -19,6 +19,12 @@ namespace Infragistics.Controls.Grids
 		{
 			get
 			{
+				Type type = _dataManager != null ? _dataManager.CachedTypedInfo.CachedType : null;
+
+				// the items source changed to items of another type: the row starts again with an item of that type
+				if (_newItem != null && _newItem.GetType() != type)
+					this.ResetAddNewRow();
+
 				if (_addNewRowTop == null && this.ResolveNewItem() != null)
 					_addNewRowTop = new AddNewRow(this, this.ResolveNewItem());
 
@@ -90,7 +96,16 @@ namespace Infragistics.Controls.Grids
 			_grid.OnRowAdding(args);
 
 			if (args.Cancel)
+			{
+				// a handler that cancels may have put the item in the items source itself (Rows.Insert)
+				if (source.Contains(addNewRow.Data))
+				{
+					this.SyncRows();
+					this.ResetAddNewRow();
+				}
+
 				return null;
+			}
 
 			if (args.InsertionIndex >= 0 && args.InsertionIndex < source.Count)
 				source.Insert(args.InsertionIndex, addNewRow.Data);

@@ -6,14 +6,12 @@ using Infragistics.Controls.Grids;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Silverlight.Controles.Botones;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util;
 using Utility = Zalvovex.BrickControl.Util;
 using FirstFloor.Documents;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.Silverlight.Exceptions;
-using Zalvovex.Renrerix.Core.Financieros;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra

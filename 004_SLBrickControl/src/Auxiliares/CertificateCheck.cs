@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.WCFClient;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Zalvovex.Renrerix.Core.Seguridad;
@@ -100,7 +100,7 @@ namespace Zalvovex.BrickControl.Silverlight.Auxiliares
                                 _msgBoxNewSession = new ChWinZalvovexMessageBox("Información".Translate(),
                                         "Se ha iniciado una nueva sesión con el usuario actual, esta sesión se cerrará en 30 segundos.".Translate(),
                                         InformMessageType.Information, InformMessageButton.Ok,
-                                        ChWinZalvovexMessageBox.FocusButton.Ok, false);
+                                        ChWinZalvovexMessageBox.FocusButton.OK, false);
                                 _msgBoxNewSession.Show();
                                 new System.Threading.Thread(new ThreadStart(reloadLoginPage)).Start();
                             }
@@ -118,7 +118,7 @@ namespace Zalvovex.BrickControl.Silverlight.Auxiliares
                         new ChWinZalvovexMessageBox("Error".Translate(), exc.Message,
                             InformMessageType.Error,
                             InformMessageButton.Ok,
-                            ChWinZalvovexMessageBox.FocusButton.Ok, false);
+                            ChWinZalvovexMessageBox.FocusButton.OK, false);
                     }
 
 

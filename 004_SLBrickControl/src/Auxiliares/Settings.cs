@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Browser;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.Renrerix.Core;

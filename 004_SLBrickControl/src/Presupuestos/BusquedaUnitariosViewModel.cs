@@ -10,7 +10,7 @@ using WCFBrickControlServices;
 using System.ServiceModel;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 {

@@ -13,7 +13,7 @@ namespace SlBrickControl
         {
             this.Startup += this.Application_Startup;
             this.Exit += this.Application_Exit;
-            this.UnhandledException += this.Application_UnhandledException;
+            this.DispatcherUnhandledException += this.Application_UnhandledException;
 
             InitializeComponent();
 
@@ -61,24 +61,24 @@ namespace SlBrickControl
             Translator.GuardarTraduccionesPendientes();
         }
 
-        private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
+        private void Application_UnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
-            NotifyErrorsHelper.NotifyException(e.ExceptionObject);
+            NotifyErrorsHelper.NotifyException(e.Exception);
 
             if ( !System.Diagnostics.Debugger.IsAttached )
             {
                 // This will allow the application to continue running after raising the exception.
                 e.Handled = true;
                 // Making Message Box to show errors instead of next code
-                MessageBox.Show("Error: " + e.ExceptionObject.Message + " - " + e.ExceptionObject.StackTrace);
+                MessageBox.Show("Error: " + e.Exception.Message + " - " + e.Exception.StackTrace);
             }
         }
 
-        void ReportErrorToDOM(ApplicationUnhandledExceptionEventArgs e)
+        void ReportErrorToDOM(System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
             try
             {
-                string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
+                string errorMsg = e.Exception.Message + e.Exception.StackTrace;
                 errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", "\\n");
 
                 if ( !Application.Current.IsRunningOutOfBrowser )

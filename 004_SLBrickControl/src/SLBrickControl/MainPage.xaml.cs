@@ -54,8 +54,8 @@ namespace SlBrickControl
             // Create a WebClient and subscribe to the OpenReadCompleted event.
             WebClient client = new WebClient();
             client.OpenReadCompleted += new OpenReadCompletedEventHandler(client_OpenReadCompleted);
-            string uri = Application.Current.Host.Source.AbsoluteUri;
-            if ( uri.StartsWith("file:///") )
+            string uri = new Uri(Path.Combine(AppContext.BaseDirectory, "SlBrickControl.xap")).AbsoluteUri;
+            if ( uri.ToUpper().Contains("/" + DEVELOPMENT_ENVIROMENT_FUENTES + "/") )
             {
                 // Read the settings file (as if it were local).
                 Random random = new Random();
@@ -112,6 +112,10 @@ namespace SlBrickControl
                 //Accesos a servicios
                 ServiceAccess.HostingBrickControlSvc = Settings.BrickControlSvc;
                 ServiceAccess.HostingGenericSvc = Settings.GenericSvc;
+                //No hay servidor de BrickControl: responde el de la máquina (stand-in en proceso)
+                BrickControlServer.Server servidor = new BrickControlServer.Server();
+                ServiceAccess.SetChannelFactory(servidor.CreateChannel);
+                Zalvovex.EvleDor.WCFClient.ServiceAccess.SetChannelFactory(servidor.CreateChannel);
                 UserData.clientVersion = Settings.ClientVersionId;
 
                 this.Dispatcher.BeginInvoke(delegate()

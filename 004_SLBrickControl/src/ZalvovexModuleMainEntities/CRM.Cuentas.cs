@@ -6,10 +6,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
     using System.Windows.Media;
     using Zalvovex.BrickControl.Auxiliares;
     using Zalvovex.BrickControl.Presentation.Controls;
-    using Zalvovex.BrickControl.Presentation.Controls.Base;
-    using Zalvovex.BrickControl.Silverlight.Sistema.Delegate;
     using Zalvovex.BrickControl.Util;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using Zalvovex.Renrerix.Core.CRM;
     using SolnoRen;
     using WCFClientCommons;
@@ -113,7 +111,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             public CRMCuentasEditViewModel()
             {
                 objCRMCuenta = new CrmCuentas();
-                objCRMCuenta.PersistenceState = Orathor.Core.PersistenceStateEnum.Unchanged;
+                objCRMCuenta.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
 
 
                 // fondo
@@ -216,7 +214,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
                                     if (EstadoFormulario == "Creacion")
                                     {                                       
-                                        objCRMCuenta.PersistenceState = Orathor.Core.PersistenceStateEnum.New;
+                                        objCRMCuenta.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.New;
 
                                         BrickControlService.Begin("WriteCrmCuentas",
                                                                writeCrmCuentaCallback,
@@ -486,8 +484,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             {
                 if (objCRMCuenta != null)
                 {
-                    if (objCRMCuenta.PersistenceState == Orathor.Core.PersistenceStateEnum.Modified
-                        || objCRMCuenta.PersistenceState == Orathor.Core.PersistenceStateEnum.New)
+                    if (objCRMCuenta.PersistenceState == Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified
+                        || objCRMCuenta.PersistenceState == Zalvovex.Renrerix.Core.PersistenceStateEnum.New)
                         return true;
                     else
                         return false;

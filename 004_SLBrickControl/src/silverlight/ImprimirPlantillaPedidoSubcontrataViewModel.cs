@@ -9,11 +9,9 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using SlBrickControl;
-using Zalvovex.BrickControl.Modelo.Comunes;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.Gestiones.Integracion;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Presentation.Controls;
@@ -21,7 +19,6 @@ using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.Auxiliares;
 using System.Windows.Controls.Primitives;
 using System.ServiceModel;
-using Zalvovex.BrickControl.Modelo.Comunes.Utils;
 
 namespace Zalvovex.BrickControl.Silverlight.UserControls
 {

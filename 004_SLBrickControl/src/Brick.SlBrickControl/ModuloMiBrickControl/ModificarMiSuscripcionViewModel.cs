@@ -1,6 +1,6 @@
 using System;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Core.WebVentas;
 using Zalvovex.WCFClientCommons;

@@ -50,7 +50,6 @@ using Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles;
 using Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios;
 using System;
 using System.Windows.Threading;
-using Silverlight.Navigation;
 using SlBrickControl.UserControls;
 
 namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager

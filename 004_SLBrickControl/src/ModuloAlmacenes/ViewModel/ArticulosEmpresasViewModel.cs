@@ -2,7 +2,6 @@ using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
-using Zalvovex.Renrerix.Core.Entidades;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.WCFClientCommons;
 using System;

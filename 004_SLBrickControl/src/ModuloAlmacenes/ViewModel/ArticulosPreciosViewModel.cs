@@ -1,6 +1,5 @@
-using Zalvovex.BrickControl.Formularios;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;

@@ -1,6 +1,6 @@
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
 using Zalvovex.Renrerix.Core.Seguridad;

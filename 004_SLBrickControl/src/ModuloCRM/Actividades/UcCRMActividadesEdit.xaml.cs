@@ -496,8 +496,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
          }
 
          ucCRMActividadesEditNotas.screenToObject(actividad);
-         actividad.Imagenes = ucActividadTareaImagenesAdjuntas.DataSource as Orathor.Core.BusinessContainer<CRMActividadArchivo>;
-         actividad.Archivos = ucActividadTareaDocumentosAdjuntos.DataSource as Orathor.Core.BusinessContainer<CRMActividadArchivo>;
+         actividad.Imagenes = ucActividadTareaImagenesAdjuntas.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<CRMActividadArchivo>;
+         actividad.Archivos = ucActividadTareaDocumentosAdjuntos.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<CRMActividadArchivo>;
 
          return actividad;
       }

@@ -42,12 +42,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             }
         }
 
-        public void LoadGridNotas(Orathor.Core.CRM.CrmCuentas objContacto)
+        public void LoadGridNotas(Zalvovex.Renrerix.Core.CRM.CrmCuentas objContacto)
         {
             this.vm.LoadGridNotas(objContacto);
         }
 
-        public void ResetGridNotas(Orathor.Core.CRM.CrmCuentas objContacto)
+        public void ResetGridNotas(Zalvovex.Renrerix.Core.CRM.CrmCuentas objContacto)
         {
             this.vm.ResetGridNotas(objContacto);
         }

@@ -2,7 +2,7 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Core.Comunes;
@@ -17,7 +17,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Utility;
 using WCFBrickControlServices;
-using Constantes = Zalvovex.BrickControl.Util.Constantes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
 {

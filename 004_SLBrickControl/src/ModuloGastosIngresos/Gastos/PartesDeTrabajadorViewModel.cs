@@ -7,7 +7,7 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Auxiliares;
@@ -15,7 +15,6 @@ using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
 using System.Collections.ObjectModel;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.ContratoProveedor;
 using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
@@ -465,7 +464,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
                 if (row != null && !(row is Infragistics.Controls.Grids.Primitives.AddNewRow))
                 {
                     NodoParteTrabajador nodoParteTrabajador = (NodoParteTrabajador)row.Data;
-                    if (nodoParteTrabajador.PersistenceState != PersistenceStateEnum.Clean && nodoParteTrabajador.CentroCostos != null)
+                    if (nodoParteTrabajador.PersistenceState != PersistenceStateEnum.Unchanged && nodoParteTrabajador.CentroCostos != null)
                     {
                         NodoActivo = nodoParteTrabajador;
                         String mensaje = "";
@@ -525,7 +524,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
                 if (nameCell == PARTES_FECHA || nameCell == PARTES_TRABAJADOR ||
                         nameCell == PARTES_NOMBRE || nameCell == PARTES_CENTRO_COSTO ||
                         nameCell == PARTES_DESC_CENTRO_COSTO)
-                    if (nodoParteTrabajador != null && nodoParteTrabajador.PersistenceState != PersistenceStateEnum.Created)
+                    if (nodoParteTrabajador != null && nodoParteTrabajador.PersistenceState != PersistenceStateEnum.New)
                         e.Cancel = true;
             }
         }
@@ -605,8 +604,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
                     foreach (Row row in listDeletedRows)
                     {
                         BusinessObject bo = row.Data as BusinessObject;
-                        if (bo.PersistenceState == PersistenceStateEnum.Created
-                        || bo.PersistenceState == PersistenceStateEnum.Created && bo.IsDuplicated == true)
+                        if (bo.PersistenceState == PersistenceStateEnum.New
+                        || bo.PersistenceState == PersistenceStateEnum.New && bo.IsDuplicated == true)
                         {                        
                             removedRecords.Add(bo);                        
                         }

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Zalvovex.BrickControl.Silverlight.Utility;
 using Zalvovex.BrickControl.Presentation.GridManager;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
@@ -228,7 +227,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
         }
         #endregion
 
-        private  void search_OnSelected(Orathor.Core.Comunes.CodigoPostalInfo selected)
+        private  void search_OnSelected(Zalvovex.Renrerix.Core.Comunes.CodigoPostalInfo selected)
         {
             
                 switch (selected.Tipo)

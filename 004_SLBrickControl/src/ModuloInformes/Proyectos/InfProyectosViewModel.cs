@@ -5,18 +5,10 @@ using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
-using Zalvovex.BrickControl.Silverlight.Controls.Common;
-using Zalvovex.BrickControl.Silverlight.Controls.FormManager;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.Presentation.Report;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.Silverlight.Controls.ObjectSelector;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.Renrerix.Utils.Tagging;
-using Zalvovex.BrickControl.Silverlight.Controls.CustomDataType;
-using Zalvovex.BrickControl.Presentation.Controller.TagControllers;
-using Zalvovex.Renrerix.Core.Base;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.Renrerix.Core.Comunes;
@@ -27,11 +19,8 @@ using Zalvovex.BrickControl.Auxiliares;
 using System.Windows.Controls.Primitives;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using System.Windows.Browser;
-using Zalvovex.BrickControl.Silverlight.Util;
-using Zalvovex.BrickControl.Silverlight.Resources.Strings;
 using System.ServiceModel;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.Renrerix.Core.Delegation;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
 {

@@ -11,7 +11,7 @@ using Zalvovex.BrickControl.Presentation.Mensajes;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Seguridad;
 

@@ -6,16 +6,12 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Microsoft.Windows;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.ServiceContracts.ZalvovexConf.Entidades;
 
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.Silverlight.ModuloAdministracion.Configuracion;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Presentation.Mensajes;
-using Zalvovex.BrickControl.Util.Informes;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.Renrerix.Core.Facturacion;
-using Zalvovex.BrickControl.Util.Ayuda;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.GridManager;
 

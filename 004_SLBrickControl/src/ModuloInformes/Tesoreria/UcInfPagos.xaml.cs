@@ -25,7 +25,7 @@ using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasComp
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 
 using Zalvovex.Renrerix.Utils.WCF;

@@ -3,29 +3,23 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Zalvovex.BrickControl.Silverlight.Controles;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Core;
 using System.Windows.Controls.Primitives;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Utility.Validacions;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Infragistics;
 using System.Windows.Browser;
-using Zalvovex.Renrerix.Core.Auxiliares;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.Seguridad;
 using System.Windows.Controls.DataVisualization.Charting;
 using Utility;
 using System.Windows.Controls.DataVisualization;
-using Zalvovex.BrickControl.Silverlight.Consumers;
 using Zalvovex.Renrerix.Core.WebVentas;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Silverlight.Formularios;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal;
 using SolnoRen;
-using Zalvovex.BrickControl.WCF.Messages;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloMiBrickControl.Configuracion
 {

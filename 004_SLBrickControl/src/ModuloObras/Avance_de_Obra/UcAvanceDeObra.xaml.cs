@@ -13,7 +13,6 @@ using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Silverlight.UserControls.BusquedaAvanzada;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;

@@ -13,23 +13,17 @@ using Infragistics.Controls.Menus;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.Domain;
-using Zalvovex.BrickControl.Presentation.Domain.Certificacion;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion.Domain;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion.VO;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Silverlight.Search;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.Renrerix.Utils.Reflection;
 using Zalvovex.BrickControl.Silverlight.UserControls.Busquedas;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion

@@ -4,15 +4,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Infragistics.Controls.Menus;
-using Zalvovex.Utils.PKTable;
 
 using Zalvovex.Renrerix;
 using Zalvovex.Renrerix.Core.Seguridad;
-using Zalvovex.Renrerix.Splashtop;
 using System.Windows.Threading;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.Controls.Grids;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles

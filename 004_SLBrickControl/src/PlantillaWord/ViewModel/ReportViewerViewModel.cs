@@ -10,7 +10,7 @@ using FirstFloor.Documents;
 using FirstFloor.Documents.IO;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.Comunes;
 using Utility;
 using Newtonsoft.Json;

@@ -6,12 +6,10 @@ using System.ServiceModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
-using Zalvovex.Renrerix.Core.Inventarios.Componentes;
 
 using Zalvovex.WCFClientCommons;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.Visualization.Commons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Auxiliares;
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos

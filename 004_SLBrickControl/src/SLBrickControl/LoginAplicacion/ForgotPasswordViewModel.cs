@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Text.RegularExpressions;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Utils.Config.Encrypters;
 using Zalvovex.BrickControl.ViewModel;
 

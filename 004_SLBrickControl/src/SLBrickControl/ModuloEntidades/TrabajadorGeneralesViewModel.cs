@@ -7,10 +7,9 @@ using System.Windows.Controls;
 using FirstFloor.Documents.Controls;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Silverlight.Ayudas;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using Zalvovex.Renrerix.Utils;
@@ -580,7 +579,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 }
             }
 
-            trabajadorBCtl.PersistenceState = PersistenceStateEnum.Retrieved;
+            trabajadorBCtl.PersistenceState = PersistenceStateEnum.Unchanged;
         }
 
         public void cleanError()

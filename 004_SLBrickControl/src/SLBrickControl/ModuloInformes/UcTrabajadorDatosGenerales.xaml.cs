@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Infragistics.Controls.Menus;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.Ficheros.ViewModel.Trabajadores;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.Estilos;

@@ -4,10 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControl.Messages;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.Renrerix.Core.Util.Message;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloMiBrickControl

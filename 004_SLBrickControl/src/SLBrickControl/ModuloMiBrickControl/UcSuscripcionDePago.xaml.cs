@@ -7,7 +7,6 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.Renrerix.Core.Seguridad;
-using Zalvovex.Renrerix.Core.Util.Message;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloMiBrickControl

@@ -4,17 +4,13 @@ using System;
 using System.Collections.Generic;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.Renrerix.Utils.Exceptions;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Properties;
 using System.Linq;
 using Utility;
 using Zalvovex.BrickControl.Presentation.Controls;
 
-using Zalvovex.Controls.Prompt;
 using Zalvovex.BrickControl.Presentation;
-using Zalvovex.BrickControl.Support;
 
 #endregion
 
@@ -89,7 +85,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                     else
                         cp.IsSelected = false;
 
-                    cp.PersistenceState = PersistenceStateEnum.Clean;
+                    cp.PersistenceState = PersistenceStateEnum.Unchanged;
                 }
                 
                 GrdMgrConceptosPorcFormulas.Refresh();
@@ -150,8 +146,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
                 conceptoPorcentualActual.Formula = nuevaFormula;
 
-                if (conceptoPorcentualActual.PersistenceState == PersistenceStateEnum.Clean)
-                    conceptoPorcentualActual.PersistenceState = PersistenceStateEnum.Update;
+                if (conceptoPorcentualActual.PersistenceState == PersistenceStateEnum.Unchanged)
+                    conceptoPorcentualActual.PersistenceState = PersistenceStateEnum.Modified;
 
                 if (this.AplicaFormula != null)
                     this.AplicaFormula(null, null);

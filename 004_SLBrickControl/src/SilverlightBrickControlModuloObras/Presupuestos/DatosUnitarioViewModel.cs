@@ -1,7 +1,6 @@
 #region
 
 using System.Runtime.CompilerServices;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Properties;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;

@@ -11,9 +11,6 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using Utility;
-using Zalvovex.BrickControl.Silverlight.Auxiliares.VideoHelp;
-using Zalvovex.Renrerix.Core.Articulos;
-using Zalvovex.Renrerix.Core.Articulos.Query;
 using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.GridManager;
@@ -23,17 +20,12 @@ using System.Collections.Generic;
 using Telerik.Windows.Controls;
 using System.Collections.Generic;
 using System.Windows.Browser;
-using Zalvovex.BrickControl.Elevate;
-using Zalvovex.Renrerix.Core.ComercioExterior;
 using Zalvovex.BrickControl.Silverlight.UserControls;
-using Zalvovex.Renrerix.Core.Base.CodigosPostales;
-using Zalvovex.Renrerix.Core.Publicidad;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Presentation.Util;
 using Mensajes = Zalvovex.BrickControl.Presentation.Mensajes;
-using Constantes = Zalvovex.BrickControl.Util.Constantes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
 {

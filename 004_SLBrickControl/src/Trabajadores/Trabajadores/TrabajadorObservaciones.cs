@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
-using Zalvovex.BrickControl.Silverlight.IC;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Presentation.Controls;

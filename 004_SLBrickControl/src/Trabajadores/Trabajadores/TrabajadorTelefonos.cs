@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using System.Collections.ObjectModel;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
-using Zalvovex.BrickControl.Silverlight.IC;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Presentation.Controls;
@@ -199,7 +198,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                     {
                         // comprobaremos que no haya registros duplicados:
                         // (omitiremos los registros eliminados)
-                        if (!(telefono.PersistenceState == PersistenceStateEnum.NewDeleted)
+                        if (!(telefono.PersistenceState == PersistenceStateEnum.MarkedForDeletion)
                             & !(telefono.PersistenceState == PersistenceStateEnum.Deleted))
                         {
                             listadoTelefonos.Add(telefono.GetHashCode(), telefono);

@@ -73,7 +73,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             vm.observacionesClearRowSelector();
         }
         
-        public void loadGridObservaciones(Orathor.Core.ImputacionCostos.Ficheros.TrabajadorBCtl trabajadorBCtl)
+        public void loadGridObservaciones(Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros.TrabajadorBCtl trabajadorBCtl)
         {
             vm.loadGridObservaciones(trabajadorBCtl);
         }

@@ -9,10 +9,8 @@ using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo;
-using Zalvovex.BrickControl.Silverlight.ViewModel.ArchivosAdjuntos;
 using Zalvovex.Renrerix.Core;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Demos;
 
 #endregion Usings
 

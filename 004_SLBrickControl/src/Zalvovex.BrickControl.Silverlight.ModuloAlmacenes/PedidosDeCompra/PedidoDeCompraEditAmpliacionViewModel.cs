@@ -1,14 +1,8 @@
-using Zalvovex.BrickControl.Model;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.Presentation.DataPager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.Lithotripsy.Infraestructure.QueryServices.ObjectQueries.CaseLineInfoObjectQuery;
-using Zalvovex.Lithotripsy.SlQuerys;
-using Zalvovex.OrathorBrick.Silverlight.ModuloAlmacenes;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Finanzas;
 using SLMitsuControls;
 
 using System;
@@ -83,7 +77,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             bool exist = false;
             if (nroAmpliacion != 0)
-                exist = pedidoDeCompraAmpliacionContainerOriginal.Select(ampliacion => ampliacion.NroAmpliacion == nroAmpliacion && ampliacion.PersistenceState != PersistenceStateEnum.Deleted && ampliacion.PersistenceState != PersistenceStateEnum.NotPersisted)
+                exist = pedidoDeCompraAmpliacionContainerOriginal.Select(ampliacion => ampliacion.NroAmpliacion == nroAmpliacion && ampliacion.PersistenceState != PersistenceStateEnum.Deleted && ampliacion.PersistenceState != PersistenceStateEnum.New)
                                                 .Where(exists => exists).Count() > 0;
             return exist;
         }
@@ -92,7 +86,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             bool exist = false;
             if (nroAmpliacion != 0)
-                exist = pedidoDeCompraAmpliacionContainer.Select(ampliacion => ampliacion.NroAmpliacion == nroAmpliacion && ampliacion.PersistenceState != PersistenceStateEnum.Deleted && ampliacion.PersistenceState == PersistenceStateEnum.NotPersisted)
+                exist = pedidoDeCompraAmpliacionContainer.Select(ampliacion => ampliacion.NroAmpliacion == nroAmpliacion && ampliacion.PersistenceState != PersistenceStateEnum.Deleted && ampliacion.PersistenceState == PersistenceStateEnum.New)
                                                 .Where(exists => exists).Count() > 0;
             return exist;
         }
@@ -200,7 +194,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 {
                     PedidoDeCompraAmp ampliacionOriginal = new PedidoDeCompraAmp(ampliacion.CodEmpresa, ampliacion.TipoDocumento, ampliacion.NroCorrelativo, ampliacion.NroAmpliacion, ampliacion.FechaAmpliacion, ampliacion.FechaEntregaAmpliacion,
                                                                             ampliacion.ComentarioAmpliacion, ampliacion.FechaCreacion, ampliacion.UsuarioCreacion);
-                    ampliacionOriginal.PersistenceState = PersistenceStateEnum.Persisted;
+                    ampliacionOriginal.PersistenceState = PersistenceStateEnum.Unchanged;
                     pedidoDeCompraAmpliacionContainerOriginal.Add(ampliacionOriginal);
                 }
             }

@@ -1,8 +1,7 @@
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
 {
-    using Zalvovex.BrickControl.CompositePattern;
     using Zalvovex.BrickControl.ViewModel;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.Almacenes;
     using Zalvovex.Renrerix.Utils;

@@ -1,12 +1,11 @@
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
 {
-    using Zalvovex.BrickControl.CompositePattern;
     using Zalvovex.BrickControl.Presentation;
     using Zalvovex.BrickControl.Silverlight.Auxiliares;
     using Zalvovex.BrickControl.Silverlight.Busquedas;
     using Zalvovex.BrickControl.ViewModel;
     using Zalvovex.BrickControl.Auxiliares;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -15,7 +14,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
     using Zalvovex.Renrerix.Core.Almacenes;
     using Zalvovex.Renrerix.Core.Seguridad;
     using Zalvovex.Renrerix.Core;
-    using Zalvovex.Renrerix.Core.Constants;
     using Zalvovex.Renrerix.Utils;
    
     public class ArticulosDatosGeneralesViewModel : ViewModelBase

@@ -1,6 +1,5 @@
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
 {
-    using Zalvovex.BrickControl.CompositePattern;
     using Zalvovex.BrickControl.Presentation;
     using Zalvovex.BrickControl.Presentation.GridManager;
     using Zalvovex.BrickControl.Silverlight.Auxiliares;

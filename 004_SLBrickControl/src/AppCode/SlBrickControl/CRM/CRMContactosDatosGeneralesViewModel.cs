@@ -6,19 +6,13 @@ using System.Windows.Browser;
 using Infragistics.Controls.Schedules;
 using Zalvovex.BrickControl.Silverlight;
 using Zalvovex.Renrerix.Core;
-using System.Net.Browser;
 using System.Windows.Markup;
-using Zalvovex.Gantt.Model;
 using System.Windows.Controls;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Presentation.Controles.UcGrid;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.Windows.Threading;
 using Zalvovex.Renrerix.Core.Comunes;
 using Utility;
-using Telerik.Windows.Input;
-using Zalvovex.ORM.Config;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Utility.ComponentModel;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
@@ -550,7 +544,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             }
 
 
-            objCRMContacto.PersistenceState = Orathor.Core.PersistenceStateEnum.Initialized;
+            objCRMContacto.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
         }
         
         public void ObtenerTitulo()
@@ -615,7 +609,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             OnPropertyChanged("Activo");
             OnPropertyChanged("Usuario");
 
-            objCRMContacto.PersistenceState = Orathor.Core.PersistenceStateEnum.Initialized;                       
+            objCRMContacto.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;                       
 
             cargarItemsTagsValores();
             _tagsEditados = false;
@@ -776,7 +770,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         
         public void etiquetasCambiadas()
         {            
-            objCRMContacto.PersistenceState = Orathor.Core.PersistenceStateEnum.Modified;
+            objCRMContacto.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified;
         }
 
         public void CargarCuenta()

@@ -1,4 +1,3 @@
-using Zalvovex.BrickControl.Silverlight.ModuloEntidades.Empresa;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.Comunes;
 using System;

@@ -4,7 +4,7 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using System;
 using WCFBrickControlServices;

@@ -4,8 +4,6 @@ using Zalvovex.BrickControl.Util;
 using System.Windows.Media.Animation;
 using System.Windows.Media;
 using System.Windows;
-using Zalvovex.ServiceAccess.BrickControl.DataContracts;
-using Zalvovex.ServiceAccess.BrickControl;
 
 namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
 {

@@ -14,7 +14,6 @@ using Zalvovex.BrickControl.Presentation.Controls;
 
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.Views;
 using Zalvovex.Renrerix.Utils;
 
 namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
@@ -125,12 +124,12 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
 
         private void MouseClickLogin(object sender, RoutedEventArgs e)
         {
-            StPlayBullDozer.Begin();
+            ((Storyboard)Resources["StPlayBullDozer"]).Begin();
         }
 
         private void OnClick(object sender, RoutedEventArgs e)
         {
-            STCambio.Begin();
+            ((Storyboard)Resources["STCambio"]).Begin();
         }
 
         private void ViewModel_OnSuscripcionFinalizada(object sender, EventArgs e)
@@ -145,7 +144,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
                         childWinSuscrGratuitaPlazoLoginFinalizado.Closed += new EventHandler(this.childWinSuscrGratuitaPlazoLoginFinalizado_Closed);
                         childWinSuscrGratuitaPlazoLoginFinalizado.Show();
                         break;
-                    case LoginInfo.Result.UserFreeTrialFinished:
+                    case LoginInfo.Result.Trial_Expired:
                         ChildWinPruebaGratuitaFinalizada childWinSuscrGratuitaFinalizada = new ChildWinPruebaGratuitaFinalizada();
                         childWinSuscrGratuitaFinalizada.Closed += new EventHandler(this.childWinSuscrGratuitaFinalizada_Closed);
                         childWinSuscrGratuitaFinalizada.Show();
@@ -155,7 +154,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
                         childWinSuscrGratuitaFinalizadaSinDatos.Closed += new EventHandler(this.childWinSuscrGratuitaFinalizadaSinDatos_Closed);
                         childWinSuscrGratuitaFinalizadaSinDatos.Show();
                         break;
-                    case LoginInfo.Result.UserExpired:
+                    case LoginInfo.Result.Suscrption_Expired or LoginInfo.Result.Suscrption_NotPaid_Expired or LoginInfo.Result.PagoPuntual_Expired:
                         ChWinZalvovexMessageBox childWinSuscrPagoFinalizada = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Información"),
                                     Utility.Translator.Translate("Su Suscripción a BrickControl.com ha caducado.\n¿Desea renovarla?"), InformMessageType.Interrogation, InformMessageButton.YesNo);
                         childWinSuscrPagoFinalizada.OnChWinZalvovexMessageBoxClosed +=
@@ -225,7 +224,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
         {
             try
             {
-                if (result == MessageBoxResult.OK)
+                if (result == MessageBoxResult.Yes)
                 {
                     vm.abrirMiSuscripcion();
                 }

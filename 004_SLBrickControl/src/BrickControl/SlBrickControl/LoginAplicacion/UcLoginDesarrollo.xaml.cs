@@ -4,13 +4,12 @@ using System.Windows;
 using System.Windows.Input;
 using Zalvovex.BrickControl.Presentation;
 
-using Zalvovex.BrickControl.Silverlight.Interfaces;
 using Zalvovex.BrickControl.Presentation.Controls;
 using System.Windows.Browser;
 using System.Windows.Threading;
-using Zalvovex.BrickControl.Io;
 
 using Zalvovex.BrickControl.Util;
+using Zalvovex.BrickControl.Util.Constantes;
 
 using Zalvovex.Renrerix.Utils;
 
@@ -48,7 +47,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
         private void checkBindings()
         {
             this.tbox_mail.GetBindingExpression(TextBox.TextProperty).UpdateSource();
-            this.pbox_Pass.GetBindingExpression(PasswordBox.PasswordProperty).UpdateSource();
+            vm.Password = this.pbox_Pass.Password; // WPF: la contraseña del PasswordBox no se enlaza
         }
 
         private void CheckValidationErrors(object sender, ValidationErrorEventArgs e)
@@ -101,7 +100,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
                         childWinSuscrGratuitaPlazoLoginFinalizado.Closed += new EventHandler(this.childWinSuscrGratuitaPlazoLoginFinalizado_Closed);
                         childWinSuscrGratuitaPlazoLoginFinalizado.Show();
                         break;
-                    case LoginInfo.Result.UserFreeTrialFinished:
+                    case LoginInfo.Result.Trial_Expired:
                         ChildWinPruebaGratuitaFinalizada childWinSuscrGratuitaFinalizada = new ChildWinPruebaGratuitaFinalizada();
                         childWinSuscrGratuitaFinalizada.Closed += new EventHandler(this.childWinSuscrGratuitaFinalizada_Closed);
                         childWinSuscrGratuitaFinalizada.Show();
@@ -111,7 +110,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
                         childWinSuscrGratuitaFinalizadaSinDatos.Closed += new EventHandler(this.childWinSuscrGratuitaFinalizadaSinDatos_Closed);
                         childWinSuscrGratuitaFinalizadaSinDatos.Show();
                         break;
-                    case LoginInfo.Result.UserExpired:
+                    case LoginInfo.Result.Suscrption_Expired or LoginInfo.Result.Suscrption_NotPaid_Expired or LoginInfo.Result.PagoPuntual_Expired:
                         ChWinZalvovexMessageBox childWinSuscrPagoFinalizada = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Información"),
                                     Utility.Translator.Translate("Su Suscripción a BrickControl.com ha caducado.\n¿Desea renovarla?"), InformMessageType.Interrogation, InformMessageButton.YesNo);
                         childWinSuscrPagoFinalizada.OnChWinZalvovexMessageBoxClosed +=
@@ -181,7 +180,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
         {
             try
             {
-                if (result == MessageBoxResult.OK)
+                if (result == MessageBoxResult.Yes)
                 {
                     vm.abrirMiSuscripcion();
                 }

@@ -9,7 +9,7 @@ using Utility = Zalvovex.BrickControl.Silverlight.Common.Utility;
 
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.WCFClient;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 
 using Zalvovex.Renrerix.Core;
@@ -514,7 +514,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
             
             foreach (PresupuestoFinal l in this.LineasHojaFinal)
             {
-                lineaAux = ((l.FinLNum > lineaAux && (l.PersistenceState != PersistenceStateEnum.Delete)) ?
+                lineaAux = ((l.FinLNum > lineaAux && (l.PersistenceState != PersistenceStateEnum.MarkedForDeletion)) ?
                     l.FinLNum : lineaAux);
             }
             
@@ -535,7 +535,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                 {
                     PresupuestoFinal lineaAux = this.LineasHojaFinal[i];
 
-                    if ((!lineaAux.PersistenceState.Equals(PersistenceStateEnum.Delete) &&
+                    if ((!lineaAux.PersistenceState.Equals(PersistenceStateEnum.MarkedForDeletion) &&
                          this.diccTotales.ContainsKey(lineaAux.FinLin1)) ||
                         lineaAux.FinOpe == OPERACION_MANO_ALZADA)
                     {

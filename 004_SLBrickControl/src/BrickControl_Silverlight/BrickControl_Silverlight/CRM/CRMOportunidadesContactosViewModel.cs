@@ -15,18 +15,14 @@ using Zalvovex.BrickControl.ViewModel;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Menus;
-using Zalvovex.BrickControl.Presentation.TransactionToolBar;
-using MitsuControls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core;
 
 using Zalvovex.BrickControl.WCFClient;
 using Zalvovex.WCFClientCommons;
 
-using Zalvovex.BrickControl.Silverlight.ModuloCRM.EditControls;
 
-using ZalvovexControlDesign;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 using Microsoft.Win32;
 
@@ -38,8 +34,6 @@ using System.Windows.Resources;
 using System.Windows.Interactivity;
 
 using System.ComponentModel.DataAnnotations;
-using Zalvovex.Renrerix.CommonTypes.Domain;
-using Zalvovex.Renrerix.CommonTypes.Enums;
 using Zalvovex.Renrerix.Core.CRM;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM

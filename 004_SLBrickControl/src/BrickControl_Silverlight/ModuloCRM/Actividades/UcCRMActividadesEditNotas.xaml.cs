@@ -10,16 +10,10 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 
 using System.IO.IsolatedStorage;
-using System.Windows.Graphics;
 
-using Zalvovex.Renrerix.Services;
-using Zalvovex.Renrerix.WCFFactories;
 using Zalvovex.Renrerix.Core;
 
-using System.ServiceModel.DomainServices.Client;
-using System.ServiceModel.DomainServices.Client.ApplicationServices;
 using System.Windows.Browser;
-using System.ServiceModel.DomainServices.Client.Web;
 
 
 using Zalvovex.BrickControl.Silverlight.Busquedas;
@@ -35,8 +29,6 @@ using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using System.Windows.Controls.Primitives;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.Presentation.XamGridManagement;
-using Zalvovex.BrickControl.General.BrickControlSrv;
 using System.ComponentModel.DataAnnotations;
 
 

@@ -5,7 +5,6 @@ using Infragistics.Controls.Editors;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Silverlight.Utility;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core.Seguridad;
 

@@ -176,7 +176,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
         {
             KeyValuePair<String, Boolean> elem = new KeyValuePair<String, Boolean>();
 
-            Orathor.Utils.WCF.NodoInfoBCtl nodo;
+            Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodo;
             Boolean activo = false;
             Int32 index = 0;
             String newScreenId = screenId;
@@ -269,7 +269,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
         {
 
             CrmCuentas oCuenta = (CrmCuentas)sender;
-            oCuenta.PersistenceState = Orathor.Core.PersistenceStateEnum.Deleted;
+            oCuenta.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Deleted;
             ucCuentas.CargarCuenta((CrmCuentas)sender);
         }
 
@@ -277,7 +277,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
         {
 
             CrmOportunidades oOportunidad = (CrmOportunidades)sender;
-            oOportunidad.PersistenceState = Orathor.Core.PersistenceStateEnum.Deleted;
+            oOportunidad.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Deleted;
             ucOportunidad.CargarOportunidad((CrmOportunidades)sender);
         }
 
@@ -285,7 +285,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
         {
 
             CrmContacto oContacto = (CrmContacto)sender;
-            oContacto.PersistenceState = Orathor.Core.PersistenceStateEnum.Deleted;
+            oContacto.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Deleted;
             ucContactos.CargarContacto((CrmContacto)sender);
         }
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.WCFClientCommons;
 

@@ -2,35 +2,17 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Infragistics.Auriga;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Layouts;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.GridManager.Editores;
-using Zalvovex.BrickControl.Presentation.GridManager.Events;
-using Zalvovex.BrickControl.Presentation.Sources;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.Kronos.ControlGestionProductiva.ModuloObra.CodigosTenant;
-using Zalvovex.Kronos.MdEntities.Entities;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.Renrerix.Utils.Extensions;
 using Utility;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Auxiliares.Colecciones;
-using Zalvovex.Kronos.UcPresupuestos.Estructura;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Kronos.ComunicadorProductivo.Servicio;
-using Zalvovex.Renrerix.Core.Certificaciones;
-using Zalvovex.Kronos.ComunicadorProductivo.Auxiliares;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Kronos.UcPresupuestos.Datos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Certificaciones;
-using Zalvovex.BrickControl.Presentation.Help;
-using Zalvovex.Renrerix.Core.General;
-using Zalvovex.Renrerix.Utils.DataAnnotations;
-using Zalvovex.Kronos.ControlGestionProductiva.ModuloObra;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 {

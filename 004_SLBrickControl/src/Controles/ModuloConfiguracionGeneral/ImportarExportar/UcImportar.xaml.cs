@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
-using Zalvovex.BrickControl.Entidades;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarExportar
 {

@@ -7,24 +7,18 @@ using System.ServiceModel;
 using System.Windows;
 using System.Windows.Controls;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControlClient.Auxiliares;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra;
-using Zalvovex.BrickControl.UserMessages;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
-using Zalvovex.Renrerix.Core.Tracking;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.ServicesCore;
 using Zalvovex.WCFClientCommons;
 using Utility;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Silverlight.Formularios.Configuration.Aprobaciones;
-using Zalvovex.Renrerix.Utils.Filtering;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra
 {

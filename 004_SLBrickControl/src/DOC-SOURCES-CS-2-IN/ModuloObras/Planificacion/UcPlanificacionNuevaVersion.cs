@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Zalvovex.BrickControl.Silverlight.MenuPrincipal.ManagerRelationFather;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using System.Collections.Generic;
 

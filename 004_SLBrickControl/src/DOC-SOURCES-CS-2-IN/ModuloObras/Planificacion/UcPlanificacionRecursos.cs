@@ -6,7 +6,6 @@ using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.GestionProyectos;
 using Zalvovex.BrickControl.Util;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion

@@ -8,7 +8,7 @@ using System.Windows.Input;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;

@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControl.Presentation.Binding;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.Factories;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
-using Zalvovex.Renrerix.Core.Busines.Parameters;
-using Zalvovex.Renrerix.Core.Tables;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.WCFClientCommons;
 

@@ -1,4 +1,3 @@
-using Zalvovex.BrickControl.Silverlight.Factories;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.Almacenes;
 

@@ -2,32 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
-using Zalvovex.BrickControl.ViewModel.Interfaces;
 using Zalvovex.BrickControl.ViewModel;
 using Utility;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.Renrerix.Mantenimiento.Admin;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
-using Zalvovex.Renrerix.Mantenimiento.Comunes;
-using Zalvovex.Renrerix.BaseDato;
-using Zalvovex.Renrerix.Mantenimiento.Web;
 using WCFBrickControlServices;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.UserManager;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.WCFClientCommons;
 using System.Windows.Controls;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.BrickControl.Ventanas.ModuloCRM.Oportunidades;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using System.Windows;
-using Zalvovex.BrickControl.Ventanas.ModuloCRM.Contactos;
-using Zalvovex.BrickControl.Ventanas.ModuloCRM.Cuentas;
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
 {
     public class CRMInformesOportunidadesViewModel : ViewModelBase

@@ -2,12 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Zalvovex.BrickControl.Silverlight.DomainServices;
-using Zalvovex.BrickControl.Presentation.Ventanas;
 
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.BrickControl.Silverlight.Services;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Util.Constantes;

@@ -8,9 +8,7 @@ using Infragistics.Controls.Grids.Primitives;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.ViewModel;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Utility;
 using Zalvovex.BrickControl.Util;
 
 

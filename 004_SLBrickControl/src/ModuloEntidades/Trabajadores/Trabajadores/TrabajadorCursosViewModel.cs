@@ -11,7 +11,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
     using Zalvovex.BrickControl.Util;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
-    using Zalvovex.BrickControl.Presentation.Common;
 
     /// <summary>
     /// ViewModel de la pestaña de cursos del control de trabajador

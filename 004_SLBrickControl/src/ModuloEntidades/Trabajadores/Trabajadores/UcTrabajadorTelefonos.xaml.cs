@@ -9,7 +9,6 @@ using Infragistics.Controls.Grids;
 using Utility;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.WCFClient.Error;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.ViewModel;

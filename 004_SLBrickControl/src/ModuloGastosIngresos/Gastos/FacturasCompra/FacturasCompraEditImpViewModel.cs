@@ -6,7 +6,7 @@ using Zalvovex.Renrerix.Core.ImputacionCostos.Facturas;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Utility;
 

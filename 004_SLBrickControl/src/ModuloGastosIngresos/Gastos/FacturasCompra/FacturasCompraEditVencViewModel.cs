@@ -9,7 +9,7 @@ using Zalvovex.Renrerix.Core.ImputacionCostos.Facturas;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra
@@ -108,7 +108,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
         {
             foreach (FacturaDeCompraVencimiento item in this.containerFacturaDeCompraVenc)
             {
-                item.PersistenceState = PersistenceStateEnum.Stored;
+                item.PersistenceState = PersistenceStateEnum.Unchanged;
             }
             this.GrdMgr.clearAllRowSelectors();
         }

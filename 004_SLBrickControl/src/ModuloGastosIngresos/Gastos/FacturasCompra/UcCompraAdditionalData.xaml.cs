@@ -4,24 +4,16 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Telerik.Windows.Controls;
-using Zalvovex.BrickControl.Silverlight.Entities;
-using Zalvovex.BrickControl.Presentation.Interface;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.Tools;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.BrickControl.Silverlight.ModuloTerceros;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
-using Zalvovex.Renrerix.Core.Kanboards;
-using Zalvovex.Renrerix.Core.ImputacionIngresos.Facturas;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Facturas;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.Renrerix.Core.BasesParaCalculo.Terceros;
 using System.Windows.Browser;
-using Zalvovex.BrickControl.Silverlight.ModuloContratacion;
 using Zalvovex.Renrerix.Core.Comunes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra

@@ -1,7 +1,7 @@
 using System;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Zalvovex.Renrerix.Core;
@@ -124,7 +124,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
 
         #endregion
 
-        private BusinessContainer<Orathor.Core.Facturacion.FacturaDeVenta> facturasVentaContainer;
+        private BusinessContainer<Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta> facturasVentaContainer;
 
         public FacturasVentaListViewModel()
         {
@@ -240,8 +240,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                     {
                         if (!(clientEventArgs.ReturnValue is Exception))
                         {
-                            facturasVentaContainer = clientEventArgs.LoadResult<BusinessContainer<Orathor.Core.Facturacion.FacturaDeVenta>>();
-                            GrdMgr.SetSource(typeof (Orathor.Core.Facturacion.FacturaDeVenta), facturasVentaContainer);
+                            facturasVentaContainer = clientEventArgs.LoadResult<BusinessContainer<Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta>>();
+                            GrdMgr.SetSource(typeof (Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta), facturasVentaContainer);
                             GrdMgr.Refresh();
                         }
                         else
@@ -272,7 +272,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
         {
             try
             {
-                foreach (Orathor.Core.Facturacion.FacturaDeVenta item in facturasVentaContainer)
+                foreach (Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta item in facturasVentaContainer)
                 {
                     if (item.PersistenceState != PersistenceStateEnum.New)
                     {
@@ -289,14 +289,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }
         }
 
-        public void actualizarListado(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta)
+        public void actualizarListado(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta)
         {
             try
             {
                 if (facturaDeVenta != null)
                 {
                     Boolean isNewFactura = true;
-                    foreach (Orathor.Core.Facturacion.FacturaDeVenta item in facturasVentaContainer)
+                    foreach (Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta item in facturasVentaContainer)
                     {
                         if (item.Equals(facturaDeVenta))
                         {
@@ -327,7 +327,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }
         }
 
-        public void eliminarDeListado(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta)
+        public void eliminarDeListado(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta)
         {
             try
             {
@@ -343,11 +343,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }
         }
 
-        public Orathor.Core.Facturacion.FacturaDeVenta getFacturaVentaSeleccionada()
+        public Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta getFacturaVentaSeleccionada()
         {
             if (GrdMgr.GetSelectedObject() != null)
             {
-                return (GrdMgr.GetSelectedObject() as Orathor.Core.Facturacion.FacturaDeVenta);
+                return (GrdMgr.GetSelectedObject() as Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta);
             }
             return null;
         }

@@ -6,9 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 
-using Prueba;
-using Zalvovex.BrickControl.ServiceContract;
-using Zalvovex.BrickControl.Silverlight.BasicUserControls;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.Estilos;
@@ -16,7 +13,6 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.ViewModel;
 using Zalvovex.BrickControl.Auxiliares;
 
 using Zalvovex.BrickControl.Util;
@@ -689,7 +685,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }
         }
 
-        private void datePickerFechaFactura_SelectedDateChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
+        private void datePickerFechaFactura_SelectedDateChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             lock (this)
             {

@@ -16,12 +16,10 @@ using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Utils;
 using Utility;
-using CommunicationServices.WCF_DTO;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.DataBinding;
 using Zalvovex.Renrerix.Utils;
 using System.Collections;
 
@@ -238,7 +236,7 @@ public void initGridLineas(){
 
   public void setDatosArticulo(Zalvovex.Renrerix.Core.Almacenes.AlmArticulo almArticulo) {
     Zalvovex.Renrerix.Core.ImputacionCostos.FacturaDeCompraLinea facturaDeCompraLinea = (this.GrdMgr.GetSelectedObject() as Zalvovex.Renrerix.Core.ImputacionCostos.FacturaDeCompraLinea);
-    if (facturaDeCompraLinea != null && facturaDeCompraLinea.PersistenceState != PersistenceStateEnum.Synchronized) {
+    if (facturaDeCompraLinea != null && facturaDeCompraLinea.PersistenceState != PersistenceStateEnum.Unchanged) {
       facturaDeCompraLinea.CodigoArticulo = almArticulo.Codigo;
       facturaDeCompraLinea.UmCod = almArticulo.UmCod;
       string codTipoIva = string.Empty;
@@ -264,7 +262,7 @@ public void initGridLineas(){
 
   public void setFacturaConfirmada() {
     containerFacturaDeCompraLinea.Where(l => l.PersistenceState == PersistenceStateEnum.Deleted).ToList().ForEach(l => containerFacturaDeCompraLinea.Remove(l));
-    containerFacturaDeCompraLinea.ToList().ForEach(l => l.PersistenceState = PersistenceStateEnum.Synchronized);
+    containerFacturaDeCompraLinea.ToList().ForEach(l => l.PersistenceState = PersistenceStateEnum.Unchanged);
     this.GrdMgr.clearAllRowSelectors();
   }
 
@@ -337,7 +335,7 @@ public void initGridLineas(){
           lin.PCompraLinea == pCompraPendiente.NroLinea);
 
         if (linea != null) {
-          if (linea.PersistenceState == PersistenceStateEnum.NotModified) {
+          if (linea.PersistenceState == PersistenceStateEnum.Unchanged) {
             linea.Unidades = pCompraPendiente.CantARecibir;
           } else {
             linea.Unidades = linea.Unidades + pCompraPendiente.CantARecibir;
@@ -555,7 +553,7 @@ public void initGridLineas(){
             if (facturaDeCompraLinea.CentroCosto == "OB" && facturaDeCompraLinea.MonedaLegal != empresaBCtl.MonedaLegal) {
                 facturaDeCompraLinea.AddExternalError(string.Empty, Translator.Translate("La moneda de la empresa y del proyecto son distintas"));
                 facturaDeCompraLinea.PersistenceStateInicial = facturaDeCompraLinea.PersistenceState;
-                facturaDeCompraLinea.PersistenceState = PersistenceStateEnum.Synchronized;
+                facturaDeCompraLinea.PersistenceState = PersistenceStateEnum.Unchanged;
             }
         }
     }

@@ -5,11 +5,10 @@ using System.Collections;
 
 using Zalvovex.WCFClientCommons;
 using Zalvovex.BrickControl.ViewModel;
-using Infragistics.Windows.Controls;
 
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 using WCFBrickControlServices;
 using System.ServiceModel;
@@ -23,7 +22,6 @@ using Zalvovex.BrickControl.Auxiliares;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using Utility;
-using Zalvovex.BrickControl.Presentation.Forms.Selector;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Gastos
 {

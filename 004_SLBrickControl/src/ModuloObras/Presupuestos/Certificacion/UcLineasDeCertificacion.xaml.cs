@@ -15,7 +15,6 @@ using System.ServiceModel;
 using System.IO;
 using System.Text;
 using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos;
-using Zalvovex.Renrerix.Core.ReadModel;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 {

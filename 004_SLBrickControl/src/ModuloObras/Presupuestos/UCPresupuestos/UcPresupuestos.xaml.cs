@@ -7,44 +7,14 @@ using Infragistics.Controls.Grids;
 using Infragistics.Controls.Layouts;
 using Infragistics.Controls.Menus;
 using Infragistics.Controls.Schedules;
-using Zalvovex.Brick.CaptionsSm;
-using Zalvovex.Brick.Foundation.Entities.Common;
-using Zalvovex.BrickControl.DbfManagement;
-using Zalvovex.BrickControl.Foundation.Datos.InfragisticsManagment;
-using Zalvovex.BrickControl.Foundation.Entities.Common.CDMgr;
-using Zalvovex.BrickControl.Io.Xml;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.Controls.XamComboEditorMgr;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.Infragistic;
-using Zalvovex.BrickControl.Silverlight.Comunicaciones;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos.Pdf;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos.UcImportarPres;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos.UcTomoFacil.UCMediciones;
-using Zalvovex.BrickControl.Silverlight.Presentacion;
-using Zalvovex.BrickControl.Silverlight.Presentacion.ucImportarExportarExcel;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.BrickControl.Util.Presupuestos;
-using Zalvovex.Core.Messages;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Article.Formulas.Decorators;
-using Zalvovex.Renrerix.Core.FasesObra;
-using Zalvovex.Renrerix.Core.Infraestructura;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Services.CdMgr;
-using Zalvovex.Renrerix.Services.OrathorService;
-using UserControlImpl;
-using Utility_MessageBox;
-using Zalvovex.BrickControl.Presentation.ManagerUserControl;
-using Zalvovex.Renrerix.Core.Calendario;
-using Zalvovex.BrickControl.Foundation.Datos.SchedulerQ.Infragistics.GanttChart;
-using Zalvovex.BrickControl.Presentation.Controls.Schedule.GanttChart;
-using Zalvovex.BrickControl.Foundation.Entities.Common;
-using Zalvovex.Renrerix.Core.Formulacion.Formula;
-using Zalvovex.Renrerix.Core.ModuloControlObra.Productividad;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 {
@@ -73,7 +43,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                             //No se puede modificar el código.
                             case "Codigo":
                                 //Solo se puede modificar en modo alta.
-                                if (nodoP.PersistenceState != PersistenceStateEnum.NoChange)
+                                if (nodoP.PersistenceState != PersistenceStateEnum.Unchanged)
                                     e.Cancel = true;
                                 break;
                             case "Imagen":
@@ -96,7 +66,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                         }
                         break;
                     case TipoNodoPres.Descompuesto:
-                        if (nodoP.PersistenceState == PersistenceStateEnum.NoChange)
+                        if (nodoP.PersistenceState == PersistenceStateEnum.Unchanged)
                         {
                             switch (e.Cell.Column.Key)
                             {
@@ -155,7 +125,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                         }
                         break;
                     case TipoNodoPres.Unitario:
-                        if (nodoP.PersistenceState == PersistenceStateEnum.NoChange)
+                        if (nodoP.PersistenceState == PersistenceStateEnum.Unchanged)
                         {
                             switch (e.Cell.Column.Key)
                             {
@@ -299,7 +269,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                         if (e.Cell.Value != null)
                         {
                             string codigo = e.Cell.Value.ToString();
-                            if (nodoP.PersistenceState == PersistenceStateEnum.NoChange &&
+                            if (nodoP.PersistenceState == PersistenceStateEnum.Unchanged &&
                                     !string.IsNullOrEmpty(codigo))
                             {
                                 vm.procesarCodigo(codigo);
@@ -318,7 +288,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                         {
                             OldPrecioCostoNodo = vm.Datos.GridManagerNodosPresupuesto.GetSelectedObject() as NodoPresupuesto;
                             //Si se cambia el precioCoste de un elemento ya almacenado preguntaremos si se desea volver a calcular los rendimientos.
-                            if (OldPrecioCostoNodo != null && OldPrecioCostoNodo.PersistenceState != PersistenceStateEnum.NoChange && (decimal)e.Cell.Value != OldPrecioCostoValue)
+                            if (OldPrecioCostoNodo != null && OldPrecioCostoNodo.PersistenceState != PersistenceStateEnum.Unchanged && (decimal)e.Cell.Value != OldPrecioCostoValue)
                             {
                                 if (OldPrecioCostoNodo.Elemento is Unitario)
                                 {
@@ -347,7 +317,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                                                 {
                                                     OldPrecioCostoNodo.PrecioCosto = ucDatosUnitario.PrecioCoste;
                                                 }
-                                                OldPrecioCostoNodo.PersistenceState = PersistenceStateEnum.Update;
+                                                OldPrecioCostoNodo.PersistenceState = PersistenceStateEnum.Modified;
                                                 vm.Datos.GridManagerNodosPresupuesto.Confirm();
                                             };
                                         msgBox.Show();
@@ -361,7 +331,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                             }
                             else
                             {
-                                if (OldPrecioCostoNodo != null && OldPrecioCostoNodo.PersistenceState == PersistenceStateEnum.NoChange)
+                                if (OldPrecioCostoNodo != null && OldPrecioCostoNodo.PersistenceState == PersistenceStateEnum.Unchanged)
                                 {
                                     if ((OldPrecioCostoNodo.Elemento as Unitario) != null)
                                     {
@@ -382,7 +352,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                             if (OldUnidadesNodo != null)
                             {
                                 //Si se cambia la cantidad de un elemento ya almacenado preguntaremos si se desea volver a calcual los rendimientos.
-                                if (OldUnidadesNodo.PersistenceState != PersistenceStateEnum.NoChange && (decimal)e.Cell.Value != OldUnidadesValue)
+                                if (OldUnidadesNodo.PersistenceState != PersistenceStateEnum.Unchanged && (decimal)e.Cell.Value != OldUnidadesValue)
                                 {
                                     if (OldUnidadesNodo.Elemento is Descompuesto)
                                     {
@@ -435,7 +405,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                                                         OldUnidadesNodo.Unidades = ucDatosUnitario.Rendimiento;
                                                     }
 
-                                                    OldUnidadesNodo.PersistenceState = PersistenceStateEnum.Update;
+                                                    OldUnidadesNodo.PersistenceState = PersistenceStateEnum.Modified;
                                                     vm.Datos.GridManagerNodosPresupuesto.Confirm();
                                                 };
                                             msgBox.Show();
@@ -446,7 +416,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                                         vm.actualizarRendimientos(true);
                                     }
                                 }
-                                else if (OldUnidadesNodo != null && OldUnidadesNodo.PersistenceState == PersistenceStateEnum.NoChange && OldUnidadesNodo.Elemento is Unitario)
+                                else if (OldUnidadesNodo != null && OldUnidadesNodo.PersistenceState == PersistenceStateEnum.Unchanged && OldUnidadesNodo.Elemento is Unitario)
                                 {
                                     (OldUnidadesNodo.Elemento as Unitario).Cantidad = OldUnidadesNodo.Unidades;
                                     ucDatosUnitario.setNodoUnitario(OldUnidadesNodo, vm.Datos.DigitosCantidad, vm.Datos.DigitosPCosto);

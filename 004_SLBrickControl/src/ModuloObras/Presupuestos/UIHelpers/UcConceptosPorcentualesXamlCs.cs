@@ -7,7 +7,6 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.Properties;
 using Utility;
 using Zalvovex.BrickControl.Util.Constantes;
 using FirstFloor.Documents.Controls;
@@ -189,7 +188,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                 {
                     if (result == MessageBoxResult.OK)
                     {
-                        vm.aplicarConceptosPorcentualesEnTareas(sender as BusinessContainer<Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto>);
+                        vm.aplicarConceptosPorcentualesEnTareas(sender as BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto>);
                     }
                 };
 
@@ -206,7 +205,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         {
             if (e.Cell.Column.Key == "Acumula")
             {
-                var conceptoPorcentual = vm.GrdMgrConceptosPorc.GetSelectedObject() as Orathor.Core.PresupuestosObra.Presupuestos.ConceptoPorcentual;
+                var conceptoPorcentual = vm.GrdMgrConceptosPorc.GetSelectedObject() as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.ConceptoPorcentual;
 
                 if (conceptoPorcentual != null)
                 {
@@ -228,7 +227,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
             if (e.Cell.Column.Key == "Formula" && (((ContentControl)e.Cell.Control).Content as HyperlinkButton).IsMouseOver)
             {
-                vm.conceptoPorcentualActual = vm.GrdMgrConceptosPorc.GetSelectedObject() as Orathor.Core.PresupuestosObra.Presupuestos.ConceptoPorcentual;
+                vm.conceptoPorcentualActual = vm.GrdMgrConceptosPorc.GetSelectedObject() as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.ConceptoPorcentual;
                 if (vm.conceptoPorcentualActual.Acumula)
                 {
                     vm.obtenerConceptosPosiblesFormula(vm.conceptoPorcentualActual);

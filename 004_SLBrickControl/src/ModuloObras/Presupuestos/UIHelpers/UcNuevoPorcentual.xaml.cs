@@ -9,7 +9,6 @@ using System.Windows.Input;
 using Zalvovex.BrickControl.Util.Constantes;
 using System.Linq;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos.ViewModel;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos

@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Presentation.Controls;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos.ViewModel;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos

@@ -1,7 +1,7 @@
 using System;
 using Zalvovex.BrickControl.ViewModel;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos

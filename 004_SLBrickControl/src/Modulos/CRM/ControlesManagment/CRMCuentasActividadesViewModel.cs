@@ -6,7 +6,7 @@ using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Utils;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
@@ -130,7 +130,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             }
         }
 
-        public Orathor.Core.CRM.CrmCuentas objCrmCuenta = new Orathor.Core.CRM.CrmCuentas();
+        public Zalvovex.Renrerix.Core.CRM.CrmCuentas objCrmCuenta = new Zalvovex.Renrerix.Core.CRM.CrmCuentas();
         #endregion Properties
 
         #region InitControls

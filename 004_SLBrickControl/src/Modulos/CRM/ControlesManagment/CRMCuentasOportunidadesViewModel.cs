@@ -2,7 +2,7 @@ using System;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Utils;
@@ -26,7 +26,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         #region Attributes
 
         private GridManager gridManager;
-        public Orathor.Core.CRM.CrmCuentas objCrmCuentas = new Orathor.Core.CRM.CrmCuentas();
+        public Zalvovex.Renrerix.Core.CRM.CrmCuentas objCrmCuentas = new Zalvovex.Renrerix.Core.CRM.CrmCuentas();
         public EventHandler ehCargarOportunidad;
         public EventHandler ehCargarCuenta;
         #endregion Attributes

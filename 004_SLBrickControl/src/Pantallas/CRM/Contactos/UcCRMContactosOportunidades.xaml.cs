@@ -13,7 +13,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
     using Zalvovex.BrickControl.Presentation.Util;
     using Zalvovex.BrickControl.Util;
     using Zalvovex.BrickControl.ViewModel;
-    using Zalvovex.Renrerix.Utils.Entities.Navigation;
     using Zalvovex.Renrerix.Core.CRM;
     using Zalvovex.Renrerix.Utils.WCF;
     using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
@@ -195,7 +194,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         private void vm_ehCargarOportunidad(object sender, EventArgs e)
         {
             CrmOportunidades cr = (CrmOportunidades)sender;
-            cr.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.existente;
+            cr.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
             ucOportunidades.CargarOportunidad(cr);
         }
 
@@ -207,7 +206,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         private void vm_ehCargarCuenta(object sender, EventArgs e)
         {
             CrmCuentas cr = (CrmCuentas)sender;
-            cr.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.existente;
+            cr.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
             ucCuentas.CargarCuenta(cr);
         }
     }

@@ -3,10 +3,9 @@ namespace Zalvovex.BrickControl.ViewModel
     using System;
     using System.ServiceModel;
     using Zalvovex.BrickControl.Presentation.GridManager;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.CRM;
-    using Zalvovex.Renrerix.Core.Entities.User;
     using Zalvovex.WCFClientCommons;
     using Utility;
     using WCFBrickControlServices;

@@ -2,23 +2,16 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Silverlight.Validator;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.WCFClient.BusinessExtension.Manager;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Silverlight.Factories;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Utils.WCF.Utils;
-using Zalvovex.Renrerix.Utils.Utils;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.Renrerix.Core.Base;
 using System.ServiceModel;
 using System.Windows.Threading;
-using Zalvovex.Renrerix.Business.WCFClient;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
 
 

@@ -4,12 +4,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
     using System.ServiceModel;
     using System.Windows;
     using System.Windows.Controls;
-    using Zalvovex.BrickControl.Presentation.BrickForms;
-    using Zalvovex.BrickControl.Presentation.Container;
     using Zalvovex.BrickControl.Presentation.GridManager;
-    using Zalvovex.BrickControl.Presentation.MenuManager;
     using Zalvovex.BrickControl.ViewModel;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
     using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;

@@ -11,7 +11,6 @@ using Infragistics.Controls.Layouts;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.ModuloCompras.Recepciones;
 using Zalvovex.BrickControl.Presentation.Controls;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriales

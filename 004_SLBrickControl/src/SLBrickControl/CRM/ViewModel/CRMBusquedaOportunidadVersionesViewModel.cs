@@ -1,12 +1,10 @@
 using System;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.GridManager.Columns;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Core;
 using System.ServiceModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using SolnoRen.Imagenes.CRM.Oportunidades;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.Mensajes;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;

@@ -3,14 +3,11 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.CRM;
 using System.ServiceModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using SolnoRen.Imagenes.CRM.Oportunidades;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Core.Seguridad;
 using System.Windows.Controls;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Serialization;
-using Zalvovex.Renrerix.Core.Base;
 using Zalvovex.BrickControl.Presentation.Mensajes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM

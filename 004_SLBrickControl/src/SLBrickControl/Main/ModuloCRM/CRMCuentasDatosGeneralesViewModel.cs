@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.BrickControl.ViewModel.Negocio;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Utility;
 using System.Windows.Controls;
 using Zalvovex.Renrerix.Core;
 using WCFBrickControlServices;
-using WCFCommons;
 using Zalvovex.Renrerix.Core.Comunes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
@@ -799,7 +797,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
 
         public void etiquetasCambiadas()
         {
-            objCRMCuenta.PersistenceState = PersistenceStateEnum.Changed;
+            objCRMCuenta.PersistenceState = PersistenceStateEnum.Modified;
         }
 
         internal void NotificaExisteCodigo(string codigo)

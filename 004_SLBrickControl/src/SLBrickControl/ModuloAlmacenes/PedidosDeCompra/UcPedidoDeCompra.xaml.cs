@@ -17,8 +17,6 @@ using Infragistics.Controls.Grids;
 using Infragistics.Collections;
 using Zalvovex.BrickControl.Auxiliares;
 using Infragistics.Controls.Layouts;
-using Telerik.Windows.Documents.Layout;
-using Zalvovex.BrickControl.Ctesv2;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra

@@ -7,13 +7,11 @@ using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.GridManager.Orathor;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.Renrerix.BrickHps.Almacenes;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Utils;
@@ -21,8 +19,6 @@ using Zalvovex.BrickControl.Silverlight.CustomControls;
 using Infragistics.Controls.Grids;
 using Infragistics.Collections;
 
-using Zalvovex.BrickControl.Ctesv2;
-using Zalvovex.BrickControl.Presentation.Controls.Filters;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra

@@ -3,16 +3,12 @@
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.Silverlight.ModuloContabilidad.PlanesContables;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos;
-using Zalvovex.BrickControl.Utils;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.GestionCalidad;
-using Zalvovex.Renrerix.Core.PresupuestosObra.CuadrosPrecios;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.Renrerix.Utils;

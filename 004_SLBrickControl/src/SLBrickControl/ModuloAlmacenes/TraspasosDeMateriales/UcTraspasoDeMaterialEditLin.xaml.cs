@@ -1,8 +1,6 @@
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Layouts;
-using Zalvovex.BrickControl.Presentation.Components;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.Forms;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;

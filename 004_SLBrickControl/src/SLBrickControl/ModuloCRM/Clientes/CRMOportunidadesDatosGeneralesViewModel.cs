@@ -3,18 +3,14 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.ServiceModel;
-using Zalvovex.BrickControl.BusinessModel.ModuloCRM;
-using Zalvovex.BrickControl.Forms.ModuloCRM.Infraestructure;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.ServiceAPI.Commons;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.Collections.ObjectModel;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.Renrerix.Infraestructure.Types;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
@@ -917,7 +913,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
         public void etiquetasCambiadas()
         {
-            objOportunidades.PersistenceState = PersistenceStateEnum.Modify;
+            objOportunidades.PersistenceState = PersistenceStateEnum.Modified;
         }
 
         private void cargaDiccionarioTagsSeleccionadosObjetoInicial(CrmOportunidades crmOportunidades)

@@ -226,7 +226,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         private void vm_ehCargarCuenta(object sender, EventArgs e)
         {
             CrmCuentas cr = (CrmCuentas)sender;
-            cr.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.existente;
+            cr.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
             ucCuentas.CargarCuenta(cr);
         }
 

@@ -3,7 +3,6 @@ using Infragistics.Controls.Editors;
 using Infragistics.Controls.Interactions;
 using Infragistics.Controls.Menus;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControl.Habituation;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
@@ -11,11 +10,6 @@ using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Silverlight.Exceptions;
 using SolnoRen;
-using SolnoRen.Collections;
-using SlMenuPrincipal.DataSources;
-using SlMenuPrincipal.Formulario.Principal;
-using SlMenuPrincipal.Habituation;
-using SlMenuPrincipal.Utility;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -24,15 +18,10 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Controls.Data;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using SlMenuPrincipal.Entidades;
-using SlMenuPrincipal.Formulario.ModuloSistema;
-using SolnoRen.Entidades;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.Components.ViewData;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
@@ -406,7 +395,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         void vm_ehCargarCuenta(object sender, EventArgs e)
         {
             CrmCuentas objCuentabCtl = (CrmCuentas)sender;
-            objCuentabCtl.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unmodified;
+            objCuentabCtl.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
             ucCuentas.CargarCuenta(objCuentabCtl);
         }
 

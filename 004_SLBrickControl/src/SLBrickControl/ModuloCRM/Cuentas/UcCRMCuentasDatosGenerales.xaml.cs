@@ -9,40 +9,23 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
 	using System.Windows.Media.Animation;
 	using System.Windows.Browser;
 	using Zalvovex.BrickControl.Util;
-	using Zalvovex.BrickControl.Silverlight.Util;
 	using Zalvovex.BrickControl.Silverlight.Busquedas;
 	using Zalvovex.BrickControl.Presentation.Controls;
-	using Zalvovex.BrickControl.Silverlight.Navegacion;
 	using Zalvovex.BrickControl.Auxiliares;
-	using Zalvovex.Renrerix.Core.Enumeradores;
-	using Zalvovex.Renrerix.Core.Responses;
 	using System.Collections.Generic;
 	using Zalvovex.Renrerix.Core.CRM;
-	using Zalvovex.Renrerix.Core.Globales;
 	using Infragistics.Controls.Menus;
 	using System.Xml.Linq;
-	using SilverlightException;
-	using Zalvovex.BrickControl.Core.ZalvovexProyectos;
 	using Zalvovex.BrickControl.Silverlight.Globales;
-	using Zalvovex.BrickControl.Core.ZalvovexProyectos.InformeProyectos;
 	using System.Windows.Controls.Primitives;
-	using Zalvovex.BrickControl.Core.ZalvovexFicheroTxt;
 	using Zalvovex.Renrerix.Core.Comunes;
 	using Zalvovex.Renrerix.Core.Seguridad;
-	using Zalvovex.Renrerix.Core.Workflows;
-    using Zalvovex.BrickControl.Silverlight.Autenticacion;
-    using Zalvovex.Renrerix.Core.ZalvovexModeloTrabajo;
-    using Zalvovex.BrickControl.Silverlight.Busquedas.Visualizador;
-    using Zalvovex.BrickControl.Core.ZalvovexModeloTrabajo.InformeOT;
     using Zalvovex.BrickControl.Silverlight.Globales.Tags;
     using Telerik.Windows.Controls;
     using System.ServiceModel;
     using System.IO;
-    using System.Windows.Controls.Data;
     using System.Windows.Media.Imaging;
     using System.IO.IsolatedStorage;
-	using Zalvovex.Renrerix.Core.ZalvovexLOPD;
-    using Zalvovex.BrickControl.Silverlight.ModuloRRHH.Gestiones;
     
 
 	public partial class UcCRMCuentasDatosGenerales : UserControl {

@@ -9,14 +9,10 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Utility;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Presentation.GuiConstants;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.BrickControl.Silverlight.Otros.Configuracion;
-using Zalvovex.Renrerix.Proxies.Comun;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.BrickControl.Silverlight.ModuloCRM;
 using Zalvovex.BrickControl.Silverlight.ModuloCRM.Cuentas;
-using Zalvovex.BrickControl.Silverlight.ModuloLog;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 {

@@ -2,16 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Controls.Grids;
-using SolnoRen.Busquedas;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.Silverlight.Cuentas;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.Renrerix.Enums;
 using Infragistics.Controls.Menus;
-using Zalvovex.BrickControl.Silverlight.Oportunidades;
-using Zalvovex.BrickControl.Silverlight.Tareas;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 {
@@ -127,7 +122,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             foreach (var item in GrdMgr.DataSource)
             {
                 CrmOportunidadesGarantias garantia = (CrmOportunidadesGarantias)item;
-                if (garantia.PersistenceState != PersistenceStateEnum.Deleted && garantia.PersistenceState != PersistenceStateEnum.Detached)
+                if (garantia.PersistenceState != PersistenceStateEnum.Deleted && garantia.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
                 {
                     lstModificados.Add(garantia);
                 }

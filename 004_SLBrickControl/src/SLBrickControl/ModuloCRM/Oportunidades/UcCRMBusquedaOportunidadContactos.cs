@@ -16,7 +16,6 @@ using Zalvovex.BrickControl.Silverlight.ModuloCRM;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using System.IO.IsolatedStorage;
-using Zalvovex.Renrerix.Core.CRM.Reportes;
 using Utility;
 using Zalvovex.Renrerix.Utils;
 

@@ -17,7 +17,6 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using System.IO.IsolatedStorage;
-using Zalvovex.Renrerix.Core.CRM.Reportes;
 using Utility;
 using Zalvovex.Renrerix.Utils;
 

@@ -21,7 +21,6 @@ using Zalvovex.BrickControl.Silverlight.Exceptions;
 using System.IO.IsolatedStorage;
 using Utility;
 using Infragistics.Controls.Menus;
-using Zalvovex.Renrerix.Core.CRM.Reportes;
 using Zalvovex.Renrerix.Utils.WCF;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Oportunidades

@@ -11,7 +11,6 @@ using Zalvovex.BrickControl.Auxiliares;
 using Infragistics.Controls.Menus;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.Util;
-using SolnoRen.Busquedas;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Utils.WCF;
 
@@ -196,14 +195,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         void vm_ehCargarOportunidad(object sender, EventArgs e)
         {
             CrmOportunidades objCrmOportunidad = (CrmOportunidades)sender;
-            objCrmOportunidad.PersistenceState = PersistenceStateEnum.Fetched;
+            objCrmOportunidad.PersistenceState = PersistenceStateEnum.Unchanged;
             ucOportunidades.CargarOportunidad(objCrmOportunidad);
         }
 
         void vm_ehCargarCuenta(object sender, EventArgs e)
         {
             CrmCuentas objCrmCuenta = (CrmCuentas)sender;
-            objCrmCuenta.PersistenceState = PersistenceStateEnum.Fetched;
+            objCrmCuenta.PersistenceState = PersistenceStateEnum.Unchanged;
             ucCuentas.CargarCuenta(objCrmCuenta);
 
         }

@@ -185,7 +185,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
         void vm_ehProcesoDespuesDeGrabar(object sender, EventArgs e)
         {
-            var _objOportunidad = (Orathor.Core.CRM.CrmOportunidades)sender;
+            var _objOportunidad = (Zalvovex.Renrerix.Core.CRM.CrmOportunidades)sender;
             switch (ProcesoDespuesDeGrabar)
             {
                 case "Nuevo":
@@ -215,7 +215,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
         void vm_ehCargarOportunidad(object sender, EventArgs e)
         {
-            var _objOportunidad = (Orathor.Core.CRM.CrmOportunidades)sender;
+            var _objOportunidad = (Zalvovex.Renrerix.Core.CRM.CrmOportunidades)sender;
             
             CargarOportunidad(_objOportunidad);
         }
@@ -684,7 +684,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
         void uc_OnSelected(object sender, EventArgs e)
         {
-            Orathor.Core.CRM.CrmOportunidades oportunidad = sender as Orathor.Core.CRM.CrmOportunidades;
+            Zalvovex.Renrerix.Core.CRM.CrmOportunidades oportunidad = sender as Zalvovex.Renrerix.Core.CRM.CrmOportunidades;
             ucCRMOportunidadesDatosGenerales.limpiarTagsSeleccionadosEnCombo();
             vm.LeerOportunidad(oportunidad.IdOportunidadVersion);
         }
@@ -736,7 +736,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             }
         }
 
-        public void CargarOportunidad(Orathor.Core.CRM.CrmOportunidades objOportunidad)
+        public void CargarOportunidad(Zalvovex.Renrerix.Core.CRM.CrmOportunidades objOportunidad)
         {
 
             vm.EsperarCarga();

@@ -6,25 +6,15 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using SlBrickControlClient;
 
-using Zalvovex.Ccl.IntegrationService.Utils.Constants;
-using Zalvovex.BrickControl.Silverlight.Artiens;
-using Zalvovex.Renrerix.ServiceContract;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Presentation.ViewModel.Errores;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Silverlight.SecurityService;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
-using Zalvovex.BrickControl.Presentation.EventArgumentsControl;
 using System.Windows.Controls.DataVisualization.Charting;
-using Zalvovex.BrickControl.Presentation.ViewModel.Charts;
 using System.Windows.Controls.DataVisualization;
 using Zalvovex.BrickControl.Auxiliares;
-using SlMyMenu.SlUtils;
-using Zalvovex.BrickControl.Silverlight.Artiens;
 using Zalvovex.BrickControl.Silverlight.Exceptions;
 using Infragistics.Controls.Editors;
 

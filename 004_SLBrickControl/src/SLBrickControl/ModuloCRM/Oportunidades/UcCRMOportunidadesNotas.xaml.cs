@@ -8,7 +8,6 @@ using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
-using SolnoRen.Busquedas;
 using Zalvovex.Renrerix.Core.CRM;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM

@@ -22,9 +22,7 @@ using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.Renrerix.Logica.CRM;
 using Zalvovex.Renrerix.Utils.WCF;
-using Zalvovex.Renrerix.Utils.Utilidades;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
 {

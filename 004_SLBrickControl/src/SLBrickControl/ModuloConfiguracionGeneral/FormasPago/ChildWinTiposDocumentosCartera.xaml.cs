@@ -12,7 +12,7 @@ using Zalvovex.Renrerix.Core.Comunes;
 using System.ServiceModel;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;

@@ -12,14 +12,13 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using System.Windows.Data;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.Renrerix.Crosscutting.Responses;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 

@@ -5,7 +5,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Paises
     using Zalvovex.BrickControl.Auxiliares;
     using Zalvovex.BrickControl.Presentation.GridManager;
     using Zalvovex.BrickControl.ViewModel;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.Comunes;
     using Zalvovex.WCFClientCommons;

@@ -4,24 +4,13 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Zalvovex.BrickControl.ViewModel.Commands;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
-using Zalvovex.Renrerix.Core.ContabilidadAnalitica;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Capitulos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Partidas;
-using Zalvovex.Renrerix.Core.Gastos;
 using Zalvovex.BrickControl.Util.Constantes;
 using Utility;
-using Zalvovex.Renrerix.Core.Helpers;
-using Zalvovex.Renrerix.Core.PresupuestosObra.EstructurasPresupuestosCostes;
-using Zalvovex.Renrerix.Core.PresupuestosObra.ArticulosUnificados;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Unitarios;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
-using Zalvovex.Renrerix.Core.Common;
-using Zalvovex.Renrerix.Core.Parametrizacion.Mano_obra;
 using Zalvovex.BrickControl.Util;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos {

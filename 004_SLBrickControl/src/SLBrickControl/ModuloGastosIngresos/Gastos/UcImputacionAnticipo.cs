@@ -5,8 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.ViewModel.Commands;
-using Zalvovex.BrickControl.Util.Validation;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util.Constantes;
 using Utility;
@@ -14,29 +12,13 @@ using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using System.Windows.Threading;
-using Zalvovex.Renrerix.Core.Helpers;
-using Zalvovex.BrickControl.Security;
-using Zalvovex.Renrerix.Core.Gastos;
 using Telerik.Windows.Controls;
-using Zalvovex.Renrerix.Core.SignOff;
-using Zalvovex.Renrerix.Core.Common;
-using Zalvovex.BrickControl.Silverlight.Presentacion;
-using System.Windows.Printing;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Menus;
 using Infragistics.Controls.Schedules;
-using Zalvovex.BrickControl.Silverlight.Language.Resources;
-using Zalvovex.Renrerix.Core.Interfaces;
-using Zalvovex.Renrerix.Core.Contratos;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Licitaciones;
-using Zalvovex.Renrerix.Core.FacturasEmitidas;
-using Zalvovex.Renrerix.Core.Geografia;
-using Zalvovex.BrickControl.Views;
-using Zalvovex.Renrerix.Core.Contabilidad;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.BrickControl.Silverlight.Estilos.Forms;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos {
     public partial class UcImputacionAnticipo : UserControl {

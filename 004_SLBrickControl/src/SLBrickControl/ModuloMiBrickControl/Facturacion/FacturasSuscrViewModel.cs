@@ -8,7 +8,7 @@ using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.WebVentas;
 using Zalvovex.Windows.Utils;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;

@@ -10,27 +10,20 @@ using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.GestorCore;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Infragistics.Controls.Menus;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Infragistics.Controls.Layouts;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos.ImportarExportar;
 using System.Collections.ObjectModel;
 using Infragistics.Collections;
-using GestorAcceso.datamgr;
-using Zalvovex.WCFClient.GestorAcceso;
-using Zalvovex.BrickControl.Presentation.Controls.Grids.Columns;
 using System.Linq;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using System.Windows.Browser;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos.FirmaPersonalizada;
 using Infragistics.Controls.Editors;
-using Zalvovex.BrickControl.FormulacionPedidos;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
@@ -1628,7 +1621,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                                             OldUnidadesNodo.Unidades = ucDatosUnitario.Rendimiento;
                                         }
 
-                                        OldUnidadesNodo.PersistenceState = PersistenceStateEnum.Edit;
+                                        OldUnidadesNodo.PersistenceState = PersistenceStateEnum.Modified;
                                         this.vm.Datos.GridManagerNodosPresupuesto.Confirm();
                                     };
                                     messageBox.Show();
@@ -1681,7 +1674,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                                                 OldPrecioCostoNodo.PrecioCosto = ucDatosUnitario.PrecioCoste;
                                             }
 
-                                            OldPrecioCostoNodo.PersistenceState = PersistenceStateEnum.Edit;
+                                            OldPrecioCostoNodo.PersistenceState = PersistenceStateEnum.Modified;
                                             this.vm.Datos.GridManagerNodosPresupuesto.Confirm();
                                         };
                                         messageBox.Show();

@@ -4,8 +4,7 @@ using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using System.ServiceModel;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
-using Zalvovex.BrickControl.Silverlight.ServiceClientBrickControl;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 {

@@ -4,13 +4,9 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.ServiceModel;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.Renrerix.Core.PresupuestosObra.PartidasAlzado;
-using Zalvovex.Renrerix.Importador.Estandar;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.Silverlight.ServiceClientBrickControl;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using ZalvovexLinq;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion

@@ -1,28 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Zalvovex.BrickControl.ViewModel;
-using ZalvovexLinq;
-using Zalvovex.BrickControl.Silverlight.ServiceClientBrickControl;
 using Zalvovex.WCFClientCommons;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Planificacion;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
-using Zalvovex.Renrerix.Core.PresupuestosObra.UnidadesObra;
-using Zalvovex.Renrerix.Businesses.Planificacion;
-using Zalvovex.Renrerix.Businesses.PresupuestosObra.UnidadesObra;
-using Zalvovex.Renrerix.Businesses.PresupuestosObra.Mediciones;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
-using Zalvovex.Renrerix.Businesses.PresupuestosObra.Exceptions;
-using Zalvovex.BrickControl.DAL.Core.Exceptions;
-using Zalvovex.Renrerix.Core.Comunes.Exceptions;
-using Zalvovex.Renrerix.Businesses.PresupuestosObra.PartidasAlzado;
-using Zalvovex.BrickControl.DAL.UnidadTrabajo;
-using Zalvovex.Renrerix.Core.Planificacion.Exceptions;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones.Exceptions;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 {

@@ -6,13 +6,11 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Todos;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.Utiles;
 using Utility;
 
 
@@ -202,7 +200,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion {
                 decimal total = new decimal(0);
                 foreach (Unidad linea in objLineaContainer)
                 {
-                    if (linea.PersistenceState != PersistenceStateEnum.ToDelete)
+                    if (linea.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
                     {
                         decimal unidades = decimal.Round(linea.Cantidad, Precision);
                         total += unidades;
@@ -236,7 +234,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion {
 
             foreach (Unidad linea in unidades)
             {
-                if (linea.PersistenceState != PersistenceStateEnum.ToDelete)
+                if (linea.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
                 {                    
                     subTotal += linea.Cantidad;
                     totalServ += linea.Cantidad;

@@ -31,7 +31,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         /// Método para inicializar las propiedades del nodo unitario.
         /// </summary>
         /// <param name="nodo">Nodo del que obtenemos las propiedades para inicializar la vista.</param>
-        public void setNodoUnitario(Orathor.Core.PresupuestosObra.Presupuestos.NodoPresupuesto nodo)
+        public void setNodoUnitario(Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.NodoPresupuesto nodo)
         {
             vm.setNodoUnitario(nodo, 6, 6);
             vm.MaskCantidad = "{double:-8.6}";
@@ -39,7 +39,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         }
 
-        public void setNodoUnitario(Orathor.Core.PresupuestosObra.Presupuestos.NodoPresupuesto nodo, int digitosRendimiento, int digitosPrecioCoste)
+        public void setNodoUnitario(Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.NodoPresupuesto nodo, int digitosRendimiento, int digitosPrecioCoste)
         { 
             vm.setNodoUnitario(nodo, digitosRendimiento, digitosPrecioCoste);
             vm.MaskCantidad = "{double:-" + (15 - digitosRendimiento) + "." + digitosRendimiento + "}";

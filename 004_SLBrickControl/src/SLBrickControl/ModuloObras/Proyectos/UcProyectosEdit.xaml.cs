@@ -3,7 +3,6 @@ using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos;
 using Zalvovex.BrickControl.Silverlight.UserControls;
-using Zalvovex.BrickControl.Silverlight.Util;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
@@ -13,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using SlBrickControlClient;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.Util;
 

@@ -1,16 +1,13 @@
 using System;
 using System.ServiceModel;
-using Zalvovex.BrickControl.Silverlight.Views.ViewControls.Entorno;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.WCFClient;
-using Zalvovex.Renrerix.Core.Administracion;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Resources;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 using System.Windows.Threading;
 using System.Windows.Media;

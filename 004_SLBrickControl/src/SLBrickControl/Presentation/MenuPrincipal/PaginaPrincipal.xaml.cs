@@ -60,6 +60,10 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal
 
             _window = new ChildWindow();
             _puedeModificarUsuario = false;
+            //WPF: la página no tiene OnNavigatedTo; lo llama la navegación que la muestra (con sus datos en ExtraData)
+            NavigatedEventHandler navegada = null;
+            navegada = (s, e) => { if (e.Content == this) { Application.Current.Navigated -= navegada; OnNavigatedTo(e); } };
+            Application.Current.Navigated += navegada;
         }
 
         public void initTimers()
@@ -337,13 +341,13 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal
             _ucConfig.Guardar();
         }
 
-        protected override void OnNavigatedTo(NavigationEventArgs e)
+        protected void OnNavigatedTo(NavigationEventArgs e)
         {
             try
             {
-                if (NavigationContext.QueryString.ContainsKey("anim"))
+                if (e.ExtraData is bool)
                 {
-                    var arg = NavigationContext.QueryString["anim"];
+                    var arg = e.ExtraData.ToString();
                     ScreenManager.Instance.AnimacionesHabilitadas = arg != string.Empty && Convert.ToBoolean(arg);
                     _animation = ScreenManager.Instance.AnimacionesHabilitadas;
                 }

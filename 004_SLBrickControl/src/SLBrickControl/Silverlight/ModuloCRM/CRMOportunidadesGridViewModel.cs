@@ -7,10 +7,8 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
-using Zalvovex.BrickControl.Service.UI;
-using Zalvovex.BrickControl.Silverlight.Controles.Inputs;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.WCFClientCommons;
 

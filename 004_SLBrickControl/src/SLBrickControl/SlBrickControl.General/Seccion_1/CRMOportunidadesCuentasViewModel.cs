@@ -4,19 +4,13 @@ using System.ServiceModel;
 using Infragistics.Collections;
 using Infragistics.Controls.Grids;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.Renrerix.Core.Contabilidad;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.Renrerix.Core.Taller;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
-using Zalvovex.Renrerix.Core.Comercial.Clientes;
 using Zalvovex.BrickControl.Silverlight.ModuloCRM;
-using SlBrickControlClient;
-using Zalvovex.BrickControl.ViewModel.Messages;
-using Zalvovex.BrickControl.Presentation.Messages;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
 	public class CRMOportunidadesCuentasViewModel : ViewModelBase {
@@ -243,7 +237,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                 obj.CleanBrokenrules();
                 obj.CleanExternalErrors();
                 obj.CleanInternalError();
-                if (obj.PersistenceState != PersistenceStateEnum.NotModified && obj.PersistenceState != PersistenceStateEnum.Deleted) {
+                if (obj.PersistenceState != PersistenceStateEnum.Unchanged && obj.PersistenceState != PersistenceStateEnum.Deleted) {
                     container.Add(obj);
                 }
             }

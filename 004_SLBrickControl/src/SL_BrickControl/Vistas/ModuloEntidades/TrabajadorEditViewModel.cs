@@ -1,11 +1,7 @@
 using System.Windows;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using SLMitsuControls.Popups;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.RecursosStatic.Imagenes;
 using System.Windows.Media;
-using Zalvovex.BrickControl.Constantes;
-using SLInterfaces;
 using System;
 using System.Windows.Controls;
 using Zalvovex.BrickControl.Util;
@@ -17,7 +13,6 @@ using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.Renrerix.Busqueda;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
@@ -96,7 +91,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
       /// </summary>
       public TrabajadorEditViewModel()
       {
-         trabajadorBCtl = new TrabajadorBCtl { PersistenceState = PersistenceStateEnum.Writable };
+         trabajadorBCtl = new TrabajadorBCtl { PersistenceState = PersistenceStateEnum.New };
          UriImg = new Uri("/SolnoRen;component/Imagenes/General/info.png", UriKind.Relative);
       }
       #endregion CONSTRUCTORS
@@ -390,7 +385,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
       public bool ExistenDatosSinGuardar()
       {
          if (trabajadorBCtl != null
-            && (trabajadorBCtl.PersistenceState == PersistenceStateEnum.Dirty
+            && (trabajadorBCtl.PersistenceState == PersistenceStateEnum.Modified
             || trabajadorBCtl.PersistenceState == PersistenceStateEnum.New))
             return true;
          else

@@ -1,12 +1,6 @@
 using System.Windows;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using SLMitsuControls.Popups;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.Constantes;
-using Zalvovex.Client.Control.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Silverlight.ModuloContabilidad;
-using Zalvovex.BrickControl.RecursosStatic.Imagenes;
-using SLInterfaces;
 using System.Windows.Controls;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.Renrerix.Core;
@@ -15,7 +9,6 @@ using System.ServiceModel;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.Renrerix.Busqueda;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using Zalvovex.BrickControl.Presentation.Controls;
 

@@ -1,9 +1,6 @@
-using Zalvovex.BrickControl.Men;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.View;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.DAO.Men;
 using System;
 using System.Windows;
 using System.Windows.Media.Animation;

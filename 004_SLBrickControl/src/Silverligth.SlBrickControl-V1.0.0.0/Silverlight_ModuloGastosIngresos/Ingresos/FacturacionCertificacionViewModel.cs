@@ -8,7 +8,7 @@ using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Utility;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;

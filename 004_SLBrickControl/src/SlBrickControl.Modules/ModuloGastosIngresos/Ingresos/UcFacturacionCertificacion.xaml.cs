@@ -19,7 +19,6 @@ using Infragistics.Controls.Grids;
 using Infragistics.Controls.Layouts;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.Renrerix.Core.CalidadPPO;
 using Zalvovex.Renrerix.Core;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos

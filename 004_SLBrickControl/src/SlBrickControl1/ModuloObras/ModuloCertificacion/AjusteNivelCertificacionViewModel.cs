@@ -4,7 +4,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
     using System.ServiceModel;
     using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
     using Zalvovex.BrickControl.ViewModel;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using ClientEventArgs = Zalvovex.WCFClientCommons.ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs;
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.WCFClientCommons;

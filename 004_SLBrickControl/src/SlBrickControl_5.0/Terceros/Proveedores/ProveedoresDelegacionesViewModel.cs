@@ -1,13 +1,12 @@
 using System;
 using Zalvovex.BrickControl.ViewModel;
 using FirstFloor.Documents;
-using Zalvovex.Renrerix.Core.BusinessObject;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.ServiceModel;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Grids.Primitives;
@@ -165,7 +164,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
                 proveedorDireccion.CodProveedor = !string.IsNullOrEmpty(objProveedorBCtl.Codigo.ToString()) ? objProveedorBCtl.Codigo: 0;
                 proveedorDireccion.CodDireccion = objProveedorBCtl.getNextDelegacCod();              
                 
-                proveedorDireccion.PersistenceState = PersistenceStateEnum.Created;
+                proveedorDireccion.PersistenceState = PersistenceStateEnum.New;
             }
         }
         #endregion

@@ -1,13 +1,12 @@
 using System;
 using FirstFloor.Documents;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.Windows;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.WCFClientCommons;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.Renrerix.Core.BusinessObject;
 using Zalvovex.BrickControl.ViewModel;
 using System.Windows.Media;
 using Zalvovex.Renrerix.Core;
@@ -240,7 +239,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
 
                         if (EstadoFormulario == "Creacion")
                         {
-                            this.objProveedorBCtl.PersistenceState = PersistenceStateEnum.Created;
+                            this.objProveedorBCtl.PersistenceState = PersistenceStateEnum.New;
                             BrickControlService.Begin("writeProveedorBCtl",
                             new EventHandler<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(writeProveedorBCtlCallback),
                                 null,
@@ -413,7 +412,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
         public Boolean HasDataChanged()
         {
             return objProveedorBCtl != null && 
-                (objProveedorBCtl.PersistenceState == PersistenceStateEnum.Updated || objProveedorBCtl.PersistenceState == PersistenceStateEnum.Created);
+                (objProveedorBCtl.PersistenceState == PersistenceStateEnum.Updated || objProveedorBCtl.PersistenceState == PersistenceStateEnum.New);
         }
         internal void RefrescarTitulo(string titulo)
         {

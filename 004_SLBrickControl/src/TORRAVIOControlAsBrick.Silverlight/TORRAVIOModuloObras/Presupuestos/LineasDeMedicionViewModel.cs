@@ -4,13 +4,11 @@ using System.Linq;
 using System.ServiceModel;
 
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Util;
 
 
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 
-using Zalvovex.Renrerix.Core.PresupuestosObra.Maestros;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 
 using WCFBrickControlServices;
@@ -32,8 +30,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         #endregion
 
         #region private assists
-        private Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto objDescomp;
-        private Orathor.Core.PresupuestosObra.Presupuestos.Unidad objLineaSelec;
+        private Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto objDescomp;
+        private Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Unidad objLineaSelec;
         #endregion
 
         #region events

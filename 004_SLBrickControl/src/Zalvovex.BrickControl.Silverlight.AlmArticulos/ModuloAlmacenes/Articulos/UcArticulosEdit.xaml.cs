@@ -5,23 +5,15 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.ZalvovexEntidades;
-using Zalvovex.Renrerix.Operations;
 using Zalvovex.BrickControl.Silverlight.Exceptions;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using System.ServiceModel;
-using Zalvovex.Renrerix.ServicesClient;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.Renrerix.Core.Configurator;
 using Telerik.Windows.Controls;
 using FirstFloor.Documents.Controls;
 using Zalvovex.Renrerix.Core.Almacenes;
-using Zalvovex.Renrerix.Core.Configurator.Communication.ObjectParameterModel.EcommerceEstrategia;
-using Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos.Ecommerce;
 using Zalvovex.BrickControl.Silverlight.UserControls;
-using Zalvovex.Renrerix.Core.Almacenes.Documents.Communication;
-using Zalvovex.Renrerix.Core.Almacenes.Documents;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
 {

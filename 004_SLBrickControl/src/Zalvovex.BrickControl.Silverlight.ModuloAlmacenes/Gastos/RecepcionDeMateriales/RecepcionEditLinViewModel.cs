@@ -7,11 +7,7 @@ using Infragistics.Controls.Grids;
 using Newtonsoft.Json;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.Gama.Commons;
-using Zalvovex.Gama.Commons.Base;
-using Zalvovex.Gama.Commons.Bcl;
-using Zalvovex.Gama.Commons.Bl;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Comunes;
@@ -565,7 +561,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
             foreach (FacturaDeCompraLinea recepcionDeMaterialesLin in recepcionDeMaterialesLinContainer)
             {
                 if (recepcionDeMaterialesLin.PersistenceState != PersistenceStateEnum.Deleted &&
-                    recepcionDeMaterialesLin.PersistenceState != PersistenceStateEnum.Proposed)
+                    recepcionDeMaterialesLin.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
                 {
                     recepcionDeMaterialesLin.NroFactura = recepcionDeMateriales.NroFactura;
                     recepcionDeMaterialesLin.Empresa = recepcionDeMateriales.Empresa;

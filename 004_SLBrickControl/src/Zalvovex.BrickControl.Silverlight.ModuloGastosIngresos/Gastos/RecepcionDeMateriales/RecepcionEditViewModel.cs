@@ -4,24 +4,18 @@ using System.Windows;
 using System.Windows.Threading;
 
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Auxiliares;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.Renrerix.Core.Compra;
-using Zalvovex.Renrerix.Core.VentaPos;
-using Zalvovex.Renrerix.Core.Almacen;
-using Zalvovex.Renrerix.Core.Fabricacion;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Facturas;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.Renrerix.Utils;
+using MidpointRounding = Zalvovex.Renrerix.Utils.MidpointRounding;
 using Zalvovex.BrickControl.ViewModel;
 
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation;
-using Zalvovex.BrickControl.Facturacion;
-using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Proyectos.Gastos.FacturasDeCompraVenta;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.RecepcionDeMateriales

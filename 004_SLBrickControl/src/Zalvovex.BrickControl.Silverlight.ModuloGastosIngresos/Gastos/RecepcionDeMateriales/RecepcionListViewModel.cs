@@ -4,10 +4,6 @@ using System.Collections.ObjectModel;
 
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Compra;
-using Zalvovex.Renrerix.Core.VentaPos;
-using Zalvovex.Renrerix.Core.Almacen;
-using Zalvovex.Renrerix.Core.Fabricacion;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Utils;
 
@@ -15,7 +11,7 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.RecepcionDeMateriales
@@ -311,7 +307,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                 {
                     if (recepcionDeMateriales.PersistenceState != PersistenceStateEnum.Removed)
                     {
-                        recepcionDeMateriales.PersistenceState = PersistenceStateEnum.Changed;
+                        recepcionDeMateriales.PersistenceState = PersistenceStateEnum.Modified;
                     }
                 }
 
@@ -342,7 +338,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                             facturaDeCompra.ImporteOrigen = recepcionDeMateriales.ImporteOrigen;
                             facturaDeCompra.ImporteLegal = recepcionDeMateriales.ImporteLegal;
                             facturaDeCompra.ExisteVencimientoPago = recepcionDeMateriales.ExisteVencimientoPago;
-                            facturaDeCompra.PersistenceState = PersistenceStateEnum.Changed;
+                            facturaDeCompra.PersistenceState = PersistenceStateEnum.Modified;
                             newRM = false; 
                             break;
                         }

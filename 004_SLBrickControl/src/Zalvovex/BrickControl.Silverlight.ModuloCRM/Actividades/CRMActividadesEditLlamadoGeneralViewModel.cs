@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Zalvovex.WCFClientCommons;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Core.Seguridad;
@@ -11,7 +11,6 @@ using Zalvovex.BrickControl.Auxiliares;
 using System.Collections.ObjectModel;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Busquedas;
 using System.ServiceModel;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
@@ -19,7 +18,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 	public class CRMActividadesEditLlamadoGeneralViewModel : ViewModelBase
 	{
 		private string ERROR_TYPE = "Error";
-		private string ERROR_REQUIRED = Zalvovex.Renrerix.Core.Utility.Translator.Translate("Campo Obligatorio");
+		private string ERROR_REQUIRED = Utility.Translator.Translate("Campo Obligatorio");
 		private const string ENTIDAD = "CRMACTIVITY";
 
 		public event EventHandler<EventArgs> OnNotifyComplete;
@@ -566,23 +565,23 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 			}
 
 			this.tiposSentidos = new ObservableCollection<KeyValuePair<string, string>>();
-			tiposSentidos.Add(new KeyValuePair<string, string>("SAL", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Salida")));
-			tiposSentidos.Add(new KeyValuePair<string, string>("ENT", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Entrada")));
+			tiposSentidos.Add(new KeyValuePair<string, string>("SAL", Utility.Translator.Translate("Salida")));
+			tiposSentidos.Add(new KeyValuePair<string, string>("ENT", Utility.Translator.Translate("Entrada")));
 
 			this.tiposRelaciones = new ObservableCollection<KeyValuePair<string, string>>();
-			tiposRelaciones.Add(new KeyValuePair<string, string>("CUE", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Cuenta")));
-            tiposRelaciones.Add(new KeyValuePair<string, string>("OPO", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Oportunidad")));
+			tiposRelaciones.Add(new KeyValuePair<string, string>("CUE", Utility.Translator.Translate("Cuenta")));
+            tiposRelaciones.Add(new KeyValuePair<string, string>("OPO", Utility.Translator.Translate("Oportunidad")));
 
 			this.tiposPrioridades = new ObservableCollection<KeyValuePair<string, string>>();
-			tiposPrioridades.Add(new KeyValuePair<string, string>("00", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Prioridad Alta")));
-			tiposPrioridades.Add(new KeyValuePair<string, string>("30", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Prioridad Media")));
-			tiposPrioridades.Add(new KeyValuePair<string, string>("60", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Prioridad Baja")));
+			tiposPrioridades.Add(new KeyValuePair<string, string>("00", Utility.Translator.Translate("Prioridad Alta")));
+			tiposPrioridades.Add(new KeyValuePair<string, string>("30", Utility.Translator.Translate("Prioridad Media")));
+			tiposPrioridades.Add(new KeyValuePair<string, string>("60", Utility.Translator.Translate("Prioridad Baja")));
 
 			this.tiposEstados = new ObservableCollection<KeyValuePair<string, string>>();
-			tiposEstados.Add(new KeyValuePair<string, string>("NOIN", Zalvovex.Renrerix.Core.Utility.Translator.Translate("No Iniciada")));
-			tiposEstados.Add(new KeyValuePair<string, string>("PROC", Zalvovex.Renrerix.Core.Utility.Translator.Translate("En proceso")));
-			tiposEstados.Add(new KeyValuePair<string, string>("COMP", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Completada con éxito")));
-			tiposEstados.Add(new KeyValuePair<string, string>("COMS", Zalvovex.Renrerix.Core.Utility.Translator.Translate("Completada sin éxito")));
+			tiposEstados.Add(new KeyValuePair<string, string>("NOIN", Utility.Translator.Translate("No Iniciada")));
+			tiposEstados.Add(new KeyValuePair<string, string>("PROC", Utility.Translator.Translate("En proceso")));
+			tiposEstados.Add(new KeyValuePair<string, string>("COMP", Utility.Translator.Translate("Completada con éxito")));
+			tiposEstados.Add(new KeyValuePair<string, string>("COMS", Utility.Translator.Translate("Completada sin éxito")));
 
 			this.descripcion = string.Empty;
 			this.codigoUsuario = ((Usuario)UserInfo.CurrentUser).Codigo;
@@ -915,7 +914,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 			catch (Exception)
 			{
 				IsBusy = false;
-				MsgException = Zalvovex.Renrerix.Core.Utility.Translator.Translate("Error al leer Cuenta");
+				MsgException = Utility.Translator.Translate("Error al leer Cuenta");
 			}
 		}
 
@@ -939,7 +938,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 				catch (Exception)
 				{
 					IsBusy = false;
-					MsgException = Zalvovex.Renrerix.Core.Utility.Translator.Translate("Error al leer Cuenta");
+					MsgException = Utility.Translator.Translate("Error al leer Cuenta");
 				}
 			}));
 		}
@@ -953,7 +952,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 			catch (Exception)
 			{
 				IsBusy = false;
-				MsgException = Zalvovex.Renrerix.Core.Utility.Translator.Translate("Error al cargar Oportunidad");
+				MsgException = Utility.Translator.Translate("Error al cargar Oportunidad");
 			}
 		}
 
@@ -977,7 +976,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 				catch
 				{
 					IsBusy = false;
-					MsgException = Zalvovex.Renrerix.Core.Utility.Translator.Translate("Error al cargar Oportunidad");
+					MsgException = Utility.Translator.Translate("Error al cargar Oportunidad");
 				}
 			}));
 		}

@@ -9,7 +9,6 @@ using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.TipoCambio.ServicesImpl;
 
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
@@ -17,8 +16,7 @@ using WCFBrickControlServices;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Utils;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Controls;
 

@@ -14,9 +14,8 @@ using Zalvovex.BrickControl.Presentation.Mensajes;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
-using Zalvovex.BrickControl.Silverlight.Util;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Zalvovex.Renrerix.Core.Seguridad;
@@ -24,7 +23,6 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.WebVentas;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Utils.Config.Encrypters;
-using Zalvovex.BrickControl.Presentation.Util.Shortcuts;
 using Utility;
 
 #endregion
@@ -610,7 +608,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
                     SentMailSucess = 1;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        int success = clientEventArgs.LoadResult<bool>() ? 1 : 0;
+                        int success = clientEventArgs.LoadResult<string>() == "VALID_EMAIL" ? 1 : 0;
                         if (success != SentMailSucess)
                             SentMailSucess = success;
                     }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.UserControls;
-using Zalvovex.Renrerix.Core.BrickControl.ModuloConfiguracionGeneral.ImportarExportar;
 using WCFBrickControlServices;
-using SolnoRen.ImportarExportar;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarExportar
 {
@@ -228,13 +226,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
             TipoInformeItems = new ObservableCollection<KeyValuePair<TipoInforme, string>>();
             TipoInformeItems.Add(new KeyValuePair<TipoInforme, string>(
-                TipoInforme.FicheroImpresion, SolnoRen.ImportarExportar.Utility.Translator.Translate("Fichero impresión")));
+                TipoInforme.FicheroImpresion, Utility.Translator.Translate("Fichero impresión")));
             TipoInformeItems.Add(new KeyValuePair<TipoInforme, string>(
-                TipoInforme.FicheroPlano, SolnoRen.ImportarExportar.Utility.Translator.Translate("Fichero plano")));
+                TipoInforme.FicheroPlano, Utility.Translator.Translate("Fichero plano")));
 
             CostoOVentaItems = new ObservableCollection<KeyValuePair<CostoOVenta, string>>();
-            CostoOVentaItems.Add(new KeyValuePair<CostoOVenta, string>(SolnoRen.ImportarExportar.CostoOVenta.Venta, SolnoRen.ImportarExportar.Utility.Translator.Translate("Venta")));
-            CostoOVentaItems.Add(new KeyValuePair<CostoOVenta, string>(SolnoRen.ImportarExportar.CostoOVenta.Costo, SolnoRen.ImportarExportar.Utility.Translator.Translate("Costo")));
+            CostoOVentaItems.Add(new KeyValuePair<CostoOVenta, string>(SolnoRen.ImportarExportar.CostoOVenta.Venta, Utility.Translator.Translate("Venta")));
+            CostoOVentaItems.Add(new KeyValuePair<CostoOVenta, string>(SolnoRen.ImportarExportar.CostoOVenta.Costo, Utility.Translator.Translate("Costo")));
             _costoOVenta = CostoOVentaItems[0];
         }
 

@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Zalvovex.Renrerix.Core.Orm.BrickControl;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.Renrerix.Core.BrickControl.ModuloConfiguracionGeneral.ImportarExportar;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.ServiceModel;
 using System.Windows.Browser;
 using System.Windows;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.BrickControl.ModuloConfiguracionGeneral.ImportarExportar.Utils;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarExportar
 {
@@ -25,12 +22,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
         public void loadInfo()
         {
             ItemsComboEntidad = new ObservableCollection<KeyValuePair<string, string>>();
-            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Cli", SolnoRen.ImportarExportar.Utility.Translator.Translate("Clientes")));
-            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Pro", SolnoRen.ImportarExportar.Utility.Translator.Translate("Proveedores")));
-            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Tra", SolnoRen.ImportarExportar.Utility.Translator.Translate("Trabajadores")));
-            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Art", SolnoRen.ImportarExportar.Utility.Translator.Translate("Artículos")));
-            ItemsComboEntidad.Add(new KeyValuePair<string, string>("BdP", SolnoRen.ImportarExportar.Utility.Translator.Translate("Base de datos de precios")));
-            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Pre", SolnoRen.ImportarExportar.Utility.Translator.Translate("Presupuestos")));
+            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Cli", Utility.Translator.Translate("Clientes")));
+            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Pro", Utility.Translator.Translate("Proveedores")));
+            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Tra", Utility.Translator.Translate("Trabajadores")));
+            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Art", Utility.Translator.Translate("Artículos")));
+            ItemsComboEntidad.Add(new KeyValuePair<string, string>("BdP", Utility.Translator.Translate("Base de datos de precios")));
+            ItemsComboEntidad.Add(new KeyValuePair<string, string>("Pre", Utility.Translator.Translate("Presupuestos")));
 
             this.SelectionComboEntidad = this.ItemsComboEntidad[0];
         }
@@ -90,7 +87,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
             catch (Exception)
             {
                 IsBusy = false;
-                MsgException = SolnoRen.ImportarExportar.Utility.Translator.Translate("Error al exportar a Excel");
+                MsgException = Utility.Translator.Translate("Error al exportar a Excel");
             }
         }
 
@@ -108,7 +105,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
             catch (Exception)
             {
                 IsBusy = false;
-                MsgException = SolnoRen.ImportarExportar.Utility.Translator.Translate("Error al exportar a Excel");
+                MsgException = Utility.Translator.Translate("Error al exportar a Excel");
             }
         }
 
@@ -132,7 +129,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
             catch (Exception)
             {
                 IsBusy = false;
-                MsgException = SolnoRen.ImportarExportar.Utility.Translator.Translate("Error al exportar a Excel");
+                MsgException = Utility.Translator.Translate("Error al exportar a Excel");
             }
         }
 
@@ -171,7 +168,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
                 catch (Exception)
                 {
                     IsBusy = false;
-                    MsgException = SolnoRen.ImportarExportar.Utility.Translator.Translate("Error al exportar a Excel");
+                    MsgException = Utility.Translator.Translate("Error al exportar a Excel");
                 }
             });
         }
@@ -190,7 +187,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
             catch (Exception)
             {
                 IsBusy = false;
-                MsgException = SolnoRen.ImportarExportar.Utility.Translator.Translate("Error en la vista previa a excel");
+                MsgException = Utility.Translator.Translate("Error en la vista previa a excel");
             }
         }
         #endregion
@@ -213,7 +210,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
             catch (Exception)
             {
                 IsBusy = false;
-                MsgException = SolnoRen.ImportarExportar.Utility.Translator.Translate("Error al importar desde Excel");
+                MsgException = Utility.Translator.Translate("Error al importar desde Excel");
             }
         }
 
@@ -264,7 +261,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
                 catch (Exception)
                 {
                     IsBusy = false;
-                    MsgException = SolnoRen.ImportarExportar.Utility.Translator.Translate("Error al importar desde Excel");
+                    MsgException = Utility.Translator.Translate("Error al importar desde Excel");
                 }
             });
         }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.UserControls;
-using Zalvovex.Renrerix.Core.BrickControl.ModuloConfiguracionGeneral.ImportarExportar;
 using WCFBrickControlServices;
-using SolnoRen.ImportarExportar;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarExportar
 {

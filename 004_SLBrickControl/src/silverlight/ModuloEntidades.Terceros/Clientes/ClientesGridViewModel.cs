@@ -11,7 +11,6 @@ using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Miembros;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Core.Comunes;

@@ -1,10 +1,8 @@
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.Renrerix.BusinessDomainLayer;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.Renrerix.Intermediario;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.WCFClientCommons;
 using System;
@@ -827,7 +825,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes {
         /// hay cambios en etiquetas, estado empresa editado
         /// </summary>
         public void etiquetasCambiadas() {
-            objClienteTercerosBCtl.PersistenceState = PersistenceStateEnum.Changed;
+            objClienteTercerosBCtl.PersistenceState = PersistenceStateEnum.Modified;
         }
 
         internal void NotificaExisteCliente(String codigo) {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Zalvovex.BrickControl.Silverlight.Presentation;
 using System.Windows.Browser;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 

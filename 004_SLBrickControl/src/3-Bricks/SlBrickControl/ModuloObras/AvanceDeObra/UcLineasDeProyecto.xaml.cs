@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Zalvovex.BrickControl.Silverlight.Presentation;
 using Infragistics.Controls.Menus;
 using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos;
 using System.Windows.Browser;

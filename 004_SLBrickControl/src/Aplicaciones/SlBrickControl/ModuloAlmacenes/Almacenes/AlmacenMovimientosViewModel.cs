@@ -9,7 +9,7 @@ using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using Utility;
 

@@ -485,7 +485,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         private KeyValuePair<string, bool> PermisosLink(int orden, string screenId)
         {
             KeyValuePair<string, bool> temp = new KeyValuePair<string, bool>();
-            Orathor.Utils.WCF.NodoInfoBCtl nivel1;
+            Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nivel1;
             bool isActivo = false;
             int count = 0;
             string screenIdHijo = screenId;
@@ -521,7 +521,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         private void vm_ehCargarCuenta(object sender, EventArgs e)
         {
             CrmCuentas objCuenta = (CrmCuentas)sender;
-            objCuenta.PersistenceState = PersistenceStateEnum.Dirty;
+            objCuenta.PersistenceState = PersistenceStateEnum.Modified;
             this.ucCuentas.CargarCuenta(objCuenta);
         }
         #endregion

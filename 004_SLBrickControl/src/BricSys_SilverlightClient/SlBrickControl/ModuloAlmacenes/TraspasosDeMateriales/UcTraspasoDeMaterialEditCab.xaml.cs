@@ -1,6 +1,5 @@
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriales
 {
-    using Zalvovex.BrickControl.Presentation.Languages;
     using Zalvovex.BrickControl.Silverlight.Busquedas;
     using Zalvovex.Renrerix.Core.Almacenes;
     using System;
@@ -80,13 +79,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                 this.clearCodeDescriptionDestino();
                 
                 // Deshabilitar ciertos campos y/o controles ...
-                Orathor.Utils.WCF.NodoInfoBCtl nodoPantalla;
+                Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodoPantalla;
                 if (Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out nodoPantalla))
                 {
-                    Orathor.Utils.WCF.NodoInfoBCtl nodoSubPantalla = Auxiliares.UserInfo.getNodoScreenId("B120102", nodoPantalla); // si no tiene nodoSubPantalla no tiene acceso a esa pantalla, y no podrá entrar
+                    Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodoSubPantalla = Auxiliares.UserInfo.getNodoScreenId("B120102", nodoPantalla); // si no tiene nodoSubPantalla no tiene acceso a esa pantalla, y no podrá entrar
                     if (nodoSubPantalla != null)
                     {
-                        foreach (Orathor.Core.Seguridad.RolPermisoEspecial r in nodoSubPantalla.PermisosEspeciales)
+                        foreach (Zalvovex.Renrerix.Core.Seguridad.RolPermisoEspecial r in nodoSubPantalla.PermisosEspeciales)
                         {
                             switch (Convert.ToInt32(r.IdPermiso))
                             {
@@ -248,7 +247,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionObraOri_OnSelect(object sender, EventArgs e)
         {
             try {
-                Orathor.Core.PresupuestosObra.Obras.ObraBCtl obra = this.ucCodeDescriptionObraOri.SelectedObject as Orathor.Core.PresupuestosObra.Obras.ObraBCtl;
+                Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl obra = this.ucCodeDescriptionObraOri.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl;
                 if (obra != null)
                 {
                     String[] idCapituloOri = this.ucCodeDescriptionCapituloOri.RelatedTo.Split(',');
@@ -331,7 +330,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionCapituloOri_OnSelect(object sender, EventArgs e)
         {
             try {
-                Orathor.Core.PresupuestosObra.Presupuestos.Capitulo capitulo = this.ucCodeDescriptionCapituloOri.SelectedObject as Orathor.Core.PresupuestosObra.Presupuestos.Capitulo;
+                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo capitulo = this.ucCodeDescriptionCapituloOri.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo;
                 if (capitulo != null)
                 {
                     String[] idUnidadDeObraOri = this.ucCodeDescriptionUnidadObraOri.RelatedTo.Split(',');
@@ -383,7 +382,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionUnidadObraOri_OnSelect(object sender, EventArgs e)
         {
             try {
-                Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto unidadObra = this.ucCodeDescriptionUnidadObraOri.SelectedObject as Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto;
+                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto unidadObra = this.ucCodeDescriptionUnidadObraOri.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto;
                 if (unidadObra != null)
                 {
                     String[] idUnitarioOri = this.ucCodeDescriptionUnitarioOri.RelatedTo.Split(',');
@@ -512,7 +511,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionObraDest_OnSelect(object sender, EventArgs e)
         {
             try {
-                Orathor.Core.PresupuestosObra.Obras.ObraBCtl obra = this.ucCodeDescriptionObraDest.SelectedObject as Orathor.Core.PresupuestosObra.Obras.ObraBCtl;
+                Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl obra = this.ucCodeDescriptionObraDest.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl;
                 if (obra != null)
                 {
                     String[] idCapituloDest = this.ucCodeDescriptionCapituloDest.RelatedTo.Split(',');
@@ -595,7 +594,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionCapituloDest_OnSelect(object sender, EventArgs e)
         {
             try {
-                Orathor.Core.PresupuestosObra.Presupuestos.Capitulo capitulo = this.ucCodeDescriptionCapituloDest.SelectedObject as Orathor.Core.PresupuestosObra.Presupuestos.Capitulo;
+                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo capitulo = this.ucCodeDescriptionCapituloDest.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo;
                 if (capitulo != null)
                 {
                     String[] idUnidadDeObraDest = this.ucCodeDescriptionUnidadObraDest.RelatedTo.Split(',');
@@ -647,7 +646,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionUnidadObraDest_OnSelect(object sender, EventArgs e)
         {
             try {
-                Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto unidadObra = this.ucCodeDescriptionUnidadObraDest.SelectedObject as Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto;
+                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto unidadObra = this.ucCodeDescriptionUnidadObraDest.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto;
                 if (unidadObra != null)
                 {
                     String[] idUnitarioDest = this.ucCodeDescriptionUnitarioDest.RelatedTo.Split(',');
@@ -704,7 +703,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                   
         #region Cambio De Fecha
 
-        private void datePickerFechaTraspaso_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
+        private void datePickerFechaTraspaso_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             try {
                 this.borrarArticuloSeleccionado();

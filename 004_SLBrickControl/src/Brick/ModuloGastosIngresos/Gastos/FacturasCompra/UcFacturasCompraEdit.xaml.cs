@@ -23,15 +23,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
     using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
     using Zalvovex.Renrerix.Core.Terceros;
     using Zalvovex.Renrerix.Core.Comunes;
-    using Orathor.Core.ImputacionCostos.AprobacionTransacciones;
     using System.Windows.Controls.Primitives;
     using Zalvovex.BrickControl.Auxiliares;
     using System.Windows.Input;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Utils;
-    using Evol.Controls;
-    using Zalvovex.BrickControl.ViewModels.ImputacionCostos.FacturasDeCompra;
-    using Zalvovex.BrickControl.Silverlight.UserControls.ImputacionCostos;
     using Zalvovex.Renrerix.Core.ImputacionCostos.Facturas;
 
     #endregion
@@ -1399,7 +1395,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
             }
         }
 
-        private void datePickerFechaFactura_SelectedDateChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
+        private void datePickerFechaFactura_SelectedDateChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             lock (this)
             {

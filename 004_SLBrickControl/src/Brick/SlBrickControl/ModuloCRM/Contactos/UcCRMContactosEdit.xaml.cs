@@ -10,7 +10,6 @@ using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core.Comunes;
 using Utility;
-using Zalvovex.BrickControl.Presentation.ViewModels.Comunes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
     public partial class UcCRMContactosEdit :UserControl,

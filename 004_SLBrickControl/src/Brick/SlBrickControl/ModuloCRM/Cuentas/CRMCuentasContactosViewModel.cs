@@ -6,7 +6,7 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Globales;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Core.Comunes;
@@ -14,7 +14,6 @@ using System.ServiceModel;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.Renrerix.Core.Seguridad;
-using Zalvovex.BrickControl.Silverlight.Session;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {

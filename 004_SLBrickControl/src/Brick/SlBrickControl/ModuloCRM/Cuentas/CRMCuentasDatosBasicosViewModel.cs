@@ -9,11 +9,9 @@ using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using System.ServiceModel;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.Renrerix.Core.Seguridad;
-using Zalvovex.BrickControl.Silverlight.Controls;
-using Zalvovex.BrickControl.Silverlight.Session;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
@@ -301,7 +299,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
         public void GrabarCuenta() {
             try {
                 IsBusy = true;
-                objCRMCuenta.PersistenceState = PersistenceStateEnum.Persistent;
+                objCRMCuenta.PersistenceState = PersistenceStateEnum.Modified;
                 objCRMCuenta.Usuario = ((Usuario)Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser).Codigo;
                 BrickControlService.Begin("WriteCrmCuentas",
                     new EventHandler<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(writeCrmCuentaCallback),

@@ -9,13 +9,12 @@ using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.Renrerix.Core.Comunes.Archivos;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {

@@ -4,7 +4,7 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Utils;
@@ -161,7 +161,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
                 if (EstadoFormulario == "Creacion")
                 {
-                    objCRMContacto.PersistenceState = PersistenceStateEnum.Insert;
+                    objCRMContacto.PersistenceState = PersistenceStateEnum.New;
                     BrickControlService.Begin("WriteCrmContacto", writeCrmContactoCallback, null, objCRMContacto);
                 }
             }
@@ -370,7 +370,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         {
             if (objCRMContacto == null) return false;
             else 
-                return ((objCRMContacto.PersistenceState == PersistenceStateEnum.Modified || objCRMContacto.PersistenceState == PersistenceStateEnum.Insert));
+                return ((objCRMContacto.PersistenceState == PersistenceStateEnum.Modified || objCRMContacto.PersistenceState == PersistenceStateEnum.New));
         }
 
         internal void RefrescarTitulo(string titulo)

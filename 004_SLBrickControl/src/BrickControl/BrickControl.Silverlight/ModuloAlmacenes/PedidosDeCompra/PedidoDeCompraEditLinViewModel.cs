@@ -6,18 +6,15 @@ using System.ServiceModel;
 using WCFBrickControlServices;
 using System.Xml.Serialization;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.gcnGesWin.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.BrickControl.WCFClient;
-using Zalvovex.BrickControl.Previews;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos;
 using CO = Zalvovex.BrickControl.Common.Constants;
-using Zalvovex.BrickControl.Common;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
@@ -465,14 +462,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             foreach (PedidoDeCompraLin lin in pedidoDeCompraLinContainer)
             {
-                if (lin.PersistenceState != PersistenceStateEnum.Deleted && lin.PersistenceState != PersistenceStateEnum.Invalid)
+                if (lin.PersistenceState != PersistenceStateEnum.Deleted && lin.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
                 {
 
                     lin.CodEmpresa = pedidoDeCompra.CodEmpresa;
                     lin.TipoDocumento = pedidoDeCompra.TipoDocumento;
                     lin.FechaEntrega = pedidoDeCompra.FechaEntrega;
-                    lin.PrecioMonedaBase = (tipoCambio > decimal.Zero) ? MathExt.Round((lin.PrecioMonedaOrigen * tipoCambio), 6, Zalvovex.Renrerix.Utils.MidpointRounding.MATHAROUND) : lin.PrecioMonedaOrigen;
-                    lin.ImporteMonedaBase = (tipoCambio > decimal.Zero) ? MathExt.Round((lin.ImporteMonedaOrigen * tipoCambio), 2, Zalvovex.Renrerix.Utils.MidpointRounding.MATHAROUND) : lin.ImporteMonedaOrigen;
+                    lin.PrecioMonedaBase = (tipoCambio > decimal.Zero) ? MathExt.Round((lin.PrecioMonedaOrigen * tipoCambio), 6, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero) : lin.PrecioMonedaOrigen;
+                    lin.ImporteMonedaBase = (tipoCambio > decimal.Zero) ? MathExt.Round((lin.ImporteMonedaOrigen * tipoCambio), 2, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero) : lin.ImporteMonedaOrigen;
                 }
             }
             pedidoDeCompra.Lineas = pedidoDeCompraLinContainer;

@@ -4,7 +4,7 @@ using System.Windows.Threading;
 using global::Utility;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.ServiceModel;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;

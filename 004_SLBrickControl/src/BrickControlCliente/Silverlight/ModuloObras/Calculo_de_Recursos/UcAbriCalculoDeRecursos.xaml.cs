@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using Zalvovex.BrickControl.Presentation.Controls;
 using System.Windows.Interactivity;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.Brick.GP.Silverlight.Models.Busquedas;
-using Zalvovex.Brick.GP.Silverlight.ModuloPresupuesto.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.Brick.GP.Silverlight.Models.Busquedas;
 using Utility;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core;

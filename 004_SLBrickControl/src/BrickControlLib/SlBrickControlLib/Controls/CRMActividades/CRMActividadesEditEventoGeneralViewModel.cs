@@ -18,7 +18,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
     {
         #region ErrorFieldsStringConstants
         string ERROR_TYPE = "Error";
-        string ERROR_REQUIRED = Zalvovex.BrickControl.Utility.Translator.Translate("Campo Obligatorio");
+        string ERROR_REQUIRED = Utility.Translator.Translate("Campo Obligatorio");
         #endregion
         
         public EventHandler ehCargarContacto;
@@ -185,12 +185,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (SelectedTipoRelacion.Key == "CUE")
                     {
-                        return ((Orathor.Core.CRM.CrmCuentas)SelectedRelacion).Descripcion;
+                        return ((Zalvovex.Renrerix.Core.CRM.CrmCuentas)SelectedRelacion).Descripcion;
                     }
 
                     if (SelectedTipoRelacion.Key == "OPO")
                     {
-                        return ((Orathor.Core.CRM.CrmOportunidades)SelectedRelacion).Descripcion;
+                        return ((Zalvovex.Renrerix.Core.CRM.CrmOportunidades)SelectedRelacion).Descripcion;
                     }
                 }
 
@@ -366,25 +366,25 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             }
            
             tiposRelaciones = new ObservableCollection<KeyValuePair<string, string>>();
-            tiposRelaciones.Add(new KeyValuePair<string, string>("CUE", Zalvovex.BrickControl.Utility.Translator.Translate("Cuenta")));
-            tiposRelaciones.Add(new KeyValuePair<string, string>("OPO", Zalvovex.BrickControl.Utility.Translator.Translate("Oportunidad")));
+            tiposRelaciones.Add(new KeyValuePair<string, string>("CUE", Utility.Translator.Translate("Cuenta")));
+            tiposRelaciones.Add(new KeyValuePair<string, string>("OPO", Utility.Translator.Translate("Oportunidad")));
 
             tiposPrioridades = new ObservableCollection<KeyValuePair<string, string>>();
-            tiposPrioridades.Add(new KeyValuePair<string, string>("00", Zalvovex.BrickControl.Utility.Translator.Translate("Prioridad Alta")));
-            tiposPrioridades.Add(new KeyValuePair<string, string>("30", Zalvovex.BrickControl.Utility.Translator.Translate("Prioridad Media")));
-            tiposPrioridades.Add(new KeyValuePair<string, string>("60", Zalvovex.BrickControl.Utility.Translator.Translate("Prioridad Baja")));
+            tiposPrioridades.Add(new KeyValuePair<string, string>("00", Utility.Translator.Translate("Prioridad Alta")));
+            tiposPrioridades.Add(new KeyValuePair<string, string>("30", Utility.Translator.Translate("Prioridad Media")));
+            tiposPrioridades.Add(new KeyValuePair<string, string>("60", Utility.Translator.Translate("Prioridad Baja")));
 
             tiposEstados = new ObservableCollection<KeyValuePair<string, string>>();
-            tiposEstados.Add(new KeyValuePair<string, string>("NOIN", Zalvovex.BrickControl.Utility.Translator.Translate("No Iniciada")));
-            tiposEstados.Add(new KeyValuePair<string, string>("PROC", Zalvovex.BrickControl.Utility.Translator.Translate("En proceso")));
-            tiposEstados.Add(new KeyValuePair<string, string>("COMP", Zalvovex.BrickControl.Utility.Translator.Translate("Completada con éxito")));
-            tiposEstados.Add(new KeyValuePair<string, string>("COMS", Zalvovex.BrickControl.Utility.Translator.Translate("Completada sin éxito")));
+            tiposEstados.Add(new KeyValuePair<string, string>("NOIN", Utility.Translator.Translate("No Iniciada")));
+            tiposEstados.Add(new KeyValuePair<string, string>("PROC", Utility.Translator.Translate("En proceso")));
+            tiposEstados.Add(new KeyValuePair<string, string>("COMP", Utility.Translator.Translate("Completada con éxito")));
+            tiposEstados.Add(new KeyValuePair<string, string>("COMS", Utility.Translator.Translate("Completada sin éxito")));
 
             descripcion = string.Empty;
 
-            codigoUsuario = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Orathor.Core.Seguridad.Usuario).Codigo;
+            codigoUsuario = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Zalvovex.Renrerix.Core.Seguridad.Usuario).Codigo;
 
-            fecha = Orathor.Utils.DateUtil.NullValueGenexus;
+            fecha = Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus;
 
             selectedTipoRelacion = tiposRelaciones[0];
             codigoRelacion = 0;
@@ -393,8 +393,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 
             FechaAlta = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second, DateTimeKind.Local);
 
-            usrCreador = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Orathor.Core.Seguridad.Usuario).Codigo;
-            usrCreadorNom = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Orathor.Core.Seguridad.Usuario).Nombre;
+            usrCreador = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Zalvovex.Renrerix.Core.Seguridad.Usuario).Codigo;
+            usrCreadorNom = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Zalvovex.Renrerix.Core.Seguridad.Usuario).Nombre;
 
             selectedTipoPrioridad = tiposPrioridades[0];
             selectedTipoEstado = tiposEstados[0];
@@ -438,12 +438,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var tipos = clientEventArgs.LoadResult<Orathor.Core.Comunes.TagTipo>();
+                        var tipos = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.Comunes.TagTipo>();
                         if (tipos != null && tipos.Valores.Count > 0)
                         {
                             _itemsTagsValores = new ObservableCollection<KeyValuePair<long, string>>();
 
-                            foreach (Orathor.Core.Comunes.TagTipoValor valor in tipos.Valores)
+                            foreach (Zalvovex.Renrerix.Core.Comunes.TagTipoValor valor in tipos.Valores)
                             {
                                 
                                 _itemsTagsValores.Add(new KeyValuePair<long, string>(valor.IdTagValor, valor.Nombre));
@@ -469,16 +469,16 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
         }
 
 
-        public Orathor.Core.Comunes.TagTipo crearTagTipo(long idtagtipo, String nombre, bool editable)
+        public Zalvovex.Renrerix.Core.Comunes.TagTipo crearTagTipo(long idtagtipo, String nombre, bool editable)
         {
-            return new Orathor.Core.Comunes.TagTipo(ENTIDAD, idtagtipo, nombre, editable);
+            return new Zalvovex.Renrerix.Core.Comunes.TagTipo(ENTIDAD, idtagtipo, nombre, editable);
         }
 
         #region GridSupport
 
         public Zalvovex.BrickControl.Presentation.GridManager.GridManager GrdMgrParticipantes { get; set; }
 
-        public Orathor.Core.BusinessObject SelectedObject
+        public Zalvovex.Renrerix.Core.BusinessObject SelectedObject
         {
             get
             {
@@ -494,26 +494,26 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             GrdMgrParticipantes.AllowSorting = true;
             GrdMgrParticipantes.AllowGroupBy = true;
             
-            GrdMgrParticipantes.addTextSearchColumn(COLUMN1, string.Empty, string.Empty, Zalvovex.BrickControl.Utility.Translator.Translate("Contacto"), "CrmContacto", true, false, 120);
-            GrdMgrParticipantes.addColumn(COLUMN2, string.Empty, string.Empty, Zalvovex.BrickControl.Utility.Translator.Translate("Tel. Fijo"), false, true, 50, 100);
-            GrdMgrParticipantes.addColumn(COLUMN3, string.Empty, string.Empty, Zalvovex.BrickControl.Utility.Translator.Translate("Tel. Móvil"), false, true, 50, 100);
-            GrdMgrParticipantes.addHyperLinkColumn(COLUMN4, string.Empty, string.Empty, Zalvovex.BrickControl.Utility.Translator.Translate("E-mail"), COLUMN4, false, true, 255, 200, true);
-            GrdMgrParticipantes.addColumn(COLUMN5, string.Empty, string.Empty, Zalvovex.BrickControl.Utility.Translator.Translate(COLUMN5), false, true, 50, 200);
-            GrdMgrParticipantes.addColumn(COLUMN6, string.Empty, string.Empty, Zalvovex.BrickControl.Utility.Translator.Translate(COLUMN6), false, true, 50, 200);
-            GrdMgrParticipantes.addColumn(COLUMN7, string.Empty, string.Empty, Zalvovex.BrickControl.Utility.Translator.Translate(COLUMN7), false, true, 50, 120);
+            GrdMgrParticipantes.addTextSearchColumn(COLUMN1, string.Empty, string.Empty, Utility.Translator.Translate("Contacto"), "CrmContacto", true, false, 120);
+            GrdMgrParticipantes.addColumn(COLUMN2, string.Empty, string.Empty, Utility.Translator.Translate("Tel. Fijo"), false, true, 50, 100);
+            GrdMgrParticipantes.addColumn(COLUMN3, string.Empty, string.Empty, Utility.Translator.Translate("Tel. Móvil"), false, true, 50, 100);
+            GrdMgrParticipantes.addHyperLinkColumn(COLUMN4, string.Empty, string.Empty, Utility.Translator.Translate("E-mail"), COLUMN4, false, true, 255, 200, true);
+            GrdMgrParticipantes.addColumn(COLUMN5, string.Empty, string.Empty, Utility.Translator.Translate(COLUMN5), false, true, 50, 200);
+            GrdMgrParticipantes.addColumn(COLUMN6, string.Empty, string.Empty, Utility.Translator.Translate(COLUMN6), false, true, 50, 200);
+            GrdMgrParticipantes.addColumn(COLUMN7, string.Empty, string.Empty, Utility.Translator.Translate(COLUMN7), false, true, 50, 120);
 
             GrdMgrParticipantes.Start();
         }
 
-        public void loadParticipantes(Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto> contactos)
+        public void loadParticipantes(Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto> contactos)
         {
             if (contactos == null)
             {
-                GrdMgrParticipantes.SetSource(typeof(Orathor.Core.CRM.CRMActividadContacto), new Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto>());
+                GrdMgrParticipantes.SetSource(typeof(Zalvovex.Renrerix.Core.CRM.CRMActividadContacto), new Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto>());
             }
             else
             {
-                GrdMgrParticipantes.SetSource(typeof(Orathor.Core.CRM.CRMActividadContacto), contactos);
+                GrdMgrParticipantes.SetSource(typeof(Zalvovex.Renrerix.Core.CRM.CRMActividadContacto), contactos);
             }
             GrdMgrParticipantes.Refresh();
         }
@@ -536,9 +536,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             int cantidad = 0;
             if (GrdMgrParticipantes.DataSource != null)
             {
-                foreach (Zalvovex.Renrerix.Core.CRM.CRMActividadContacto actividadContacto in (GrdMgrParticipantes.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto>))
+                foreach (Zalvovex.Renrerix.Core.CRM.CRMActividadContacto actividadContacto in (GrdMgrParticipantes.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto>))
                 {
-                    if (actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Unchanged && actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Deleted) 
+                    if (actividadContacto.PersistenceState != Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged && actividadContacto.PersistenceState != Zalvovex.Renrerix.Core.PersistenceStateEnum.Deleted) 
                     {
                         cantidad++;
                     }
@@ -548,7 +548,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             return cantidad;
         }
 
-        public bool existenCambiosPorConfirmar(Orathor.Core.CRM.CRMActividad cRMActividadInicial, bool isNuevaActividad)
+        public bool existenCambiosPorConfirmar(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividadInicial, bool isNuevaActividad)
         {
             var returnValue = false;
             if (isNuevaActividad)
@@ -582,9 +582,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             return returnValue;
         }
         
-        public void setDatosContacto(Orathor.Core.CRM.CrmContacto cRMContacto)
+        public void setDatosContacto(Zalvovex.Renrerix.Core.CRM.CrmContacto cRMContacto)
         {
-            Zalvovex.Renrerix.Core.CRM.CRMActividadContacto contacto = GrdMgrParticipantes.GetSelectedObject() as Orathor.Core.CRM.CRMActividadContacto;
+            Zalvovex.Renrerix.Core.CRM.CRMActividadContacto contacto = GrdMgrParticipantes.GetSelectedObject() as Zalvovex.Renrerix.Core.CRM.CRMActividadContacto;
             if(contacto != null)
             {
                 contacto.NombreCompuesto = cRMContacto.NombreCompuesto;
@@ -597,7 +597,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             }
         }
 
-        public void screenToObject(Orathor.Core.CRM.CRMActividad cRMActividad)
+        public void screenToObject(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividad)
         {
             cRMActividad.TipoActividad     = "EVE";
             cRMActividad.Descripcion       = Descripcion;
@@ -614,13 +614,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             {
                 cRMActividad.IdCuenta      = CodigoRelacion;
                 cRMActividad.IdOportunidad = 0;
-                cRMActividad.NombreRelacion = SelectedRelacion is Orathor.Core.CRM.CrmCuentas ? (SelectedRelacion as Orathor.Core.CRM.CrmCuentas).Nombre : string.Empty;
+                cRMActividad.NombreRelacion = SelectedRelacion is Zalvovex.Renrerix.Core.CRM.CrmCuentas ? (SelectedRelacion as Zalvovex.Renrerix.Core.CRM.CrmCuentas).Nombre : string.Empty;
             }
             else
             {
                 cRMActividad.IdCuenta       = 0;
                 cRMActividad.IdOportunidad  = CodigoRelacion;
-                cRMActividad.NombreRelacion = SelectedRelacion is Orathor.Core.CRM.CrmOportunidades ? (SelectedRelacion as Orathor.Core.CRM.CrmOportunidades).Nombre : string.Empty;
+                cRMActividad.NombreRelacion = SelectedRelacion is Zalvovex.Renrerix.Core.CRM.CrmOportunidades ? (SelectedRelacion as Zalvovex.Renrerix.Core.CRM.CrmOportunidades).Nombre : string.Empty;
             }            
             cRMActividad.FechaAlta         = FechaAlta;
             cRMActividad.IdActividadTipo   = IdActividadTipo;
@@ -633,10 +633,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             cargarTagsSeleccionadasEnObjeto(cRMActividad);
             _tagsEditados = false;
             //Participantes(Contactos asociados a la Actividad)
-            cRMActividad.Contactos = GrdMgrParticipantes.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto>;
+            cRMActividad.Contactos = GrdMgrParticipantes.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto>;
         }
 
-        public void objectToScreen(Orathor.Core.CRM.CRMActividad cRMActividad)
+        public void objectToScreen(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividad)
         {
             Descripcion        = cRMActividad.Descripcion;
             CodigoUsuario      = cRMActividad.Asignada;
@@ -660,7 +660,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             if (OnNotifyComplete != null)
                 OnNotifyComplete(ItemsTagsValores, new EventArgs());
             
-            GrdMgrParticipantes.SetSource(typeof(Orathor.Core.CRM.CRMActividadContacto), cRMActividad.Contactos);
+            GrdMgrParticipantes.SetSource(typeof(Zalvovex.Renrerix.Core.CRM.CRMActividadContacto), cRMActividad.Contactos);
             GrdMgrParticipantes.Refresh();
         }
 
@@ -681,13 +681,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 
         public Dictionary<long, string> diccTagsValoresSeleccionados = new Dictionary<long, string>();
 
-        private void cargaDiccionarioTagsSeleccionadosObjetoInicial(Orathor.Core.CRM.CRMActividad cRMActividad)
+        private void cargaDiccionarioTagsSeleccionadosObjetoInicial(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividad)
         {
             diccTagsValoresSeleccionados.Clear();
-            Orathor.Core.CRM.CRMActividadTagTipo TagTipo = cRMActividad.TagsTipos[0];
+            Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipo TagTipo = cRMActividad.TagsTipos[0];
             if (TagTipo.Tags.Count > 0)
             {
-                foreach (Orathor.Core.CRM.CRMActividadTagTipoValor tabTipoValor in TagTipo.Tags)
+                foreach (Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipoValor tabTipoValor in TagTipo.Tags)
                 {
                     diccTagsValoresSeleccionados.Add(tabTipoValor.IdTagValor, string.Empty);
                 }
@@ -695,14 +695,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
         }
 
 
-        private void cargarTagsSeleccionadasEnObjeto(Orathor.Core.CRM.CRMActividad cRMActividad)
+        private void cargarTagsSeleccionadasEnObjeto(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividad)
         {
-            cRMActividad.TagsTipos = new Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadTagTipo>();
-            Orathor.Core.CRM.CRMActividadTagTipo TagTipo = new Orathor.Core.CRM.CRMActividadTagTipo();
+            cRMActividad.TagsTipos = new Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipo>();
+            Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipo TagTipo = new Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipo();
             TagTipo.Codigo = cRMActividad.IdActividad;
             TagTipo.Entidad = ENTIDAD;
             TagTipo.IdTagTipo = 1;
-            TagTipo.Tags = new Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadTagTipoValor>();
+            TagTipo.Tags = new Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipoValor>();
             cRMActividad.TagsTipos.Add(TagTipo);
 
             if (StoreTagsSelectedValues != null)
@@ -712,7 +712,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     foreach (long cod in diccTagsValoresSeleccionados.Keys)
                     {
-                        Orathor.Core.CRM.CRMActividadTagTipoValor tabTipoValor = new Orathor.Core.CRM.CRMActividadTagTipoValor();
+                        Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipoValor tabTipoValor = new Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipoValor();
                         tabTipoValor.Codigo = cRMActividad.IdActividad;
                         tabTipoValor.Entidad = cRMActividad.TagsTipos[0].Entidad; //implementa el mismo nombre de entidad	
                         tabTipoValor.IdTagTipo = cRMActividad.TagsTipos[0].IdTagTipo;
@@ -732,7 +732,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             try
             {
                 IsBusy = true;
-                Zalvovex.BrickControl.WCFClient.ServiceAccess.BrickControlService.Begin("ReadCrmContactoConImagenPorDefecto", readCrmContactoCallback, null, ((Orathor.Core.CRM.CRMActividadContacto)SelectedObject).IdContacto);
+                Zalvovex.BrickControl.WCFClient.ServiceAccess.BrickControlService.Begin("ReadCrmContactoConImagenPorDefecto", readCrmContactoCallback, null, ((Zalvovex.Renrerix.Core.CRM.CRMActividadContacto)SelectedObject).IdContacto);
             }
             catch (Exception ex)
             {
@@ -750,7 +750,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                     IsBusy = false;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var crmContacto = clientEventArgs.LoadResult<Orathor.Core.CRM.CrmContacto>();
+                        var crmContacto = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.CRM.CrmContacto>();
                         if (ehCargarContacto != null)
                             ehCargarContacto(crmContacto, clientEventArgs);                        
                     }
@@ -782,7 +782,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             catch (Exception)
             {
                 IsBusy = false;
-                MsgException = Zalvovex.BrickControl.Utility.Translator.Translate("Error al leer Cuenta");
+                MsgException = Utility.Translator.Translate("Error al leer Cuenta");
             }
         }
 
@@ -794,7 +794,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var crmCuenta = clientEventArgs.LoadResult<Orathor.Core.CRM.CrmCuentas>();
+                        var crmCuenta = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.CRM.CrmCuentas>();
                         if (ehCargarCuenta != null)
                             ehCargarCuenta(crmCuenta, clientEventArgs);                        
                     }
@@ -806,7 +806,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 catch (Exception)
                 {
                     IsBusy = false;
-                    MsgException = Zalvovex.BrickControl.Utility.Translator.Translate("Error al leer Cuenta");
+                    MsgException = Utility.Translator.Translate("Error al leer Cuenta");
                 }
             });
         }
@@ -826,7 +826,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             catch (Exception)
             {
                 IsBusy = false;
-                MsgException = Zalvovex.BrickControl.Utility.Translator.Translate("Error al cargar Oportunidad");
+                MsgException = Utility.Translator.Translate("Error al cargar Oportunidad");
             }
         }
 
@@ -838,7 +838,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var crmOportunidad = clientEventArgs.LoadResult<Orathor.Core.CRM.CrmOportunidades>();
+                        var crmOportunidad = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.CRM.CrmOportunidades>();
                         if (ehCargarOportunidad != null)
                             ehCargarOportunidad(crmOportunidad, new EventArgs());                        
                     }
@@ -850,7 +850,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 catch
                 {
                     IsBusy = false;
-                    MsgException = Zalvovex.BrickControl.Utility.Translator.Translate("Error al cargar Oportunidad");
+                    MsgException = Utility.Translator.Translate("Error al cargar Oportunidad");
                 }
             });
         }

@@ -15,13 +15,11 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 
 using System.IO.IsolatedStorage;
-using System.Windows.Graphics;
 
 using Zalvovex.Renrerix.Core;
 
 using Zalvovex.BrickControl.Presentation.Controls;
 
-using Zalvovex.BrickControl.General.BrickControlSrv;
 using Zalvovex.Renrerix.Core.CRM;
 
 using Zalvovex.BrickControl.Presentation.Util;

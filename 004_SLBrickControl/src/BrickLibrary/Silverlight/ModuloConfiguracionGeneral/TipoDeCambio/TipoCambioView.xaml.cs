@@ -10,7 +10,6 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
-using Zalvovex.BrickControl.Silverlight.Messages.Manager;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 
 using Zalvovex.Renrerix.Core;
@@ -61,12 +60,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.TipoDeCam
                     UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     vm.TutorialAvailable = true;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     vm.TutorialAvailable = false;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
 
                 vm.GrdMgr = new GridManager(xamGrid);

@@ -9,7 +9,7 @@ using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.WCFClientCommons;
 using System.ServiceModel;
@@ -60,8 +60,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.TipoDeCam
             }
         }
 
-        private BusinessContainer<Orathor.Core.Comunes.TipoCambio> tipoCambioContainer =
-            new BusinessContainer<Orathor.Core.Comunes.TipoCambio>();
+        private BusinessContainer<Zalvovex.Renrerix.Core.Comunes.TipoCambio> tipoCambioContainer =
+            new BusinessContainer<Zalvovex.Renrerix.Core.Comunes.TipoCambio>();
 
         /// <summary>
         /// Constructor
@@ -123,8 +123,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.TipoDeCam
 
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        tipoCambioContainer = clientEventArgs.LoadResult<BusinessContainer<Orathor.Core.Comunes.TipoCambio>>();
-                        GrdMgr.SetSource(typeof(Orathor.Core.Comunes.TipoCambio), tipoCambioContainer);
+                        tipoCambioContainer = clientEventArgs.LoadResult<BusinessContainer<Zalvovex.Renrerix.Core.Comunes.TipoCambio>>();
+                        GrdMgr.SetSource(typeof(Zalvovex.Renrerix.Core.Comunes.TipoCambio), tipoCambioContainer);
                         GrdMgr.Refresh();
                     }
                     else
@@ -151,9 +151,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.TipoDeCam
             {
                 if (GrdMgr.HasDataChanged)
                 {
-                    foreach (Orathor.Core.Comunes.TipoCambio item in this.tipoCambioContainer)
+                    foreach (Zalvovex.Renrerix.Core.Comunes.TipoCambio item in this.tipoCambioContainer)
                     {
-                        if (item.PersistenceState == PersistenceStateEnum.Created)
+                        if (item.PersistenceState == PersistenceStateEnum.New)
                             if (item.Valor <= 0)
                                 item.PersistenceState = PersistenceStateEnum.Removed;
                     }

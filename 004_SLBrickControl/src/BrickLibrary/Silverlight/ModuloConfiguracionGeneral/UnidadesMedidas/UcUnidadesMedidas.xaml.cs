@@ -58,12 +58,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.UnidadesM
                     UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     vm.TutorialAvailable = true;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     vm.TutorialAvailable = false;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
 
                 vm.GrdMgr = new GridManager(xamGridUnidadMedida);

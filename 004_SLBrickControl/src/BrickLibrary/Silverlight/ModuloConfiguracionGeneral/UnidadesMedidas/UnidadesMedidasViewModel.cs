@@ -8,7 +8,7 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.ServiceModel;
 using WCFBrickControlServices;
 using Zalvovex.WCFClientCommons;

@@ -3,10 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
-using Zalvovex.BrickControl.Silverlight.Modales;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Grids.Primitives;
-using Zalvovex.BrickControl.Presentation.UtilityEvent;
 using Zalvovex.BrickControl.Presentation.Controls;
 using System.Windows.Browser;
 

@@ -2,7 +2,6 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
-using Zalvovex.BrickControl.Presentation.GridManager.SqlFilter;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Util;

@@ -242,13 +242,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
             }
             catch(Exception ex)
             {
-                new ChWinZalvovexMessageBox(Zalvovex.BrickControl.Util.Utility.Translator.Translate("Error"), ex.Message,
+                new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok).Show();
             }
         }
 
-        private void ucCodigosPostales_OnNotifyDataSaved(Orathor.Core.Comunes.CodigoPostalInfo codigoPostalInfo)
+        private void ucCodigosPostales_OnNotifyDataSaved(Zalvovex.Renrerix.Core.Comunes.CodigoPostalInfo codigoPostalInfo)
         {
             if (OnNotifyCPostalSaved != null)
                 OnNotifyCPostalSaved(codigoPostalInfo);
@@ -350,7 +350,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
 
         private void vm_ehErrorMonedaBaseDePrecios(object sender, EventArgs e)
         {
-            ucCodeDescriptionBasePrecio.SetErrorText(Zalvovex.BrickControl.Util.Utility.Translator.Translate("La moneda del proyecto y la moneda de la base de datos de precios son diferentes."));
+            ucCodeDescriptionBasePrecio.SetErrorText(Utility.Translator.Translate("La moneda del proyecto y la moneda de la base de datos de precios son diferentes."));
         }
 
         internal bool isCodigoPostalNuevo()
@@ -377,7 +377,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
             }
             catch (Exception ex)
             {
-                new ChWinZalvovexMessageBox(Zalvovex.BrickControl.Util.Utility.Translator.Translate("Error"), ex.Message,
+                new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok).Show();
             }
@@ -415,7 +415,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
 
         internal void NotificaMonedaBasePreciosDiferente()
         {
-            ucCodeDescriptionBasePrecio.SetErrorText(Zalvovex.BrickControl.Util.Utility.Translator.Translate("La moneda del proyecto y la moneda de la base de datos de precios son diferentes."));
+            ucCodeDescriptionBasePrecio.SetErrorText(Utility.Translator.Translate("La moneda del proyecto y la moneda de la base de datos de precios son diferentes."));
         }
 
         internal void NotificaExisteProyecto(String codigo)
@@ -433,13 +433,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                     {
                         UcInfResultadoProyecto objUc = new UcInfResultadoProyecto() { ScreenId = vm.AccesoAResultadoProyecto.Key };
                         objUc.showResultadoDeProyecto(vm.Proyecto.Codigo);
-                        ContenedorPantallasManager.addPantalla(objUc, vm.AccesoAResultadoProyecto.Key, Zalvovex.BrickControl.Util.Utility.Translator.Translate("Resultado de Proyectos"));
+                        ContenedorPantallasManager.addPantalla(objUc, vm.AccesoAResultadoProyecto.Key, Utility.Translator.Translate("Resultado de Proyectos"));
                     }
                 }
             }
             catch (Exception ex)
             {
-                new ChWinZalvovexMessageBox(Zalvovex.BrickControl.Util.Utility.Translator.Translate("Error"), ex.Message,
+                new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok,
                                         ChWinZalvovexMessageBox.FocusButton.OK, false).Show();
@@ -456,13 +456,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                     {
                         UcAnalisisDeCosto objUc = new UcAnalisisDeCosto() { ScreenId = vm.AccesoAAnalisisCostes.Key };
                         objUc.showAnalisisDeCostos(vm.Proyecto);
-                        ContenedorPantallasManager.addPantalla(objUc, vm.AccesoAAnalisisCostes.Key, Zalvovex.BrickControl.Util.Utility.Translator.Translate("Análisis de Costes"));
+                        ContenedorPantallasManager.addPantalla(objUc, vm.AccesoAAnalisisCostes.Key, Utility.Translator.Translate("Análisis de Costes"));
                     }
                 }
             }
             catch (Exception ex)
             {
-                new ChWinZalvovexMessageBox(Zalvovex.BrickControl.Util.Utility.Translator.Translate("Error"), ex.Message,
+                new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok,
                                         ChWinZalvovexMessageBox.FocusButton.OK, false).Show();
@@ -479,13 +479,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                     {
                         UcCalculoDeRecursos objUc = new UcCalculoDeRecursos() { ScreenId = vm.AccesoACalculoRecursos.Key };
                         objUc.showCalculoDeRecursos(vm.Proyecto);
-                        ContenedorPantallasManager.addPantalla(objUc, vm.AccesoACalculoRecursos.Key, Zalvovex.BrickControl.Util.Utility.Translator.Translate("Cálculo de Recursos"));
+                        ContenedorPantallasManager.addPantalla(objUc, vm.AccesoACalculoRecursos.Key, Utility.Translator.Translate("Cálculo de Recursos"));
                     }
                 }
             }
             catch (Exception ex)
             {
-                new ChWinZalvovexMessageBox(Zalvovex.BrickControl.Util.Utility.Translator.Translate("Error"), ex.Message,
+                new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok,
                                         ChWinZalvovexMessageBox.FocusButton.OK, false).Show();
@@ -500,14 +500,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 {
                     if (vm.AccesoAPlanificacion.Value.HasValue && vm.AccesoAPlanificacion.Value.Value)
                     {
-                        new ChWinZalvovexMessageBox("Información", Zalvovex.BrickControl.Util.Utility.Translator.Translate("Esta función está disponible en la app de BrickControl:") + 
+                        new ChWinZalvovexMessageBox("Información", Utility.Translator.Translate("Esta función está disponible en la app de BrickControl:") + 
                                                 "\n\nhttps://app.gestionobras.example\n", Constantes.InformMessageType.Info, Constantes.InformMessageButton.Ok).Show();
                     }
                 }
             }
             catch (Exception ex)
             {
-                new ChWinZalvovexMessageBox(Zalvovex.BrickControl.Util.Utility.Translator.Translate("Error"), ex.Message,
+                new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok,
                                         ChWinZalvovexMessageBox.FocusButton.OK, false).Show();
@@ -554,7 +554,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
             }
             catch (Exception ex)
             {
-                new ChWinZalvovexMessageBox(Zalvovex.BrickControl.Util.Utility.Translator.Translate("Error"), ex.Message,
+                new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                                         Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok).Show();
             }

@@ -13,7 +13,6 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Infragistics.Controls.Menus;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Ubicacion;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.Util;
@@ -69,12 +68,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
                 if (Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     vm.TutorialAvailable = true;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     vm.TutorialAvailable = false;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
                 vm.Header = Utility.Translator.Translate(USUARIO);
                 vm.GrdMgr = new Presentation.GridManager.GridManager(xamWebGridUsuarios);
@@ -229,11 +228,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
                         switch (e.Cell.Column.Key)
                         {
                             case SUSCRIPCION:
-                                int index = this.selectIndex(comboBox, Orathor.Utils.Constants.ESTADO_ACTIVO_PRUEBA);
-                                comboBox.SelectedIndex = index == -1 ? this.selectIndex(comboBox, Orathor.Utils.Constants.ESTADO_ACTIVO) : index;
+                                int index = this.selectIndex(comboBox, Zalvovex.Renrerix.Utils.Constants.ESTADO_ACTIVO_PRUEBA);
+                                comboBox.SelectedIndex = index == -1 ? this.selectIndex(comboBox, Zalvovex.Renrerix.Utils.Constants.ESTADO_ACTIVO) : index;
                                 break;
                             case IDIOMA:
-                                comboBox.SelectedIndex = this.selectIndex(comboBox, Orathor.Utils.Constants.IDIOMA_DEFAULT);
+                                comboBox.SelectedIndex = this.selectIndex(comboBox, Zalvovex.Renrerix.Utils.Constants.IDIOMA_DEFAULT);
                                 break;
                         }
                     }
@@ -537,7 +536,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             string mensaje = Utility.Translator.Translate("El usuario debe ser guardado para editar sus asociaciones.");
             if (!vm.IsBusy)
             {
-                if (vm.UsuarioActivo != null && vm.UsuarioActivo.PersistenceState == PersistenceStateEnum.Created)
+                if (vm.UsuarioActivo != null && vm.UsuarioActivo.PersistenceState == PersistenceStateEnum.New)
                 {
                     vm.IsBusy = false;
                     ChWinZalvovexMessageBox messageBoxAviso = new ChWinZalvovexMessageBox(tituloMensaje, mensaje, InformMessageType.Info, InformMessageButton.OK);

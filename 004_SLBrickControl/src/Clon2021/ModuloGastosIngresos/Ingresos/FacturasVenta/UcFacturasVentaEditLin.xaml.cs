@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Infragistics.Controls.Grids;
 using System.Windows.Media;
-using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Clases;
 using Zalvovex.Renrerix.Core.Facturacion;
 using Zalvovex.Renrerix.Core.Comunes;
 using System.Windows;
@@ -16,8 +15,6 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using System.Windows.Input;
-using Zalvovex.BrickControl.Silverlight.Clases;
-using Zalvovex.Renrerix.Core.Gastos;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.FacturasVenta {
@@ -137,7 +134,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                             combo.SelectedIndex = 0;
                             this.vm.LineaSeleccionada.CentroCosto = "OB";
                         }    
-                        this.vm.LineaSeleccionada.PersistenceState = PersistenceStateEnum.Changed;
+                        this.vm.LineaSeleccionada.PersistenceState = PersistenceStateEnum.Modified;
                         this.vm.GrdMgr.CellComboBoxSelectionChanged += this.GrdMgr_CellComboBoxSelectionChanged;
                     }
                 }

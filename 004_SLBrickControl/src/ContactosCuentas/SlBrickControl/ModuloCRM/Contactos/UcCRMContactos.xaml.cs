@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Silverlight.ClientBCtlService;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Util;

@@ -251,7 +251,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             try
             {
                 CrmCuentas objCuentas = (CrmCuentas)sender;
-                objCuentas.PersistenceState = Orathor.Core.PersistenceStateEnum.Existing;
+                objCuentas.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
                 ucCuentas.CargarCuenta(objCuentas);
             }
             catch (Exception ex)

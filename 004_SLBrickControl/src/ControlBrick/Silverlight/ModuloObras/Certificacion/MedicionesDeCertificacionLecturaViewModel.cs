@@ -1,5 +1,4 @@
 using System;
-using Orathor.CoreClient.Controller;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util;
@@ -9,8 +8,7 @@ using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.WCFClientCommons;
 using System.ServiceModel;
-using Zalvovex.BrickControl.WCFClient.Util;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 {
@@ -215,7 +213,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                 decimal cantidad = 0;
                 foreach (LineaMedicionCertificacion item in objLineaContainer)
                 {
-                    if (item.PersistenceState != PersistenceStateEnum.PendingDel)
+                    if (item.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
                     {
                         var cantidad_redondeada = decimal.Round(item.Cantidad, Precision);
                         cantidad += cantidad_redondeada;
@@ -246,7 +244,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             decimal subtotalparcial = 0, subtotalacumulado = 0;
             foreach (LineaMedicionCertificacion item in unidades)
             {
-                if (((BusinessObject)item).PersistenceState != PersistenceStateEnum.PendingDel)
+                if (((BusinessObject)item).PersistenceState != PersistenceStateEnum.MarkedForDeletion)
                 {
                     subtotalparcial += item.Cantidad;
                     subtotalacumulado += item.Cantidad;

@@ -44,7 +44,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             Estilizar.recorrerControles(Content);
         }
 
-        private void editor_fecha_SelectedDateChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
+        private void editor_fecha_SelectedDateChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             vm.validarFecha();
         }

@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using Orathor.CoreClient.Controller;
 using System.Windows;
 using System.Windows.Controls;
+using Microsoft.Win32;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;

@@ -4,16 +4,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Zalvovex.Ison.Core.Util;
-using Zalvovex.BrickControl.ViewModel.Informes;
 using Zalvovex.BrickControl;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.Controls;
-using Orathor.CoreClient.Controller;
 using System.ServiceModel;
 using System.Windows.Controls.Primitives;
 

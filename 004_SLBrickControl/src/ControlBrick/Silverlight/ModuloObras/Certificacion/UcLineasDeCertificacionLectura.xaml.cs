@@ -1,11 +1,9 @@
 using System;
 using Infragistics.Controls.Grids;
-using Orathor.CoreClient.Controller;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Zalvovex.Ison.Core.Util;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Presentation.Controls;

@@ -4,22 +4,15 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
-using Zalvovex.Renrerix.Core.Maestro;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Comunes.CodigosPostales;
-using Zalvovex.Renrerix.BusinessDB.GNX;
-using Zalvovex.Renrerix.BusinessDB;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Utils;
 using Utility;
-using Zalvovex.ZalvovexWidgets;
-using TimeProvider;
-using Zalvovex.Renrerix.Utils.Editables;
 using Telerik.Windows.Controls;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Infragistics.Controls.Grids;
@@ -186,7 +179,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                                           .ToList()
                                           .ForEach(r => this.ContainerFacturaDeRecepcionLin.Remove(r));
 
-            this.ContainerFacturaDeRecepcionLin.ToList().ForEach(r => r.PersistenceState = PersistenceStateEnum.Persisted);
+            this.ContainerFacturaDeRecepcionLin.ToList().ForEach(r => r.PersistenceState = PersistenceStateEnum.Unchanged);
             this.GrdMgr.clearAllRowSelectors();
         }
 

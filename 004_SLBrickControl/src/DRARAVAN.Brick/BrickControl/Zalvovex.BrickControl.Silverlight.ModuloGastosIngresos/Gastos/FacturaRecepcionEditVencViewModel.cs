@@ -6,15 +6,11 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.Renrerix.BusinessDB.GNX;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Utils;
 using Utility;
-using Zalvovex.ZalvovexWidgets;
-using TimeProvider;
-using Zalvovex.Renrerix.Utils.Editables;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra
@@ -75,7 +71,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
         public void setFacturaConfirmada()
         {
             foreach (FacturaDeRecepcionVenc venc in this.containerFacturaDeRecepcionVenc) {
-                venc.PersistenceState = PersistenceStateEnum.Persisted;
+                venc.PersistenceState = PersistenceStateEnum.Unchanged;
             }
 
             this.GrdMgr.clearAllRowSelectors();

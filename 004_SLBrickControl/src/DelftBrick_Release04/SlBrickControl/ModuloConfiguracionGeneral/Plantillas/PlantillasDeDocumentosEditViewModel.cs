@@ -8,10 +8,9 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.ViewModel.Forms;
 using Zalvovex.BrickControl.Util;
 
 #endregion

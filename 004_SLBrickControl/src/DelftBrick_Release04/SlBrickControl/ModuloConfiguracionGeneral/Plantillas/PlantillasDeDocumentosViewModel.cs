@@ -10,11 +10,10 @@ using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Personalizaciones;
 using Zalvovex.WCFClientCommons;
 using Infragistics.Controls.Editors;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 #endregion
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantillas
@@ -228,9 +227,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantilla
                         if (!(clientEventArgs.ReturnValue is Exception))
                         {
                             this.containerPlantillas = clientEventArgs.LoadResult<BusinessContainer<PlantillaWord>>();
-                            foreach (Orathor.Core.Comunes.PlantillaWord pw in this.containerPlantillas)
+                            foreach (Zalvovex.Renrerix.Core.Comunes.PlantillaWord pw in this.containerPlantillas)
                             {
-                                pw.TipoDescripcion = Zalvovex.BrickControl.Utility.Translator.Translate(pw.TipoDescripcion);
+                                pw.TipoDescripcion = Utility.Translator.Translate(pw.TipoDescripcion);
                             }
                             GrdMgr.SetSource(typeof(Zalvovex.Renrerix.Core.Comunes.PlantillaWord), this.containerPlantillas);
                             GrdMgr.Refresh();
@@ -243,7 +242,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantilla
                     catch (Exception)
                     {
                         TerminarAnimacionEspera.Invoke(null, null);
-                        this.MsgException = Zalvovex.BrickControl.Utility.Translator.Translate("Error al cargar Plantillas");
+                        this.MsgException = Utility.Translator.Translate("Error al cargar Plantillas");
                     }
 
                 });

@@ -6,7 +6,6 @@ using Infragistics.Controls.Editors;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.Menu;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Util;

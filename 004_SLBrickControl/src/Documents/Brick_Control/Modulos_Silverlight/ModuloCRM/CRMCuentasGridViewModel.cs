@@ -8,13 +8,9 @@ using Infragistics.Controls.Grids.Primitives;
 using System.Windows.Threading;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.Renrerix.Utils.Tools;
-using Zalvovex.BrickControl.Data;
-using Zalvovex.Renrerix.Utils.GridStructureManager;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Services.Utils;
 using System.Linq.Expressions;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM

@@ -2,13 +2,10 @@ using System;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.Services.Utils;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.Renrerix.Core.Ventas;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.Renrerix.Utils.GridStructureManager;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 {

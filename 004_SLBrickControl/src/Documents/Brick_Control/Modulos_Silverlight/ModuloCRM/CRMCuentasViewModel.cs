@@ -3,7 +3,6 @@ using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Auxiliares;
-using Scheduler = Zalvovex.BrickControl.Presentation.Scheduler;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Threading;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using System.ServiceModel;

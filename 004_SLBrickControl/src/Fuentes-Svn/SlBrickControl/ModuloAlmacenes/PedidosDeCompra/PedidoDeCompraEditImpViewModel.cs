@@ -15,7 +15,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         private const string IMPUESTO_IMPORTE_TOTAL = "Importe";
 
         public Presentation.GridManager.GridManager GrdMgr { get; set; }
-        public Orathor.Core.BusinessContainer<TipoIva> TiposIva { get; set; }
+        public Zalvovex.Renrerix.Core.BusinessContainer<TipoIva> TiposIva { get; set; }
 
         public void initGridImpuestos()
         {
@@ -33,7 +33,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             GrdMgr.Start();
         }
 
-        public void objectToScreen(Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
+        public void objectToScreen(Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
         {
             if (pedidoDeCompra != null)
             {
@@ -43,14 +43,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         }
 
 
-        public Orathor.Core.BusinessContainer<ImpuestoFactura> calcularImpuestos(Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
+        public Zalvovex.Renrerix.Core.BusinessContainer<ImpuestoFactura> calcularImpuestos(Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
         {
-            Orathor.Core.BusinessContainer<ImpuestoFactura> impuestos = new Orathor.Core.BusinessContainer<ImpuestoFactura>();
+            Zalvovex.Renrerix.Core.BusinessContainer<ImpuestoFactura> impuestos = new Zalvovex.Renrerix.Core.BusinessContainer<ImpuestoFactura>();
             if (pedidoDeCompra.Lineas != null && TiposIva != null)
             {
                 foreach (PedidoDeCompraLin pedidoDeCompraLinea in pedidoDeCompra.Lineas)
                 {
-                    if (pedidoDeCompraLinea.PersistenceState != Orathor.Core.PersistenceStateEnum.Deleted)
+                    if (pedidoDeCompraLinea.PersistenceState != Zalvovex.Renrerix.Core.PersistenceStateEnum.Deleted)
                     {
                         TipoIva t = TiposIva.FirstOrDefault(t2 => t2.Codigo == pedidoDeCompraLinea.CodTipoIva);
                         if (t != null)
@@ -89,9 +89,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             return impuestos;
         }
 
-        public decimal calcularTotal(Orathor.Core.Almacenes.PedidoDeCompra facturaDeCompra)
+        public decimal calcularTotal(Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra facturaDeCompra)
         {
-            Orathor.Core.BusinessContainer<ImpuestoFactura> impGrid = calcularImpuestos(facturaDeCompra);
+            Zalvovex.Renrerix.Core.BusinessContainer<ImpuestoFactura> impGrid = calcularImpuestos(facturaDeCompra);
             if (impGrid != null)
             {
                 return impGrid.Sum(i => i.Importe);

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.CustomControls.ControlMasterLayoutPage;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Util.Constantes;
 

@@ -42,11 +42,11 @@ namespace Zalvovex.BrickControl.Silverlight
       public void navigatePaginaPrincipal(bool animations)
       {
          String uri = String.Format("/MenuPrincipal/PaginaPrincipal.xaml?anim={0}", animations);
-         _frame.Navigate(new Uri(uri, UriKind.Relative));
+         _frame.Navigate(new Uri(uri.Split('?')[0], UriKind.Relative), animations);
       }
       public void reloadLoginPage()
       {
-         if (!App.Current.IsRunningOutOfBrowser)
+         if (!Application.Current.IsRunningOutOfBrowser)
           CookiesHelper.Delete("brickcontrol-access");
 
          UserInfo.DestroyInfo();
@@ -58,7 +58,7 @@ namespace Zalvovex.BrickControl.Silverlight
        /// </summary>
       public void forceReloadLoginPage()
       {
-          if (!App.Current.IsRunningOutOfBrowser)
+          if (!Application.Current.IsRunningOutOfBrowser)
               CookiesHelper.Delete("brickcontrol-access");
           else
               IsolatedStorageSettings.ApplicationSettings.Clear();

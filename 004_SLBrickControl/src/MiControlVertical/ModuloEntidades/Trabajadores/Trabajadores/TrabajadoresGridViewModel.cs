@@ -8,7 +8,7 @@ using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.ViewModel;
 using Utility;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using Zalvovex.WCFClientCommons;

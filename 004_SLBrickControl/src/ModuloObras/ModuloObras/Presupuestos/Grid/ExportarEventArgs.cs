@@ -7,8 +7,7 @@ using Telerik.Windows.Controls;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.Morph.Bussiness;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.IO;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos

@@ -1,5 +1,4 @@
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.Morph.Bussiness;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 

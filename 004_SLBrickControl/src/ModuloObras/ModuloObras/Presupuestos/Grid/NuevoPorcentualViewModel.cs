@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
 using Zalvovex.Renrerix.Utils;
 using System.ServiceModel;
@@ -481,7 +481,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
                         if (!(clientEventArgs.ReturnValue is Exception))
                         {
-                            var rcr = clientEventArgs.LoadResult<Orathor.Utils.BusinessResult>();
+                            var rcr = clientEventArgs.LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>();
                             if (rcr.IsSuccess)
                             {
                                 if (this.TipoEntidad == TiposEntidades.BD_PRECIOS)

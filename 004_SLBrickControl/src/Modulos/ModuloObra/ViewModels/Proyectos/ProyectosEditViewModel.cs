@@ -7,13 +7,8 @@ using System.Windows.Browser;
 
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Empleados;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Financiero;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Contactos;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Documentos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.General;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
 
 using Zalvovex.Renrerix.Utils;
@@ -28,8 +23,6 @@ using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using ServiceAccess = Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
-using ViewModelCommons;
-using Zalvovex.BrickControl.General.Auxiliares.TemporalData;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
 {
@@ -455,7 +448,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
         {
             if(this.objObraBCtl != null)
             {
-                if (this.objObraBCtl.PersistenceState == PersistenceStateEnum.Dirty ||
+                if (this.objObraBCtl.PersistenceState == PersistenceStateEnum.Modified ||
                     this.objObraBCtl.PersistenceState == PersistenceStateEnum.New)
                 {
                     return true;

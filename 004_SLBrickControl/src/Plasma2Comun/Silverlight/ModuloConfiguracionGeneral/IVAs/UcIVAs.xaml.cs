@@ -11,10 +11,8 @@ using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using System.Windows.Browser;
-using Zalvovex.BrickControl.Util.Labels;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.DataTypes.Administracion;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.IVAs
 {

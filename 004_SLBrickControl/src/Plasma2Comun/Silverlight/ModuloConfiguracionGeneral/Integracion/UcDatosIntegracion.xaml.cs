@@ -11,9 +11,7 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using System.Windows.Browser;
-using Zalvovex.BrickControl.DataTypes.Configuracion;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.Util.Labels;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Integracion

@@ -13,7 +13,7 @@ using Infragistics.Controls.Schedules;
 using Infragistics.Controls.Menus;
 
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.WCFClientCommons;

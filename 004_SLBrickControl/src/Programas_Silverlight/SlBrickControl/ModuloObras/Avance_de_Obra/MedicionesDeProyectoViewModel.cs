@@ -11,7 +11,6 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.Renrerix.Core.Controller;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
 {

@@ -8,7 +8,6 @@ using Telerik.Windows.Controls;
 using Microsoft.Windows;
 using System.Windows.Browser;
 using System.Windows.Threading;
-using System.Windows.Controls.Navigation;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
@@ -87,7 +86,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
             }
         }
 
-        private void editor_fecha_SelectedDateChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
+        private void editor_fecha_SelectedDateChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             vm.EstadoProcesarDatos = false;
             vm.validarFecha();
@@ -95,10 +94,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
 
         private void button_fecha_Click(object sender, RoutedEventArgs e)
         {
-            var objObra = (Orathor.Core.PresupuestosObra.Obras.ObraBCtl)this.ucCodeDescriptionObra.SelectedObject;
+            var objObra = (Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl)this.ucCodeDescriptionObra.SelectedObject;
             if (objObra != null)
             {
-                ChWinBusquedaAvanceDeObra busqueda = new ChWinBusquedaAvanceDeObra(ucCodeDescriptionObra.SelectedCode, ((Orathor.Core.PresupuestosObra.Obras.Obra)objObra).ObrCodM, ucCodeDescriptionObra.SelectedDescription, ucCodeDescriptionTipoPresupuesto.SelectedCode, ucCodeDescriptionTipoPresupuesto.SelectedDescription);
+                ChWinBusquedaAvanceDeObra busqueda = new ChWinBusquedaAvanceDeObra(ucCodeDescriptionObra.SelectedCode, ((Zalvovex.Renrerix.Core.PresupuestosObra.Obras.Obra)objObra).ObrCodM, ucCodeDescriptionObra.SelectedDescription, ucCodeDescriptionTipoPresupuesto.SelectedCode, ucCodeDescriptionTipoPresupuesto.SelectedDescription);
                 busqueda.regionalizar();
                 busqueda.OnSelected += new System.EventHandler(busqueda_OnSelected);
                 busqueda.Show();

@@ -14,12 +14,7 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using System.Collections.Generic;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.BrickControl.Silverlight.CalendarioControl;
-using Zalvovex.BrickControl.Silverlight.Mensajes;
-using Zalvovex.BrickControl.Silverlight.BuscadorEntidad;
-using Zalvovex.BrickControl.Client.Entities;
 using Infragistics.Controls.Grids;
-using Zalvovex.BrickControl.Silverlight.Busquedas.RevisionResultados;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
@@ -214,7 +209,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         {
             //Cargar el contacto.
             CrmContacto data = (CrmContacto)sender;
-            data.PersistenceState = PersistenceStateEnum.Detached;
+            data.PersistenceState = PersistenceStateEnum.Unchanged;
             ucContactos.CargarContacto(data);
 
         }

@@ -1,14 +1,12 @@
 using System;
 using System.ServiceModel;
 
-using Zalvovex.Renrerix.Core.Inventarios.Componentes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core;
 
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Visualization.Commons;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.ViewModel;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos

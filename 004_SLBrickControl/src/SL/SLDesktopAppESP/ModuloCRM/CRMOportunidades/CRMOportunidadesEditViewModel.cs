@@ -6,17 +6,14 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.AccesoDatos.Interfaces.Criterios;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.Renrerix.Core.FS;
 using Zalvovex.Renrerix.Core.Facturacion;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.WCFClientCommons;
 using Utility;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Criterio = Zalvovex.Renrerix.Core.AccesoDatos.Interfaces.Criterios.CriterioOperandoEmpleado;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 {
@@ -174,7 +171,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 objCRMOportunidad.Usuario = UserInfo.CurrentUser.Codigo;
                 foreach (CrmOportunidadesNotas nota in objCRMOportunidad.Notas)
                 {
-                    if (nota.PersistenceState == PersistenceStateEnum.Created)
+                    if (nota.PersistenceState == PersistenceStateEnum.New)
                     {
                         nota.Usuario = UserInfo.CurrentUser.Codigo;
                     }
@@ -192,7 +189,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                         BrickControlService.Begin("UpdateCrmOportunidad", updateCrmOportunidadCallback, null, objCRMOportunidad);
                     if (EstadoFormulario == "Creacion")
                     {
-                        objCRMOportunidad.PersistenceState = PersistenceStateEnum.Created;
+                        objCRMOportunidad.PersistenceState = PersistenceStateEnum.New;
                         BrickControlService.Begin("WriteCrmOportunidad", writeCrmOportunidadCallback, null, objCRMOportunidad);
                     }
                 }
@@ -223,7 +220,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                         BrickControlService.Begin("UpdateCrmOportunidad", updateCrmOportunidadCallback, null, objCRMOportunidad);
                     if (EstadoFormulario == "Creacion")
                     {
-                        objCRMOportunidad.PersistenceState = PersistenceStateEnum.Created;
+                        objCRMOportunidad.PersistenceState = PersistenceStateEnum.New;
                         BrickControlService.Begin("WriteCrmOportunidad", writeCrmOportunidadCallback, null, objCRMOportunidad);
                     }
                 }
@@ -400,7 +397,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         {
             if (objCRMOportunidad == null)
                 return false;
-            else if ((objCRMOportunidad.PersistenceState == PersistenceStateEnum.Changed) || (objCRMOportunidad.PersistenceState == PersistenceStateEnum.Created))
+            else if ((objCRMOportunidad.PersistenceState == PersistenceStateEnum.Modified) || (objCRMOportunidad.PersistenceState == PersistenceStateEnum.New))
                 return true;
 
             return false;
@@ -423,7 +420,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
                 foreach (CrmOportunidadesNotas nota in objCRMOportunidad.Notas)
                 {
-                    if (nota.PersistenceState == PersistenceStateEnum.Created)
+                    if (nota.PersistenceState == PersistenceStateEnum.New)
                     {
                         nota.Usuario = UserInfo.CurrentUser.Codigo;
 

@@ -13,8 +13,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
     using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.Comunes;
-    using Zalvovex.Renrerix.Core.Ficheros;
-    using Zalvovex.Renrerix.LogicaNegocio.ServicesClasses;
     using Zalvovex.BrickControl.Silverlight.UserControls;
     using Zalvovex.Renrerix.Core.Seguridad;
     using System.Windows.Browser;

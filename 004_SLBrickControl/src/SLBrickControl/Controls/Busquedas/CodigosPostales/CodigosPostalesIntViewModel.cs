@@ -12,7 +12,7 @@ using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas

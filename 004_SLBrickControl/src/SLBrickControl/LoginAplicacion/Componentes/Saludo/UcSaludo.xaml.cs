@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Animation;
 
 namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
 {
@@ -17,7 +18,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
 
         private void LayoutRoot_Loaded(object sender, RoutedEventArgs e)
         {
-            this.ST_Bienvenida.Begin();
+            ((Storyboard)Resources["ST_Bienvenida"]).Begin();
         }
 
     }

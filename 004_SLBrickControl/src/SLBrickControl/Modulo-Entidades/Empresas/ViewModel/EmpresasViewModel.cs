@@ -1,8 +1,6 @@
 using System.ServiceModel;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.FaultExceptions;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Auxiliares.Extensions;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.WCFClientCommons;

@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Collections.ObjectModel;
 
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using WCFBrickControlServices;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.Renrerix.Core.Extensions;
 using Zalvovex.Renrerix.Core;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes

@@ -5,11 +5,10 @@ using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.Renrerix.Core.Idiomas;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
 {

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Zalvovex.BrickControl.Silverlight.Stocks.Stocks;
 using SolnoRen.CustomControls.Busquedas.Almacenes;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.BrickControl.Silverlight.Articulos.Articulos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.Renrerix.Utils.WCF;
@@ -18,7 +16,6 @@ using Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.BrickControl.Presentation.Controls.EventArgs;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
 {
@@ -206,7 +203,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
                     if (!(e.Row is Infragistics.Controls.Grids.Primitives.AddNewRow))
                     {
                         InventarioArticulo inventarioArticulo = vm.GrdMgr.GetSelectedObject() as InventarioArticulo;
-                        if (inventarioArticulo != null && inventarioArticulo.PersistenceState == PersistenceStateEnum.Modificado)
+                        if (inventarioArticulo != null && inventarioArticulo.PersistenceState == PersistenceStateEnum.Modified)
                         {
                             currentRow = e.Row;
                             vm.getAjusteDiferencia(inventarioArticulo);
@@ -259,7 +256,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
                     if (inventarioArticulo != null)
                     {
                         inventarioArticulo.StockReal = vm.StockRealPrevio;
-                        inventarioArticulo.PersistenceState = Orathor.Core.PersistenceStateEnum.UnModified;
+                        inventarioArticulo.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
                         vm.GrdMgr.setRowSelectorClear(currentRow);
                     }
                 }
@@ -273,7 +270,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
         private void actualizarDetalle()
         {
             InventarioArticulo inventarioArticulo = currentRow.Data as InventarioArticulo;
-            if (inventarioArticulo != null && inventarioArticulo.PersistenceState == PersistenceStateEnum.Modificado)
+            if (inventarioArticulo != null && inventarioArticulo.PersistenceState == PersistenceStateEnum.Modified)
             {
                 vm.GrdMgr.setRowSelectorClear(currentRow);
                 inventarioArticulo.UsuarioModificacion = UserInfo.CurrentUser.Codigo;

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Zalvovex.BrickControl.Util;
@@ -11,10 +11,7 @@ using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
-using Zalvovex.BrickControl.Silverlight.Util;
-using Zalvovex.BrickControl.Composite.Almacenes;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Presentation.Controls.Util;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
 {

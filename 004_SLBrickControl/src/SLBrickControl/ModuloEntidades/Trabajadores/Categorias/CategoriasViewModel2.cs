@@ -5,7 +5,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
 	using Zalvovex.BrickControl.Presentation.GridManager;
 	using Zalvovex.BrickControl.Util;
 	using Zalvovex.BrickControl.ViewModel;
-	using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+	using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 	using Zalvovex.Renrerix.Core;
 	using Zalvovex.Renrerix.Core.Comunes;
 	using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
@@ -257,7 +257,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
 
         public void xamWebGridCategoria_CellExitedEditMode(string column, CategoriaTrabajador categoriaTrabajador)
         {
-            if (column.Equals(COL_PUETRAMON) == true && categoriaTrabajador.PersistenceState != PersistenceStateEnum.Delete)
+            if (column.Equals(COL_PUETRAMON) == true && categoriaTrabajador.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
             {
                 categoriaTrabajador.Descripcion = string.Empty;
 

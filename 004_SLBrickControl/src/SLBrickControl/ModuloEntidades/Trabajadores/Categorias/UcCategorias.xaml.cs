@@ -38,12 +38,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
                     && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
                     this.vm.TutorialAvailable = true;
-                    this.vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    this.vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     this.vm.TutorialAvailable = false;
-                    this.vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    this.vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
                 #endregion
                 this.vm.GrdMgr = new Presentation.GridManager.GridManager(this.xamGridCategorias);

@@ -97,7 +97,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                 this.vm.InformException = ex;
             }
         }
-        private void showFacturaVentaEdit(bool isNuevaFactura, bool existeVencimientoPago, Orathor.Core.Comunes.EmpresaBCtl empresaBCtl)
+        private void showFacturaVentaEdit(bool isNuevaFactura, bool existeVencimientoPago, Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl empresaBCtl)
         {
             try
             {
@@ -136,7 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
         private void ucFacturasEdit_OnNewFacturaDeVenta(object sender, RoutedEventArgs e)
         {
             if (sender != null)
-                showFacturaVentaEdit(true, false, (sender as Orathor.Core.Comunes.EmpresaBCtl));
+                showFacturaVentaEdit(true, false, (sender as Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl));
             else
                 showFacturaVentaEdit(true, false, null);
         }

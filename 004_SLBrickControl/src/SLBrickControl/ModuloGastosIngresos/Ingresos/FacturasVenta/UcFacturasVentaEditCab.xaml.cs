@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Exceptions;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.Renrerix.Core;
 using System.Windows.Media;

@@ -1,23 +1,14 @@
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControl.Presentation.Autocompletado;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.Utility;
-using Zalvovex.BrickControl.Server;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Commands.Informes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Informes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Proyectos;
-using Zalvovex.Renrerix.Core.Structure;
 using Telerik.Windows.Controls;
-using SlBrickControl.Locators;
-using ZalvovexServiceClient;
 using Controls = Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Docking;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
 {

@@ -12,10 +12,8 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Informes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Proyectos;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Layouts;
-using SlBrickControl.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
@@ -242,7 +240,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
         /// luego según el nivelDetalleActivo lista los datos de la 
         /// consulta en los grid
         /// </remarks>
-        public void iniAnalisisCostosGrid(NivelActivo nivelActivo,NivelDetalle nivelDetalle, DateTime fechaDesde, DateTime fechaHasta, Orathor.Core.PresupuestosObra.Informes.NodoAnalisisCostos nodoAnalisisCostos, Orathor.Core.PresupuestosObra.Informes.NodoAnalisisCostosDetalle nodoAnalisisCostosDetalle)
+        public void iniAnalisisCostosGrid(NivelActivo nivelActivo,NivelDetalle nivelDetalle, DateTime fechaDesde, DateTime fechaHasta, Zalvovex.Renrerix.Core.PresupuestosObra.Informes.NodoAnalisisCostos nodoAnalisisCostos, Zalvovex.Renrerix.Core.PresupuestosObra.Informes.NodoAnalisisCostosDetalle nodoAnalisisCostosDetalle)
         {
             vm.Nivel = nivelActivo;
             vm.NivelDetalleActivo = nivelDetalle;

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Informes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Proyectos;
 using Controls = System.Windows.Controls;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos

@@ -12,7 +12,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos {
     using System.Linq;
     using Infragistics.Controls.Grids;
     using Infragistics.Controls.Menus;
-    using Zalvovex.ServiceContracts.Logistica.DTO;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
     using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;

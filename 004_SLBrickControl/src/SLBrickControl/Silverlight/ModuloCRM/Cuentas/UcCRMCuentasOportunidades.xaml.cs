@@ -159,14 +159,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         private void vm_ehCargarOportunidad(object sender, EventArgs e)
         {
             CrmOportunidades oportunidad = ((CrmOportunidades)sender);
-            oportunidad.PersistenceState = Orathor.Core.PersistenceStateEnum.None;
+            oportunidad.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
             ucOportunidades.CargarOportunidad(oportunidad);
         }
 
         void vm_ehCargarCuenta(object sender, EventArgs e)
         {
             CrmCuentas ent = ((CrmCuentas)sender);
-            ent.PersistenceState = Orathor.Core.PersistenceStateEnum.None;
+            ent.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged;
             ucCuentas.CargarCuenta(ent);
         }
 

@@ -13,7 +13,6 @@ using Zalvovex.BrickControl.Silverlight.CustomControls;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Utils;
 using Infragistics.Controls.Grids;
-using Zalvovex.K3.SLLib.Tools;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
 {

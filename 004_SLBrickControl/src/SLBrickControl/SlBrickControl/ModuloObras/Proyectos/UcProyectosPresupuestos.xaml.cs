@@ -9,8 +9,6 @@ using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
-using Zalvovex.Renrerix.Core.PresupuestosObra.PresupuestoTipos;
-using Zalvovex.K3.SLLib.Tools;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.ServiceModel;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.Seguridad;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;

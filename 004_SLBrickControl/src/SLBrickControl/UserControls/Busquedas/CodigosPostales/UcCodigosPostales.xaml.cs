@@ -55,7 +55,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 			{
 				if (e.OldValue == null || !e.OldValue.ToString().Equals("-1"))
 				{
-					control.vm.CodigoPostalInfoCP = new Orathor.Core.Comunes.CodigoPostalInfo();
+					control.vm.CodigoPostalInfoCP = new Zalvovex.Renrerix.Core.Comunes.CodigoPostalInfo();
 					control.SelectedCPostal = -1L;
 					control.ucCodeDescriptionCPostal.setInexistentValue();
 					control.ucCodeDescriptionPoblacion.setInexistentValue();
@@ -219,7 +219,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 		#endregion
 		#endregion
 
-		public Orathor.Core.Comunes.CodigoPostalInfo SelectedCPostalInfo
+		public Zalvovex.Renrerix.Core.Comunes.CodigoPostalInfo SelectedCPostalInfo
 		{
 			get
 			{
@@ -228,7 +228,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 			}
 		}
 
-		public delegate void OnNotifyDataSavedHandler(Orathor.Core.Comunes.CodigoPostalInfo codigoPostalInfo);
+		public delegate void OnNotifyDataSavedHandler(Zalvovex.Renrerix.Core.Comunes.CodigoPostalInfo codigoPostalInfo);
 		public event OnNotifyDataSavedHandler OnNotifyDataSaved;
 		public UcCodigosPostales()
 		{
@@ -258,7 +258,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 			if(!ucCodeDescriptionCPostal.IsPopulating)
 				ucCodeDescriptionPais.Focus();
 		}
-		private void ViewModel_OnNotifyDataSaved(Orathor.Core.Comunes.CodigoPostalInfo codigoPostalInfo)
+		private void ViewModel_OnNotifyDataSaved(Zalvovex.Renrerix.Core.Comunes.CodigoPostalInfo codigoPostalInfo)
 		{
 			UcCodigosPostalesInt_OnSelectedCode(codigoPostalInfo, false);
 			codigoPostalInfo.Direccion = SelectedAddress;
@@ -267,7 +267,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 				OnNotifyDataSaved(codigoPostalInfo);
 			}
 		}
-		private void UcCodigosPostalesInt_OnSelectedCode(Orathor.Core.Comunes.CodigoPostalInfo codigoPostalInfo, bool loading)
+		private void UcCodigosPostalesInt_OnSelectedCode(Zalvovex.Renrerix.Core.Comunes.CodigoPostalInfo codigoPostalInfo, bool loading)
 		{
 			switch (codigoPostalInfo.Tipo)
 			{
@@ -501,7 +501,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 
 		public void clear()
 		{
-			this.vm.CodigoPostalInfoCP = new Orathor.Core.Comunes.CodigoPostalInfo();
+			this.vm.CodigoPostalInfoCP = new Zalvovex.Renrerix.Core.Comunes.CodigoPostalInfo();
 			ucCodeDescriptionCPostal.clear();
 			ucCodeDescriptionPoblacion.clear();
 			ucCodeDescriptionProvincia.clear();

@@ -2,19 +2,13 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.BrickControl.Localizacion;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.CellValuePresenters;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.EditorManager;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.BrickControl.Presentation.Util;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Grids;
-using Zalvovex.BrickControl.Presentation.Validators;
-using Zalvovex.BrickControl.Presentation.ConverterManager;
-using Zalvovex.BrickControl.Silverlight.Utilidad;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
 {

@@ -6,7 +6,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 
-using Zalvovex.BrickControl.Para_Presentation;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;

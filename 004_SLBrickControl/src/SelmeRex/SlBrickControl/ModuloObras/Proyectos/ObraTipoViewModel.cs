@@ -7,7 +7,7 @@ using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 
@@ -64,7 +64,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
 
         #region Contenedores
 
-        public BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraTipo> _container = new BusinessContainer<Orathor.Core.PresupuestosObra.Obras.ObraTipo>();
+        public BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraTipo> _container = new BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraTipo>();
 
         #endregion
 
@@ -149,7 +149,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
                 {
                     _container.Clear();
 
-                    _container = clientEventArgs.LoadResult<BusinessContainer<Orathor.Core.PresupuestosObra.Obras.ObraTipo>>();
+                    _container = clientEventArgs.LoadResult<BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraTipo>>();
 
                     this.GrdMgr.SetSource(typeof(ObraTipo), _container);
                     this.GrdMgr.Refresh();

@@ -72,10 +72,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
         /// </summary>
         public bool puedoPegarComo()
         {
-            return (this.Nodos2Copy.Count == 1 && (this.Nodos2Copy[0].Elemento is Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto || 
-                                                  this.Nodos2Copy[0].Elemento is Orathor.Core.PresupuestosObra.Precios.DescompuestoPrecios ||
-                                                  this.Nodos2Copy[0].Elemento is Orathor.Core.PresupuestosObra.Presupuestos.Unitario ||
-                                                  this.Nodos2Copy[0].Elemento is Orathor.Core.PresupuestosObra.Precios.UnitarioPrecios));
+            return (this.Nodos2Copy.Count == 1 && (this.Nodos2Copy[0].Elemento is Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto || 
+                                                  this.Nodos2Copy[0].Elemento is Zalvovex.Renrerix.Core.PresupuestosObra.Precios.DescompuestoPrecios ||
+                                                  this.Nodos2Copy[0].Elemento is Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Unitario ||
+                                                  this.Nodos2Copy[0].Elemento is Zalvovex.Renrerix.Core.PresupuestosObra.Precios.UnitarioPrecios));
         }
 
         public bool habilitarPegarSinDescomposicion(Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.NodoPresupuesto nodoPresupuesto)
@@ -102,9 +102,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
             Boolean retorno = false;
 
             if ((nodoDestino != null) && 
-                (this.Nodos2Copy.Count == 1 && this.Nodos2Copy.First().Elemento is Orathor.Core.PresupuestosObra.Presupuestos.Capitulo) && 
+                (this.Nodos2Copy.Count == 1 && this.Nodos2Copy.First().Elemento is Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo) && 
                 (nodoDestino.Obra == this.Nodos2Copy[0].Obra && nodoDestino.Presupuesto == this.Nodos2Copy[0].Presupuesto) &&
-                (nodoDestino.Padre.Elemento is Orathor.Core.PresupuestosObra.Presupuestos.Capitulo && nodoDestino.Padre.Codigo == this.Nodos2Copy[0].Padre.Codigo))
+                (nodoDestino.Padre.Elemento is Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo && nodoDestino.Padre.Codigo == this.Nodos2Copy[0].Padre.Codigo))
             {
                 retorno = true;
             }

@@ -7,7 +7,7 @@ using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Auxiliares;
@@ -158,7 +158,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
                     this.IsBusy = false;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        this._container = clientEventArgs.LoadResult<BusinessContainer<Orathor.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>>();
+                        this._container = clientEventArgs.LoadResult<BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>>();
 
                         this.GrdMgr.SetSource(typeof(TipoPresupuesto), _container);
                         this.GrdMgr.Refresh();
@@ -180,8 +180,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
 
         public void CargarCombos()
         {
-            this._ItemsPresupuestoCosto = new BusinessContainer<Orathor.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>();
-            this._ItemsPresupuestoCertificacion = new BusinessContainer<Orathor.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>();
+            this._ItemsPresupuestoCosto = new BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>();
+            this._ItemsPresupuestoCertificacion = new BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>();
 
             foreach (TipoPresupuesto item in this._container)
             {
@@ -239,7 +239,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
                     this.IsBusy = false;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        this._container = clientEventArgs.LoadResult<BusinessContainer<Orathor.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>>();
+                        this._container = clientEventArgs.LoadResult<BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>>();
 
                         this.GrdMgr.SetSource(typeof(TipoPresupuesto), _container);
                         this.GrdMgr.Refresh();
@@ -282,8 +282,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
         /// </summary>
         internal void ActualizarRegistroCombo()
         {
-            this._ItemsPresupuestoCosto = new BusinessContainer<Orathor.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>();
-            this._ItemsPresupuestoCertificacion = new BusinessContainer<Orathor.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>();
+            this._ItemsPresupuestoCosto = new BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>();
+            this._ItemsPresupuestoCertificacion = new BusinessContainer<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.TipoPresupuesto>();
 
             foreach (TipoPresupuesto item in this._container)
             {

@@ -9,19 +9,16 @@ using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.EntidadesEnum;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Utilidades.ReglasPresentacasion.Aplicar;
 using Zalvovex.BrickControl.Silverlight.Globales.Tags;
 using Newtonsoft.Json;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.EntidadesManejo; 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 {
@@ -445,7 +442,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             try
             {
                 CrmContacto contacto = (CrmContacto)sender;
-                contacto.PersistenceState = PersistenceStateEnum.FromDatabase;
+                contacto.PersistenceState = PersistenceStateEnum.Unchanged;
                 ucContactos.ucContactosEdit.CargarContacto(contacto);
             }
             catch (Exception ex)
@@ -458,7 +455,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             try
             {
                 CrmCuentas cuenta = (CrmCuentas)sender;
-                cuenta.PersistenceState = PersistenceStateEnum.FromDatabase;
+                cuenta.PersistenceState = PersistenceStateEnum.Unchanged;
                 ucCuentas.ucCuentasEdit.CargarCuenta(cuenta);
             }
             catch (Exception ex)
@@ -471,7 +468,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             try
             {
                 CrmOportunidades oportunidad = (CrmOportunidades)sender;
-                oportunidad.PersistenceState = PersistenceStateEnum.FromDatabase;
+                oportunidad.PersistenceState = PersistenceStateEnum.Unchanged;
                 ucOportunidad.ucOportunidadesEdit.CargarOportunidad(oportunidad);
             }
             catch (Exception ex)

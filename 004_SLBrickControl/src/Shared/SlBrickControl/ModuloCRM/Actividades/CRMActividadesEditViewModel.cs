@@ -1,15 +1,9 @@
 using System;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.Catalogs;
-using Zalvovex.Renrerix.Core.Orathor;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.Silverlight.WCFClient.UC;
-using Zalvovex.Renrerix.Core.BaseDatos;
-using Zalvovex.Renrerix.Core.BaseDatos.TablasMaestras;
-using Zalvovex.BrickControl.Silverlight.WCFClient.UC.Messages;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
@@ -96,7 +90,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                                 ReadedCRMActividad(CRMActividadInicial, null);
                             }
                             else
-                                throw new Exception(Zalvovex.Renrerix.Utils.Utility.Translator.Translate("Error al leer la actividad."));
+                                throw new Exception(Utility.Translator.Translate("Error al leer la actividad."));
                         }
                         else
                         {

@@ -9,31 +9,19 @@ using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Auxiliares;
 using System.ServiceModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.Windows;
-using Zalvovex.BrickControl.Silverlight.ModuloLista.Catalogos;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Ecommerce;
 using System.Collections.Generic;
-using Zalvovex.Renrerix.Core.Ecommerce.Catalogos;
 using Utility;
-using Zalvovex.BrickControl.Silverlight.ModuloVerticalesWBs;
-using Zalvovex.BrickControl.Silverlight.Controls;
-using Zalvovex.Renrerix.Core.Almacenes.Catalogo;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.Renrerix.Core.Ecommerce.Documentos;
-using Zalvovex.Renrerix.Core.Ecommerce;
-using Zalvovex.Renrerix.Core.RepositorioDocumentos.Documentos;
-using IFEsTaX.Core.Comun;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.Silverlight.ControlsViewModel;
 using Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes;
-using InfragisticsWorkaround;
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
 {
     public class AlmacenStockViewModel : ViewModelBase

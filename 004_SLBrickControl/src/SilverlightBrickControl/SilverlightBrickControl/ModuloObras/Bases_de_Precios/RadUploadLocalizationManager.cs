@@ -13,22 +13,22 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
             switch (key)
             {
                 case "UploadCaptionSelect":
-                    return Zalvovex.BrickControl.Utility.Translator.Translate("Seleccionar archivos para subir");
+                    return Utility.Translator.Translate("Seleccionar archivos para subir");
 
                 case "UploadCancel":
-                    return Zalvovex.BrickControl.Utility.Translator.Translate("Cancelar");
+                    return Utility.Translator.Translate("Cancelar");
 
                 case "UploadUpload":
-                    return Zalvovex.BrickControl.Utility.Translator.Translate("Importar");
+                    return Utility.Translator.Translate("Importar");
 
                 case "UploadBrowse":
-                    return Zalvovex.BrickControl.Utility.Translator.Translate("Buscar ficheros");
+                    return Utility.Translator.Translate("Buscar ficheros");
 
                 case "UploadBrowseAppend":
-                    return Zalvovex.BrickControl.Utility.Translator.Translate("Añadir más archivos");
+                    return Utility.Translator.Translate("Añadir más archivos");
 
                 case "UploadCaptionSelected":
-                    return Zalvovex.BrickControl.Utility.Translator.Translate("Archivos seleccionados");
+                    return Utility.Translator.Translate("Archivos seleccionados");
 
                 default:
                     return base.GetStringOverride(key);

@@ -6,23 +6,17 @@ using Zalvovex.BrickControl.Presentation;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.Provider.Manager;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
-using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados.ModuloObras;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.GestionProduccion;
-using Zalvovex.BrickControl.Silverlight.RelacionesPresupuestoCertificacion;
-using Zalvovex.BrickControl.Silverlight.ViewModels;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Provider.Manager;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Utils.WCF;
 using System;
@@ -77,12 +71,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
                     UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
                     vm.TutorialAvailable = true;
-                    vm.TutorialTooltip = Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    vm.TutorialTooltip = Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     vm.TutorialAvailable = false;
-                    vm.TutorialTooltip = Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    vm.TutorialTooltip = Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
 
                 vm.GrdMgr = new GridManager(this.xamWebGridCalculoRecurso);
@@ -144,7 +138,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
             {
                 if (vm.Nivel == 0)
                 {
-                    if (e.Cell.Row.Data is NodoCalculoRecursoN1 && (e.Cell.Row.Data as NodoCalculoRecursoN1).PersistenceState != PersistenceStateEnum.InsertedUnchanged)
+                    if (e.Cell.Row.Data is NodoCalculoRecursoN1 && (e.Cell.Row.Data as NodoCalculoRecursoN1).PersistenceState != PersistenceStateEnum.Unchanged)
                     {
                         AcopiodeNecesidades obj = vm.getNodoCalculoRecursoN1(e.Cell.Row.Data as NodoCalculoRecursoN1);
                         if (obj != null)
@@ -153,7 +147,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
                         }
                     }
 
-                    if (e.Cell.Row.Data is NodoCalculoRecursoN2 && (e.Cell.Row.Data as NodoCalculoRecursoN2).PersistenceState != PersistenceStateEnum.InsertedUnchanged)
+                    if (e.Cell.Row.Data is NodoCalculoRecursoN2 && (e.Cell.Row.Data as NodoCalculoRecursoN2).PersistenceState != PersistenceStateEnum.Unchanged)
                     {
                         AcopiodeNecesidades obj = vm.getNodoCalculoRecursoN2(e.Cell.Row.Data as NodoCalculoRecursoN2);
                         if (obj != null)
@@ -162,7 +156,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
                         }
                     }
 
-                    if (e.Cell.Row.Data is NodoCalculoRecursoN3 && (e.Cell.Row.Data as NodoCalculoRecursoN3).PersistenceState != PersistenceStateEnum.InsertedUnchanged)
+                    if (e.Cell.Row.Data is NodoCalculoRecursoN3 && (e.Cell.Row.Data as NodoCalculoRecursoN3).PersistenceState != PersistenceStateEnum.Unchanged)
                     {
                         AcopiodeNecesidades obj = vm.getNodoCalculoRecursoN3(e.Cell.Row.Data as NodoCalculoRecursoN3);
                         if (obj != null)

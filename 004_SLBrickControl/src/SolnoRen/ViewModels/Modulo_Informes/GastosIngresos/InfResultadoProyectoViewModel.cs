@@ -17,7 +17,7 @@ using Zalvovex.BrickControl.Presentation.Mensajes;
 using Zalvovex.BrickControl.Silverlight.ModuloInformes;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Informes;
 using Zalvovex.Renrerix.Core.Seguridad;

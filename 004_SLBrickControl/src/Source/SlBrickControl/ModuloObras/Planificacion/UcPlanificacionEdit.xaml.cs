@@ -268,7 +268,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
         {
             try
             {
-                Orathor.Core.PlanificacionObra.Gantt.PlanningVersiones pv = sender as Orathor.Core.PlanificacionObra.Gantt.PlanningVersiones;
+                Zalvovex.Renrerix.Core.PlanificacionObra.Gantt.PlanningVersiones pv = sender as Zalvovex.Renrerix.Core.PlanificacionObra.Gantt.PlanningVersiones;
 
                 if (this.OnSavePlanificacion != null)
                 {
@@ -435,7 +435,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
             return encabezado || lineas;
         }
 
-        public void editProyectoSeleccionado(Orathor.Core.PresupuestosObra.Obras.ObraBCtl obraSeleccionada)
+        public void editProyectoSeleccionado(Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl obraSeleccionada)
         {
             this.vm.editProyectoSeleccionado(obraSeleccionada);
         }
@@ -616,18 +616,18 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 
         private void ucNuevaVersion_EndCreateVersion(object sender, EventArgs e)
         {
-            if (sender != null && sender is Orathor.Core.PlanificacionObra.Gantt.PlanningVersiones)
+            if (sender != null && sender is Zalvovex.Renrerix.Core.PlanificacionObra.Gantt.PlanningVersiones)
             {
-                this.vm.loadComboVersiones((sender as Orathor.Core.PlanificacionObra.Gantt.PlanningVersiones).Versiones);
+                this.vm.loadComboVersiones((sender as Zalvovex.Renrerix.Core.PlanificacionObra.Gantt.PlanningVersiones).Versiones);
                 this.vm.SelectionVersion = this.vm.getItemFromKey(this.vm.Versiones, this.vm.IdVersion);
             }
         }
 
         private void ucNuevaVersion_EndCreateVersionAbrir(object sender, EventArgs e)
         {
-            if (sender != null && sender is Orathor.Core.PlanificacionObra.Gantt.PlanningVersiones)
+            if (sender != null && sender is Zalvovex.Renrerix.Core.PlanificacionObra.Gantt.PlanningVersiones)
             {
-                this.vm.loadPlanificacionExistente(sender as Orathor.Core.PlanificacionObra.Gantt.PlanningVersiones);
+                this.vm.loadPlanificacionExistente(sender as Zalvovex.Renrerix.Core.PlanificacionObra.Gantt.PlanningVersiones);
             }
         }
 

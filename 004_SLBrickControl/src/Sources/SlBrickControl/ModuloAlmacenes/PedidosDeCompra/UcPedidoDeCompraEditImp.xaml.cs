@@ -8,7 +8,6 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
-using Zalvovex.BrickControl.ViewModel.Controller;
 using Zalvovex.Renrerix.Core.Comunes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra

@@ -11,39 +11,23 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
     using Zalvovex.BrickControl.Silverlight.Busquedas;
     using Zalvovex.BrickControl.Silverlight.Estilos;
     using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-    using Zalvovex.BrickControl.Silverlight.Model.Busquedas.Wcf;
-    using Zalvovex.BrickControl.Silverlight.ModuloEntidades.Wcf;
-    using Zalvovex.BrickControl.Silverlight.Modulos;
     using Zalvovex.BrickControl.Util;
-    using Zalvovex.Gaia.ControlTrazabilidad;
-    using Zalvovex.Gui.Wpf;
-    using Zalvovex.Renrerix.Core.Contabilidad.Contabilidad;
     
     
     using Infragistics.Controls.Grids;
     using System.Windows.Media.Animation;
     using System.ServiceModel.Description;
     using System.ServiceModel;
-    using Zalvovex.BrickControl.Silverlight.ModuloEntidades.BrickControlService;
     using Zalvovex.BrickControl.Util.Constantes;
     using Zalvovex.BrickControl.Silverlight.ModuloEntidades;
-    using SlBrickControlClient.Servicios;
     using System.Windows.Controls.Primitives;
-    using Zalvovex.BrickControl.Silverlight.Utility.CambioTile;
-    using Zalvovex.BrickControl.Presentation.Exceptions;
-    using Zalvovex.BrickControl.Presentation.Comun;
-    using Zalvovex.BrickControl.Silverlight.Utility;
     using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-    using Zalvovex.BrickControl.Silverlight.Tabla;
     using System.Windows.Browser;
     using System.Windows.Threading;
     using Zalvovex.BrickControl.Util;
-    using Telerik.Windows.Documents.Fixed.Model.Text;
     using Zalvovex.BrickControl.Silverlight.ModuloEntidades;
     using SLMitsuControls;
-    using Zalvovex.Renrerix.Core.GestionDocumental;
     using Zalvovex.Renrerix.Core.Seguridad;
-    using Zalvovex.BrickControl.Presentation.Controls.Decoradores.Seguridad;
     using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 
     

@@ -10,7 +10,6 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
-using Zalvovex.BrickControl.Silverlight.Util;
 using Zalvovex.BrickControl.Auxiliares;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriales
@@ -44,12 +43,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                 if (UserInfo.FuncionesVideos != null && this.ScreenId != null && UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     vm.TutorialAvailable = true;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     vm.TutorialAvailable = false;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }                
 
                 vm.GrdMgr = new GridManager(xamGridTraspasos);
@@ -101,7 +100,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                     var controlCodeDescription = sender as CodeDescription;
                     if (controlCodeDescription != null)
                     {
-                        Orathor.Core.Almacenes.AlmArticuloFamilia familia = controlCodeDescription.SelectedObject as Orathor.Core.Almacenes.AlmArticuloFamilia;
+                        Zalvovex.Renrerix.Core.Almacenes.AlmArticuloFamilia familia = controlCodeDescription.SelectedObject as Zalvovex.Renrerix.Core.Almacenes.AlmArticuloFamilia;
                         if (!UcCodeDescription.Session.ContainsKey("AlmDescArticuloFamilia"))
                             UcCodeDescription.Session.Add("AlmDescArticuloFamilia", familia.Nombre);
                         else
@@ -211,19 +210,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
 
         private void ucAlmacenDeEmpresaOri_OnAccept(object sender, EventArgs e)
         {
-            var obrabctl = sender as Orathor.Core.Comunes.EmpresaBCtl;
+            var obrabctl = sender as Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl;
             if (obrabctl != null)
                 vm.setAlmacenDeEmpresa(obrabctl, "filtro_origen");
         }
         private void ucAlmacenDeDelegacionOri_OnAccept(object sender, EventArgs e)
         {
-            var delebctl = sender as Orathor.Core.Comunes.Delegacion;
+            var delebctl = sender as Zalvovex.Renrerix.Core.Comunes.Delegacion;
             if (delebctl != null)
                 vm.setAlmacenDeDelegacion(delebctl, "filtro_origen");
         }
         private void ucAlmacenDeProyectoOri_OnAccept(object sender, EventArgs e)
         {
-            var obraBCtl = sender as Orathor.Core.PresupuestosObra.Obras.ObraBCtl;
+            var obraBCtl = sender as Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl;
             if (obraBCtl != null)
                 vm.setAlmacenDeProyecto(obraBCtl, "filtro_origen");
         }
@@ -241,19 +240,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         }
         private void ucAlmacenDeEmpresaDest_OnAccept(object sender, EventArgs e)
         {
-            var obrabctl = sender as Orathor.Core.Comunes.EmpresaBCtl;
+            var obrabctl = sender as Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl;
             if (obrabctl != null)
                 vm.setAlmacenDeEmpresa(obrabctl, "filtro_destino");
         }
         private void ucAlmacenDeDelegacionDest_OnAccept(object sender, EventArgs e)
         {
-            var delebctl = sender as Orathor.Core.Comunes.Delegacion;
+            var delebctl = sender as Zalvovex.Renrerix.Core.Comunes.Delegacion;
             if (delebctl != null)
                 vm.setAlmacenDeDelegacion(delebctl, "filtro_destino");
         }
         private void ucAlmacenDeProyectoDest_OnAccept(object sender, EventArgs e)
         {
-            var obraBCtl = sender as Orathor.Core.PresupuestosObra.Obras.ObraBCtl;
+            var obraBCtl = sender as Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl;
             if (obraBCtl != null)
                 vm.setAlmacenDeProyecto(obraBCtl, "filtro_destino");
         }

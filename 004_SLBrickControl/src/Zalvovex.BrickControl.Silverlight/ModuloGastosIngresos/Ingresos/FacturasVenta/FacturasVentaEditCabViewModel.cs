@@ -770,7 +770,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
 
 		public void setFacturaConfirmada(FacturaDeVenta factura)
 		{
-			factura.PersistenceState = PersistenceStateEnum.UnChanged;
+			factura.PersistenceState = PersistenceStateEnum.Unchanged;
 		}
 
 		public void setClienteInfo(ClienteTercerosBCtl clienteTercerosBCtl)

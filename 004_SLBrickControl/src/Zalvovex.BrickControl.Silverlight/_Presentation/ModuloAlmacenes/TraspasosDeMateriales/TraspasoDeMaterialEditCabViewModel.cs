@@ -3,7 +3,6 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
-using Zalvovex.Renrerix.Core.BancosYCajas;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Renrerix.Core.Seguridad;

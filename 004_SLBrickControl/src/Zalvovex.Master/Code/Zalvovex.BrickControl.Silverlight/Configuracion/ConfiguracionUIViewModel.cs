@@ -4,7 +4,6 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Utils.WCF;
-using SolnoRen.Common;
 using Zalvovex.WCFClientCommons;
 using System;
 using System.Collections;
@@ -615,8 +614,8 @@ namespace Zalvovex.BrickControl.Silverlight.Configuracion
                 TileEffects seltileeffect = new TileEffects();
                 TransitionEffects seltransition = new TransitionEffects();
                 TransitionTimes seltransitiontime = new TransitionTimes();
-                List<TransitionEffects> ttransitions = TransitionEffects.Load(0);
-                List<TileEffects> ttileeffect = TileEffects.Load(1);
+                List<TransitionEffects> ttransitions = TransitionEffects.Load(0, 0);
+                List<TileEffects> ttileeffect = TileEffects.Load(1, 0);
                 List<TransitionTimes> ttransitiontimes = TransitionTimes.Load();
                 #region Panel Secundario
                 AnimacionPanelSecundarioTipoItemsSource = ttileeffect;

@@ -14,7 +14,6 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos;
-using Zalvovex.StorageEngine;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 {
@@ -25,7 +24,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
         #region DatosIniciales
         private const string ITEM_COPIAR = "COPIAR";
         private MedicionesDeProyectoViewModel vm;
-        private List<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Unidad> Lineas2Copy = new List<Orathor.Core.PresupuestosObra.Presupuestos.Unidad>();
+        private List<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Unidad> Lineas2Copy = new List<Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Unidad>();
         private const string STR_KEY_CLIPBOARD = "List<LineaMedicionCertificacion>";
         #endregion DatosIniciales
 

@@ -79,11 +79,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             this.idActividadExternal = idActividad;
             this.crmEntidadExternal = crmEntidad;
 
-            if (crmEntidad is Orathor.Core.CRM.CrmContacto)
+            if (crmEntidad is Zalvovex.Renrerix.Core.CRM.CrmContacto)
                 this.crmTipoEntidadExternal = "CONTACTO";
-            else if (crmEntidad is Orathor.Core.CRM.CrmCuentas)
+            else if (crmEntidad is Zalvovex.Renrerix.Core.CRM.CrmCuentas)
                 this.crmTipoEntidadExternal = "CUENTA";
-            else if (crmEntidad is Orathor.Core.CRM.CrmOportunidades)
+            else if (crmEntidad is Zalvovex.Renrerix.Core.CRM.CrmOportunidades)
                 this.crmTipoEntidadExternal = "OPORTUNIDAD";
 
             isNuevaActividadExternal = (idActividad == 0);
@@ -215,7 +215,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (ucCRMActividadesList != null)
                     {
-                        ucCRMActividadesList.actualizarListado((sender as Orathor.Core.CRM.CRMActividad));
+                        ucCRMActividadesList.actualizarListado((sender as Zalvovex.Renrerix.Core.CRM.CRMActividad));
                     }
                 }
                 else
@@ -245,7 +245,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             {
                 if (ucCRMActividadesList != null)
                 {
-                    ucCRMActividadesList.borrarActividadDeListado((sender as Orathor.Core.CRM.CRMActividad));
+                    ucCRMActividadesList.borrarActividadDeListado((sender as Zalvovex.Renrerix.Core.CRM.CRMActividad));
                 }
             }
             catch (Exception ex)

@@ -13,16 +13,13 @@ using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.Renrerix.Core.Handling.HandlingRecessGas.Filtros;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Presentation.Mensajes;
 using Zalvovex.Renrerix.Utils;
-using FirstFloor.ModernUI.Windows.Navigation;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Infragistics.Controls.Menus;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
-using Zalvovex.Renrerix.Util.Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
 {
@@ -218,7 +215,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
         {
             try
             {
-                if (e.AddedItems.Count > 0 && vm.NodoActivo.PersistenceState == Zalvovex.Renrerix.Core.PersistenceStateEnum.Inserted)
+                if (e.AddedItems.Count > 0 && vm.NodoActivo.PersistenceState == Zalvovex.Renrerix.Core.PersistenceStateEnum.New)
                 {
                     KeyValuePair<object, object> item = (KeyValuePair<object, object>)e.AddedItems[0];
 

@@ -7,19 +7,16 @@ using Newtonsoft.Json;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Grids.Primitives;
 
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.Presentation.MessageBox;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.UserControls.Forms.Busqueda;
 
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using System.Windows;
-using Zalvovex.BrickControl.Presentation.GridManager.CellProperties;
 using Zalvovex.WCFClientCommons;
 
 

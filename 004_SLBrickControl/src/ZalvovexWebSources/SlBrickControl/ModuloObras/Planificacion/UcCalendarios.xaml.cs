@@ -1,13 +1,8 @@
 using System;
 using System.Windows.Controls;
 
-using Zalvovex.BrickControl.Communications;
-using Zalvovex.BrickControl.UserControls.Forms.Busqueda;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using AlmacenEntities = Zalvovex.Renrerix.Core.PresupuestosObra.Almacenes;
-using Zalvovex.Renrerix.Core.Organizacion;
-using Zalvovex.Renrerix.Core.PlanificacionObra.Calendarios;
 using Zalvovex.Renrerix.Core.PlanificacionObra.Gantt;
 using Zalvovex.BrickControl.Presentation.Controls;
 

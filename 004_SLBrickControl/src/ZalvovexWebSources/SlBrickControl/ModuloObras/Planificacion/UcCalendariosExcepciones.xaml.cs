@@ -1,8 +1,5 @@
 using System.Windows.Controls;
 
-using Zalvovex.BrickControl.Communications;
-using Zalvovex.BrickControl.Presentation.Command;
-using Zalvovex.BrickControl.Presentation.GridManager.CellProperties;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 

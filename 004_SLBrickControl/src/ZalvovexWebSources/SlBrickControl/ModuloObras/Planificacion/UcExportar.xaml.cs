@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using Microsoft.Win32;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
@@ -9,8 +10,6 @@ using System.Windows.Browser;
 
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Communications;
-using Zalvovex.BrickControl.UserControls.Forms.Busqueda;
 using Zalvovex.BrickControl.Presentation.Util;
 
 

@@ -4,8 +4,7 @@ using System.Windows.Controls;
 
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.UserControls.Forms.Busqueda;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Controls;
 

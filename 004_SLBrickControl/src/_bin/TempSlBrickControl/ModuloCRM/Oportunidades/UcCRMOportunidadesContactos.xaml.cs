@@ -1,16 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Zalvovex.Renrerix.Client.ViewModel.ModuloCRM.Oportunidades;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.Renrerix.Core.Common;
-using Zalvovex.Renrerix.Core.Common.Support;
 using Zalvovex.BrickControl.Silverlight.Exceptions;
 using System.ComponentModel;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
-using Zalvovex.BrickControl.Silverlight.ModuloCRM.CuentasContacto;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Infragistics.Controls.Grids;
 using System.Collections.Generic;
@@ -103,16 +99,16 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         //Aceptar del ventanero de búsqueda
         private void uc_Aceptar(object sender, EventArgs e)
         {
-            vm.SelectedContactos = sender as Orathor.Core.BusinessContainer<CrmCuentasContactos>;
+            vm.SelectedContactos = sender as Zalvovex.Renrerix.Core.BusinessContainer<CrmCuentasContactos>;
             vm.CargarContactosAsociados();
         }
 
-        public void LoadGridContactos(Orathor.Core.CRM.CrmOportunidades oportunidad)
+        public void LoadGridContactos(Zalvovex.Renrerix.Core.CRM.CrmOportunidades oportunidad)
         {
             vm.LoadGridContactos(oportunidad);
         }
 
-        public void ResetGridContactos(Orathor.Core.CRM.CrmOportunidades oportunidad)
+        public void ResetGridContactos(Zalvovex.Renrerix.Core.CRM.CrmOportunidades oportunidad)
         {
             vm.ResetGridContactos(oportunidad);
         }

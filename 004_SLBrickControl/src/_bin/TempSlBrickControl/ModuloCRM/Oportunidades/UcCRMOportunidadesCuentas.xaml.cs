@@ -2,16 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Zalvovex.Renrerix.Client.ViewModel.ModuloCRM.Cuentas;
-using Zalvovex.Renrerix.Client.ViewModel.ModuloCRM.Oportunidades;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.Renrerix.Core.Common;
-using Zalvovex.Renrerix.Core.Common.Support;
 using System.ComponentModel;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
-using Zalvovex.BrickControl.Silverlight.ModuloCRM.CuentasContacto;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Infragistics.Controls.Grids;
@@ -84,12 +79,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             }   
         }
 
-        public void LoadGridCuentas(Orathor.Core.CRM.CrmOportunidades oportunidad)
+        public void LoadGridCuentas(Zalvovex.Renrerix.Core.CRM.CrmOportunidades oportunidad)
         {
             vm.LoadGridCuentas(oportunidad);
         }
 
-        public void ResetGridCuentas(Orathor.Core.CRM.CrmOportunidades oportunidad)
+        public void ResetGridCuentas(Zalvovex.Renrerix.Core.CRM.CrmOportunidades oportunidad)
         {
             vm.ResetGridCuentas(oportunidad);
         }

@@ -3,18 +3,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Zalvovex.BrickControl.Presentation.Menu;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.BrickControl.Silverlight.Controles;
-using Zalvovex.BrickControl.Model;
 using Zalvovex.BrickControl.ViewModel;
 using Utility;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Silverlight.Interfaces;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades

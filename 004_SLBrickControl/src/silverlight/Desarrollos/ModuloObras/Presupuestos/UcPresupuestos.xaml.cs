@@ -18,7 +18,6 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using SlBrickControlClient.Presentation.Controls;
 using Telerik.Windows.Controls;
 using Infragistics.Controls.Grids;
 
@@ -594,7 +593,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
                 ObraBCtl item = e.Cell.Row.Data as ObraBCtl;
 
-                if (item.PersistenceState == PersistenceStateEnum.Destroyed)
+                if (item.PersistenceState == PersistenceStateEnum.Deleted)
                     return;
 
                 string columnKey = e.Cell.Column.Key;

@@ -422,17 +422,17 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     // instanciamos un pedido de compra
                         // obtenemos su número correlativo de la pantalla
-                    var pedidoDeCompra = new Orathor.Core.Almacenes.PedidoDeCompra();
+                    var pedidoDeCompra = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra();
                     this.ucPedidoDeCompraEditCab.screenToObject(ref pedidoDeCompra); // guardamos la info que hay en pantalla
                     long numeroCorrelativo = pedidoDeCompra.NroCorrelativo;
 
-                    Orathor.Core.Almacenes.PedidoDeCompraAmp pedidoDeCompraAmp = null;
+                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraAmp pedidoDeCompraAmp = null;
 
                     // Obtenemos última ampliación de la coleccion de ampliaciones que hay en grid
                     Infra.Grids.XamGrid xamGrid = (Infra.Grids.XamGrid)sender;
                     if (xamGrid != null && xamGrid.Rows.Count > 0)
                     {
-                        pedidoDeCompraAmp = (Orathor.Core.Almacenes.PedidoDeCompraAmp)xamGrid.Rows[xamGrid.Rows.Count - 1].Data;
+                        pedidoDeCompraAmp = (Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraAmp)xamGrid.Rows[xamGrid.Rows.Count - 1].Data;
                     }
 
                     this.ucPedidoDeCompraEditAmpliacion.vm.pedidoDeCompraLinContainer = this.ucPedidoDeCompraEditLin.getPedidoLineas();
@@ -527,7 +527,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             try
             {
-                Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = sender as Orathor.Core.Almacenes.PedidoDeCompra;
+                Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = sender as Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra;
 
                 if (OnSaved != null)
                 {
@@ -887,7 +887,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             try
             {
                 if (this.OnDeleted != null)
-                    this.OnDeleted(sender as Orathor.Core.Almacenes.PedidoDeCompra, null);
+                    this.OnDeleted(sender as Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra, null);
 
                 closePedidoDeCompraEdit();
             }
@@ -997,7 +997,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     if (codeDescription != null)
                     {
-                        Orathor.Core.Comunes.EmpresaBCtl selectedEmpresa = (Orathor.Core.Comunes.EmpresaBCtl)codeDescription.SelectedObject;
+                        Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl selectedEmpresa = (Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl)codeDescription.SelectedObject;
                         this.ucPedidoDeCompraEditCab.setEmpresaColor(selectedEmpresa.ColorEmpresa);
 
                         if (this.vm.EmpresaSeleccionada != null && selectedEmpresa != null && this.vm.EmpresaSeleccionada.CodEmpresa == selectedEmpresa.CodEmpresa)
@@ -1051,7 +1051,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     if (codeDescription != null)
                     {
-                        Orathor.Core.Terceros.ProveedorBCtl selectedProveedor = (Orathor.Core.Terceros.ProveedorBCtl)codeDescription.SelectedObject;
+                        Zalvovex.Renrerix.Core.Terceros.ProveedorBCtl selectedProveedor = (Zalvovex.Renrerix.Core.Terceros.ProveedorBCtl)codeDescription.SelectedObject;
 
                         if (this.vm.ProveedorSeleccionado != null && selectedProveedor != null && this.vm.ProveedorSeleccionado.Codigo == selectedProveedor.Codigo)
                         {
@@ -1126,7 +1126,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     if (codeDescription != null)
                     {
-                        Orathor.Core.Comunes.Moneda selectedMoneda = (Orathor.Core.Comunes.Moneda)codeDescription.SelectedObject;
+                        Zalvovex.Renrerix.Core.Comunes.Moneda selectedMoneda = (Zalvovex.Renrerix.Core.Comunes.Moneda)codeDescription.SelectedObject;
 
                         if (this.vm.MonedaSeleccionada == selectedMoneda.Codigo)
                         {
@@ -1162,9 +1162,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 {
                     CodeDescription codeDescription = sender as CodeDescription;
 
-                    if (codeDescription != null && codeDescription.SelectedObject is Orathor.Core.PresupuestosObra.Obras.ObraBCtl)
+                    if (codeDescription != null && codeDescription.SelectedObject is Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl)
                     {
-                        Orathor.Core.PresupuestosObra.Obras.ObraBCtl selectedObra = (Orathor.Core.PresupuestosObra.Obras.ObraBCtl)codeDescription.SelectedObject;
+                        Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl selectedObra = (Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl)codeDescription.SelectedObject;
 
                         this.vm.ProyectoUsr = selectedObra.ObrCodM;
                         foreach (var presupuesto in selectedObra.Presupuestos)
@@ -1217,7 +1217,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void datePickerFechaPedido_SelectedDateChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
+        private void datePickerFechaPedido_SelectedDateChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             try
             {
@@ -1275,7 +1275,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     // por defecto instanciamos un pedido, por si en la edicion externa se accede aqui antes de guardar los datos en el viewmodel
                     // por si el pedido de compra es null, no habrá ningún problema
-                    Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = new Orathor.Core.Almacenes.PedidoDeCompra(); 
+                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra(); 
 
                     /// recogemos los valores actuales de la pantalla para el pedido
                     this.ucPedidoDeCompraEditCab.screenToObject(ref pedidoDeCompra);
@@ -1301,13 +1301,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                     }
 
                     /// recupero la última línea cliqueada en edición
-                    Orathor.Core.Almacenes.PedidoDeCompraLin pedidoDeCompraLin = null;
+                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraLin pedidoDeCompraLin = null;
 
                     // Obtenemos última línea de la coleccion de líneas que hay en grid
                     Infra.Grids.XamGrid xamGrid = (Infra.Grids.XamGrid)sender;
                     if (xamGrid != null && xamGrid.Rows.Count > 0)
                     {
-                        pedidoDeCompraLin = (Orathor.Core.Almacenes.PedidoDeCompraLin)xamGrid.Rows[xamGrid.Rows.Count - 1].Data;
+                        pedidoDeCompraLin = (Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraLin)xamGrid.Rows[xamGrid.Rows.Count - 1].Data;
                     }
 
                     // establecemos los valores por defecto de la linea 
@@ -1335,7 +1335,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 if (tabControlDetalles.SelectedIndex == 1) // es la pestaña de impuestos
                 {
-                    Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = screenToObject();
+                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = screenToObject();
                     this.ucPedidoDeCompraEditImp.objectToScreen(pedidoDeCompra);
                 }
             }
@@ -1428,9 +1428,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 lock (this)
                 {
-                    if (sender is Orathor.Core.Comunes.TipoCambio)
+                    if (sender is Zalvovex.Renrerix.Core.Comunes.TipoCambio)
                     {
-                        this.ucPedidoDeCompraEditLin.setTipoCambio((sender as Orathor.Core.Comunes.TipoCambio).Valor);
+                        this.ucPedidoDeCompraEditLin.setTipoCambio((sender as Zalvovex.Renrerix.Core.Comunes.TipoCambio).Valor);
                     }
                     this.vm.IsBusy = false;
                 }
@@ -1471,7 +1471,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 lock (this)
                 {
-                    Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = screenToObject();
+                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = screenToObject();
                     Decimal importeTotal = this.ucPedidoDeCompraEditImp.calcularTotal(pedidoDeCompra);
                     this.ucPedidoDeCompraEditCab.setImporteTotal(importeTotal);
                 }
@@ -1495,7 +1495,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 if (e.AddedItems != null && e.AddedItems.Count > 0)
                 {
-                    Orathor.Core.Comunes.Delegacion delegacion = e.AddedItems[0] as Orathor.Core.Comunes.Delegacion;
+                    Zalvovex.Renrerix.Core.Comunes.Delegacion delegacion = e.AddedItems[0] as Zalvovex.Renrerix.Core.Comunes.Delegacion;
 
                     // si hay algún tipo de bind, guardamos el codigo de la delegación en el campo del vm
                     this.vm.DelegacionSeleccionada = (delegacion != null) ? delegacion.Codigo : 0;
@@ -1660,7 +1660,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 this.tabControl.apagarTab(2);
                 this.tabControl.ClearTabErrors();
 
-                this.vm.PedidoDeCompraInicial = new Orathor.Core.Almacenes.PedidoDeCompra();
+                this.vm.PedidoDeCompraInicial = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra();
 
                 this.ucPedidoDeCompraEditCab.habilitarEdicion(true);
 
@@ -1678,7 +1678,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
         #region Métodos Públicos
 
-        public void setEmpresaBCtl(Orathor.Core.Comunes.EmpresaBCtl empresaBCtl)
+        public void setEmpresaBCtl(Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl empresaBCtl)
         {
             if (empresaBCtl != null)
             {
@@ -1695,7 +1695,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             }
         }
 
-        public void setTiposIva(Orathor.Core.BusinessContainer<Orathor.Core.Comunes.TipoIva> tiposIvaContainer)
+        public void setTiposIva(Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.Comunes.TipoIva> tiposIvaContainer)
         {
             vm.TiposIva = tiposIvaContainer;
             this.ucPedidoDeCompraEditImp.setTiposIva(tiposIvaContainer);
@@ -1720,7 +1720,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         /// por lo tanto se asegura que se rompa la espera (storyboard) y se obtenga el pedido de compra.
         /// </summary>
         /// <param name="pedidoDeCompra"></param>
-        public void editPedidoDeCompra(Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
+        public void editPedidoDeCompra(Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
         {
             this.vm.editPedidoDeCompra(pedidoDeCompra);
         }
@@ -1735,7 +1735,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             try
             {
-                Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = sender as Orathor.Core.Almacenes.PedidoDeCompra;
+                Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = sender as Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra;
                 if (pedidoDeCompra != null)
                 {
                     this.tabControl.ClearTabErrors();
@@ -1755,7 +1755,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         /// Método para controlar campo a campo su presentación
         /// </summary>
         /// <param name="pedidoDeCompra"></param>
-        private void objectToScreen(Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
+        private void objectToScreen(Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
         {
             this.vm.EmpresaSeleccionada = pedidoDeCompra.EmpresaObj;
             this.vm.DelegacionSeleccionada = pedidoDeCompra.CodDelegacion;
@@ -1783,16 +1783,16 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         /// Método para controlar campo a campo su presentación
         /// </summary>
         /// <param name="pedidoDeCompra"></param>
-        private Orathor.Core.Almacenes.PedidoDeCompra screenToObject()
+        private Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra screenToObject()
         {
-            Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = new Orathor.Core.Almacenes.PedidoDeCompra();
+            Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra();
 
             this.ucPedidoDeCompraEditCab.screenToObject(ref pedidoDeCompra);
             this.ucPedidoDeCompraEditLin.screenToObject(ref pedidoDeCompra);
 
             //Asignamos valores de los Datos Adjuntos a pedidoDeCompra
-            pedidoDeCompra.Imagenes = this.ucImagenesAdjuntas.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.Almacenes.PedidoDeCompraArchivo>;
-            pedidoDeCompra.Documentos = this.ucDocumentosAdjuntos.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.Almacenes.PedidoDeCompraArchivo>;
+            pedidoDeCompra.Imagenes = this.ucImagenesAdjuntas.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraArchivo>;
+            pedidoDeCompra.Documentos = this.ucDocumentosAdjuntos.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraArchivo>;
 
             this.ucPedidoDeCompraEditAdditionalData.screenToObject(ref pedidoDeCompra);
             this.ucPedidoDeCompraEditAmpliacion.screenToObject(ref pedidoDeCompra);

@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.UserControls;
-using Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes.ViewModelClasses;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.BrickControl.Silverlight.Estilos;

@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
@@ -193,7 +193,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
 			foreach (FacturaDeCompraLinea facturaDeCompraLinea in containerFacturaDeCompraLinea)
 			{
 				//No tengo en cuenta los eliminados
-				if (facturaDeCompraLinea.PersistenceState != PersistenceStateEnum.Deleted && facturaDeCompraLinea.PersistenceState != PersistenceStateEnum.ToBeDeleted)
+				if (facturaDeCompraLinea.PersistenceState != PersistenceStateEnum.Deleted && facturaDeCompraLinea.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
 				{
 					facturaDeCompraLinea.NroFactura = facturaDeCompra.NroFactura;
 					facturaDeCompraLinea.Empresa = facturaDeCompra.Empresa;

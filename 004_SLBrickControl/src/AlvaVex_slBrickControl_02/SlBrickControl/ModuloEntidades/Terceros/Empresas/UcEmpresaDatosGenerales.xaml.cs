@@ -11,7 +11,6 @@ using Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Ingresos;
 using Zalvovex.BrickControl.Silverlight.ModuloInformes.Tesoreria;
 using System.Windows.Media;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
-using Zalvovex.BrickControl.Silverlight.General;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos;
 using Zalvovex.BrickControl.Presentation.Util;

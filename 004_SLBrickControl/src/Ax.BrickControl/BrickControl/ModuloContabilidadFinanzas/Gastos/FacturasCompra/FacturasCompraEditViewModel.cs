@@ -7,10 +7,8 @@ using System.Linq;
 
 using Telerik.Windows.Controls;
 
-using Zalvovex.ServiceAccess;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.ControlAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
@@ -21,7 +19,6 @@ using Zalvovex.Renrerix.Utils;
 
 using WCFBrickControlServices;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.Renrerix.Core.ImputacionCostos.Compras;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra
 {

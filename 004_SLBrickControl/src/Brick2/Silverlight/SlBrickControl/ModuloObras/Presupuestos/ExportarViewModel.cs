@@ -6,18 +6,13 @@ using System.IO;
 using Zalvovex.BrickControl.Util.Constantes;
 using System.Windows.Browser;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.DataBase.Tablas;
 using Zalvovex.BrickControl.ViewModel;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.Microservice.ModuloObras.Presupuestos.Servicios.Datacontract.PresupuestosModel;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
-using Zalvovex.Microservice.ModuloObras.Presupuestos.Servicios.DataContract.ProyectosModel;
-using Zalvovex.Microservice.MasterDataProxy.DataContractWcf;
 using Infragistics.Collections;
-using Zalvovex.BrickControl.BusinessLogic.Presupuestos;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion

@@ -6,8 +6,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos {
     using Zalvovex.BrickControl.Presentation.Controls;
     using Zalvovex.BrickControl.Presentation.GridManager;
     using Zalvovex.BrickControl.Util.Constantes;
-    using Zalvovex.BrickControl.Silverlight.ModuloObras.AbstractClasses;
-    using Zalvovex.BrickControl.Silverlight.Controles;
     using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos;
     using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
     using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
@@ -21,7 +19,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos {
     using ContentControl = System.Windows.Controls.ContentControl;
     using TextBlock = System.Windows.Controls.TextBlock;
     using Grid = Infragistics.Controls.Grids.XamGrid;
-    using Orathor.Core.PresupuestosObra.Presupuestos;
+    using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 
     public partial class UcPresupuestos : UserControl, IUserControlManager {
 

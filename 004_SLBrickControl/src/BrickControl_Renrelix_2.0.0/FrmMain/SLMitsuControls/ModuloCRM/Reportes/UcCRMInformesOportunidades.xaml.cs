@@ -11,16 +11,13 @@ using System.ServiceModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControl.Util.Grid;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Presentation.Mensajes;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Presentation.UserControlPanel;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.ModuloCRM.Generico.UcCrmMasters;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using System.Diagnostics;
 

@@ -17,7 +17,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
 
         private void LayoutRoot_Loaded(object sender, RoutedEventArgs e)
         {
-            ST_LogoMotion.Begin();
+            ((Storyboard)Resources["ST_LogoMotion"]).Begin();
         }
     }
 }

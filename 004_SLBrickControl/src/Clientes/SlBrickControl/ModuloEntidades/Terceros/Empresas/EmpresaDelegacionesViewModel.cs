@@ -1,21 +1,11 @@
 using System;
 using Infragistics.Controls.Grids;
-using Zalvovex.BrickControl.Operations;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.Controles;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.BrickControl.BusinessServices;
-using Zalvovex.BrickControl.Silverlight.Clientes;
-using Zalvovex.BrickControl.Silverlight.Common;
-using Zalvovex.BrickControl.Silverlight.Security;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.Gescon.Business.BusinessObjects;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Tercero;
-using Zalvovex.ServiceAPI.CommonInterfaces;
 using Utility;
-using Zalvovex.BrickControl.Silverlight.DialogWindows;
 
 namespace Zalvovex.BrickControl.Silverlight
 {

@@ -3,20 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Infragistics.Controls.Grids;
-using Zalvovex.BrickControl.Operations;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.Controles;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.BrickControl.BusinessServices;
-using Zalvovex.BrickControl.Silverlight.Clientes;
-using Zalvovex.BrickControl.Silverlight.Common;
-using Zalvovex.BrickControl.Silverlight.Security;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.Gescon.Business.BusinessObjects;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Tercero;
-using Zalvovex.ServiceAPI.CommonInterfaces;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight

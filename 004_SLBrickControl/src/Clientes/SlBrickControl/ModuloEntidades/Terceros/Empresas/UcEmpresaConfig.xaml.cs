@@ -5,9 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Zalvovex.BrickControl.Silverlight.Agentes;
-using Zalvovex.ServiceAPI.ViewModels;
-using Zalvovex.BrickControl.Silverlight.Clientes;
 using Zalvovex.Renrerix.Core.Comunes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades

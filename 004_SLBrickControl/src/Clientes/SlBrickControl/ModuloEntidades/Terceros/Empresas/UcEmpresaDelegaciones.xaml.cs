@@ -4,10 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Infragistics.Controls.Grids;
-using Zalvovex.BrickControl.Silverlight.Agentes;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.ServiceAPI.ViewModels;
-using Zalvovex.BrickControl.Silverlight.Clientes;
 using Zalvovex.Renrerix.Core.Comunes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades

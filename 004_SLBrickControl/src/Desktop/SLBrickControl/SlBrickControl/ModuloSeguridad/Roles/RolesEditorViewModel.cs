@@ -6,9 +6,7 @@ using System.Collections.ObjectModel;
 using System.ServiceModel;
 
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.BrickControl.Presentation.TreeItemsFactory;
-using Zalvovex.BrickControl.FaultExceptions;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 
 using Zalvovex.Renrerix.Core;

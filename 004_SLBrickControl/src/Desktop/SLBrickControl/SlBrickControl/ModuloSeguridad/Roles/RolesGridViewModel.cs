@@ -5,9 +5,8 @@ using System.Windows.Controls;
 using System.ServiceModel;
 
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControl.FaultExceptions;
 
 
 using Zalvovex.Renrerix.Core;
@@ -176,7 +175,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
             try
             {
                 _rol = rol;
-                rol.PersistenceState = PersistenceStateEnum.Delete;
+                rol.PersistenceState = PersistenceStateEnum.MarkedForDeletion;
                 Save();
             }
             catch (Exception ex)

@@ -11,15 +11,10 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Core.Seguridad;
-using Zalvovex.BrickControl.Silverlight.Utilidad;
 using System.Windows.Controls.Primitives;
 using System.Windows.Browser;
-using Zalvovex.BrickControl.Silverlight.Utilidad.Reports;
 using FirstFloor.Documents;
-using Zalvovex.BrickControl.Presentation.ConverterManager;
-using Zalvovex.BrickControl.Silverlight.Exports.Classes;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Presentation.CellValuePresenters;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
 {
@@ -66,12 +61,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
                 if (Zalvovex.BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && Zalvovex.BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
                     this.vm.TutorialAvailable = true;
-                    this.vm.TutorialTooltip = Zalvovex.Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    this.vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     this.vm.TutorialAvailable = false;
-                    this.vm.TutorialTooltip = Zalvovex.Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    this.vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
                 this.vm.ProveedoresHeader = this.TITLE_LIST;
                 this.regionalizar();
@@ -125,7 +120,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
                 messageBox.Show();
             }
         }
@@ -146,7 +141,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
                 messageBox.Show();
             }
         }
@@ -165,7 +160,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
                 messageBox.Show();
             }
         }
@@ -178,7 +173,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
                 messageBox.Show();
             }
         }
@@ -191,7 +186,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
                 messageBox.Show();
             }
         }
@@ -237,7 +232,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
                 messageBox.Show();
             }
         }
@@ -260,7 +255,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.error, InformMessageButton.Ok);
                 messageBox.Show();
             }
         }
@@ -385,7 +380,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Error"), ex.Message, InformMessageType.info, InformMessageButton.Ok);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.info, InformMessageButton.Ok);
                 messageBox.Show();
             }
         }
@@ -396,7 +391,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             if (this.ucProveedoresEdit.HasDataChanged())
             {
                 closeTab = false;
-                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Zalvovex.Utility.Translator.Translate("Confirmación"), Zalvovex.Utility.Translator.Translate("Desea guardar los cambios antes de continuar?"), InformMessageType.question, InformMessageButton.YesNoCancel);
+                ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Confirmación"), Utility.Translator.Translate("Desea guardar los cambios antes de continuar?"), InformMessageType.question, InformMessageButton.YesNoCancel);
                 messageBox.OnChWinZalvovexMessageBoxClosed += messageBox_OnChWinZalvovexMessageBoxClosed;
                 messageBox.Show();
             }
@@ -418,7 +413,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             }
             catch (Exception)
             {
-                this.vm.MsgException = Zalvovex.Utility.Translator.Translate("Error al cerrar la pantalla.");
+                this.vm.MsgException = Utility.Translator.Translate("Error al cerrar la pantalla.");
             }
         }
 

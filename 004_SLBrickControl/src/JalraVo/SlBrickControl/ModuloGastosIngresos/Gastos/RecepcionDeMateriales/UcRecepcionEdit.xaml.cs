@@ -14,7 +14,6 @@ using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.UserControls;
-using Zalvovex.ConectorBrick.API;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
@@ -1081,7 +1080,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
             }
         }
 
-        private void datePickerFechaRecepcion_SelectedDateChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
+        private void datePickerFechaRecepcion_SelectedDateChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             lock (this)
             {

@@ -8,11 +8,10 @@ using System.ServiceModel;
 
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Aplicacion;
 using Zalvovex.Renrerix.Core.Comunes;
 
 using Utility;

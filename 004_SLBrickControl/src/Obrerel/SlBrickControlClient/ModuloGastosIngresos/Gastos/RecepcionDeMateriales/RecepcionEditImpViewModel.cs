@@ -6,12 +6,9 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Contabilidad;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
-using Zalvovex.BrickControl.Silverlight.Utility;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Facturas;
-using Zalvovex.Sealand.Consultas.Avanzadas;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.RecepcionDeMateriales
 {

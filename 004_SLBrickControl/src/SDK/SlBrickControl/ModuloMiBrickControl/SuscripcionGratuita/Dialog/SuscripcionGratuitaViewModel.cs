@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Browser;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 using WCFBrickControlServices;
 using Zalvovex.WCFClientCommons;

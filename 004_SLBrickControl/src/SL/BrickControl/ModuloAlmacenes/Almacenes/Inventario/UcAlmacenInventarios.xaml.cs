@@ -9,7 +9,6 @@ using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
-using EntityManager = Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager.EntityManager;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Utils;
@@ -128,7 +127,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
                     childWin.Close();
                 }
 
-                vm.InventarioNuevo = result as Orathor.Core.Almacenes.Almacenes.Inventario;
+                vm.InventarioNuevo = result as Zalvovex.Renrerix.Core.Almacenes.Almacenes.Inventario;
                 if (vm.InventarioNuevo != null)
                 {
                     //Navegar a Nivel 4_2 "Detalle Inventario"
@@ -172,7 +171,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
         /// Obtener Inventario seleccionado
         /// </summary>
         /// <returns style="Inventario"></returns>
-        public Orathor.Core.Almacenes.Almacenes.Inventario getInventarioSeleccionado()
+        public Zalvovex.Renrerix.Core.Almacenes.Almacenes.Inventario getInventarioSeleccionado()
         {
             if (vm.InventarioNuevo != null)
             {
@@ -180,7 +179,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
             }
             if (vm.GrdMgr != null)
             {
-                return vm.GrdMgr.GetSelectedObject() as Orathor.Core.Almacenes.Almacenes.Inventario;
+                return vm.GrdMgr.GetSelectedObject() as Zalvovex.Renrerix.Core.Almacenes.Almacenes.Inventario;
             }
             return null;
         }
@@ -189,15 +188,15 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
         /// Obtener inventario para borrar
         /// </summary>
         /// <returns style="Inventario"></returns>
-        public Orathor.Core.Almacenes.Almacenes.Inventario getInventarioABorrar()
+        public Zalvovex.Renrerix.Core.Almacenes.Almacenes.Inventario getInventarioABorrar()
         {
             if (vm.GrdMgr != null)
             {
-                return vm.GrdMgr.GetSelectedObject() as Orathor.Core.Almacenes.Almacenes.Inventario;
+                return vm.GrdMgr.GetSelectedObject() as Zalvovex.Renrerix.Core.Almacenes.Almacenes.Inventario;
             }
             return null;
         }
-        public void borrarInventario(Orathor.Core.Almacenes.Almacenes.Inventario inventario)
+        public void borrarInventario(Zalvovex.Renrerix.Core.Almacenes.Almacenes.Inventario inventario)
         {
             vm.borrarInventario(inventario);
         }

@@ -5,8 +5,6 @@ using System.ServiceModel;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.SlMgtService;
-using Zalvovex.BrickControl.Silverlight.Commons;
 using Zalvovex.Renrerix.Core.Almacenes;
 using System.Collections.Generic;
 using Zalvovex.BrickControl.Silverlight.Exceptions;

@@ -4,12 +4,9 @@ using System.ServiceModel;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.SlMgtService;
-using Zalvovex.BrickControl.Silverlight.Commons;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.BrickControl.Silverlight.Exceptions;
 using Infragistics.Controls.Grids;
-using Zalvovex.BrickControl.Silverlight.Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
 {

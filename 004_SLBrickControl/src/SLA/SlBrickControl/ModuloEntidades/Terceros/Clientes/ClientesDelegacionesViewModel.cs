@@ -1,15 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Zalvovex.BrickControl.Presentation.ListManager;
-using Zalvovex.BrickControl.Application;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.FormLib;
 using Zalvovex.BrickControl.ViewModel;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes

@@ -1,17 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Zalvovex.BrickControl.Presentation.ListManager;
-using Zalvovex.BrickControl.Application;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.Windows.Media;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.Presentation.FormLib;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.BrickControl.Presentation.ImageForm;
-using Zalvovex.BrickControl.Policies.Terceros;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.ViewModel;
 
@@ -19,7 +14,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
 {
     public class ClientesEditViewModel:ViewModelBase
     {
-        public Orathor.Core.Terceros.ClienteTercerosBCtl objClienteTerceroBCtl;
+        public Zalvovex.Renrerix.Core.Terceros.ClienteTercerosBCtl objClienteTerceroBCtl;
         public string EstadoFormulario;
 
         private EventHandler ehClienteGrabado;
@@ -78,7 +73,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
         public ClientesEditViewModel()
         {
             objClienteTerceroBCtl = new ClienteTercerosBCtl();
-            objClienteTerceroBCtl.PersistenceState = PersistenceStateEnum.Unmodified;
+            objClienteTerceroBCtl.PersistenceState = PersistenceStateEnum.Unchanged;
             UriImg = new Uri("/SolnoRen;component/Imagenes/General/info.png", UriKind.Relative);            
         }
 

@@ -6,7 +6,7 @@ using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Facturacion;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.Comunes;
 using WCFBrickControlServices;

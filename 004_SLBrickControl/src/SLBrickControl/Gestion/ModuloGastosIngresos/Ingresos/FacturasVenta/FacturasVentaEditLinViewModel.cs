@@ -3,11 +3,13 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using Zalvovex.Renrerix.Utils;
+
+using MidpointRounding = Zalvovex.Renrerix.Utils.MidpointRounding;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Facturacion;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.Comunes;

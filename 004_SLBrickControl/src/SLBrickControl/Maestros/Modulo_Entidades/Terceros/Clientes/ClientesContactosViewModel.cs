@@ -2,12 +2,6 @@ using System;
 using System.Windows;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.FormsManager;
-using Zalvovex.BrickControl.Communications;
-using Zalvovex.BrickControl.Packager;
-using Zalvovex.BrickControl.Views.DialogWindows;
-using Zalvovex.BrickControl.Services.Common;
-using Zalvovex.BrickControl.Data;
 
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Terceros;

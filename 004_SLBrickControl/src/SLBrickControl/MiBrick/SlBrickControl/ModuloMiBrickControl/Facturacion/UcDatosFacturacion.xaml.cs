@@ -7,7 +7,7 @@ using System.ServiceModel;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.Renrerix.Core.WebVentas;
 using Zalvovex.BrickControl.ViewModel;

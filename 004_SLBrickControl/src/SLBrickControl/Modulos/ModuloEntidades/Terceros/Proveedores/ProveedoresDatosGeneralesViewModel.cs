@@ -10,8 +10,7 @@ using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.WCFClientCommons;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.WCFClientCommons.CommonInterface;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
@@ -1332,7 +1331,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
         /// </summary>
         public void etiquetasCambiadas()
         {
-            this.objProveedorBCtl.PersistenceState = PersistenceStateEnum.Changed;
+            this.objProveedorBCtl.PersistenceState = PersistenceStateEnum.Modified;
         }
 
         public void LimpiarErrores()

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Zalvovex.Renrerix.View.ViewModel.Gastos.FacturasCompra;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core.Comunes;

@@ -13,14 +13,13 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.WCFClientCommons;
 using System.ServiceModel;
 using WCFBrickControlServices;
 using Zalvovex.BrickControl.Presentation.Mensajes;
 using Zalvovex.BrickControl.Silverlight.UserControls;
-using Telerik.Windows.Data;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.ConfiguracionGeneral

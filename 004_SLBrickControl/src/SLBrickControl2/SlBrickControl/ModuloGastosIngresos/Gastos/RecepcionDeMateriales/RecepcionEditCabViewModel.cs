@@ -9,7 +9,7 @@ using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using System.Windows;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 

@@ -9,6 +9,7 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Utils;
+using MidpointRounding = Zalvovex.Renrerix.Utils.MidpointRounding;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -343,8 +344,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                     EmpresaBCtl empresaBCtl = vm.devolverEmpresa();
                     if (empresaBCtl != null && empresaBCtl.PreciosCompraConIVAIncluido && !empresaBCtl.IVAEnComprasEsCoste)
                     {
-                        if (facturaDeCompraLinea != null && ( facturaDeCompraLinea.PersistenceState == PersistenceStateEnum.Created ||
-                            facturaDeCompraLinea.PersistenceState == PersistenceStateEnum.CreatedFromClone))
+                        if (facturaDeCompraLinea != null && ( facturaDeCompraLinea.PersistenceState == PersistenceStateEnum.New ||
+                            facturaDeCompraLinea.PersistenceState == PersistenceStateEnum.Modified))
                         {
                             if (facturaDeCompraLinea.BaseImpOrigen != 0 && !string.IsNullOrWhiteSpace(facturaDeCompraLinea.CodIva) )
                             {

@@ -1,26 +1,22 @@
 using System;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Property;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.BrickControl.Util.Exceptions;
-using Zalvovex.BrickControl.Util.Extensiones;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using System.ServiceModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using Zalvovex.Renrerix.Utils;
 
-using Zalvovex.BrickControl.Presentation.GridManager.Columns;
 using Infragistics.Controls.Grids;
 using Infragistics.Collections;
 
 
 using System.Linq.Expressions;
-using Orathor.Utils;
+using Zalvovex.Renrerix.Utils;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categorias {
     public class CategoriasViewModel : ViewModelBase {

@@ -6,49 +6,21 @@ using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Presentation.Styles;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Utility;
-using WCFBrickControlServices.ClientOutOfBrowser.Services;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using System.ServiceModel;
 using System.Windows.Controls.Primitives;
 
 using System.Windows.Browser;
-using Infragistics.Windows.Controls;
-using Zalvovex.BrickControl.Auxiliares.Extensors;
-using Zalvovex.Renrerix.Core.Base;
-using System.Net.Browser;
 using System.Collections.Generic;
 
 namespace Zalvovex.BrickControl.Silverlight.UserControls
 {
-    public class MyHyperlinkButton : HyperlinkButton
-    {
-        public void ClickMe()
-        {
-           
-            if (Settings.isRemoteApp &&
-                              Application.Current.IsRunningOutOfBrowser)
-            {
-                Silverlight.UserControls.ArchivosAdjuntos.ChildRutaDescarga childRutaDescarga = new Silverlight.UserControls.ArchivosAdjuntos.ChildRutaDescarga
-                {
-                    txtUrl = { Text = NavigateUri.ToString() }
-                };
-
-                childRutaDescarga.txtUrl.SelectAll();
-                childRutaDescarga.Show();
-            }
-            else
-            {
-                base.OnClick();
-            }
-        }
-    }
     public class DocumentosAdjuntosViewModel : ViewModelBase
     {
         #region Atributos

@@ -7,7 +7,6 @@ using Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.LineasImputacion;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
@@ -15,6 +14,7 @@ using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Utils;
+using MidpointRounding = Zalvovex.Renrerix.Utils.MidpointRounding;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -22,7 +22,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using Zalvovex.BrickControl.Silverlight.Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra
 {
@@ -334,7 +333,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                     FacturaDeCompraLinea linea = e.Cell.Row.Data as FacturaDeCompraLinea;
                     if (linea != null)
                     {
-                        if (linea.PersistenceState == PersistenceStateEnum.New || linea.PersistenceState == PersistenceStateEnum.Changed)
+                        if (linea.PersistenceState == PersistenceStateEnum.New || linea.PersistenceState == PersistenceStateEnum.Modified)
                         {
                             if (linea.Descuento > 100)
                             {
@@ -350,7 +349,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                     EmpresaBCtl empresaBCtl = vm.devolverEmpresa();
                     if (empresaBCtl != null && empresaBCtl.PreciosCompraConIVAIncluido && !empresaBCtl.IVAEnComprasEsCoste && linea != null)
                     {
-                        if (linea.PersistenceState == PersistenceStateEnum.New || linea.PersistenceState == PersistenceStateEnum.Changed)
+                        if (linea.PersistenceState == PersistenceStateEnum.New || linea.PersistenceState == PersistenceStateEnum.Modified)
                         {
                             if (linea.PrecioMonedaOrigen != decimal.Zero && !String.IsNullOrWhiteSpace(linea.CodIva))
                             {

@@ -9,7 +9,6 @@ using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.BrickControl.Silverlight.Estilos;
-using Zalvovex.BrickControl.Silverlight.Enums;
 using Zalvovex.BrickControl.Presentation.Controls;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
@@ -302,7 +301,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
                     {
                         if (ucCodeDescriptionObra.existsSelectedCode())
                         {
-                            this.vm.ObraSelected = (Orathor.Core.PresupuestosObra.Obras.ObraBCtl)(ucCodeDescriptionObra.SelectedObject);
+                            this.vm.ObraSelected = (Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl)(ucCodeDescriptionObra.SelectedObject);
                             vm.ObraCod = vm.ObraSelected.Codigo;
                             vm.ObraCodM = vm.ObraSelected.ObrCodM;
                             foreach (Presupuesto presu in vm.ObraSelected.Presupuestos)
@@ -388,10 +387,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
                     {
                         if (ucCodeDescriptionDescompuesto.existsSelectedCode())
                         {
-                            if (ucCodeDescriptionDescompuesto.SelectedObject is Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto)
+                            if (ucCodeDescriptionDescompuesto.SelectedObject is Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto)
                             {
-                                Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto descompuesto =
-                                    (Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto)ucCodeDescriptionDescompuesto.SelectedObject;
+                                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto descompuesto =
+                                    (Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto)ucCodeDescriptionDescompuesto.SelectedObject;
 
                                 String[] diccionario = this.ucCodeDescriptionUnitario.RelatedTo.Split(',');
                                 if (!UcCodeDescription.Session.ContainsKey(diccionario[3]))

@@ -11,12 +11,9 @@ using Infragistics.Controls.Menus;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util.Constantes;
-using Zalvovex.BrickControl.Silverlight.Services;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
-using Zalvovex.BrickControl.Popups;
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.BrickControl.Util.CRM.Constantes;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Auxiliares;
 using Utility;
@@ -157,12 +154,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 if (UserInfo.FuncionesVideos != null && ScreenId != null && UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
                     vm.TutorialAvailable = true;
-                    vm.TutorialTooltip = Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    vm.TutorialTooltip = Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     vm.TutorialAvailable = false;
-                    vm.TutorialTooltip = Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    vm.TutorialTooltip = Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
                 //******************************************************//
 

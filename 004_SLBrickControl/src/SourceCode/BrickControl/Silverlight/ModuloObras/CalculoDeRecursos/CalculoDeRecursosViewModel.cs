@@ -4,19 +4,11 @@ using System.Collections.ObjectModel;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Commons;
-using Zalvovex.Renrerix.Core.Commons.Entidad;
-using Zalvovex.Renrerix.Core.Gestion;
 using Zalvovex.Renrerix.Core.PresupuestosObra;
-using Zalvovex.Renrerix.Core.Presupuestos.PropertyColumns;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.TimeTrackerRegistry.ExceptionService;
 using WCFBrickControlServices;
-using Zalvovex.BrickControl.Presentation.WindowGridManager;
-using Zalvovex.Renrerix.Core.Commons.Utils.Structs;
-using Zalvovex.BrickControl.Silverlight.ModuloObras.AnalisisDePreciosDescompuestos;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos

@@ -22,7 +22,6 @@ using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.Terceros;
 using Utility;
 using Infragistics.Controls.Editors;
-using Zalvovex.BrickControl.Silverlight.Busquedas.Almacen;
 using Infragistics.Controls.Menus;
 using Infragistics.Collections;
 using Infragistics.Controls.Menus.Primitives;
@@ -308,7 +307,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                             if (recepcionDeMateriales.Descuento > 100)
                                 recepcionDeMateriales.Descuento = 100;
 
-                            recepcionDeMateriales.BaseImpOrigen = Orathor.Utils.MathExt.Round((recepcionDeMateriales.Unidades * recepcionDeMateriales.PrecioMonedaOrigen * (1 - (recepcionDeMateriales.Descuento / 100))), 2, Orathor.Utils.MidpointRounding.AwayFromZero);
+                            recepcionDeMateriales.BaseImpOrigen = Zalvovex.Renrerix.Utils.MathExt.Round((recepcionDeMateriales.Unidades * recepcionDeMateriales.PrecioMonedaOrigen * (1 - (recepcionDeMateriales.Descuento / 100))), 2, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
                         }
                     }
                 }
@@ -326,8 +325,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                             {
                                 if (vm.PrecioOrigenAnterior != recepcionDeMateriales.PrecioMonedaOrigen || vm.TipoIVAAnterior != recepcionDeMateriales.CodIva)
                                 {
-                                    recepcionDeMateriales.PrecioMonedaOrigen = Orathor.Utils.MathExt.Round((recepcionDeMateriales.PrecioMonedaOrigen / ((vm.devolverTipoIVA(recepcionDeMateriales.CodIva) / 100) + 1)), 6, Orathor.Utils.MidpointRounding.AwayFromZero);
-                                    recepcionDeMateriales.BaseImpOrigen = Orathor.Utils.MathExt.Round((recepcionDeMateriales.Unidades * recepcionDeMateriales.PrecioMonedaOrigen * (1 - (recepcionDeMateriales.Descuento / 100))), 2, Orathor.Utils.MidpointRounding.AwayFromZero);
+                                    recepcionDeMateriales.PrecioMonedaOrigen = Zalvovex.Renrerix.Utils.MathExt.Round((recepcionDeMateriales.PrecioMonedaOrigen / ((vm.devolverTipoIVA(recepcionDeMateriales.CodIva) / 100) + 1)), 6, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
+                                    recepcionDeMateriales.BaseImpOrigen = Zalvovex.Renrerix.Utils.MathExt.Round((recepcionDeMateriales.Unidades * recepcionDeMateriales.PrecioMonedaOrigen * (1 - (recepcionDeMateriales.Descuento / 100))), 2, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
 
                                     vm.PrecioOrigenAnterior = recepcionDeMateriales.PrecioMonedaOrigen;
                                     vm.TipoIVAAnterior = recepcionDeMateriales.CodIva;

@@ -6,7 +6,6 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
-using Zalvovex.Renrerix.Core.ClientServices;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 

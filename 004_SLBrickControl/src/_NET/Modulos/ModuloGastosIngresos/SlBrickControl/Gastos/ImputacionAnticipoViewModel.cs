@@ -5,15 +5,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
     using System.Collections.ObjectModel;
     using System.Threading;
     using Zalvovex.BrickControl.Presentation.Controls;
-    using Zalvovex.BrickControl.Silverlight.Comunes;
     using Zalvovex.BrickControl.Util.Constantes;
     using Zalvovex.BrickControl.ViewModel;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.Comunes;
-    using Zalvovex.Renrerix.Core.Contabilidad.Empresas;
     using Zalvovex.Renrerix.Core.ImputacionCostos;
-    using Zalvovex.Renrerix.Core.Pedidos;
     using Zalvovex.WCFClientCommons;
     using Utility;
 

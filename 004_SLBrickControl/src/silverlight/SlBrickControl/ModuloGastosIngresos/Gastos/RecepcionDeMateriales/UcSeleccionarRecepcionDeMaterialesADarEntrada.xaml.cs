@@ -9,15 +9,9 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.Operadores;
-using Zalvovex.Renrerix.Core.Empresas;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
-using Zalvovex.Renrerix.Core.PresupuestosObra.Vistas;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
-using Zalvovex.Renrerix.Core.ModuloGastosIngresos.Gastos.TAlbaran.Busquedas;
-using Zalvovex.Renrerix.Core.ModuloGastosIngresos.Gastos.RecepcionDeMateriales;
-using Zalvovex.Renrerix.Core.ModuloGastosIngresos.Gastos.RecepcionDeMateriales.Busquedas;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.RecepcionDeMateriales
 {

@@ -9,12 +9,9 @@ using System.Windows.Resources;
 using System.Windows.Media.Animation;
 using Infragistics.Controls.Editors;
 using System.Windows.Threading;
-using Zalvovex.BrickControl.Silverlight.Procesos.Mensajería;
-using Zalvovex.BrickControl.Services;
 using Zalvovex.BrickControl.Presentation.Controls;
 using System.Collections.ObjectModel;
 using Infragistics.Collections;
-using Zalvovex.BrickControl.Presentation.Controls.XamGrid;
 using System.ComponentModel;
 using Utility;
 

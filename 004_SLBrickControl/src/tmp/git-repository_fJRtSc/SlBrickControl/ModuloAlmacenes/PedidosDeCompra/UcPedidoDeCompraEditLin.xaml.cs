@@ -5,9 +5,7 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
-using Zalvovex.BrickControl.Silverlight.Estilos.Recursos;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos;
-using Zalvovex.BrickControl.Silverlight.Properties;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.Renrerix.Core.Almacenes;
@@ -698,7 +696,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                     if (pedidoDeCompraLin != null)
                     {
                         if (pedidoDeCompraLin.PersistenceState == PersistenceStateEnum.New ||
-                            pedidoDeCompraLin.PersistenceState == PersistenceStateEnum.Modify)
+                            pedidoDeCompraLin.PersistenceState == PersistenceStateEnum.Modified)
                         {
                             if (pedidoDeCompraLin.Descuento > 100)
                             {
@@ -719,7 +717,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                         if (pedidoDeCompraLin != null)
                         {
                             if (pedidoDeCompraLin.PersistenceState == PersistenceStateEnum.New ||
-                            pedidoDeCompraLin.PersistenceState == PersistenceStateEnum.Modify)
+                            pedidoDeCompraLin.PersistenceState == PersistenceStateEnum.Modified)
                             {
                                 if (pedidoDeCompraLin.PrecioMonedaOrigen != 0 &&
                                     !String.IsNullOrWhiteSpace(pedidoDeCompraLin.CodTipoIva))

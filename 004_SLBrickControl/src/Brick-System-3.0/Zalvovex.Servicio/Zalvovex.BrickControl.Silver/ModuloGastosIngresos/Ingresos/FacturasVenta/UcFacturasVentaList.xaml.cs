@@ -8,7 +8,6 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Util;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Silverlight.Util;
 using Infragistics.Controls.Grids;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.Facturacion;
@@ -56,12 +55,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                 if (UserInfo.FuncionesVideos != null && ScreenId != null && UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
                     vm.TutorialAvailable = true;                    
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     vm.TutorialAvailable = false;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
 
                 vm.GrdMgr = new Zalvovex.BrickControl.Presentation.GridManager.GridManager(xamWebGridFacturas);
@@ -238,9 +237,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                 ucCodeDescriptionSerie.IsEnabled = true;
 
                 if (!Busquedas.UcCodeDescription.Session.ContainsKey("Empresa"))
-                    Busquedas.UcCodeDescription.Session.Add("Empresa", (Orathor.Core.Comunes.EmpresaBCtl)ucCodeDescriptionEmpresas.SelectedObject);
+                    Busquedas.UcCodeDescription.Session.Add("Empresa", (Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl)ucCodeDescriptionEmpresas.SelectedObject);
                 else
-                    Busquedas.UcCodeDescription.Session["Empresa"] = (Orathor.Core.Comunes.EmpresaBCtl)ucCodeDescriptionEmpresas.SelectedObject;
+                    Busquedas.UcCodeDescription.Session["Empresa"] = (Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl)ucCodeDescriptionEmpresas.SelectedObject;
             }
             else
             {

@@ -1,8 +1,6 @@
 using SLMitsuControls;
-using Zalvovex.BrickControl.Presentation.Language;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
-using SolnoRen.App;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -138,7 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
             this.InitializeComponent();
 
             this.LayoutRoot.Loaded += new RoutedEventHandler(LayoutRoot_Loaded);
-            StLogoAparece.Completed += (s2, e2) =>
+            ((Storyboard)Resources["StLogoAparece"]).Completed += (s2, e2) =>
             {
                 try { HtmlPage.Plugin.Focus(); }
                 catch { }
@@ -174,7 +172,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
                 this.pbox_Pass.FontFamily = new System.Windows.Media.FontFamily("Arial");
 
                 if (!this.autoLogin)
-                    StLogoAparece.Begin();
+                    ((Storyboard)Resources["StLogoAparece"]).Begin();
 
                 this.KeyUp += new KeyEventHandler(UcPanel_KeyUp);
 
@@ -307,7 +305,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
         /// </summary>
         public void ejecutarAnimacionVibrar()
         {
-            StPanelShake.Begin();
+            ((Storyboard)Resources["StPanelShake"]).Begin();
         }
 
         /// <summary>
@@ -315,7 +313,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
         /// </summary>
         private void ejecutarAnimacionEntrar()
         {
-            ST_Entrar.Begin();
+            ((Storyboard)Resources["ST_Entrar"]).Begin();
         }
 
         /// <summary>
@@ -323,7 +321,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
         /// </summary>
         private void ejecutarAnimacionPasswordOlvidada()
         {
-            ST_PasswordOlvidada.Begin();
+            ((Storyboard)Resources["ST_PasswordOlvidada"]).Begin();
         }
 
         /// <summary>
@@ -331,7 +329,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
         /// </summary>
         private void ejecutarAnimacionReturn()
         {
-            ST_Return.Begin();
+            ((Storyboard)Resources["ST_Return"]).Begin();
         }
 
         /// <summary>
@@ -339,7 +337,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
         /// </summary>
         private void ejecutarAnimacionSendMail()
         {
-            this.ST_SendMail.Begin();
+            ((Storyboard)Resources["ST_SendMail"]).Begin();
         }
 
         /// <summary>
@@ -351,8 +349,8 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
             {
                 this.PanelEspejo.ejecutarFinAnimacionEntrar();
             }
-            this.ST_Entrar.Stop();
-            this.StLogoAparece.Begin();
+            ((Storyboard)Resources["ST_Entrar"]).Stop();
+            ((Storyboard)Resources["StLogoAparece"]).Begin();
         }
 
         /// <summary>
@@ -405,7 +403,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
         private void checkBindings()
         {
             this.tbox_mail.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty).UpdateSource();
-            this.pbox_Pass.GetBindingExpression(System.Windows.Controls.PasswordBox.PasswordProperty).UpdateSource();
+            this.ViewModel.Password = this.pbox_Pass.Password; // WPF: la contraseña del PasswordBox no se enlaza
             this.checkBoxSession.GetBindingExpression(System.Windows.Controls.CheckBox.IsCheckedProperty).UpdateSource();
         }
 
@@ -512,23 +510,23 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
 
         private void BotonOlvido_MouseEnter(object sender, MouseEventArgs e)
         {
-            PanelEspejo.ST_TemblarBtnOlvido.Begin();
+            ((Storyboard)PanelEspejo.Resources["ST_TemblarBtnOlvido"]).Begin();
         }
 
         private void BotonEntrar_MouseEnter(object sender, MouseEventArgs e)
         {
-            PanelEspejo.ST_TemblarBtnEntrar.Begin();
+            ((Storyboard)PanelEspejo.Resources["ST_TemblarBtnEntrar"]).Begin();
         }
 
         private void BotonGreen_MouseEnter(object sender, MouseEventArgs e)
         {
 
-            PanelEspejo.ST_TemblarBtnGreen.Begin();
+            ((Storyboard)PanelEspejo.Resources["ST_TemblarBtnGreen"]).Begin();
         }
 
         private void BotonReturn_MouseEnter(object sender, MouseEventArgs e)
         {
-            PanelEspejo.ST_TemblarBtnReturn.Begin();
+            ((Storyboard)PanelEspejo.Resources["ST_TemblarBtnReturn"]).Begin();
         }
 
         private void UcPanel_MouseEnter(object sender, MouseEventArgs e)

@@ -5,13 +5,9 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
-using Zalvovex.BrickControl.Silverlight.Utils;
-using Zalvovex.BrickControl.SPs;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.Renrerix.Core.Rrhh.Ausencias;
-using Zalvovex.Renrerix.Core.Rrhh.Nominas;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 {

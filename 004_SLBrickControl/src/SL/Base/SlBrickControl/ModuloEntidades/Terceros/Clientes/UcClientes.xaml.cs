@@ -4,37 +4,28 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using SlBrickControlClient.GestionEntidadServiceReference;
-using SlBrickControlClient.GestionServiceReference;
-using System.Windows.Controls.Data.Input;
-using Telerik.Windows.Controls.Input;
 using Infragistics.Controls.Menus;
 using Infragistics.Controls.Grids;
-using Zalvovex.BrickControl.Silverlight.Controles.ZalvovexComboBox;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
-using Zalvovex.BrickControl.Presentation.GridManager.ExtendedColumns;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.Entidad;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Silverlight.BDD;
 using Zalvovex.BrickControl.Auxiliares;
 using Infragistics.Controls.Layouts;
 using Zalvovex.Renrerix.Core.Terceros;
-using Zalvovex.Renrerix.Core.Terceros.V2;
 using Zalvovex.Renrerix.Core.Seguridad;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
 {
     public partial class UcClientes : UserControl, IUserControlManager
     {
-        private string TITLE_LIST = Zalvovex.BrickControl.Utility.Translator.Translate("Listado de Clientes");
-        private string TITLE_NEW = Zalvovex.BrickControl.Utility.Translator.Translate("Nuevo Cliente");
+        private string TITLE_LIST = Utility.Translator.Translate("Listado de Clientes");
+        private string TITLE_NEW = Utility.Translator.Translate("Nuevo Cliente");
 
-        private string TITLE_LIST2 = Zalvovex.BrickControl.Utility.Translator.Translate("Evolución de Ventas [sin impuestos] (últimos 6 meses)");
-        private string TITLE_LIST3 = Zalvovex.BrickControl.Utility.Translator.Translate("Facturas de venta (50 últimas)");
-        private string TITLE_EDIT3 = Zalvovex.BrickControl.Utility.Translator.Translate("Facturas de venta (50 últimas)");
-        private string TITLE_LIST4 = Zalvovex.BrickControl.Utility.Translator.Translate("Distribución de clientes (con venta en el último año)");
-        private string TITLE_EDIT4 = Zalvovex.BrickControl.Utility.Translator.Translate("Ventas por empresa");
+        private string TITLE_LIST2 = Utility.Translator.Translate("Evolución de Ventas [sin impuestos] (últimos 6 meses)");
+        private string TITLE_LIST3 = Utility.Translator.Translate("Facturas de venta (50 últimas)");
+        private string TITLE_EDIT3 = Utility.Translator.Translate("Facturas de venta (50 últimas)");
+        private string TITLE_LIST4 = Utility.Translator.Translate("Distribución de clientes (con venta en el último año)");
+        private string TITLE_EDIT4 = Utility.Translator.Translate("Ventas por empresa");
 
         private ClientesViewModel vm;
         private ZalvovexTransitionControl _transition;
@@ -120,7 +111,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
             }
             catch
             {
-                vm.MsgException = Zalvovex.BrickControl.Utility.Translator.Translate("Error al cargar la pantalla de clientes");
+                vm.MsgException = Utility.Translator.Translate("Error al cargar la pantalla de clientes");
             }
         }
 
@@ -137,12 +128,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
                 _transition.mostrarSiguiente();
                 ucClientesEdit.createUcTabControl();
 
-                vm.ClientesHeader = Zalvovex.BrickControl.Utility.Translator.Translate("Cliente");
+                vm.ClientesHeader = Utility.Translator.Translate("Cliente");
 
             }
             catch
             {
-                vm.MsgException = Zalvovex.BrickControl.Utility.Translator.Translate("Error al mostrar la pantalla de edicion");
+                vm.MsgException = Utility.Translator.Translate("Error al mostrar la pantalla de edicion");
             }
         }
 
@@ -166,7 +157,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
             }
             catch
             {
-                vm.MsgException = Zalvovex.BrickControl.Utility.Translator.Translate("Error al mostrar la pantalla de listado");
+                vm.MsgException = Utility.Translator.Translate("Error al mostrar la pantalla de listado");
 
             }
         }
@@ -277,8 +268,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
             else
             {
                 ChWinZalvovexMessageBox mensaje = new ChWinZalvovexMessageBox(
-                    Zalvovex.BrickControl.Utility.Translator.Translate("Información"),
-                    Zalvovex.BrickControl.Utility.Translator.Translate((sender as Exception).Message),
+                    Utility.Translator.Translate("Información"),
+                    Utility.Translator.Translate((sender as Exception).Message),
                     Zalvovex.BrickControl.Util.Constantes.InformMessageType.Information,
                     Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok,
                     ChWinZalvovexMessageBox.FocusButton.Default,

@@ -3,9 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Zalvovex.BrickControl.Silverlight.Controles.ZalvovexComboBox;
-using Zalvovex.BrickControl.Silverlight.Entidad;
-using Zalvovex.BrickControl.Silverlight.BDD;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.Renrerix.Core.Terceros;
@@ -42,7 +39,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
             catch (Exception ex)
             {
                 ChWinZalvovexMessageBox mensaje = new ChWinZalvovexMessageBox(
-                    Zalvovex.BrickControl.Utility.Translator.Translate("Error"),
+                    Utility.Translator.Translate("Error"),
                     ex.Message,
                     Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                     Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok);
@@ -84,7 +81,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
             catch (Exception ex)
             {
                 ChWinZalvovexMessageBox mensaje = new ChWinZalvovexMessageBox(
-                    Zalvovex.BrickControl.Utility.Translator.Translate("Error"),
+                    Utility.Translator.Translate("Error"),
                     ex.Message,
                     Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error,
                     Zalvovex.BrickControl.Util.Constantes.InformMessageButton.Ok);

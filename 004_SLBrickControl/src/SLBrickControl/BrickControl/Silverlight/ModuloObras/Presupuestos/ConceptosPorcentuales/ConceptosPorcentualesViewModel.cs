@@ -1,22 +1,14 @@
 using System;
 using System.Linq;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.Model;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.Base;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.Base;
-using Zalvovex.BrickControl.ViewModel.Converters;
-using Zalvovex.BrickControl.Silverlight.Util;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
 using Utility;
-using Zalvovex.Renrerix.Core.HistoricoModificacion;
-using Zalvovex.BrickControl.Utils.Reporting;
-using Zalvovex.BrickControl.Silverlight.Reporting;
 using System.Windows.Controls;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
@@ -516,7 +508,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                 cpTotal.Porcentaje = Decimal.Zero;
                 cpTotal.Acumula = false;
                 cpTotal.Formula = string.Empty;
-                cpTotal.PersistenceState = PersistenceStateEnum.Unmodified;
+                cpTotal.PersistenceState = PersistenceStateEnum.Unchanged;
                 this.conceptosPosiblesFormula.Add(cpTotal);
                 foreach (ConceptoPorcentual cp in this.conceptosPorcentuales)
                 {

@@ -1,27 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Zalvovex.BrickControl.Silverlight.WCFClient.Model;
 
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.Silverlight.Base;
-using Zalvovex.Renrerix.Core.Presupuesto;
-using Zalvovex.BrickControl.WCFClient.Model;
-using Zalvovex.Renrerix.Core.Base;
-using Zalvovex.BrickControl.Utils.Strings;
-using Zalvovex.Renrerix.Core.Base.BusinessConfiguration;
 using Zalvovex.BrickControl.WCFClient;
-using Zalvovex.Renrerix.Utils.ReadFilters;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
-using Zalvovex.BrickControl.ViewModel.Converters;
 using System.Windows;
 using Utility;
-using Site.Utility;
-using Zalvovex.BrickControl.Silverlight.WCFClient.ServiceAccess;
 using WCFBrickControlServices;
 using Zalvovex.WCFClientCommons;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 {

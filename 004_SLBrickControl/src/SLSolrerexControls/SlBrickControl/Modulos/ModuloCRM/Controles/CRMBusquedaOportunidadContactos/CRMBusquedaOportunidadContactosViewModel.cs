@@ -5,10 +5,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
     using Zalvovex.BrickControl.Presentation.GridManager;
     using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
     using Zalvovex.BrickControl.ViewModel;
-    using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+    using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.CRM;
-    using Zalvovex.Renrerix.Utils.Metadata;
     using Zalvovex.WCFClientCommons;
 
     public class CRMBusquedaOportunidadContactosViewModel : ViewModelBase
@@ -172,7 +171,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             {
                 CrmCuentasContactos crmC = ((CrmCuentasContactos)((BusinessObject)c));
                 if (((BusinessObject)crmC).PersistenceState != PersistenceStateEnum.Deleted 
-                    && ((BusinessObject)crmC).PersistenceState != PersistenceStateEnum.WaitingForDelete)
+                    && ((BusinessObject)crmC).PersistenceState != PersistenceStateEnum.MarkedForDeletion)
                 {
                     if (crmC.Seleccion)
                     {

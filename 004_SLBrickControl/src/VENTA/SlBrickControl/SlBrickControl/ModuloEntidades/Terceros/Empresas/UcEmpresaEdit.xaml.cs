@@ -4,16 +4,8 @@ using System.Windows.Controls;
 
 using Zalvovex.BrickControl.Presentation.Controls;
 using System.Windows.Input;
-using Orathor.ControlSet.Util;
-using Zalvovex.Renrerix.Core.BusinessRules;
-using Zalvovex.Renrerix.Model;
-using Zalvovex.Renrerix.Model.Comunes;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Util;
-using Zalvovex.BrickControl.Silverlight.ModuloEntidades.Comunes.DelegacionesEditar;
-using Zalvovex.BrickControl.Silverlight.ModuloEntidades.Comunes.DelegacionesSeleccionar;
-using Zalvovex.BrickControl.Silverlight.ModuloEntidades.Comunes.WsManagement;
-using MitsuControls;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.UserControls;
 using Zalvovex.Renrerix.Core.Comunes;

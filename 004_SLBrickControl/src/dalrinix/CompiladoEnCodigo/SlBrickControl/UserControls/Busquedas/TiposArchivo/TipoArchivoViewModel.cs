@@ -2,7 +2,7 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.Comunes;
 using System;
 using System.Collections;
@@ -195,7 +195,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo
                 Random rd = new Random((int)DateTime.Now.Ticks);
                 vTipoArchivo.IdTipoArchivo = rd.Next(99999);
 
-                vTipoArchivo.PersistenceState = Orathor.Core.PersistenceStateEnum.Added;
+                vTipoArchivo.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Added;
             }
         }
 

@@ -3,7 +3,6 @@ using Infragistics.Controls.Grids.Primitives;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.Auxiliares;
-using Zalvovex.BrickControl.Silverlight.Auxiliares.XamGrid;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.Renrerix.Core.Comunes;
 using System;

@@ -223,7 +223,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
         /// </summary>
         /// <param name="sender">Objeto que envía el evento</param>
         /// <param name="e">Evento Argumentos.</param>
-        private void editor_fecha_SelectedDateChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
+        private void editor_fecha_SelectedDateChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             vm.ErrorMedicionType = string.Empty;
             vm.ErrorMedicionFecha = string.Empty;

@@ -4,12 +4,10 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.Auxiliares;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
-using Zalvovex.Renrerix.Core.Base;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.BrickControl.Presentation;
-using Zalvovex.BrickControl.Presentation.Documentos;
 using Utility;
 using Zalvovex.BrickControl.ViewModel;
 

@@ -1,10 +1,9 @@
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.ViewModel;
-using Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Comunes;
-using Zalvovex.Renrerix.Core.GestionesParciales;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;

@@ -45,11 +45,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
                     this.ScreenId != null &&
                     Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId)) {
                     this.vm.TutorialAvailable = true;
-                    this.vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    this.vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else {
                     this.vm.TutorialAvailable = false;
-                    this.vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    this.vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }
 
                 this.vm.GrdMgr = new Presentation.GridManager.GridManager(this.xamWebGridCategoria);
@@ -132,7 +132,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
         /// <param name="e">Argumento.</param>
         private void xamWebGridCategoria_CellExitedEditMode(object sender, Infragistics.Controls.Grids.CellExitedEditingEventArgs e) {
             try {
-                Orathor.Core.ImputacionCostos.Ficheros.CategoriaTrabajador categoria = (Orathor.Core.ImputacionCostos.Ficheros.CategoriaTrabajador)e.Cell.Row.Data;
+                Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros.CategoriaTrabajador categoria = (Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros.CategoriaTrabajador)e.Cell.Row.Data;
                 if (categoria != null) {
                     this.vm.xamWebGridCategoria_CellExitedEditMode(e.Cell.Column.Key, categoria);
                 }

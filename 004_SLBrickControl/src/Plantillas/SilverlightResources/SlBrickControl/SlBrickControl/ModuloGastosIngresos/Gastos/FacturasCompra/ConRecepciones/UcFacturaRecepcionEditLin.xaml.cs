@@ -8,14 +8,12 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Presentation.Util;
 using Zalvovex.BrickControl.Presentation.GridManager;
-using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.ModuloTerceros.Proveedores;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.RecepcionDeMateriales;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.BrickControl.Silverlight.Busquedas.GastosIngresos;
-using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Generadores;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.Renrerix.Core.Seguridad;
@@ -25,7 +23,6 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Terceros;
 using System.Windows.Browser;
-using Zalvovex.BrickControl.Presentation.Services;
 using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra

@@ -8,25 +8,18 @@ using System.Windows.Media.Imaging;
 
 using System.Windows.Controls.Primitives;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.GridView;
 
 using Infragistics.Controls.Grids.Primitives;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Grids;
 
 using Zalvovex.Renrerix.Core.CRM;
-using Zalvovex.Renrerix.Core.BusinessObjects;
 using Zalvovex.Renrerix.Utils.WCF;
 
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Util;
-using Zalvovex.BrickControl.Presentation.Auxiliares;
-using Zalvovex.BrickControl.Presentation.UserControls;
 using Zalvovex.BrickControl.Presentation.Controls;
-using Zalvovex.BrickControl.Facade.ClientBase.Generico;
-using WCF = Zalvovex.BrickControl.Facade.Clases.ClientSide;
-using Zalvovex.BrickControl.ViewModel.Base;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.Estilos;
 
@@ -410,7 +403,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             try
             {
                 CrmContacto contactoCarga = (CrmContacto)sender;
-                contactoCarga.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.MODIFIED;
+                contactoCarga.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified;
                 ucContactos.CargarContacto(contactoCarga);
             }
             catch (Exception ex)
@@ -424,7 +417,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             try
             {
                 CrmCuentas cuentaCarga = (CrmCuentas)sender;
-                cuentaCarga.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.MODIFIED;
+                cuentaCarga.PersistenceState = Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified;
                 ucCuentas.CargarCuenta(cuentaCarga);
             }
             catch (Exception ex)
