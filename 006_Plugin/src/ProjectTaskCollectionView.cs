@@ -1134,13 +1134,13 @@ namespace Infragistics.Controls.Schedules
 				ProjectViewSettings viewSettings = view.Settings;
 				ProjectViewSettings defaultViewSettings = _defaultViewSettings;
 
-				this.SortMaintainsHierarchy = ProjectViewSettings.ResolveProperty(
+				this.SortMaintainsHierarchy = ProjectViewSettings.ResolveProperty<bool?>(
 					viewSettings,
 					defaultViewSettings,
 					ProjectViewSettings.IsOutlineStructurePreservedWhenSortingProperty,
 					true).Value;
 
-				this.AreSummaryTasksVisible = ProjectViewSettings.ResolveProperty(
+				this.AreSummaryTasksVisible = ProjectViewSettings.ResolveProperty<bool?>(
 					viewSettings,
 					defaultViewSettings,
 					ProjectViewSettings.AreSummaryTasksVisibleProperty,

@@ -103,7 +103,7 @@ namespace Infragistics.Controls.Schedules
 
             if (hook)
             {
-                ncc.AddListener(this, strongReference:true);
+                ncc.AddListener(this, false);
             }
             else
                 ncc.RemoveListener(this);

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Infragistics.Controls.Grids;
 using System;
-using Infragistics.Controls.Schedules.ProjectUtilities;
+using static Infragistics.Controls.Schedules.ProjectUtilities;
 
 namespace Infragistics.Controls.Schedules.Primitives
 {

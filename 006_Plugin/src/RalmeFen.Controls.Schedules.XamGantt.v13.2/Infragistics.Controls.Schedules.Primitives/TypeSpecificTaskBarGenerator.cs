@@ -2,7 +2,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 {
     using Infragistics.Controls.Primitives;
     using Infragistics.Controls.Schedules;
-    using Infragistics.DateTimeHelpers;
+    // using Infragistics.DateTimeHelpers; (no library holds this namespace; nothing the file uses lives there)
     using System;
     using System.Linq;
     using System.Windows;
@@ -100,7 +100,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                 }
                 else
                 {
-                    DateTime d = parent.RoundToDays(task.Deadline).Value;
+                    DateTime d = parent.RoundToDays(task.Deadline, true).Value;
                     d = ScheduleUtilities.ConvertFromUtc(token, d);
                     DateRange deadlineRange = new DateRange(d);
                     ItemPosition? deadlinePosition = parent.GetPosition(deadlineRange, MinTaskBarExtent, true);
@@ -139,8 +139,8 @@ namespace Infragistics.Controls.Schedules.Primitives
                         possibleStart = ScheduleUtilities.ConvertToUtc(calculationTimeZone, possibleStart);
                         possibleFinish = ScheduleUtilities.ConvertToUtc(calculationTimeZone, possibleFinish);
 
-                        possibleStart = parent.RoundToDays(possibleStart).Value;
-                        possibleFinish = parent.RoundToDays(possibleFinish).Value;
+                        possibleStart = parent.RoundToDays(possibleStart, false).Value;
+                        possibleFinish = parent.RoundToDays(possibleFinish, true).Value;
 
                         possibleStart = ScheduleUtilities.ConvertFromUtc(token, possibleStart);
                         possibleFinish = ScheduleUtilities.ConvertFromUtc(token, possibleFinish);
@@ -181,14 +181,14 @@ namespace Infragistics.Controls.Schedules.Primitives
         {
             GanttTimescaleArea parent = this.Control;
             IProjectTask task = this.Task;
-            GanttTaskView view = View;
+            ProjectView view = View;
             bool isRowMouseOver = System.Object.ReferenceEquals(task, parent.TaskRowUnderMouse);
             TimeZoneToken token = parent.LocalTimeZoneToken;
 
             Project project = task.Project;
             if (null != project)
             {
-                bool settingsResolved = project.SettingsResolved;
+                var settingsResolved = project.SettingsResolved;
             }
 
             bool hideBars = task.IsBarHidden;
@@ -268,7 +268,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                 GanttTaskBarDragManager.DragOperationInfoBase dragInfo = parent.DragManager.DragInfo;
                 bool isRowOnSourceEnd = dragInfo != null && dragInfo.SourceTask == task;
 
-                if (projectTask == null || (false == isRowMouseOver && false == isRowOnSourceEnd) || GanttTaskDependencyLineType.None == parent.TaskDependencyLineType)
+                if (projectTask == null || (false == isRowMouseOver && false == isRowOnSourceEnd) || ProjectTaskDependencyLineType.None == parent.TaskDependencyLineType)
                 {
                     finishLinkVisibility = startLinkVisibility = Visibility.Collapsed;
                 }
@@ -346,7 +346,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                     this.AddElement(_deadlinePresenter);
                 }
 
-                DateTime d = parent.RoundToDays(task.Deadline).Value;
+                DateTime d = parent.RoundToDays(task.Deadline, true).Value;
                 d = ScheduleUtilities.ConvertFromUtc(token, d);
                 DateRange deadlineRange = new DateRange(d);
                 var deadlineItemPosition = parent.GetPosition(deadlineRange, MinTaskBarExtent, true);
@@ -389,8 +389,8 @@ namespace Infragistics.Controls.Schedules.Primitives
                     possibleStart = ScheduleUtilities.ConvertToUtc(calculationTimeZone, possibleStart);
                     possibleFinish = ScheduleUtilities.ConvertToUtc(calculationTimeZone, possibleFinish);
 
-                    possibleStart = parent.RoundToDays(possibleStart).Value;
-                    possibleFinish = parent.RoundToDays(possibleFinish).Value;
+                    possibleStart = parent.RoundToDays(possibleStart, false).Value;
+                    possibleFinish = parent.RoundToDays(possibleFinish, true).Value;
 
                     possibleStart = ScheduleUtilities.ConvertFromUtc(token, possibleStart);
                     possibleFinish = ScheduleUtilities.ConvertFromUtc(token, possibleFinish);

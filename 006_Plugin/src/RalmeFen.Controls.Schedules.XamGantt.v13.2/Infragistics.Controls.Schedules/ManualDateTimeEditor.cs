@@ -276,12 +276,12 @@ namespace Infragistics.Controls.Schedules.Primitives
             {
                 value = this.NullSpinValue;
 
-                if (value.Type == ManualValueType.Default)
+                if (value.Type == ManualValueType.Null)
                     value = up ? this.GetMinimum(value) : this.GetMaximum(value);
 
                 return value;
             }
-            else if (type == ManualValueType.Default)
+            else if (type == ManualValueType.Null)
             {
                 return this.NullSpinValue;
             }

@@ -484,7 +484,7 @@ namespace Infragistics.Controls.Schedules
             Grids.CellBase cell = grid.ActiveCell;
 
             if (cell != null)
-                this.ActiveCell = this.CreateGanttGridCell(cell);
+                this.ActiveCell = CreateGanttGridCell(cell);
             else
                 this.ActiveCell = null;
         }

@@ -6,12 +6,12 @@ using System.Windows.Controls;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Grids.Primitives;
 using Infragistics.Controls.Schedules.Primitives;
-using Infragistics.Controls.Grids.Primitives.OfficeDecorators;
+// using Infragistics.Controls.Grids.Primitives.OfficeDecorators; (no library holds this namespace; nothing the file uses lives there)
 using Infragistics.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Data;
 using System.Diagnostics.CodeAnalysis;
-using Infragistics.Collections.Generic;
+// using Infragistics.Collections.Generic; (no library holds this namespace; nothing the file uses lives there)
 
 namespace Infragistics.Controls.Schedules
 {
@@ -537,7 +537,7 @@ namespace Infragistics.Controls.Schedules
 
 		private void RaiseContextMenuOpening( GanttContextMenuOpeningEventArgs e )
 		{
-			var eh = acc;
+			var eh = _contextMenuOpening;
 			if ( eh != null )
 				eh( this, e );
 
@@ -624,8 +624,8 @@ namespace Infragistics.Controls.Schedules
 		/// </summary>
 		public event EventHandler<EventArgs> ActiveCellChanged
 		{
-			add { abz += value; }
-			remove { abz -= value; }
+			add { _activeCellChanged += value; }
+			remove { _activeCellChanged -= value; }
 		}
 
 		/// <summary>
@@ -633,7 +633,7 @@ namespace Infragistics.Controls.Schedules
 		/// </summary>
 		protected virtual void OnActiveCellChanged()
 		{
-			var eh = abz;
+			var eh = _activeCellChanged;
 			if ( eh != null )
 				eh( this, EventArgs.Empty );
 		}
@@ -647,8 +647,8 @@ namespace Infragistics.Controls.Schedules
 		/// </summary>
 		public event EventHandler<GanttGridCellChangedEventArgs> CellChanged
 		{
-			add { aca += value; }
-			remove { aca -= value; }
+			add { _gridCellChanged += value; }
+			remove { _gridCellChanged -= value; }
 		}
 
 		/// <summary>
@@ -657,7 +657,7 @@ namespace Infragistics.Controls.Schedules
 		/// <param name="e">The event arguments.</param>
 		protected virtual void OnCellChanged( GanttGridCellChangedEventArgs e )
 		{
-			var eh = aca;
+			var eh = _gridCellChanged;
 			if ( eh != null )
 				eh( this, e );
 		}
@@ -671,8 +671,8 @@ namespace Infragistics.Controls.Schedules
 		/// </summary>
 		public event EventHandler<GanttGridCellChangingEventArgs> CellChanging
 		{
-			add { acb += value; }
-			remove { acb -= value; }
+			add { _gridCellChanging += value; }
+			remove { _gridCellChanging -= value; }
 		}
 
 		/// <summary>
@@ -681,7 +681,7 @@ namespace Infragistics.Controls.Schedules
 		/// <param name="e">The event arguments.</param>
 		protected virtual void OnCellChanging( GanttGridCellChangingEventArgs e )
 		{
-			var eh = acb;
+			var eh = _gridCellChanging;
 			if ( eh != null )
 				eh( this, e );
 		}
@@ -692,8 +692,8 @@ namespace Infragistics.Controls.Schedules
 
 		internal event EventHandler<GanttContextMenuOpeningEventArgs> ChildContextMenuOpeningInternal
 		{
-			add { acc += value; }
-			remove { acc -= value; }
+			add { _contextMenuOpening += value; }
+			remove { _contextMenuOpening -= value; }
 		}
 
 		#endregion //ChildContextMenuOpeningInternal

@@ -70,7 +70,7 @@ namespace Infragistics.Controls.Schedules
 			{
 				return new ProjectColumnProperty[] 
 				{
-					ProjectColumnProperty.Name,
+					ProjectColumnProperty.Id,
 					ProjectColumnProperty.Key,
 				};
 			}

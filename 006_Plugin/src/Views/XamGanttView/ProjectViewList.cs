@@ -47,7 +47,7 @@ namespace Infragistics.Controls.Schedules
 			{
 				return new ProjectViewProperty[] 
 				{
-					ProjectViewProperty.Name,
+					ProjectViewProperty.Key,
 					ProjectViewProperty.TableKey
 				};
 			}

@@ -12,7 +12,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Infragistics.Collections;
 using Infragistics.Controls.Primitives;
-using Infragistics.Controls.Menus.Primitives;
+// using Infragistics.Controls.Menus.Primitives; (no library holds this namespace; nothing the file uses lives there)
 
 namespace Infragistics.Controls.Schedules.Primitives
 {
@@ -1578,7 +1578,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 					XamGantt gantt = this.Owner._timescaleArea.Gantt;
 					if ( gantt != null )
 					{
-						if ( ! gantt.ExecuteCommand( _scrollTimescaleBack ? GanttCommandId.HorizontalScrollPageLeftExecute : GanttCommandId.HorizontalScrollPageRightExecute,
+						if ( ! gantt.ExecuteCommand( _scrollTimescaleBack ? GanttCommandId.ScrollToPreviousTimescalePage : GanttCommandId.ScrollToNextTimescalePage,
 							null, this.Owner._timescaleArea, true ) )
 						{
 							return;

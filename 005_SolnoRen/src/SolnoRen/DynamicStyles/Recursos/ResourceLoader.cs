@@ -25,7 +25,7 @@ namespace Zalvovex.BrickControl.Presentation.Recursos
         private const string PATH_COMUNES = "Comunes/";
         private const string PALETA_DEFAULT = "AZUL";
 
-        public enum PALETA { Basica, Naranja, Azul, Rosa, Amarilla, Violeta, Verde, Marron, VerdePistacho };
+        public enum PALETA { Basica, Naranja, Azul, Rosa, Amarilla, Violeta, Verde, Marron, VerdePistacho, LooknFeel };
 
         private static List<RecursoEstiloBCtl> _estilos = new List<RecursoEstiloBCtl>();
         private static List<RecursoBCtl> _diccionarios = new List<RecursoBCtl>();

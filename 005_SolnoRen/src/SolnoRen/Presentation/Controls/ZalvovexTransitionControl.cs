@@ -13,6 +13,10 @@ namespace Zalvovex.BrickControl.Presentation.Controls
         private readonly List<object> items = new List<object>();
         private int actual = -1;
 
+        public ZalvovexTransitionControl()
+        {
+        }
+
         public ZalvovexTransitionControl(TransitionEffects transition, TransitionTimes time, bool puedeAnimar)
         {
             setTransition(transition, time, puedeAnimar);
@@ -52,6 +56,11 @@ namespace Zalvovex.BrickControl.Presentation.Controls
             items[index] = item;
             if (index == actual)
                 Content = item;
+        }
+
+        public object getItemAt(int index)
+        {
+            return items[index];
         }
 
         public void mostrar(int index)

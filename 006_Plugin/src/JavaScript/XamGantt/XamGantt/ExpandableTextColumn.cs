@@ -6,7 +6,7 @@ using Infragistics.Controls.Primitives;
 using ZZGlobals = Infragistics.Controls.Schedules.ScheduleUtilities;
 using Infragistics.Collections;
 using Infragistics.Controls.Schedules;
-using Infragistics.Controls.Schedules.Events;
+// using Infragistics.Controls.Schedules.Events; (no library holds this namespace; nothing the file uses lives there)
 using Infragistics.Controls.Schedules.Primitives;
 using System.Windows.Controls;
 

@@ -246,7 +246,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 
 		#region HasDurationDifference
 
-		private static readonly Infragistics.DependencyPropertyKey HasDurationDifferencePropertyKey =
+		private static readonly System.Windows.DependencyPropertyKey HasDurationDifferencePropertyKey =
 			Infragistics.DependencyPropertyUtilities.RegisterReadOnly("HasDurationDifference",
 			typeof(bool), typeof(GanttSummaryTaskToolTipPresenter),
 			Infragistics.KnownBoxes.FalseBox, null);
@@ -276,7 +276,7 @@ namespace Infragistics.Controls.Schedules.Primitives
     
 		#region HasFinishDifference
 
-		private static readonly Infragistics.DependencyPropertyKey HasFinishDifferencePropertyKey =
+		private static readonly System.Windows.DependencyPropertyKey HasFinishDifferencePropertyKey =
 			Infragistics.DependencyPropertyUtilities.RegisterReadOnly("HasFinishDifference",
 			typeof(bool), typeof(GanttSummaryTaskToolTipPresenter),
 			Infragistics.KnownBoxes.FalseBox, null);
@@ -306,7 +306,7 @@ namespace Infragistics.Controls.Schedules.Primitives
     
 		#region HasStartDifference
 
-		private static readonly Infragistics.DependencyPropertyKey HasStartDifferencePropertyKey =
+		private static readonly System.Windows.DependencyPropertyKey HasStartDifferencePropertyKey =
 			Infragistics.DependencyPropertyUtilities.RegisterReadOnly("HasStartDifference",
 			typeof(bool), typeof(GanttSummaryTaskToolTipPresenter),
 			Infragistics.KnownBoxes.FalseBox, null);
@@ -336,7 +336,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 
         #region FinishDifferenceText
 
-		private static readonly Infragistics.DependencyPropertyKey FinishDifferenceTextPropertyKey =
+		private static readonly System.Windows.DependencyPropertyKey FinishDifferenceTextPropertyKey =
 			Infragistics.DependencyPropertyUtilities.RegisterReadOnly("FinishDifferenceText",
 			typeof(string), typeof(GanttSummaryTaskToolTipPresenter),
 			null, null);
@@ -366,7 +366,7 @@ namespace Infragistics.Controls.Schedules.Primitives
     
 		#region StartDifferenceText
 
-		private static readonly Infragistics.DependencyPropertyKey StartDifferenceTextPropertyKey =
+		private static readonly System.Windows.DependencyPropertyKey StartDifferenceTextPropertyKey =
 			Infragistics.DependencyPropertyUtilities.RegisterReadOnly("StartDifferenceText",
 			typeof(string), typeof(GanttSummaryTaskToolTipPresenter),
 			null, null);

@@ -788,7 +788,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 		internal DateTime? RoundToDays(DateTime? utcDate, bool isFinish)
 		{
 			if (utcDate.HasValue == false || _projectWorkingTimeCache == null || _taskBarRoundingBehavior == GanttTaskBarRoundingBehavior.Never
-				|| _taskBarRoundingBehavior != GanttTaskBarRoundingBehavior.Always || _projectLocalToken != this.LocalTimeZoneToken)
+				|| _taskBarRoundingBehavior != GanttTaskBarRoundingBehavior.WhenProjectTimeZoneMatchesLocal || _projectLocalToken != this.LocalTimeZoneToken)
 				return utcDate;
 
 			DateTime projectLocalDate = _projectLocalToken.ConvertFromUtc(utcDate.Value);

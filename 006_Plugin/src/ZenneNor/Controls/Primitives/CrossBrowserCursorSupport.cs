@@ -330,8 +330,9 @@ namespace Infragistics.Controls.Primitives
 				// Since this class can be used in a lot of different popups
 				// we need to do a run time check and only set
 				// the window if running out of the browser
-				if (Application.Current.IsRunningOutOfBrowser)
-					this._popup.SetWindow(Window.GetWindow(_element));
+				// (Silverlight only: WPF popups open over the window of their placement target)
+				// if (Application.Current.IsRunningOutOfBrowser)
+				//	this._popup.SetWindow(Window.GetWindow(_element));
 
 				this._popup.Child = this._cursorControl;
 			}

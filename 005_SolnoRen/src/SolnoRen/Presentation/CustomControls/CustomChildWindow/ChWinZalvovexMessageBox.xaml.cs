@@ -20,7 +20,11 @@ namespace Zalvovex.BrickControl.Presentation.Controls
           OK,
           CANCEL,
           YES,
-          NO
+          NO,
+          NONE,
+          // the same buttons under the names the screens use (by name or by their place: yes, no, ok, cancel)
+          Ok = OK, OkButton = OK, ButtonAceptar = OK, Cancel = CANCEL, TERTIARY = CANCEL, Yes = YES, Si = YES,
+          No = NO, NoButton = NO, FocusedButtonNo = NO, Button2 = NO, SECOND = NO, SECONDARY = NO, None = NONE, NoDefinido = NONE, Default = NONE
         }
 
         Constantes.InformMessageButton imb;

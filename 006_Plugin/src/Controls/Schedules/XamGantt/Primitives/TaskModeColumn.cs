@@ -7,7 +7,7 @@ using Infragistics.Controls.Primitives;
 using Infragistics.Collections;
 using Infragistics.Controls.Schedules.Primitives;
 using Infragistics.Controls.Schedules;
-using Infragistics.Controls.Interactions.Primitives;
+// using Infragistics.Controls.Interactions.Primitives; (no library holds this namespace; nothing the file uses lives there)
 
 namespace Infragistics.Controls.Schedules.Primitives
 {

@@ -140,8 +140,8 @@ namespace Infragistics.Controls.Schedules.Primitives
                 ProjectTaskModeResourceProvider info = column.InfoProviderResolved;
                 IProjectTask task = cell.Row.Data as IProjectTask;
                 bool isActive = (task == null) || task.IsActive;
-                this._combo.Items.Add(Tuple.Create((object)KnownBoxes.TrueBox, info[isActive ? ProjectTaskModeResource.ManualDropDownIcon : ProjectTaskModeResource.InactiveManualDropDownIcon]));
-                this._combo.Items.Add(Tuple.Create((object)KnownBoxes.FalseBox, info[isActive ? ProjectTaskModeResource.AutoDropDownIcon : ProjectTaskModeResource.InactiveAutoDropDownIcon]));
+                this._combo.Items.Add(Tuple.Create((object)KnownBoxes.TrueBox, info[isActive ? ProjectTaskModeResource.EditManuallyScheduled : ProjectTaskModeResource.EditInactiveManuallyScheduled]));
+                this._combo.Items.Add(Tuple.Create((object)KnownBoxes.FalseBox, info[isActive ? ProjectTaskModeResource.EditAutomaticallyScheduled : ProjectTaskModeResource.EditInactiveAutomaticallyScheduled]));
                 this._combo.SelectedValuePath = "Item1";
                 if (_comboItemTemplate == null)
                 {
@@ -270,15 +270,15 @@ namespace Infragistics.Controls.Schedules.Primitives
                     ProjectTaskModeResource resource;
                     if (false.Equals(val))
                     {
-                        resource = isActive ? ProjectTaskModeResource.AutoIcon : ProjectTaskModeResource.InactiveAutoIcon;
+                        resource = isActive ? ProjectTaskModeResource.DisplayAutomaticallyScheduled : ProjectTaskModeResource.DisplayInactiveAutomaticallyScheduled;
                     }
                     else if (this._task != null && ProjectUtilities.GetPlaceholderState(this._task) != ProjectTaskStates.None)
                     {
-                        resource = isActive ? ProjectTaskModeResource.ManualPlaceholderIcon : ProjectTaskModeResource.InactiveManualPlaceholderIcon;
+                        resource = isActive ? ProjectTaskModeResource.DisplayManuallyScheduledPlaceholder : ProjectTaskModeResource.DisplayInactiveManuallyScheduledPlaceholder;
                     }
                     else
                     {
-                        resource = isActive ? ProjectTaskModeResource.ManualIcon : ProjectTaskModeResource.InactiveManualIcon;
+                        resource = isActive ? ProjectTaskModeResource.DisplayManuallyScheduled : ProjectTaskModeResource.DisplayInactiveManuallyScheduled;
                     }
                     template = this._infoProvider[resource] as DataTemplate;
                 }

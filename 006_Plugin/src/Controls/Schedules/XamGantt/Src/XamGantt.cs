@@ -23,7 +23,7 @@ namespace Infragistics.Controls.Schedules
 		private GanttStates GetCurrentState(GanttStates statesToQuery, object commandParameter,
 			out ProjectTask singleTask, out IEnumerable<IProjectTask> multipleTasks)
 		{
-			GanttStates states = GanttStates.None;
+			GanttStates states = 0;
 			singleTask = null;
 			multipleTasks = null;
 

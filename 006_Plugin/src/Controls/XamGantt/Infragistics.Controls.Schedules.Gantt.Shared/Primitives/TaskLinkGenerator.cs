@@ -7,8 +7,8 @@ using Infragistics.Controls.Primitives;
 using System.Windows;
 using System.Linq;
 using Infragistics.Collections;
-using Infragistics.Controls.Schedules.Events.Internal;
-using Infragistics.Dynamic;
+// using Infragistics.Controls.Schedules.Events.Internal; (no library holds this namespace; nothing the file uses lives there)
+// using Infragistics.Dynamic; (no library holds this namespace; nothing the file uses lives there)
 
 namespace Infragistics.Controls.Schedules.Primitives
 {

@@ -96,7 +96,7 @@ namespace Infragistics.Controls.Grids.Primitives
 				var itemsSource = new List<Tuple<object, string>>();
 				foreach (var displayString in EnumHelper<T>.DisplayStrings)
 				{
-					var enumValue = EnumHelper<T>.FromDisplayString(displayString);
+					object enumValue = EnumHelper<T>.FromDisplayString(displayString);
 					enumValue = ConvertFromEnum(enumValue);
 					if (filter == null || filter(enumValue))
 						itemsSource.Add(Tuple.Create(enumValue, displayString));

@@ -445,8 +445,8 @@ namespace Infragistics.Controls.Schedules
 		/// <seealso cref="XamGantt.ActiveColumn"/>
 		/// <seealso cref="XamGantt.ActiveRow"/>
 		/// <seealso cref="XamGantt.ActiveCellChanged"/>
-		public static readonly DependencyProperty ActiveCellProperty = DependencyProperty.Register ("ActiveCell",
-			typeof(GanttGridCell?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridCell?)null , OnActiveCellChanged));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ActiveCellProperty = DependencyProperty.Register ("ActiveCell",
+			// typeof(GanttGridCell?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridCell?)null , OnActiveCellChanged));
    
 
 		/// <summary>
@@ -508,8 +508,8 @@ namespace Infragistics.Controls.Schedules
 		/// <seealso cref="XamGantt.ActiveColumn"/>
 		/// <seealso cref="XamGantt.ActiveRow"/>
 		/// <seealso cref="XamGantt.ActiveCellChanged"/>
-		public static readonly DependencyProperty ActiveColumnProperty = DependencyProperty.Register ("ActiveColumn",
-			typeof(GanttGridColumn?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridColumn?)null , OnActiveColumnChanged));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ActiveColumnProperty = DependencyProperty.Register ("ActiveColumn",
+			// typeof(GanttGridColumn?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridColumn?)null , OnActiveColumnChanged));
 
 		/// <summary>
 		/// Retrieves the column that contains the currently active cell.
@@ -596,8 +596,8 @@ namespace Infragistics.Controls.Schedules
 		/// <seealso cref="XamGantt.ActiveColumn"/>
 		/// <seealso cref="XamGantt.ActiveRow"/>
 		/// <seealso cref="XamGantt.ActiveCellChanged"/>
-		public static readonly DependencyProperty ActiveRowProperty = DependencyProperty.Register ("ActiveRow",
-			typeof(GanttGridRow?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridRow?)null , OnActiveRowChanged));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ActiveRowProperty = DependencyProperty.Register ("ActiveRow",
+			// typeof(GanttGridRow?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridRow?)null , OnActiveRowChanged));
 
 		/// <summary>
 		/// Gets or sets the row that contains the currently active cell.
@@ -627,7 +627,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.AreSelectedTasksActive"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.AreSelectedTasksActive"/>
-		public static readonly DependencyProperty AreSelectedTasksActiveProperty = AreSelectedTasksActivePropertyKey.DependencyProperty;
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty AreSelectedTasksActiveProperty = AreSelectedTasksActivePropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Indicates whether the selected tasks are active.
@@ -659,7 +659,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.AreSelectedTasksManual"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.AreSelectedTasksManual"/>
-		public static readonly DependencyProperty AreSelectedTasksManualProperty = AreSelectedTasksManualPropertyKey.DependencyProperty;
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty AreSelectedTasksManualProperty = AreSelectedTasksManualPropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Indicates whether the selected tasks are manual.
@@ -719,7 +719,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.ContextMenuProvider"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.ContextMenuProvider"/>
-		public static readonly DependencyProperty ContextMenuProviderProperty = DependencyProperty.Register("ContextMenuProvider", typeof(GanttContextMenuProvider), typeof(XamGantt), new PropertyMetadata(null, new PropertyChangedCallback(OnContextMenuProviderChanged)));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ContextMenuProviderProperty = DependencyProperty.Register("ContextMenuProvider", typeof(GanttContextMenuProvider), typeof(XamGantt), new PropertyMetadata(null, new PropertyChangedCallback(OnContextMenuProviderChanged)));
 
 		/// <summary>
 		/// Gets or sets the <see cref="GanttContextMenuProvider"/> that programmatically provides content for context menus in the gantt.
@@ -753,7 +753,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.ContextMenuProviderResolved"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.ContextMenuProviderResolved"/>
-		public static readonly DependencyProperty ContextMenuProviderResolvedProperty = ContextMenuProviderResolvedPropertyKey.DependencyProperty;
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ContextMenuProviderResolvedProperty = ContextMenuProviderResolvedPropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Gets the resolved context menu provider to use content for context menus in the gantt.
@@ -805,7 +805,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.DefaultColumnSettings"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.DefaultColumnSettings"/>
-		public static readonly DependencyProperty DefaultColumnSettingsProperty = DependencyProperty.Register("DefaultColumnSettings", typeof(ProjectColumnSettings), typeof(XamGantt), new PropertyMetadata(null, new PropertyChangedCallback(OnDefaultColumnSettingsChanged)));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty DefaultColumnSettingsProperty = DependencyProperty.Register("DefaultColumnSettings", typeof(ProjectColumnSettings), typeof(XamGantt), new PropertyMetadata(null, new PropertyChangedCallback(OnDefaultColumnSettingsChanged)));
 
 		/// <summary>
 		/// Gets or sets the default column settings for the gantt.
@@ -833,7 +833,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.ExpansionIndicatorStyle"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.ExpansionIndicatorStyle"/>
-		public static readonly DependencyProperty ExpansionIndicatorStyleProperty = DependencyProperty.Register("ExpansionIndicatorStyle", typeof(Style), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata(null));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ExpansionIndicatorStyleProperty = DependencyProperty.Register("ExpansionIndicatorStyle", typeof(Style), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata(null));
 
 		/// <summary>
 		/// Gets or sets the style applied to the project row primitive's indicator.
@@ -861,7 +861,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.ManualValueTextBlockStyle"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.ManualValueTextBlockStyle"/>
-		public static readonly DependencyProperty ManualValueTextBlockStyleProperty = DependencyProperty.Register("ManualValueTextBlockStyle", typeof(Style), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata(null));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ManualValueTextBlockStyleProperty = DependencyProperty.Register("ManualValueTextBlockStyle", typeof(Style), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata(null));
 
 		/// <summary>
 		/// Gets or sets the style applied for manual values.
@@ -980,7 +980,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.Table"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.Table"/>
-		public static readonly DependencyProperty TableProperty = TablePropertyKey.DependencyProperty;	
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TableProperty = TablePropertyKey.DependencyProperty;	
 
 		/// <summary>
 		/// Gets the project table used by the gantt.
@@ -1006,7 +1006,7 @@ namespace Infragistics.Controls.Schedules
 		{
 			var instance = (XamGantt)d;
 
-			Infragistics.Controls.Schedules.Primitives.ProjectChart chartControl =
+			Infragistics.Controls.Schedules.Primitives.GanttTimescaleArea chartControl =
 				instance._chart;
 			if (chartControl != null)
 			{
@@ -1019,7 +1019,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TaskBarHeight"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TaskBarHeight"/>
-		public static readonly DependencyProperty TaskBarHeightProperty = DependencyProperty.Register("TaskBarHeight", typeof(double), typeof(XamGantt), new PropertyMetadata(16.0, new PropertyChangedCallback(OnTaskBarHeightChanged)));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TaskBarHeightProperty = DependencyProperty.Register("TaskBarHeight", typeof(double), typeof(XamGantt), new PropertyMetadata(16.0, new PropertyChangedCallback(OnTaskBarHeightChanged)));
 
 		/// <summary>
 		/// Gets or sets the height of the gantt chart task bars.
@@ -1046,7 +1046,7 @@ namespace Infragistics.Controls.Schedules
 		{
 			var instance = (XamGantt)d;
 
-			Infragistics.Controls.Schedules.Primitives.ProjectChart chartControl =
+			Infragistics.Controls.Schedules.Primitives.GanttTimescaleArea chartControl =
 				instance._chart;
 			if (chartControl != null)
 			{
@@ -1059,7 +1059,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TaskBarRoundingBehavior"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TaskBarRoundingBehavior"/>
-		public static readonly DependencyProperty TaskBarRoundingBehaviorProperty = DependencyProperty.Register("TaskBarRoundingBehavior", typeof(GanttTaskBarRoundingBehavior), typeof(XamGantt), new PropertyMetadata(GanttTaskBarRoundingBehavior.Normal, new PropertyChangedCallback(OnTaskBarRoundingBehaviorChanged)));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TaskBarRoundingBehaviorProperty = DependencyProperty.Register("TaskBarRoundingBehavior", typeof(GanttTaskBarRoundingBehavior), typeof(XamGantt), new PropertyMetadata(GanttTaskBarRoundingBehavior.Normal, new PropertyChangedCallback(OnTaskBarRoundingBehaviorChanged)));
 
 		/// <summary>
 		/// Gets or sets whether and how task bars are rounded to the time scale.
@@ -1086,7 +1086,7 @@ namespace Infragistics.Controls.Schedules
 		{
 			var instance = (XamGantt)d;
 
-			Infragistics.Controls.Schedules.Primitives.ProjectChart chartControl =
+			Infragistics.Controls.Schedules.Primitives.GanttTimescaleArea chartControl =
 				instance._chart;
 			if (chartControl != null)
 			{
@@ -1099,7 +1099,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TaskDependencyLineType"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TaskDependencyLineType"/>
-		public static readonly DependencyProperty TaskDependencyLineTypeProperty = DependencyProperty.Register("TaskDependencyLineType", typeof(ProjectTaskDependencyLineType), typeof(XamGantt), new PropertyMetadata(ProjectTaskDependencyLineType.RightAngle, new PropertyChangedCallback(OnTaskDependencyLineTypeChanged)));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TaskDependencyLineTypeProperty = DependencyProperty.Register("TaskDependencyLineType", typeof(ProjectTaskDependencyLineType), typeof(XamGantt), new PropertyMetadata(ProjectTaskDependencyLineType.RightAngle, new PropertyChangedCallback(OnTaskDependencyLineTypeChanged)));
 
 		/// <summary>
 		/// Gets or sets the shape of the task dependency line in the chart.
@@ -1131,7 +1131,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TaskModeResourceProvider"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TaskModeResourceProvider"/>
-		public static readonly DependencyProperty TaskModeResourceProviderProperty = DependencyProperty.Register("TaskModeResourceProvider", typeof(ProjectTaskModeResourceProvider), typeof(XamGantt), new PropertyMetadata(new ProjectTaskModeResourceProvider(), new PropertyChangedCallback(OnTaskModeResourceProviderChanged)));
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TaskModeResourceProviderProperty = DependencyProperty.Register("TaskModeResourceProvider", typeof(ProjectTaskModeResourceProvider), typeof(XamGantt), new PropertyMetadata(new ProjectTaskModeResourceProvider(), new PropertyChangedCallback(OnTaskModeResourceProviderChanged)));
 
 		/// <summary>
 		/// Gets or sets an object which can be used to customize the graphical appearance and labels used for manual task.
@@ -1164,7 +1164,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TimescaleResolved"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TimescaleResolved"/>
-		public static readonly DependencyProperty TimescaleResolvedProperty = TimescaleResolvedPropertyKey.DependencyProperty;
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TimescaleResolvedProperty = TimescaleResolvedPropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Gets the resolved chart timescale to use.
@@ -1222,7 +1222,7 @@ namespace Infragistics.Controls.Schedules
 			instance.QueueInvalidation(InternalFlags.ViewChanged | InternalFlags.TimescaleChanged);
 			instance.NotifyListenersHelper(e, true, false);
 
-			Infragistics.Controls.Schedules.Primitives.ProjectChart chartControl =
+			Infragistics.Controls.Schedules.Primitives.GanttTimescaleArea chartControl =
 				instance._chart;
 			if (chartControl != null)
 			{
@@ -1234,7 +1234,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.View"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.View"/>
-		public static readonly DependencyProperty ViewProperty = ViewPropertyKey.DependencyProperty;
+		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ViewProperty = ViewPropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Gets the resolved project view used by the gantt.

@@ -7,7 +7,7 @@ using Infragistics.Controls.Schedules;
 using Infragistics.Controls.Grids.Primitives;
 using Infragistics.Controls.Editors.Primitives;
 using System.Windows.Media.Animation;
-using Infragistics.Controls.Menus.Primitives;
+// using Infragistics.Controls.Menus.Primitives; (no library holds this namespace; nothing the file uses lives there)
 using Infragistics.Controls.Schedules.Primitives;
 
 

@@ -681,8 +681,8 @@ namespace Infragistics.Controls.Schedules
 						{
 							bool isProjectStart = GanttCommandId.ScrollToProjectStart == command;
 							ProjectDateProperty dateProperty = isProjectStart
-								? ProjectDateProperty.ScheduleStart
-								: ProjectDateProperty.ScheduleFinish;
+								? ProjectDateProperty.Start
+								: ProjectDateProperty.Finish;
 
 							this._timescaleManager.ScrollTo(project.GetLocal(dateProperty, this.TimeZoneInfoProviderResolved.LocalToken), isProjectStart);
 
@@ -697,15 +697,15 @@ namespace Infragistics.Controls.Schedules
 					{
 						bool isTaskStart = GanttCommandId.ScrollToTaskStart == command;
 						ProjectTaskDateProperty dateProperty = isTaskStart
-							? ProjectTaskDateProperty.ScheduleStart
-							: ProjectTaskDateProperty.ScheduleFinish;
+							? ProjectTaskDateProperty.ScheduledStart
+							: ProjectTaskDateProperty.ScheduledFinish;
 
 						this._timescaleManager.ScrollTo(singleTask.GetLocal(dateProperty, this.TimeZoneInfoProviderResolved.LocalToken), isTaskStart);
 
 						var collectionView = this.CollectionView;
 						if (collectionView != null)
 						{
-							collectionView.MoveCurrentTo(singleTask);
+							((ICollectionView)collectionView).MoveCurrentTo(singleTask);
 						}
 
 						retVal = true;

@@ -144,7 +144,7 @@ namespace Infragistics.Controls.Schedules
 			if (!task.HasPredecessorsOrSuccessors || task.Predecessors.Count <= 0)
 				return null;
 
-			return _listParser.ConstructList<string>(from pred in task.Predecessors 
+			return _listParser.ConstructList(from pred in task.Predecessors 
 													 select this.ToString(pred), true);
 		}
 		#endregion //ConstructPredecessorsText	
@@ -155,7 +155,7 @@ namespace Infragistics.Controls.Schedules
 			if (!task.HasResources)
 				return null;
 
-			return _listParser.ConstructList<string>(from res in task.Resources
+			return _listParser.ConstructList(from res in task.Resources
 													 select this.ToString(res), true);
 		}
 		#endregion //ConstructResourcesText	
@@ -421,8 +421,8 @@ namespace Infragistics.Controls.Schedules
 				{							
 					string predecessor = predecessors[i];
 
-					var dep = ProjectTaskDependency.Parse(predecessor, task, fromIds: true, culture: this._culture, 
-						findTask: id => this._taskIndex.GetAnyMatchingItem(id));
+					var dep = ProjectTaskDependency.Parse(predecessor, task, true, this._culture, 
+						idToTaskRetriever: id => this._taskIndex.GetAnyMatchingItem(id));
 
 					if (null != dep)
 						task.Predecessors.Add(dep);
@@ -509,7 +509,7 @@ namespace Infragistics.Controls.Schedules
 		{
 			StringBuilder sb = new StringBuilder();
 
-			predecessor.ToString(fromIds: true, sb: sb, culture: this._culture, findTask: GetDataItemId);
+			predecessor.ToString(true, sb, this._culture, idProvider: GetDataItemId);
 
 			return sb.ToString();
 		}

@@ -51,8 +51,13 @@ namespace Zalvovex.Renrerix.Core
         {
             if (!deserializing && (state != PersistenceStateEnum.Modified || persistenceState == PersistenceStateEnum.Unchanged))
                 PersistenceState = state;
+            if (!deserializing && persistenceState == PersistenceStateEnum.New)
+                IsNewEdited = true;
             OnPropertyChanged(propertyName);
         }
+
+        /// <summary>Un objeto nuevo al que se le ha cambiado alguna propiedad (la fila de alta del grid solo se añade así).</summary>
+        public bool IsNewEdited { get; set; }
 
         public void setUnchanged()
         {

@@ -240,7 +240,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                         if ( calculator == null )
                         {
                             DateRecurrence recurrence = exception.Recurrence ?? EmptyRecurrenceInstance;
-                            var recurrenceInfo = new RecurrenceInfo( recurrence, date, TimeSpan.Zero, _token, this );
+                            var recurrenceInfo = new RecurrenceInfo( recurrence, exception.DateRange.Start, TimeSpan.Zero, _token, this );
                             calculator = ( ( RecurrenceCalculatorFactoryBase )_recurrenceFactory ).GetCalculator( recurrenceInfo );
                         }
 

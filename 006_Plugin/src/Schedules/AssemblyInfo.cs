@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// the tests reach the scheduling and calendar helpers, which are internal
+[assembly: InternalsVisibleTo("BrickControl.Tests")]
