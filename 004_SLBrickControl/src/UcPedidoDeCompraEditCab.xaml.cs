@@ -376,7 +376,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 {
                     BitmapImage bitmapImage = new BitmapImage();
                     MemoryStream stream = new MemoryStream(pedidoDeCompra.ImagenPorDefecto);
-                    bitmapImage.SetSource(stream);
+                    bitmapImage.BeginInit(); bitmapImage.StreamSource = stream; bitmapImage.EndInit();
                     ImagenPorDefecto.Source = bitmapImage;
                 }
                 catch 

@@ -20,10 +20,10 @@ namespace Infragistics.Controls.Grids
 			get { return this.FirstOrDefault(c => c.Key == key); }
 		}
 
-		/// <summary>The data columns (not child layouts), in order.</summary>
-		public ReadOnlyCollection<Column> DataColumns
+		/// <summary>The data columns (not child layouts), in order; a column can be found by its key.</summary>
+		public ReadOnlyKeyedColumnBaseCollection<Column> DataColumns
 		{
-			get { return new ReadOnlyCollection<Column>(this.OfType<Column>().ToList()); }
+			get { return new ReadOnlyKeyedColumnBaseCollection<Column>(this.OfType<Column>().ToList()); }
 		}
 
 		protected override void InsertItem(int index, ColumnBase item)

@@ -10,6 +10,7 @@ namespace Infragistics.Controls.Grids
 		private XamGrid _grid;
 		private string _targetTypeName;
 		private bool _autoGenerateColumns = true;
+		private SummaryRowSettings _summaryRowSettings;
 
 		public ColumnLayout()
 		{
@@ -38,6 +39,12 @@ namespace Infragistics.Controls.Grids
 		{
 			get { return _targetTypeName; }
 			set { _targetTypeName = value; this.OnPropertyChanged("TargetTypeName"); }
+		}
+
+		/// <summary>The summary row of the rows shown with this layout.</summary>
+		public SummaryRowSettings SummaryRowSettings
+		{
+			get { return _summaryRowSettings ?? (_summaryRowSettings = new SummaryRowSettings()); }
 		}
 
 		public bool AutoGenerateColumns

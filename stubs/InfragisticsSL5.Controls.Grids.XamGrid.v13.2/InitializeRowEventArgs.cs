@@ -4,10 +4,8 @@ using System;
 namespace Infragistics.Controls.Grids
 {
 	/// <summary>A row was made for a data item (or made again: <see cref="ReInitialize"/>).</summary>
-	public class InitializeRowEventArgs : EventArgs
+	public class InitializeRowEventArgs : RowEventArgs
 	{
-		public Row Row { get; set; }
-
 		public bool ReInitialize { get; set; }
 	}
 }

@@ -3,9 +3,11 @@
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows.Controls;
+using System.Windows.Markup;
 
 namespace Infragistics.Controls.Layouts
 {
+    [ContentProperty("Panes")]
     public class DocumentContentHost : ContentControl
     {
         private readonly ObservableCollection<TabGroupPane> panes = new ObservableCollection<TabGroupPane>();

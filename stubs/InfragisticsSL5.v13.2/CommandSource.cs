@@ -8,8 +8,11 @@ namespace Infragistics.Controls
 	/// Connects a command to the element that triggers it: it resolves the command and the parameter
 	/// (asking the command target when no parameter is set) and executes it.
 	/// </summary>
-	public class CommandSource : DependencyObject
+	public class CommandSource : Freezable
 	{
+		// a Freezable, so that bindings on its properties resolve against the element that holds it
+		protected override Freezable CreateInstanceCore() { return new CommandSource(); }
+
 		public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command",
 			typeof(ICommand), typeof(CommandSource), new PropertyMetadata(null));
 

@@ -8,7 +8,6 @@ using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Util;
-using Utility = Zalvovex.BrickControl.Util;
 using FirstFloor.Documents;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.BrickControl.Silverlight.Exceptions;

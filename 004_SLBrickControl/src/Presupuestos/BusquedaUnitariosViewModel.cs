@@ -156,7 +156,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                 }
                 else
                 {
-                    if (_modo == ModoPantalla.Maestros)
+                    if (_modo == ModoPantalla.MaestroPrecios)
                         BrickControlService.Begin("CountUnitarioPreciosByFilter", CountUnitarioPreciosByFilterCallback, null,
                                                     _moneda, Filtro);
                     else
@@ -307,7 +307,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
                         this.GrdMgr.TotalCount = Convert.ToInt32(clientEventArgs.ReturnValue);
-                        if (_modo == ModoPantalla.Maestros)
+                        if (_modo == ModoPantalla.MaestroPrecios)
                             BrickControlService.Begin("ReadUnitarioPreciosByFilterAndPagination", ReadUnitarioPreciosByFilterAndPaginationCallback, null
                             , _moneda, Filtro, this.GrdMgr.BeginCount, this.GrdMgr.EndCount);
                         else

@@ -4,6 +4,9 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
     {
         None = 0,
         Top = 1,
-        Botton = 2
+        Up = Top,
+        Botton = 2,
+        Bottom = Botton,
+        TopAndBottom = 3
     }
 }

@@ -148,7 +148,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             {
                vm.CRMActividadInicial = new CRMActividad()
                {
-                  Asignada = ((Zalvovex.Renrerix.Core.Seguridad.Usuario) Auxiliares.UserInfo.CurrentUser).Codigo,
+                  Asignada = ((Zalvovex.Renrerix.Core.Seguridad.Usuario) BrickControl.Auxiliares.UserInfo.CurrentUser).Codigo,
                };
 
                switch(vm.CRMTipoEntidad)
@@ -187,8 +187,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                   ucCRMActividadesEditEventoGeneral.loadParticipantes(null);
 
                ucCRMActividadesEditNotas.loadEmptyGrid();
-               ucActividadTareaImagenesAdjuntas.ResetGrid((object)null);
-               ucActividadTareaDocumentosAdjuntos.ResetGrid((object)null);
+               ucActividadTareaImagenesAdjuntas.ResetGrid(null);
+               ucActividadTareaDocumentosAdjuntos.ResetGrid(null);
             }
 
             crearMenuContextualNuevaActividad();

@@ -1,6 +1,7 @@
 #region
 
 using System;
+using System.Windows;
 
 using Infragistics.Controls.Grids;
 

@@ -315,19 +315,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
                 case "menuNivel":
                     var ajusteNivelAvanceDeObraNivel = new UcAjusteNivelAvanceDeObra();
                     ajusteNivelAvanceDeObraNivel.EndAjusteTotal += ajusteTotales_EndAjusteNivel;
-                    ajusteNivelAvanceDeObraNivel.load(vm.DatosLocales.NodoPadre, vm.ResultadoAbrirAvanceDeObra, TipoAjuste.nivel);
+                    ajusteNivelAvanceDeObraNivel.load(vm.DatosLocales.NodoPadre, vm.ResultadoAbrirAvanceDeObra, TipoAjuste.NivelActual);
                     new ZalvovexChildWindow(Translator.Translate("Ajustar sólo en el nivel actual"), ajusteNivelAvanceDeObraNivel).Show();
                     break;
                 case "menuNivelInferior":
                     var ajusteNivelAvanceDeObra = new UcAjusteNivelAvanceDeObra();
                     ajusteNivelAvanceDeObra.EndAjusteTotal += ajusteTotales_EndAjusteNivel;
-                    ajusteNivelAvanceDeObra.load(vm.DatosLocales.NodoPadre, vm.ResultadoAbrirAvanceDeObra, TipoAjuste.nivelInferior);
+                    ajusteNivelAvanceDeObra.load(vm.DatosLocales.NodoPadre, vm.ResultadoAbrirAvanceDeObra, TipoAjuste.NivelActualInferior);
                     new ZalvovexChildWindow(Translator.Translate("Ajustar en este nivel y en los inferiores"), ajusteNivelAvanceDeObra).Show();
                     break;
                 case "menuTodo":
                     var ajusteNivelAvanceDeObraTodos = new UcAjusteNivelAvanceDeObra();
                     ajusteNivelAvanceDeObraTodos.EndAjusteTotal += ajusteTotales_EndAjusteNivel;
-                    ajusteNivelAvanceDeObraTodos.load(vm.DatosLocales.NodoRaiz, vm.ResultadoAbrirAvanceDeObra, TipoAjuste.todos);
+                    ajusteNivelAvanceDeObraTodos.load(vm.DatosLocales.NodoRaiz, vm.ResultadoAbrirAvanceDeObra, TipoAjuste.Todo);
                     new ZalvovexChildWindow(Translator.Translate("Ajustar en todo el avance de proyecto"), ajusteNivelAvanceDeObraTodos).Show();
                     break;
             }

@@ -24,7 +24,6 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Utils;
-using Zalvovex.BrickControl.Silverlight.UserControls.Busquedas;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 {
@@ -357,19 +356,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 				case "menuNivel":
 					UcAjusteNivelCertificacion ucAjusteNivelCertificacion1 = new UcAjusteNivelCertificacion();
 					ucAjusteNivelCertificacion1.EndAjusteTotal += ajusteTotales_EndAjusteNivel;
-					ucAjusteNivelCertificacion1.load(vm.DatosLocales.NodoPadre, vm.ResultadoAbrirCertificacion, TipoAjuste.NIVEL);
+					ucAjusteNivelCertificacion1.load(vm.DatosLocales.NodoPadre, vm.ResultadoAbrirCertificacion, TipoAjuste.NivelActual);
 					new ZalvovexChildWindow(Utility.Translator.Translate("Ajustar sólo en el nivel actual"), ucAjusteNivelCertificacion1).Show();
 					break;
 				case "menuNivelInferior":
 					UcAjusteNivelCertificacion ucAjusteNivelCertificacion2 = new UcAjusteNivelCertificacion();
 					ucAjusteNivelCertificacion2.EndAjusteTotal += ajusteTotales_EndAjusteNivel;
-					ucAjusteNivelCertificacion2.load(vm.DatosLocales.NodoPadre, vm.ResultadoAbrirCertificacion, TipoAjuste.INFERIOR);
+					ucAjusteNivelCertificacion2.load(vm.DatosLocales.NodoPadre, vm.ResultadoAbrirCertificacion, TipoAjuste.NivelActualInferior);
 					new ZalvovexChildWindow(Utility.Translator.Translate("Ajustar en este nivel y en los inferiores"), ucAjusteNivelCertificacion2).Show();
 					break;
 				case "menuTodo":
 					UcAjusteNivelCertificacion ucAjusteNivelCertificacion3 = new UcAjusteNivelCertificacion();
 					ucAjusteNivelCertificacion3.EndAjusteTotal += ajusteTotales_EndAjusteNivel;
-					ucAjusteNivelCertificacion3.load(vm.DatosLocales.NodoRaiz, vm.ResultadoAbrirCertificacion, TipoAjuste.TOTAL);
+					ucAjusteNivelCertificacion3.load(vm.DatosLocales.NodoRaiz, vm.ResultadoAbrirCertificacion, TipoAjuste.Todo);
 					new ZalvovexChildWindow(Utility.Translator.Translate("Ajustar en toda la certificación"), ucAjusteNivelCertificacion3).Show();
 					break;
 			}
@@ -487,10 +486,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 
 				switch (nmc.ElementoPresupuesto.TipoNodo)
 				{
-					case TipoNodoPres.CAPITULO:
+					case TipoNodoPres.Capitulo:
 						e.Row.CellStyle = Application.Current.Resources["CellStyleCapitulo"] as Style;
 						break;
-					case TipoNodoPres.DESCOMPUESTO:
+					case TipoNodoPres.Descompuesto:
 						if ((nmc.ElementoPresupuesto.Elemento as Descompuesto).Tipo == "1")
 						{
 							e.Row.CellStyle = Application.Current.Resources["CellStyleUnidadObra"] as Style;
@@ -538,7 +537,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 			{
 				switch (nodoMedicionCertificacion.ElementoPresupuesto.TipoNodo)
 				{
-					case TipoNodoPres.CAPITULO:
+					case TipoNodoPres.Capitulo:
 						switch (e.Cell.Column.Key)
 						{
 							case "Codigo":
@@ -556,7 +555,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 								break;
 						}
 						break;
-					case TipoNodoPres.DESCOMPUESTO:
+					case TipoNodoPres.Descompuesto:
 						if (nodoMedicionCertificacion.PersistenceState != PersistenceStateEnum.New)
 						{
 							switch (e.Cell.Column.Key)
@@ -776,7 +775,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 
 		public void EditDescripcionLarga(NodoMedicionCertificacion nodo)
 		{
-			if (nodo != null && nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.DESCOMPUESTO)
+			if (nodo != null && nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto)
 			{
 				Descompuesto d = (Descompuesto)nodo.ElementoPresupuesto.Elemento;
 				PanelDescripcionLarga.Header = Utility.Translator.Translate("Descripción Larga") + ": [" + d.Codigo + "]" + d.Descripcion;
@@ -791,7 +790,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 
 		public void EditLineasDeMedicion(NodoMedicionCertificacion nodo)
 		{
-			if (nodo != null && nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.DESCOMPUESTO && (nodo.ElementoPresupuesto.Elemento as Descompuesto).Tipo == "1")
+			if (nodo != null && nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto && (nodo.ElementoPresupuesto.Elemento as Descompuesto).Tipo == "1")
 			{
 				PanelLineasDeMedicion.Header = Utility.Translator.Translate("Medición Certificación") + ": [" + nodo.ElementoMedicionCertificacion.Descompuesto + "] " + nodo.ElementoMedicionCertificacion.Descripcion;
 				UcLineasDeCertificacion.setNodoMedicionCertificacion(nodo,vm.DatosLocales.DigitosCantidad);
@@ -821,7 +820,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 		
 		public void EditLineasDeMedicionProduccion(NodoMedicionCertificacion nodo)
 		{
-			if (nodo != null && nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.DESCOMPUESTO && (nodo.ElementoPresupuesto.Elemento as Descompuesto).Tipo == "1")
+			if (nodo != null && nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto && (nodo.ElementoPresupuesto.Elemento as Descompuesto).Tipo == "1")
 			{
 				PanelLineasDeProduccion.Header = Utility.Translator.Translate("Medición Avance") + ": [" + nodo.ElementoMedicionCertificacion.Descompuesto + "] " + nodo.ElementoMedicionCertificacion.Descripcion;
 				DateTime fecha = DateUtil.MinValue;
@@ -839,7 +838,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 
 		public void EditLineasDeMedicionProyecto(NodoMedicionCertificacion nodo)
 		{
-			if (nodo != null && nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.DESCOMPUESTO && (nodo.ElementoPresupuesto.Elemento as Descompuesto).Tipo == "1")
+			if (nodo != null && nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto && (nodo.ElementoPresupuesto.Elemento as Descompuesto).Tipo == "1")
 			{
 				PanelLineasDeProyecto.Header = Utility.Translator.Translate("Medición Proyecto") + ": [" + nodo.ElementoMedicionCertificacion.Descompuesto + "] " + nodo.ElementoMedicionCertificacion.Descripcion;
 				UcLineasDeProyecto.setNodoMedicionProyecto(nodo, vm.DatosLocales.DigitosCantidad, false);

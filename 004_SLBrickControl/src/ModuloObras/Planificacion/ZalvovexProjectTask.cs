@@ -1,6 +1,4 @@
-// Written for issue 6 (006 XamGantt): the task of the planning screens. It compiles once 004 references XamGantt with the
-// planning screens (issue 12): with that reference, add XAMGANTT to the DefineConstants of SlBrickControl.csproj.
-#if XAMGANTT
+// Written for issue 6 (006 XamGantt): the task of the planning screens (issue 12).
 using System;
 using Infragistics.Controls.Schedules;
 
@@ -69,4 +67,4 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 		}
 	}
 }
-#endif
+

@@ -12,6 +12,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
 		DetalleCostoRealPeriodo,
 		DetalleCostoRealOrigen,
 		DetalleDesviacionPeriodo,
-		DetalleDesviacionOrigen
+		DetalleDesviacionOrigen,
+		DetalleMensual
 	}
 }

@@ -106,7 +106,7 @@ namespace SlBrickControl.UserControls
             }
         }
 
-        private ActionOnReturnReport action = ActionOnReturnReport.InformDocumentSource;
+        private ActionOnReturnReport action = ActionOnReturnReport.DisplayContent;
 
         private PlantillaWordReportDTO reportDTO;
         public PlantillaWordReportDTO PlantillaWordReport
@@ -219,7 +219,7 @@ namespace SlBrickControl.UserControls
                 if (fs != null)
                 {
                     this.fileStream = fs;
-                    action = ActionOnReturnReport.SaveDocument;
+                    action = ActionOnReturnReport.SaveFile;
                 }
                 BrickControlService.Begin("EjecutarPlantillaPresupuestoConPrecios",
                     EjecutarPlantillaPresupuestoConPreciosCallBack,
@@ -242,7 +242,7 @@ namespace SlBrickControl.UserControls
             IsBusy = true;
             try
             {
-                action = ActionOnReturnReport.InformDocumentSource;
+                action = ActionOnReturnReport.DisplayContent;
                 BrickControlService.Begin("EjecutarPlantillaPresupuestoConPrecios",
                     EjecutarPlantillaPresupuestoConPreciosCallBack,
                     null,
@@ -269,7 +269,7 @@ namespace SlBrickControl.UserControls
                                                         {
                                                             PlantillaWordReport = (PlantillaWordReportDTO)clientEventArgs.ReturnValue;
                                                             if (PlantillaWordReport.ActionOnReturn ==
-                                                                ActionOnReturnReport.InformDocumentSource && 
+                                                                ActionOnReturnReport.DisplayContent && 
                                                                 PlantillaWordReport.DocumentFormat == ConvertFileFormat.XPS)
                                                             {
                                                                 DefaultZipPackageReader packageReader = new DefaultZipPackageReader(new MemoryStream(PlantillaWordReport.ReportArray));
@@ -281,7 +281,7 @@ namespace SlBrickControl.UserControls
 
                                                             }
                                                             else if(PlantillaWordReport.ActionOnReturn ==
-                                                                ActionOnReturnReport.SaveDocument)
+                                                                ActionOnReturnReport.SaveFile)
                                                             {
                                                                 SaveDocument(fileStream);
                                                             }
@@ -352,7 +352,7 @@ namespace SlBrickControl.UserControls
         void DataProvider_Loaded(object sender, EventArgs e)
         {
             BookDataProviderReady = true;
-            EjecutarPlantillaPresupuestoConPrecios(ConvertFileFormat.PDF,ActionOnReturnReport.SendToServerBackground,null,false);
+            EjecutarPlantillaPresupuestoConPrecios(ConvertFileFormat.PDF,ActionOnReturnReport.None,null,false);
         }
 
         void xpsClient_LoadXpsDocumentCompleted(object sender, LoadXpsDocumentCompletedEventArgs e)

@@ -230,7 +230,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 				}
 				else
 				{
-					if (_modo == ModoPantalla.Maestros)
+					if (_modo == ModoPantalla.MaestroPrecios)
 					{
 						BrickControlService.Begin("CountDescompuestoPreciosByFilter", CountDescompuestoPreciosByFilterCallback, null,
 						_bdprecios, _moneda, Filtro );
@@ -307,7 +307,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 					else
 					{
 						GrdMgr.TotalCount = Convert.ToInt32(clientEventArgs.ReturnValue);
-						if (_modo == ModoPantalla.Maestros)
+						if (_modo == ModoPantalla.MaestroPrecios)
 						{
 							BrickControlService.Begin("ReadDescompuestoPreciosByFilterAndPagination", ReadDescompuestoPreciosByFilterAndPaginationCallback,
 							null, _bdprecios, _moneda, Filtro, GrdMgr.BeginCount, GrdMgr.EndCount);

@@ -44,7 +44,7 @@ namespace Zalvovex.BrickControl.Silverlight.ControlesPersonalizados
         {
             if (e.Key == System.Windows.Input.Key.Tab)
             {
-                var focused = System.Windows.Input.FocusManager.GetFocusedElement();
+                var focused = System.Windows.Input.Keyboard.FocusedElement;
                 if (focused != null && focused is TextBox)
                 {
                     ((TextBox)focused).SelectAll();
@@ -89,7 +89,7 @@ namespace Zalvovex.BrickControl.Silverlight.ControlesPersonalizados
 
         private static void control_GotFocus(object sender, System.Windows.RoutedEventArgs e)
         {
-            var focused = System.Windows.Input.FocusManager.GetFocusedElement();
+            var focused = System.Windows.Input.Keyboard.FocusedElement;
 
             if (focused != null && focused is TextBox)
             {

@@ -421,7 +421,7 @@ namespace SlBrickControl.UserControls
 
                 if (breakCarriageReturns)
                 {
-                    objVM.EjecutarPlantillaPresupuestoConPrecios(fileFormat, ActionOnReturnReport.ShowOnSaveFile, fileStream, true);
+                    objVM.EjecutarPlantillaPresupuestoConPrecios(fileFormat, ActionOnReturnReport.SaveFile, fileStream, true);
                 }
                 else
                 {

@@ -10,6 +10,7 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo;
 using Zalvovex.Renrerix.Core;
+using Zalvovex.BrickControl.Util.Constantes;
 using Telerik.Windows.Controls;
 
 #endregion Usings

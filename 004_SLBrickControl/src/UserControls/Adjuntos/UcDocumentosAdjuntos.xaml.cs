@@ -257,11 +257,11 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
             {
                 Zalvovex.Renrerix.Core.Comunes.PlantillaWord obj = e.Cell.Row.Data as Zalvovex.Renrerix.Core.Comunes.PlantillaWord;
                 UcVisorCamposPlantilla ctrVisor = new UcVisorCamposPlantilla();
-                ctrVisor.Tipo = ((Zalvovex.Renrerix.Core.Comunes.TipoPlantilla)obj.Tipo);
+                ctrVisor.Tipo = obj.Tipo;
                 
                 //granularidad segun cliente.
                 Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantillas.CamposPlantillasDeDocumentos mcPlantillasDeDocumentos = new Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantillas.CamposPlantillasDeDocumentos();
-                ctrVisor.Datos = mcPlantillasDeDocumentos.VerCamposDeLaPlantilla((Zalvovex.Renrerix.Core.Comunes.TipoPlantilla)obj.Tipo);
+                ctrVisor.Datos = mcPlantillasDeDocumentos.VerCamposDeLaPlantilla(obj.Tipo);
 
                 ChildWindow cw = new BrickControl.Silverlight.ControlesPersonalizados.ZalvovexChildWindow(Utility.Translator.Translate("Tipo de Plantilla") + ": " + Utility.Translator.Translate(TipoDescripcion) + " > " + obj.TipoDescripcion, ctrVisor);
                 cw.Show();

@@ -110,6 +110,10 @@ namespace WCFBrickControlServices
         BusinessReadResult<ImpuestoFactura> EndCalcularImpuestosFacturaRecepcion(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginCambiarTarea(NodoPresupuesto nodo, BusinessObject nuevaTarea, AsyncCallback callback, object asyncState);
+        bool EndCambiarTarea(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginCheckVATNumber(string country, string vatNumber, AsyncCallback callback, object asyncState);
         bool EndCheckVATNumber(IAsyncResult result);
 
@@ -124,6 +128,10 @@ namespace WCFBrickControlServices
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginCopiarNodosPresupuesto(NodoPresupuesto nodoPadre, List<NodoPresupuesto> nodos, int digitosCantidad, int digitosPCosto, int digitosPVenta, string newCodigo, bool lineasMedicion, AsyncCallback callback, object asyncState);
         ResultadoCopia EndCopiarNodosPresupuesto(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginCopiarNodosPresupuestoSinDescomposicion(NodoPresupuesto nodoPadre, List<NodoPresupuesto> nodos, int digitosCantidad, int digitosPCosto, int digitosPVenta, bool conPrecios, bool lineasMedicion, AsyncCallback callback, object asyncState);
+        ResultadoCopia EndCopiarNodosPresupuestoSinDescomposicion(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginCopiarVersionPlanning(PlanningVersiones parVersion, AsyncCallback callback, object asyncState);
@@ -812,6 +820,14 @@ namespace WCFBrickControlServices
         string EndExportarMaestroPreciosBC3(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginExportarPresupuestoBC3(string obra, string presupuesto, AsyncCallback callback, object asyncState);
+        string EndExportarPresupuestoBC3(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginExportarPresupuestoDatatableExcel(string obra, string presupuesto, AsyncCallback callback, object asyncState);
+        string EndExportarPresupuestoDatatableExcel(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginGenerarCertificacionDeProyectoPorAcumulacion(string codProyecto, string presupuestoCertificacion, int numCert, DateTime fechaCertificacionProyecto, string presupuestoCosto, DateTime fechaAvanceProyecto, bool arg6, bool arg7, AsyncCallback callback, object asyncState);
         List<string> EndGenerarCertificacionDeProyectoPorAcumulacion(IAsyncResult result);
 
@@ -940,8 +956,24 @@ namespace WCFBrickControlServices
         EstadoImportarExcel EndImportarExcelBBDDPrecios(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginImportarExcelPresupuesto(string path, string obra, string presupuesto, string usuario, int digitosCantidad, int digitosImporte, bool isCosto, AsyncCallback callback, object asyncState);
+        EstadoImportarExcel EndImportarExcelPresupuesto(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginImportarMaestroPreciosBC3(string path, string idBaseDatos, string codigo, string arg3, AsyncCallback callback, object asyncState);
         EstadoImportarBC3 EndImportarMaestroPreciosBC3(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginImportarPresupuestoBC3(string path, string obra, string presupuesto, string capitulo, string usuario, int digitosCantidad, int digitosImporte, bool isCosto, bool isBC3New, bool mantenerDescompuestos, AsyncCallback callback, object asyncState);
+        EstadoImportarBC3 EndImportarPresupuestoBC3(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginImportarPresupuestoBC3Texto(string texto, string obra, string presupuesto, string capitulo, string usuario, int digitosCantidad, int digitosImporte, bool isCosto, bool isBC3New, bool mantenerDescompuestos, AsyncCallback callback, object asyncState);
+        EstadoImportarBC3 EndImportarPresupuestoBC3Texto(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginImportarPresupuestoDatatableExcel(string path, string obra, string presupuesto, string usuario, int digitosCantidad, int digitosImporte, bool isCosto, AsyncCallback callback, object asyncState);
+        EstadoImportarExcel EndImportarPresupuestoDatatableExcel(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginImprimirCompraBC(string userName, string arg1, string empresa, string tipoDocumento, int proveedor, string factura, DateTime fechaFactura, PlantillaWord plantilla, CulturaInfo infoCultura, AsyncCallback callback, object asyncState);
@@ -2560,6 +2592,10 @@ namespace WCFBrickControlServices
         BusinessContainer<WebSuscripciones> EndReadWebSuscripcionesByRegId(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginRecalcularTotalesPresupuesto(string obra, string presupuesto, AsyncCallback callback, object asyncState);
+        void EndRecalcularTotalesPresupuesto(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginRecargarRecepcionesMateriales(BusinessContainer<FacturaDeRecepcionLin> containerFacturaDeRecepcionLin, AsyncCallback callback, object asyncState);
         BusinessReadResult<FacturaDeRecepcionLin> EndRecargarRecepcionesMateriales(IAsyncResult result);
 
@@ -2614,6 +2650,10 @@ namespace WCFBrickControlServices
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginSendLoginPassword(string pass, string twoLetterISOLanguageName, AsyncCallback callback, object asyncState);
         string EndSendLoginPassword(IAsyncResult result);
+
+        [OperationContract(AsyncPattern = true)]
+        IAsyncResult BeginSePuedeCambiarTarea(NodoPresupuesto nodo, AsyncCallback callback, object asyncState);
+        bool EndSePuedeCambiarTarea(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginSincronizarMedicionCertificacionConPresupuesto(string obra, string presupuesto, int certificacion, DateTime medicionCertificacionFecha, AsyncCallback callback, object asyncState);

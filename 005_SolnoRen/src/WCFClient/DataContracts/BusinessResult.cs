@@ -49,7 +49,7 @@ namespace Zalvovex.Renrerix.Utils
         {
             List<string> messages = new List<string>(Errors);
             foreach (BusinessError error in BusinessErrors)
-                foreach (BusinessErrorField field in error.Fields)
+                foreach (FieldErrorPair field in error.Fields)
                     messages.Add(field.Error);
             return string.Join(Environment.NewLine, messages);
         }
@@ -76,15 +76,15 @@ namespace Zalvovex.Renrerix.Utils
     {
         public BusinessError()
         {
-            Fields = new List<BusinessErrorField>();
+            Fields = new List<FieldErrorPair>();
         }
 
         [DataMember]
-        public List<BusinessErrorField> Fields { get; set; }
+        public List<FieldErrorPair> Fields { get; set; }
     }
 
     [DataContract(Namespace = "Core")]
-    public class BusinessErrorField
+    public class FieldErrorPair
     {
         [DataMember]
         public string Name { get; set; }

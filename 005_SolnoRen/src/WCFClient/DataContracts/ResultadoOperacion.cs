@@ -16,7 +16,8 @@ namespace Zalvovex.Renrerix.Utils
             FALTA_FORMAPAGO,
             IMPORTE_CERO,
             NO_EXISTE_TIPO_CAMBIO,
-            ERROR_GENERACION_FACTURACION
+            ERROR_GENERACION_FACTURACION,
+            PREVIA_VERIFICADA
         }
 
         public ResultadoOperacion()

@@ -36,32 +36,5 @@ namespace Zalvovex.Renrerix.Core.WebBrickPoints
             WebBPointsPrecios = aux.WebBPointsPrecios;
         }
     }
-
-    /// <summary>
-    /// Precio de una tarjeta de BrickPoints en una moneda desde una fecha.
-    /// </summary>
-    [DataContract]
-    public class WebBPointsPrecios : BusinessObject
-    {
-        [DataMember]
-        public string Codigo { get; set; }
-
-        [DataMember]
-        public string Moneda { get; set; }
-
-        [DataMember]
-        public DateTime FechaDesde { get; set; }
-
-        [DataMember]
-        public decimal Precio { get; set; }
-
-        public override void Copy(BusinessObject objBO)
-        {
-            WebBPointsPrecios aux = (WebBPointsPrecios)objBO;
-            Codigo = aux.Codigo;
-            Moneda = aux.Moneda;
-            FechaDesde = aux.FechaDesde;
-            Precio = aux.Precio;
-        }
-    }
+    // (its prices, WebBPointsPrecios, are the first commit's class in 007)
 }

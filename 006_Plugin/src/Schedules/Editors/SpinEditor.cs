@@ -36,6 +36,7 @@ namespace Infragistics.Controls.Editors.Primitives
 
 		protected SpinEditor()
 		{
+			this.DefaultStyleKey = this.GetType();
 			this.Focusable = true;
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Infragistics.Controls.Schedules
 {
@@ -71,6 +72,33 @@ namespace Infragistics.Controls.Schedules
 					this.OnPropertyChanged("LocalToken");
 				}
 			}
+		}
+
+		/// <summary>
+		/// Returns the tokens of the time zones the machine knows (the local one is <see cref="LocalToken"/>).
+		/// </summary>
+		public IEnumerable<TimeZoneToken> TimeZoneTokens
+		{
+			get
+			{
+				foreach (TimeZoneInfo zone in TimeZoneInfo.GetSystemTimeZones())
+					yield return _localToken != null && zone.Id == _localToken.Id ? _localToken : new TimeZoneToken(zone, this);
+			}
+		}
+
+		/// <summary>
+		/// Returns the offset from UTC of a token's time zone at a date (a local or UTC date is that instant; an
+		/// unspecified one is a time of the token's zone).
+		/// </summary>
+		public TimeSpan GetUtcOffset(TimeZoneToken token, DateTime date)
+		{
+			CoreUtilities.ValidateNotNull(token, "token");
+
+			if (date.Kind == DateTimeKind.Unspecified)
+				return date - token.ConvertToUtc(date);
+
+			DateTime utc = date.ToUniversalTime();
+			return token.ConvertFromUtc(utc) - utc;
 		}
 
 		/// <summary>

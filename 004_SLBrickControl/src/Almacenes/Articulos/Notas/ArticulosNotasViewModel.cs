@@ -2,7 +2,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
 {
     using Zalvovex.BrickControl.Presentation;
     using Zalvovex.BrickControl.Presentation.GridManager;
-    using Zalvovex.BrickControl.Silverlight.Auxiliares;
+    using Zalvovex.BrickControl.Auxiliares;
     using Zalvovex.BrickControl.ViewModel;
     using Zalvovex.Renrerix.Core;
     using Zalvovex.Renrerix.Core.Almacenes;

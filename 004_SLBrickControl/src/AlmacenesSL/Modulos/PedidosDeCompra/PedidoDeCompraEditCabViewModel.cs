@@ -18,6 +18,7 @@ using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.WCFClientCommons;
 
+using IDataErrorInfo = System.ComponentModel.IDataErrorInfo;
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 {
     public class PedidoDeCompraEditCabViewModel : ViewModelBase, IDataErrorInfo

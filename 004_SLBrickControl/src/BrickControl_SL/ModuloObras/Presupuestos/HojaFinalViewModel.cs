@@ -5,7 +5,6 @@ using System.ServiceModel;
 
 using Infragistics.Controls.Grids;
 
-using Utility = Zalvovex.BrickControl.Silverlight.Common.Utility;
 
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.WCFClient;

@@ -201,7 +201,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             GrdMgr.addColumn(CONTACTO_CARGO, string.Empty, string.Empty, Utility.Translator.Translate(CONTACTO_CARGO), false, true, 20, 120);
             GrdMgr.addColumn(CONTACTO_IDIOMA, string.Empty, string.Empty, Utility.Translator.Translate(CONTACTO_IDIOMA), false, true, 20, 120);
             
-            GrdMgr.addCheckColumn(CONTACTO_PPAL, string.Empty, string.Empty, Utility.Translator.Translate(CONTACTO_PPAL));
+            GrdMgr.addCheckColumn(CONTACTO_PPAL, string.Empty, string.Empty, Utility.Translator.Translate(CONTACTO_PPAL), false, 120);
 
             // por ultimo !!!
             GrdMgr.Start();

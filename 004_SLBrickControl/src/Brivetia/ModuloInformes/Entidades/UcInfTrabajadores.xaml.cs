@@ -5,6 +5,7 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Zalvovex.BrickControl.Presentation.GridManager;
+using Utility;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades

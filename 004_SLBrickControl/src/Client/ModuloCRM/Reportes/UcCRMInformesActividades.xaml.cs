@@ -182,7 +182,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
             String newScreenId = screenId;
 
 
-            if (Auxiliares.UserInfo.Pantallas.TryGetValue(newScreenId.Substring(0, 3), out nodo))
+            if (BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue(newScreenId.Substring(0, 3), out nodo))
             {
                 activo = (nodo.Hijos.getAt(orden).Tag != null
                                     && nodo.Hijos.getAt(orden).Tag == screenId && nodo.Hijos.getAt(orden).IsActivo);

@@ -182,7 +182,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
         private void comboBox_TipoInforme_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.Personalizado)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkCapitulos.IsEnabled = false;
                 checkUnidadesObra.IsEnabled = true;
@@ -208,7 +208,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
                 checkLineasMedicion.IsEnabled = true;
             }
-            else if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.FicheroPlano)
+            else if (vm.TipoInformeCombo.Key == TipoInforme.FicheroPlano)
             {
                 checkCapitulos.IsEnabled = false;
                 checkUnidadesObra.IsEnabled = false;
@@ -240,7 +240,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
         private void checkSubdescompuestos_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.Personalizado)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 if (!vm.Subdescompuestos)
                 {
@@ -261,11 +261,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
         private void checkUnidadesObra_Checked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.Personalizado)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkDescripcionesLargasUnidadesObra.IsEnabled = true;
                 checkLineasMedicion.IsEnabled = true;
-                if (vm.CostoOVentaCombo.Key == Entidades.CostoOVenta.Coste)
+                if (vm.CostoOVentaCombo.Key == CostoOVenta.Costo)
                 {
                     checkSubdescompuestos.IsEnabled = true;
                 }
@@ -274,7 +274,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
         private void checkUnidadesObra_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.Personalizado)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkSubdescompuestos.IsEnabled = false;
                 checkDescripcionesLargasSubdescompuestos.IsEnabled = false;
@@ -291,7 +291,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
         private void checkSubdescompuestos_Checked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.Personalizado)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkUnitarios.IsEnabled = true;
                 vm.Unitarios = true;
@@ -301,7 +301,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
         private void checkSubdescompuestos_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.Personalizado)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 vm.Unitarios = false;
                 vm.DescripcionesLargasSubdescompuestos = false;
@@ -311,7 +311,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
         private void checkUnitarios_Checked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.Personalizado)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 vm.Subdescompuestos = true;
                 checkDescripcionesLargasUnitarios.IsEnabled = true;
@@ -320,7 +320,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
 
         private void checkUnitarios_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == Entidades.TipoInforme.Personalizado)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkDescripcionesLargasUnitarios.IsEnabled = false;
                 vm.DescripcionesLargasUnitarios = false;
@@ -334,7 +334,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
         }
         private void comboBox_CostoOVenta_Changed()
         {
-            if (vm.CostoOVentaCombo.Key == Entidades.CostoOVenta.Coste)
+            if (vm.CostoOVentaCombo.Key == CostoOVenta.Costo)
             {
                 checkSubdescompuestos.IsEnabled = true;
                 checkDescripcionesLargasSubdescompuestos.IsEnabled = true;
@@ -348,7 +348,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
                 vm.DescripcionesLargasUnitarios = false;
                 vm.LineasMedicion = false;
             }
-            else if (vm.CostoOVentaCombo.Key == Entidades.CostoOVenta.Venta)
+            else if (vm.CostoOVentaCombo.Key == CostoOVenta.Venta)
             {
                 checkSubdescompuestos.IsEnabled = false;
                 checkUnitarios.IsEnabled = false;

@@ -32,7 +32,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         {
             if (sender is Infragistics.Controls.Editors.XamNumericInput)
             {
-                if (e.Key == System.Windows.Input.Key.Decimal || e.PlatformKeyCode == 188 || e.PlatformKeyCode == 190)
+                if (e.Key == System.Windows.Input.Key.Decimal || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 188 || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 190)
                 {
                     Int32 pos;
                     int.TryParse((sender as Infragistics.Controls.Editors.XamNumericInput).Mask.Split(new[] { ('.') })[0].Split(':')[1], out pos);

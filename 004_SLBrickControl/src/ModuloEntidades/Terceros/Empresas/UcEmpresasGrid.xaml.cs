@@ -1,4 +1,5 @@
 using System;
+using Utility;
 using System.ServiceModel;
 using System.Windows;
 using System.Windows.Browser;

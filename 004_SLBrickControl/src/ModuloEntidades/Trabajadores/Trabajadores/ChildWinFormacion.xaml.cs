@@ -1,4 +1,5 @@
 using System;
+using Utility;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

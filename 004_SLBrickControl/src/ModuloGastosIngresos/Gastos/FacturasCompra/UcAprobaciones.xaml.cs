@@ -65,18 +65,18 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                         if (button.Content.ToString() == Translator.Translate("Firmar"))
                         {
                             button.Content = Translator.Translate("Eliminar firma");
-                            aprobacionTransaccionCompraTipoRangoRol.ApprovalInformation = ((Zalvovex.Renrerix.Core.Seguridad.Usuario)Auxiliares.UserInfo.CurrentUser).Nombre + " [" + ((Zalvovex.Renrerix.Core.Seguridad.Usuario)Auxiliares.UserInfo.CurrentUser).Codigo + "]";
+                            aprobacionTransaccionCompraTipoRangoRol.ApprovalInformation = ((Zalvovex.Renrerix.Core.Seguridad.Usuario)BrickControl.Auxiliares.UserInfo.CurrentUser).Nombre + " [" + ((Zalvovex.Renrerix.Core.Seguridad.Usuario)BrickControl.Auxiliares.UserInfo.CurrentUser).Codigo + "]";
                         }
                         else if (button.Content.ToString() == Translator.Translate("Firmar/Autorizar"))
                         {
                             button.Content = Translator.Translate("Eliminar firma/autorizar");
-                            aprobacionTransaccionCompraTipoRangoRol.ApprovalInformation = ((Zalvovex.Renrerix.Core.Seguridad.Usuario)Auxiliares.UserInfo.CurrentUser).Nombre + " [" + ((Zalvovex.Renrerix.Core.Seguridad.Usuario)Auxiliares.UserInfo.CurrentUser).Codigo + "]";
+                            aprobacionTransaccionCompraTipoRangoRol.ApprovalInformation = ((Zalvovex.Renrerix.Core.Seguridad.Usuario)BrickControl.Auxiliares.UserInfo.CurrentUser).Nombre + " [" + ((Zalvovex.Renrerix.Core.Seguridad.Usuario)BrickControl.Auxiliares.UserInfo.CurrentUser).Codigo + "]";
                         }
                         else if (button.Content.ToString() == Translator.Translate("Eliminar firma"))
                         {
                             if (vm.existeFirmasOrdenPosterior(aprobacionTransaccionCompraTipoRangoRol.FirmaOrden))
                             {
-                                if (aprobacionTransaccionCompraTipoRangoRol.ApprovalInformation != ((Zalvovex.Renrerix.Core.Seguridad.Usuario)Auxiliares.UserInfo.CurrentUser).Nombre + " [" + ((Zalvovex.Renrerix.Core.Seguridad.Usuario)Auxiliares.UserInfo.CurrentUser).Codigo + "]")
+                                if (aprobacionTransaccionCompraTipoRangoRol.ApprovalInformation != ((Zalvovex.Renrerix.Core.Seguridad.Usuario)BrickControl.Auxiliares.UserInfo.CurrentUser).Nombre + " [" + ((Zalvovex.Renrerix.Core.Seguridad.Usuario)BrickControl.Auxiliares.UserInfo.CurrentUser).Codigo + "]")
                                     throw new Exception(Translator.Translate("Existen firmas de orden superior"));
 
                                 button.Content = Translator.Translate("Firmar");

@@ -66,7 +66,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
 
             this.tabControlDetalles.SelectionChanged += new SelectionChangedEventHandler(tabControlDetalles_SelectionChanged);
 
-            this.ucFacturasVentaEditCab.datePickerFechaFactura.SelectedDateChanged += new Telerik.Windows.Controls.SelectionChangedEventHandler(datePickerFechaFactura_SelectedDateChanged);
+            this.ucFacturasVentaEditCab.datePickerFechaFactura.SelectedDateChanged += new System.Windows.Controls.SelectionChangedEventHandler(datePickerFechaFactura_SelectedDateChanged);
             this.ucFacturasVentaEditCab.OnGetTipoDeCambio += new EventHandler<EventArgs>(ucFacturasVentaEditCab_OnGetTipoDeCambio);
 
             this.ucFacturasVentaEditCab.ucCodeDescriptionEmpresas.OnSelect += new EventHandler(ucCodeDescriptionEmpresas_OnSelect);

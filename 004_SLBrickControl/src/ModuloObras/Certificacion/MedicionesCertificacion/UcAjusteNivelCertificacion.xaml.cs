@@ -38,7 +38,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
         {
             if (sender is Infragistics.Controls.Editors.XamNumericInput)
             {
-                if (e.Key == Key.Decimal || e.PlatformKeyCode == 188 || e.PlatformKeyCode == 190)
+                if (e.Key == Key.Decimal || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 188 || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 190)
                 {
                     int cursor;
                     int.TryParse((sender as Infragistics.Controls.Editors.XamNumericInput).Mask.Split('.')[0].Split(':')[1], out cursor);

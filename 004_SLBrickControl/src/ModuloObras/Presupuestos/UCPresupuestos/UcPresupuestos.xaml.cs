@@ -37,7 +37,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                 }
                 switch (nodoP.TipoNodo)
                 {
-                    case TipoNodoPres.UnidadObra:
+                    case TipoNodoPres.Capitulo:
                         switch (e.Cell.Column.Key)
                         {
                             //No se puede modificar el código.

@@ -121,7 +121,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
             try
             {
                 if (sender is XamNumericInput)
-                    if (e.Key == Key.Decimal || e.PlatformKeyCode == 188 || e.PlatformKeyCode == 190)
+                    if (e.Key == Key.Decimal || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 188 || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 190)
                     {
                         int digitosDecimales;
                         int.TryParse((sender as XamNumericInput).Mask.Split('.')[0].Split(':')[1], out digitosDecimales);

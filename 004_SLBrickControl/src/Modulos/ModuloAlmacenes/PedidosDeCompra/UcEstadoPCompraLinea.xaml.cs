@@ -9,6 +9,7 @@ using Infragistics.Controls.Grids;
 using Infragistics.Controls.Editors;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Util;
+using Zalvovex.BrickControl.Util.Constantes;
 using Utility;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core;

@@ -7,6 +7,7 @@ using Infragistics.Controls.Editors;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Utility;
 using Zalvovex.BrickControl.Util;
+using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core;

@@ -147,7 +147,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             int count = 0;
             bool esPermitido = false;
             NodoInfoBCtl nodo;
-            if (Auxiliares.UserInfo.Pantallas.TryGetValue(screenId.Substring(0, 3), out nodo))
+            if (BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue(screenId.Substring(0, 3), out nodo))
             {
                 esPermitido = (nodo.Hijos.getAt(orden).Tag != null && nodo.Hijos.getAt(orden).Tag == screenId
                                 && nodo.Hijos.getAt(orden).IsActivo);

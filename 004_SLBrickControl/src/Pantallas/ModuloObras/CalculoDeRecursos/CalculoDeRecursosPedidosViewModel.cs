@@ -62,7 +62,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
             GrdMgrCalculoDeRecursosPedidos.AllowDelete = false;
             GrdMgrCalculoDeRecursosPedidos.AllowPagination = false;
             GrdMgrCalculoDeRecursosPedidos.AllowSumary = true;
-            GrdMgrCalculoDeRecursosPedidos.SummaryLocation = GridSummaryLocation.Bot;
+            GrdMgrCalculoDeRecursosPedidos.SummaryLocation = GridSummaryLocation.Botton;
 
             GrdMgrCalculoDeRecursosPedidos.addHyperLinkColumn(COL_PEDIDO_NUMERO, "", "", "Pedido", "Entidad", false, true, 50, 50, true);
             GrdMgrCalculoDeRecursosPedidos.addDecimalColumn(COL_PEDIDO_LINEA, "", "", "Línea", false, true, false, 5, 0, 50);

@@ -116,10 +116,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
             {
                 switch (objNodo.TipoNodo)
                 {
-                    case TipoNodoPres.ESTRUCTURA:
+                    case TipoNodoPres.Capitulo:
                         rutaImagen = @"/SolnoRen;component/Imagenes/Presupuestos/capitulo.png";
                         break;
-                    case TipoNodoPres.DESCOMPUESTO:
+                    case TipoNodoPres.Descompuesto:
                         if (((Descompuesto)objNodo.Elemento).Tipo == "1")
                             rutaImagen = @"/SolnoRen;component/Imagenes/Presupuestos/descompuesto.png";
                         else
@@ -179,7 +179,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
             try
             {
                 nodo = (NodoMedicionProduccion)DatosLocales.GridManagerProduccion.GetSelectedObject();
-                if (nodo != null && nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.ELEMENTAL && nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.DESCOMPUESTO)
+                if (nodo != null && nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.Unitario && nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.Descompuesto)
                 {
                     DatosLocales.NodoPadre = nodo;
                     BrickControlService.Begin("ReadNodosMedicionProduccion", new EventHandler<ServiceClient<IBrickControlServices>.ClientEventArgs>(navegarCallback), null, nodo);
@@ -205,7 +205,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
             {
                 if (nodo != null)
                 {
-                    if (nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.ELEMENTAL || nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.MEDICION)
+                    if (nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.Unitario || nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.Linea)
                     {
                         DatosLocales.NodoPadre = nodo;
                         BrickControlService.Begin("ReadNodosMedicionProduccion", new EventHandler<ServiceClient<IBrickControlServices>.ClientEventArgs>(navegarCallback), null, nodo);

@@ -43,7 +43,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
             {
                 MemoryStream ms = new MemoryStream(imagen);
                 BitmapImage bmp = new BitmapImage();
-                bmp.SetSource(ms);
+                bmp.BeginInit(); bmp.StreamSource = ms; bmp.EndInit();
                 ImagenPorDefecto.Source = bmp;
             }
             catch

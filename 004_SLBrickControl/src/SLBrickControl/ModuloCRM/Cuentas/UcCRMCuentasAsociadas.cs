@@ -113,8 +113,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Cuentas
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
-            var permisosCuentas = PresentationHelper.UserHasAccessTo("B110102");
-            var hasAccessCuenta = permisosCuentas.Value;
+            var permisosCuentas = UserInfo.HasAccessToScreen("B110102");
+            var hasAccessCuenta = permisosCuentas.Value == true;
             var idScreenCuenta = permisosCuentas.Key;
             if (hasAccessCuenta)
             {
@@ -133,8 +133,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Cuentas
 
         private void HyperlinkTieneAsociada_Click(object sender, RoutedEventArgs e)
         {
-            var permisosCuentas = PresentationHelper.UserHasAccessTo("B110102");
-            var hasAccessCuenta = permisosCuentas.Value;
+            var permisosCuentas = UserInfo.HasAccessToScreen("B110102");
+            var hasAccessCuenta = permisosCuentas.Value == true;
             var idScreenCuenta = permisosCuentas.Key;
             if (hasAccessCuenta)
             {

@@ -629,7 +629,7 @@ namespace Zalvovex.BrickControl.Silverlight
             bool acceso = false;
             int subPantalla = 0;
             string sScreenid = screenId;
-            if (Auxiliares.UserInfo.Pantallas.TryGetValue(sScreenid.Substring(0, 3), out nodoInfoPantalla))
+            if (BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue(sScreenid.Substring(0, 3), out nodoInfoPantalla))
             {
                 acceso = nodoInfoPantalla.Hijos.getAt(orden).Tag != null && nodoInfoPantalla.Hijos.getAt(orden).Tag == sScreenid && nodoInfoPantalla.Hijos.getAt(orden).IsActivo;
                 subPantalla = nodoInfoPantalla.Hijos.getAt(orden).Count++;

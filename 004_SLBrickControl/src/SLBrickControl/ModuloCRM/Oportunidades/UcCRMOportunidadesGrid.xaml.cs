@@ -12,8 +12,6 @@ using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
-using System.Windows.Controls.DataVisualization.Charting;
-using System.Windows.Controls.DataVisualization;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Silverlight.Exceptions;
 using Infragistics.Controls.Editors;

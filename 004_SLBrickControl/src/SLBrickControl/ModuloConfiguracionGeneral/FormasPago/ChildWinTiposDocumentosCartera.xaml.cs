@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Infragistics.Controls.Menus;
 using Infragistics.Controls.Interactions;
-using Infragistics.Controls.Schedules;
 using Telerik.Windows.Controls;
 using Zalvovex.Renrerix.Core.Comunes;
 using System.ServiceModel;

@@ -227,7 +227,7 @@ public partial class UcImportarExportarDatos : UserControl, IUserControlManager
             
             switch (e.Formato)
             {
-                case FormatoArchivo.Bc3:
+                case FormatoArchivo.ExcelXlsx:
                     _vm.importarExcel(e.Path);
                     break;
              }

@@ -182,7 +182,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
             }
         }
 
-        private void countClientesBCtlCallback(object sender, ServiceClient<Zalvovex.BrickControl.WCFClient.ServiceAccess.WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+        private void countClientesBCtlCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
         {
             base.UiThread.BeginInvoke(() =>
             {
@@ -265,7 +265,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
             }
         }
 
-        private void readClientesBCtlPaginationCallback(object sender, ServiceClient<Zalvovex.BrickControl.WCFClient.ServiceAccess.WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+        private void readClientesBCtlPaginationCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
         {
             base.UiThread.BeginInvoke(() =>
             {
@@ -311,7 +311,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
             }
         }
 
-        private void readTagTipoCallback(object sender, ServiceClient<Zalvovex.BrickControl.WCFClient.ServiceAccess.WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+        private void readTagTipoCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
         {
             base.UiThread.BeginInvoke(() =>
             {
@@ -426,7 +426,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
             }
         }
 
-        private void imprimirCallback(object sender, ServiceClient<Zalvovex.BrickControl.WCFClient.ServiceAccess.WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+        private void imprimirCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
         {
             base.UiThread.BeginInvoke(() =>
             {
@@ -438,7 +438,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
                         string urlDocument = clientEventArgs.LoadResult<string>();
                         if (urlDocument != string.Empty)
                         {
-                            if (App.Current.IsRunningOutOfBrowser)
+                            if (Application.Current.IsRunningOutOfBrowser)
                             {
                                 // Navigation to fix outbrowser
                                 MyHyperlinkButton link = new MyHyperlinkButton();

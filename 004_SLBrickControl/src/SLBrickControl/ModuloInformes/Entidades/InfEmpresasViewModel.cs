@@ -136,7 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
             }
         }
 
-        private void countEmpresasBCtlCallback(object sender, ServiceClient<Zalvovex.BrickControl.WCFClient.ServiceAccess.WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+        private void countEmpresasBCtlCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
         {
             base.UiThread.BeginInvoke(() =>
             {
@@ -218,7 +218,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
             }
         }
 
-        private void readEmpresasBCtlPaginationCallback(object sender, ServiceClient<Zalvovex.BrickControl.WCFClient.ServiceAccess.WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+        private void readEmpresasBCtlPaginationCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
         {
             base.UiThread.BeginInvoke(() =>
             {
@@ -309,7 +309,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
             }
         }
 
-        private void imprimirCallback(object sender, ServiceClient<Zalvovex.BrickControl.WCFClient.ServiceAccess.WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+        private void imprimirCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
         {
             base.UiThread.BeginInvoke(() =>
             {
@@ -321,7 +321,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
                         string urlDocument = clientEventArgs.LoadResult<string>();
                         if (urlDocument != string.Empty)
                         {
-                            if (App.Current.IsRunningOutOfBrowser)
+                            if (Application.Current.IsRunningOutOfBrowser)
                             {
                                 // Navigation to fix outbrowser
                                 MyHyperlinkButton link = new MyHyperlinkButton();

@@ -308,12 +308,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 
         private void showOrderingOptions(XamContextMenu menu)
         {
-            XamMenuItem itemMoveUp = menu.Items.FirstOrDefault(i =>
+            XamMenuItem itemMoveUp = menu.Items.Cast<object>().FirstOrDefault(i =>
             {
                 return (i as XamMenuItem).Name == ITEM_MOVEUP;
             }) as XamMenuItem;
 
-            XamMenuItem itemMoveDown = menu.Items.FirstOrDefault(i =>
+            XamMenuItem itemMoveDown = menu.Items.Cast<object>().FirstOrDefault(i =>
             {
                 return (i as XamMenuItem).Name == ITEM_MOVEDOWN;
             }) as XamMenuItem;
@@ -540,7 +540,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                 string codigo = string.Empty;
                 int orden = 0;
 
-                if (vm.Datos.NodoPadre.TipoNodo == TipoNodoPres.Capitulo_Pres)
+                if (vm.Datos.NodoPadre.TipoNodo == TipoNodoPres.NivelPrecios)
                     {
                         idNivel = ((NivelPrecios)vm.Datos.NodoPadre.Elemento).IdNivel;
                     }
@@ -663,7 +663,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                     if (toggleButton != null)
                     {
                         NodoPresupuesto nodo = vm.Datos.GridManagerNodosPresupuesto.GetSelectedObject() as NodoPresupuesto;
-                        if (nodo != null && nodo.TipoNodo != TipoNodoPres.Capitulo_Pres)
+                        if (nodo != null && nodo.TipoNodo != TipoNodoPres.NivelPrecios)
                         {
                             if (toggleButton.IsChecked == false)
                             {
@@ -1085,7 +1085,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 
             switch (nodo.TipoNodo)
             {
-                case TipoNodoPres.Descompuesto_Pres:
+                case TipoNodoPres.DescompuestoPrecios:
                     UcBusquedaDescompuestos ucBusquedaDescomp = new UcBusquedaDescompuestos();
                     ucBusquedaDescomp.Aceptar += ucBusquedaDescomp_Aceptar;
                     ucBusquedaDescomp.init(ModoPantalla.MaestroPrecios, string.Empty, string.Empty, vm.Datos.NodoMaestro.IdBaseDatos, string.Empty, 0);
@@ -1093,7 +1093,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                     window.Show();
                     break;
 
-                case TipoNodoPres.Unitario_Pres:
+                case TipoNodoPres.UnitarioPrecios:
                     UcBusquedaUnitarios ucBusquedaUnitarios = new UcBusquedaUnitarios();
                     ucBusquedaUnitarios.Aceptar += ucBusquedaUnitarios_Aceptar;
                     ucBusquedaUnitarios.init(ModoPantalla.MaestroPrecios, string.Empty, string.Empty, vm.Datos.NodoMaestro.IdBaseDatos, string.Empty);
@@ -1142,7 +1142,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
             if (nodo != null && nodo.TipoNodo != TipoNodoPres.Capitulo)
             {
                 //Datos Unitario
-                if (nodo.Padre != null && nodo.Padre.TipoNodo == TipoNodoPres.Descompuesto_Pres && nodo.TipoNodo == TipoNodoPres.Unitario_Pres)
+                if (nodo.Padre != null && nodo.Padre.TipoNodo == TipoNodoPres.DescompuestoPrecios && nodo.TipoNodo == TipoNodoPres.UnitarioPrecios)
                 {
                     this.PanelDatosUnitario.Visibility = Visibility.Visible;
                     this.PanelDatosUnitario.Header = Translator.Translate("Datos adicionales") + ": [" + nodo.Codigo + "] " + nodo.Descripcion;
@@ -1152,7 +1152,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                 }
                 else
                 {
-                    this.PanelDatosUnitario.ClosePaneInternal();
+                    this.PanelDatosUnitario.ClosePane();
                     this.ucDatosUnitario.setNodoUnitario(nodo);
                 }
 
@@ -1272,7 +1272,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                 switch (e.Formato)
                 {
                     case FormatoArchivo.Excel:
-                        if (e.CostoOVentaBBDD == CostoOVentaBases.Costo)
+                        if (e.CostoOVentaBBDD == PrecioCostoOVenta.Costo)
                         {
                             vm.importarExcel(e.Path, true);
                         }
@@ -1356,7 +1356,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                     {
                         switch (nodo.TipoNodo)
                         {
-                            case TipoNodoPres.Descompuesto_Pres:
+                            case TipoNodoPres.DescompuestoPrecios:
                                 if (((DescompuestoPrecios)nodo.Elemento).Tipo == "1")
                                 {
                                     e.Cell.Style = Application.Current.Resources["CellStyleUnidadObraPartida"] as Style;
@@ -1372,7 +1372,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                     {
                         switch (nodo.TipoNodo)
                         {
-                            case TipoNodoPres.Descompuesto_Pres:
+                            case TipoNodoPres.DescompuestoPrecios:
                                 if (((DescompuestoPrecios)nodo.Elemento).Tipo == "1") 
                                 {
                                     e.Cell.Style = Application.Current.Resources["CellStyleUnidadObra"] as Style;
@@ -1410,7 +1410,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 
                 switch (nodo.TipoNodo)
                 {
-                    case TipoNodoPres.Capitulo_Pres:
+                    case TipoNodoPres.NivelPrecios:
                         switch (e.Cell.Column.Key)
                         {
                             case "Codigo":
@@ -1436,7 +1436,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                         }
                         break;
 
-                    case TipoNodoPres.Descompuesto_Pres:
+                    case TipoNodoPres.DescompuestoPrecios:
                         
                         //si es nuevo            
                         if (nodo.PersistenceState == PersistenceStateEnum.New)
@@ -1494,7 +1494,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                         }
                         break;
 
-                    case TipoNodoPres.Unitario_Pres:
+                    case TipoNodoPres.UnitarioPrecios:
 
                         //si es nuevo
                         if (nodo.PersistenceState == PersistenceStateEnum.New)
@@ -1521,7 +1521,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                             switch (e.Cell.Column.Key)
                             {
                                 case "Codigo":
-                                    if (nodo.TipoNodo == TipoNodoPres.Unitario_Pres) e.Cancel = true;
+                                    if (nodo.TipoNodo == TipoNodoPres.UnitarioPrecios) e.Cancel = true;
                                     break;
                                 case "Imagen":
                                 case "CodigoContrato":
@@ -1552,7 +1552,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                             }
                         }
                         //si es auxiliar de descompuesto (- suelto -)
-                        if (nodo.Padre != null && nodo.Padre.TipoNodo == TipoNodoPres.Capitulo_Pres)
+                        if (nodo.Padre != null && nodo.Padre.TipoNodo == TipoNodoPres.NivelPrecios)
                         {
                             switch (e.Cell.Column.Key)
                             {
@@ -1723,10 +1723,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 
                     switch (nodo.TipoNodo)
                     {
-                        case TipoNodoPres.Capitulo_Pres:
+                        case TipoNodoPres.NivelPrecios:
                             e.Row.CellStyle = Application.Current.Resources["CellStyleCapitulo"] as Style;
                             break;
-                        case TipoNodoPres.Descompuesto_Pres:
+                        case TipoNodoPres.DescompuestoPrecios:
                             if (((DescompuestoPrecios)nodo.Elemento).Tipo == "1") // UNIDAD DE OBRA
                             {
                                 e.Row.CellStyle = Application.Current.Resources["CellStyleUnidadObra"] as Style;
@@ -1743,7 +1743,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                                 }
                             }
                             break;
-                        case TipoNodoPres.Unitario_Pres:
+                        case TipoNodoPres.UnitarioPrecios:
                             if (nodo.Padre.IsPartida || nodo.Padre.Disabled)
                             {
                                 e.Row.CellStyle = Application.Current.Resources["CellStyleUnitarioDisabled"] as Style;
@@ -1773,12 +1773,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                 {
                     switch (nodo.TipoNodo)
                     {
-                        case TipoNodoPres.Capitulo_Pres:
+                        case TipoNodoPres.NivelPrecios:
                             ((TemplateColumn)e.Row.Cells["Codigo"].Column).EditorTemplate = this.Resources["EditCodigoText"] as DataTemplate;
                             ((TemplateColumn)e.Row.Cells["Descripcion"].Column).EditorTemplate = this.Resources["EditDescripcionText"] as DataTemplate;
                             break;
 
-                        case TipoNodoPres.Descompuesto_Pres:
+                        case TipoNodoPres.DescompuestoPrecios:
                             if (nodo.PersistenceState == PersistenceStateEnum.New)
                             {
                                 ((TemplateColumn)e.Row.Cells["Codigo"].Column).EditorTemplate = this.Resources["EditCodigoTextButton"] as DataTemplate;
@@ -1790,7 +1790,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
                             ((TemplateColumn)e.Row.Cells["UnidadMedida"].Column).EditorTemplate = this.Resources["EditUnidadDeMedidaCombo"] as DataTemplate;
                             break;
 
-                        case TipoNodoPres.Unitario_Pres:
+                        case TipoNodoPres.UnitarioPrecios:
                             if (nodo.PersistenceState == PersistenceStateEnum.New)
                             {
                                 ((TemplateColumn)e.Row.Cells["Codigo"].Column).EditorTemplate = this.Resources["EditCodigoTextButton"] as DataTemplate;

@@ -71,7 +71,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
             {
                 if (sender is Infragistics.Controls.Editors.XamNumericInput)
                 {
-                    if (e.Key == Key.Decimal || e.PlatformKeyCode == 188 || e.PlatformKeyCode == 190)//188 coma y 190 punto en < 4.0
+                    if (e.Key == Key.Decimal || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 188 || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 190)//188 coma y 190 punto en < 4.0
                     {
                         int pos;
                         int.TryParse((sender as Infragistics.Controls.Editors.XamNumericInput).Mask.Split('.')[0].Split(':')[1], out pos);

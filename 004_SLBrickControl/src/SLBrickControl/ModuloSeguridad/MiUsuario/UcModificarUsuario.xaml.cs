@@ -43,7 +43,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.MiUsuario
                 _loaded = true;
                 regionalizar();
 
-                if (Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
                     _vm.TutorialAvailable = true;
                     _vm.TutorialTooltip = Translator.Translate(Constants.VIDEOTUTORIAL_DISPONIBLE);
@@ -147,11 +147,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.MiUsuario
         {
             try
             {
-                if (Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
                     var ti = new ZalvovexHyperlinkButton()
                     {
-                        NavigateUri = new Uri(Auxiliares.UserInfo.FuncionesVideos[ScreenId]),
+                        NavigateUri = new Uri(BrickControl.Auxiliares.UserInfo.FuncionesVideos[ScreenId]),
                         TargetName = "_blank"
                     };
 

@@ -168,7 +168,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
 
         private void Grid_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.Key.Equals(Key.C) && previusKey.Equals(Key.Ctrl))
+            if (e.Key.Equals(Key.C) && (previusKey.Equals(Key.LeftCtrl) || previusKey.Equals(Key.RightCtrl)))
             {
                 Clipboard.SetText(vm.GrdMgr.Grid.ActiveCell.Value.ToString());
             }

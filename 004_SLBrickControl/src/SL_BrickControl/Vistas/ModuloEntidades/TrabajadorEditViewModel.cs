@@ -9,6 +9,7 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Utils;
 using System.ServiceModel;
 using Zalvovex.WCFClientCommons;
+using ClientEventArgs = Zalvovex.WCFClientCommons.ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs;
 using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;

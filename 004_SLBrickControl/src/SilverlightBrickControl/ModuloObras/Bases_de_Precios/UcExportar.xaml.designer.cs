@@ -40,6 +40,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios {
             this.label_formato = ((System.Windows.Controls.Label)(this.FindName("label_formato")));
             this.comboBox_formato = ((System.Windows.Controls.ComboBox)(this.FindName("comboBox_formato")));
             this.button_exportar = ((Zalvovex.BrickControl.Presentation.Controls.ZalvovexButton)(this.FindName("button_exportar")));
+            this.button_exportar.Click += this.button_exportar_Click;
         }
     }
 }

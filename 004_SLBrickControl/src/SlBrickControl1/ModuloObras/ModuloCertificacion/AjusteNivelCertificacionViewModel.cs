@@ -92,13 +92,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             {
                 switch (this.Ajuste)
                 {
-                    case TipoAjuste.TodasMediciones:
+                    case TipoAjuste.Todo:
                         BrickControlService.Begin("AjusteMedicionesCertificacionByPorcentaje", this.ajusteMedicionesCertificacionByPorcentajeCallback, null, Resultado.Obra, Resultado.Presupuesto, int.Parse(Resultado.MedicionCertificacion), this.Porcentaje);
                         break;
-                    case TipoAjuste.Nivel:
+                    case TipoAjuste.NivelActual:
                         BrickControlService.Begin("AjusteMedicionesCertificacionByPorcentajeNivelActual", this.ajusteMedicionesCertificacionByPorcentajeNivelActualCallback, null, Resultado.Obra, Resultado.Presupuesto, int.Parse(Resultado.MedicionCertificacion), this.Porcentaje, this.NodoPadre.Codigo);
                         break;
-                    case TipoAjuste.NivelInferiores:
+                    case TipoAjuste.NivelActualInferior:
                         BrickControlService.Begin("AjusteMedicionesCertificacionByPorcentajeNivelActualeInferiores", this.ajusteMedicionesCertificacionByPorcentajeNivelActualeInferioresCallback, null, Resultado.Obra, Resultado.Presupuesto, int.Parse(Resultado.MedicionCertificacion), this.Porcentaje, this.NodoPadre.Codigo);
                         break;
                 }

@@ -1329,10 +1329,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                         ResultadoOperacion resOp = clientEventArgs.LoadResult<ResultadoOperacion>();
                         switch (resOp.Tipo)
                         {
-                            case ResultadoOperacion.TipoResultado.ClienteVacio:
+                            case ResultadoOperacion.TipoResultado.FALTA_CLIENTE:
                                 retorno = Utility.Translator.Translate("Para generar la factura debe asociar un Cliente al Proyecto");
                                 break;
-                            case ResultadoOperacion.TipoResultado.Ok:
+                            case ResultadoOperacion.TipoResultado.FACTURADO:
                                 retorno = Utility.Translator.Translate("Facturación realizada con éxito");
                                 IsFacturaOk = true;
                                 MedicionCert.FacturaDeCert = resOp.ResultData as FacturaDeVenta;
@@ -1361,10 +1361,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                                 habilitarControles();
 
                                 break;
-                            case ResultadoOperacion.TipoResultado.ImporteCero:
+                            case ResultadoOperacion.TipoResultado.IMPORTE_CERO:
                                 retorno = Utility.Translator.Translate("La Certificación tiene importe 0 por lo tanto no se puede facturar");
                                 break;
-                            case ResultadoOperacion.TipoResultado.TipoCambioNoExiste:
+                            case ResultadoOperacion.TipoResultado.NO_EXISTE_TIPO_CAMBIO:
                                 retorno = Utility.Translator.Translate("No existe Tipo de Cambio válido para aplicar. \nLa factura no se generará");
 
                                 if (resOp.Resultado.Count > 2)
@@ -1389,13 +1389,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                                     retorno += Utility.Translator.Translate("Fecha Factura") + ": " + dte.ToShortDateString() + "\n";
                                 }
                                 break;
-                            case ResultadoOperacion.TipoResultado.FormaPagoVacia:
+                            case ResultadoOperacion.TipoResultado.FALTA_FORMAPAGO:
                                 this.FormaDePago = string.Empty;
                                 this.FormaDePagoEnabled = true;
 
                                 retorno = Utility.Translator.Translate("La Factura no se ha generado. Debe asociar una Forma de Pago al Proyecto");
                                 break;
-                            case ResultadoOperacion.TipoResultado.PreviaVerificada:
+                            case ResultadoOperacion.TipoResultado.PREVIA_VERIFICADA:
                                 retorno = Utility.Translator.Translate(resOp.Resultado[0]);
                                 break;
                         }

@@ -16,6 +16,7 @@ using Zalvovex.Renrerix.Core.Terceros;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.WCFClientCommons;
 using WCFBrickControlServices;
+using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.RecepcionDeMateriales
 {

@@ -295,11 +295,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             {
                 switch (objNodo.TipoNodo)
                 {
-                    case TipoNodoPres.CAPITULO:
+                    case TipoNodoPres.Capitulo:
                         sImagen = "/SolnoRen;component/Imagenes/Presupuestos/capitulo.png";
                         break;
 
-                    case TipoNodoPres.DESCOMPUESTO:
+                    case TipoNodoPres.Descompuesto:
                         if (((Descompuesto)objNodo.Elemento).Tipo == "1")
                             sImagen = "/SolnoRen;component/Imagenes/Presupuestos/descompuesto.png";
                         else
@@ -389,8 +389,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             try
             {
                 if (nodo != null)
-                    if ((nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.PARTIDA) ||
-                         nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.LINEA)
+                    if ((nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.Unitario) ||
+                         nodo.ElementoPresupuesto.TipoNodo != TipoNodoPres.Linea)
                     {
                         DatosLocales.NodoPadre = nodo;
 
@@ -422,8 +422,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             {
                 nodoResultado = (NodoMedicionCertificacion)DatosLocales.GridManagerCertificacion.GetSelectedObject();
 
-                if (nodoResultado != null && (nodoResultado.ElementoPresupuesto.TipoNodo != TipoNodoPres.PARTIDA &&
-                                         nodoResultado.ElementoPresupuesto.TipoNodo != TipoNodoPres.DESCOMPUESTO))
+                if (nodoResultado != null && (nodoResultado.ElementoPresupuesto.TipoNodo != TipoNodoPres.Unitario &&
+                                         nodoResultado.ElementoPresupuesto.TipoNodo != TipoNodoPres.Descompuesto))
                 {
                     DatosLocales.NodoPadre = nodoResultado;
 

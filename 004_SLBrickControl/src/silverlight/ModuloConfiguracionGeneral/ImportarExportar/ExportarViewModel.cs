@@ -231,8 +231,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
                 TipoInforme.FicheroPlano, Utility.Translator.Translate("Fichero plano")));
 
             CostoOVentaItems = new ObservableCollection<KeyValuePair<CostoOVenta, string>>();
-            CostoOVentaItems.Add(new KeyValuePair<CostoOVenta, string>(SolnoRen.ImportarExportar.CostoOVenta.Venta, Utility.Translator.Translate("Venta")));
-            CostoOVentaItems.Add(new KeyValuePair<CostoOVenta, string>(SolnoRen.ImportarExportar.CostoOVenta.Costo, Utility.Translator.Translate("Costo")));
+            CostoOVentaItems.Add(new KeyValuePair<CostoOVenta, string>(CostoOVenta.Venta, Utility.Translator.Translate("Venta")));
+            CostoOVentaItems.Add(new KeyValuePair<CostoOVenta, string>(CostoOVenta.Costo, Utility.Translator.Translate("Costo")));
             _costoOVenta = CostoOVentaItems[0];
         }
 

@@ -230,15 +230,15 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
                         String mensaje = "Importación finalizada.";
                         switch (resultado)
                         {
-                            case EstadoImportarExcel.ErrorLectura:
+                            case EstadoImportarExcel.ErrorDeLectura:
                                 mensaje = "Error de lectura del archivo Excel";
                                 break;
 
-                            case EstadoImportarExcel.ExcelRepetido:
+                            case EstadoImportarExcel.RegistroDuplicado:
                                 mensaje = "El archivo contiene definciones duplicadas.";
                                 break;
 
-                            case EstadoImportarExcel.RaizRepetida:
+                            case EstadoImportarExcel.RaizDuplicada:
                                 mensaje = "La raiz del Excel esta definida mas de una vez.";
                                 break;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 
 namespace Zalvovex.BrickControl.Presentation.Controls
@@ -11,11 +12,21 @@ namespace Zalvovex.BrickControl.Presentation.Controls
     [ContentProperty("Items")]
     public class ZalvovexControlToolBar : ItemsControl
     {
+        /// <summary>
+        /// Se lanza al pulsar un botón de la barra (e.OriginalSource: el botón pulsado).
+        /// </summary>
+        public event RoutedEventHandler ItemClicked;
+
         public ZalvovexControlToolBar()
         {
             FrameworkElementFactory fila = new FrameworkElementFactory(typeof(StackPanel));
             fila.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
             ItemsPanel = new ItemsPanelTemplate(fila);
+            AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((sender, e) =>
+            {
+                if (ItemClicked != null)
+                    ItemClicked(this, e);
+            }));
         }
 
         /// <summary>

@@ -33,6 +33,11 @@ namespace Zalvovex.Renrerix.Core.Almacenes
         public const string TIPO_ASIGNACION_ALMEMPRDEL_DESC = "Almacén Empresa/Delegación";
         public const string TIPO_ASIGNACION_PERSONAL_DESC = "Personal";
 
+        // claves de las columnas de las líneas en la pantalla del pedido
+        public const string L_AMPLIACION = "Ampliacion";
+        public const string L_INCOTERM = "Incoterm";
+        public const string C_ENTREGA_PARCIAL_DESCRIPCION = "EntregaParcialDescripcion";
+
         #region Propiedades
 		[DataMember(Name = "CompanyId", Order = 10), ValidateRequired("Campo obligatorio."), ValidateMaxLength(10, "El largo no puede superar 10 caracteres."), ValidateNotBlankString("El Código no puede quedar en blanco.")]
         public string CodEmpresa

@@ -33,7 +33,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                 this.numericEditorCantidad.GotFocus += new RoutedEventHandler(numericEditorCantidad_GotFocus);
                 this.numericEditorCantidad.KeyDown += new KeyEventHandler(numericEditorCantidad_KeyDown);
 
-                this.datePickerFechaTraspaso.SelectionChanged += new Telerik.Windows.Controls.SelectionChangedEventHandler(datePickerFechaTraspaso_SelectionChanged);
+                this.datePickerFechaTraspaso.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(datePickerFechaTraspaso_SelectionChanged);
                 this.comboBoxFiltroArticulos.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(comboBoxFiltroArticulos_SelectionChanged);
 
                 this.radioButtonAlmacenOri.Checked += new RoutedEventHandler(radioButtonTipoOrigen_Checked);
@@ -80,9 +80,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                 
                 // Deshabilitar ciertos campos y/o controles ...
                 Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodoPantalla;
-                if (Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out nodoPantalla))
+                if (BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out nodoPantalla))
                 {
-                    Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodoSubPantalla = Auxiliares.UserInfo.getNodoScreenId("B120102", nodoPantalla); // si no tiene nodoSubPantalla no tiene acceso a esa pantalla, y no podrá entrar
+                    Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodoSubPantalla = BrickControl.Auxiliares.UserInfo.getNodoScreenId("B120102", nodoPantalla); // si no tiene nodoSubPantalla no tiene acceso a esa pantalla, y no podrá entrar
                     if (nodoSubPantalla != null)
                     {
                         foreach (Zalvovex.Renrerix.Core.Seguridad.RolPermisoEspecial r in nodoSubPantalla.PermisosEspeciales)
@@ -778,7 +778,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         {
             if (sender is Infragistics.Controls.Editors.XamNumericInput)
             {
-                if (e.Key == Key.Decimal || e.PlatformKeyCode == 188 || e.PlatformKeyCode == 190)
+                if (e.Key == Key.Decimal || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 188 || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 190)
                 {
                     int decimalsCount;
                     int.TryParse(((Infragistics.Controls.Editors.XamNumericInput)sender).Mask.Split('.')[0].Split(':')[1], out decimalsCount);

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.ServiceModel;
 using System.Windows.Media;
+using Infragistics;
 using Infragistics.Controls.Schedules;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Controls;
@@ -714,7 +715,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                     ObrCod = this.Obra,
                     TPreCod = this.Presupuesto,
                     IdVersion = this.IdVersion,
-                    IdTarea = idTarea.Id,
+                    IdTarea = (long)idTarea.Id,
                     ModoManual = false,
                     TipoTarea = "PRO",
                     IdCalendario = this.IdCalendario,
@@ -756,7 +757,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                             ObrCod = this.Obra,
                             TPreCod = this.Presupuesto,
                             IdVersion = this.IdVersion,
-                            IdTarea = item.Id,
+                            IdTarea = (long)item.Id,
                             ModoManual = false,
                             TipoTarea = item.TaskType,
                             CapCod = item.CAPCode,
@@ -787,7 +788,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                             ObrCod = this.Obra,
                             TPreCod = this.Presupuesto,
                             IdVersion = this.IdVersion,
-                            IdTarea = item.Id,
+                            IdTarea = (long)item.Id,
                             ModoManual = false,
                             TipoTarea = item.TaskType,
                             CapCod = item.CAPCode,

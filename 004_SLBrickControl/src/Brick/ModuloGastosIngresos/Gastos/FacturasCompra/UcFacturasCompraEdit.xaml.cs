@@ -13,6 +13,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
     using Zalvovex.BrickControl.Presentation.Controls;
     using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
     using Zalvovex.BrickControl.Util.Constantes;
+    using Constantes = Zalvovex.BrickControl.Util.Constantes;
 
     using Infragistics.Controls.Grids.Primitives;
     using Infragistics.Controls.Grids;
@@ -109,7 +110,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
             ucFacturasCompraEditCab.ucCodeDescripcionMonedas.OnSelect += new EventHandler(ucCodeDescripcionMonedas_OnSelect);
             ucFacturasCompraEditCab.ucCodeDescripcionMonedas.AutoCompleteBoxControl.TextChanged += ucCodeDescripcionMonedas_TextChanged;
             ucFacturasCompraEditCab.ucCodeDescripcionMonedas.LostFocus += ucCodeDescripcionMonedas_LostFocus;
-            ucFacturasCompraEditCab.datePickerFechaFactura.SelectedDateChanged += new Telerik.Windows.Controls.SelectionChangedEventHandler(datePickerFechaFactura_SelectedDateChanged);
+            ucFacturasCompraEditCab.datePickerFechaFactura.SelectedDateChanged += new System.Windows.Controls.SelectionChangedEventHandler(datePickerFechaFactura_SelectedDateChanged);
             ucFacturasCompraEditCab.textBoxNumeroFactura.LostFocus += textBoxNumeroFactura_LostFocus;
             ucFacturasCompraEditCab.OnGetTipoDeCambio += ucFacturasCompraEditCab_OnGetTipoDeCambio;
             ucFacturasCompraEditCab.ucCodeDescriptionCompraTipo.OnSelect += ucCodeDescriptionCompraTipo_OnSelect;
@@ -1373,7 +1374,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
         {
             try
             {
-                if (FocusManager.GetFocusedElement() != null && (FocusManager.GetFocusedElement() as FrameworkElement).Name == "GridSplitter")
+                if (Keyboard.FocusedElement != null && (Keyboard.FocusedElement as FrameworkElement).Name == "GridSplitter")
                 {
                     if (tipoFactura == "O")
                     {
@@ -1507,7 +1508,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
             try
             {
                 ucCodeDescription.clear();
-                ucCodeDescription.setSearchType(Busquedas.CodeDescriptionViewModel.SearchType.Code);
+                ucCodeDescription.setSearchType(Busquedas.CodeDescriptionViewModel.SearchType.None);
                 switch (typeObject)
                 {
                     case "Empresa":
@@ -1765,7 +1766,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
 
         private void rePaintEditedGrid()
         {
-            this.tabControlDetalles.SelectedIndex = this.tabControlDetalles.Items.Count() - 1;
+            this.tabControlDetalles.SelectedIndex = this.tabControlDetalles.Items.Count - 1;
             this.tabControlDetalles.SelectedIndex = 0;
         }
 

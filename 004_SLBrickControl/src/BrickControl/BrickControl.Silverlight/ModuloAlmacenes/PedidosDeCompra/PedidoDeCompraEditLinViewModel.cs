@@ -162,10 +162,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         public void initGridLineas()
         {
             ObservableCollection<KeyValuePair<Object, Object>> asignaciones = new ObservableCollection<KeyValuePair<Object, Object>>();
-            asignaciones.Add(new KeyValuePair<Object, Object>(PedidoDeCompraLin.TIPO_ASIGNA_OBRA, Utility.Translator.Translate(LIN_PROYECTO)));
-            asignaciones.Add(new KeyValuePair<Object, Object>(PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_PROYECTO, Utility.Translator.Translate("Almacén Proyecto")));
-            asignaciones.Add(new KeyValuePair<Object, Object>(PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_EMPRESA, Utility.Translator.Translate("Almacén Empresa/Delegación")));
-            asignaciones.Add(new KeyValuePair<Object, Object>(PedidoDeCompraLin.TIPO_ASIGNA_EMPLEADO, Utility.Translator.Translate("Personal")));
+            asignaciones.Add(new KeyValuePair<Object, Object>(PedidoDeCompraLin.TIPO_ASIGNACION_PROYECTO, Utility.Translator.Translate(LIN_PROYECTO)));
+            asignaciones.Add(new KeyValuePair<Object, Object>(PedidoDeCompraLin.TIPO_ASIGNACION_ALMPROYECTO, Utility.Translator.Translate("Almacén Proyecto")));
+            asignaciones.Add(new KeyValuePair<Object, Object>(PedidoDeCompraLin.TIPO_ASIGNACION_ALMEMPRDEL, Utility.Translator.Translate("Almacén Empresa/Delegación")));
+            asignaciones.Add(new KeyValuePair<Object, Object>(PedidoDeCompraLin.TIPO_ASIGNACION_PERSONAL, Utility.Translator.Translate("Personal")));
 
 
             this.GrdMgr.Autosave = false;
@@ -189,7 +189,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             this.GrdMgr.addDecimalColumn(LIN_IMPORTEMONEDAORIGEN, String.Empty, String.Empty, Utility.Translator.Translate("Importe"), false, true, true, 12, 2, 150);
             this.GrdMgr.addTextSearchColumn(LIN_IVA, String.Empty, String.Empty, Utility.Translator.Translate("I.V.A."), "TipoIva", false, false, 100, null);
             this.GrdMgr.addComboBoxAndButtonColumn(LIN_ASIGNACION, String.Empty, String.Empty, Utility.Translator.Translate("Asignación"), false, false, asignaciones, "/SolnoRen;component/Imagenes/ToolBar/editar.png", 190, CO.FOCUS_BUTTON);
-            this.GrdMgr.addTextSearchColumn(LIN_PROYECTO, String.Empty, String.Empty, Utility.Translator.Translate(LIN_PROYECTO), typeof(ObraBCtl).Name, false, false, 100, null);
+            this.GrdMgr.addTextSearchColumn(LIN_PROYECTO, String.Empty, String.Empty, Utility.Translator.Translate(LIN_PROYECTO), typeof(Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl).Name, false, false, 100, null);
             this.GrdMgr.addColumn(LIN_UNITARIO, String.Empty, String.Empty, Utility.Translator.Translate("Unitario"), false, false, 15, 100);
             this.GrdMgr.addImageColumn(LIN_ASIGNACION_IMG, String.Empty, String.Empty, " ", 60);
             this.GrdMgr.addColumn(LIN_ASIGNACION_DESC, String.Empty, String.Empty, Utility.Translator.Translate(" "), false, true, 20, 180);
@@ -257,14 +257,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 pedidoDeCompraLin.TipoDocumento = PedidoDeCompra.TIPO_DOC_PEDIDO;
                 pedidoDeCompraLin.NroLinea = lastNroLinea + 1;
                 pedidoDeCompraLin.MonedaLegal = monedaEmpresa;
-                pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_ENTREGA_PENDIENTE;
+                pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_TOT_PENDIENTE;
 
 
                 if (ultPedidoDeCompraLin == null)
                 {
                     pedidoDeCompraLin.Asignacion = tipoAsignacion;
-                    if (tipoAsignacion == PedidoDeCompraLin.TIPO_ASIGNA_OBRA
-                                                || tipoAsignacion == PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_PROYECTO)
+                    if (tipoAsignacion == PedidoDeCompraLin.TIPO_ASIGNACION_PROYECTO
+                                                || tipoAsignacion == PedidoDeCompraLin.TIPO_ASIGNACION_ALMPROYECTO)
                     {
                         asignarProyecto(codProyecto, codProyectoUsr, codPresupuesto);
                     }
@@ -415,19 +415,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 switch (pedidoDeCompraLin.EstadoEntrega)
                 {
-                    case PedidoDeCompraLin.ESTADO_ENTREGA_RECIBIDO:
+                    case PedidoDeCompraLin.ESTADO_COM_RECIBIDO:
                         pedidoDeCompraLin.ImgEstadoEntrega = CO.PEDIDO_COMPRA_COMPLETEDORDER_IMG;
                         pedidoDeCompraLin.ImgEstadoEntregaText = Utility.Translator.Translate("Completamente recibido");
                         break;
-                    case PedidoDeCompraLin.ESTADO_ENTREGA_PARCIAL:
+                    case PedidoDeCompraLin.ESTADO_PAR_RECIBIDO:
                         pedidoDeCompraLin.ImgEstadoEntrega = CO.PEDIDO_COMPRA_PARCIALORDER_IMG;
                         pedidoDeCompraLin.ImgEstadoEntregaText = Utility.Translator.Translate("Parcialmente recibido");
                         break;
-                    case PedidoDeCompraLin.ESTADO_ENTREGA_EXCEDENTE:
+                    case PedidoDeCompraLin.ESTADO_EXCEDIDO:
                         pedidoDeCompraLin.ImgEstadoEntrega = CO.PEDIDO_COMPRA_EXCEEDEDORDER_IMG;
                         pedidoDeCompraLin.ImgEstadoEntregaText = Utility.Translator.Translate("Recibido más de los pedido");
                         break;
-                    case PedidoDeCompraLin.ESTADO_ENTREGA_FORZADO:
+                    case PedidoDeCompraLin.ESTADO_CANCELADO:
                         pedidoDeCompraLin.ImgEstadoEntrega = CO.PEDIDO_COMPRA_MANUALCANCELORDER_IMG;
                         pedidoDeCompraLin.ImgEstadoEntregaText = Utility.Translator.Translate("Cancelada de forma manual");
                         break;
@@ -479,9 +479,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             if (this.LineaSeleccionada != null)
             {
-                LineaSeleccionada.TipoCentroCosto = PedidoDeCompraLin.TIPO_CENTROCOSTO_OBRA;
-                LineaSeleccionada.CodProyecto = (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNA_OBRA) ? codProyecto : String.Empty;
-                LineaSeleccionada.CodAlmacenProyecto = (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_PROYECTO) ? codProyecto : String.Empty;
+                LineaSeleccionada.TipoCentroCosto = Constants.TIPO_CC_OBRA;
+                LineaSeleccionada.CodProyecto = (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNACION_PROYECTO) ? codProyecto : String.Empty;
+                LineaSeleccionada.CodAlmacenProyecto = (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNACION_ALMPROYECTO) ? codProyecto : String.Empty;
                 LineaSeleccionada.CodPresupuesto = codPresupuesto;
                 LineaSeleccionada.CodCapitulo = String.Empty;
                 LineaSeleccionada.CodDescompuesto = String.Empty;
@@ -509,13 +509,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             switch (resultadoImputacion.CentroCosto)
             {
-                case PedidoDeCompraLin.TIPO_ASIGNA_OBRA:
+                case PedidoDeCompraLin.TIPO_ASIGNACION_PROYECTO:
                     WCFClient.ServiceAccess.BrickControlService.Begin("IsValidImputacionDeCosto", verificarImputacionDeCostoCallback, resultadoImputacion
                                                         , resultadoImputacion.Obra, LineaSeleccionada.CodEmpresa);
 
                     this.IsBusy = true;
                     break;
-                case PedidoDeCompraLin.TIPO_ASIGNA_EMPLEADO:
+                case PedidoDeCompraLin.TIPO_ASIGNACION_PERSONAL:
                     asignarCentroDeCosto(resultadoImputacion);
                     break;
                 default:
@@ -564,9 +564,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                 LineaSeleccionada.Asignacion = (String.IsNullOrWhiteSpace(LineaSeleccionada.Asignacion) && String.IsNullOrWhiteSpace(resultadoImputacion.CentroCosto)) ?
                             LineaSeleccionada.Asignacion : resultadoImputacion.CentroCosto;
-                if (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_PROYECTO)
+                if (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNACION_ALMPROYECTO)
                 {
-                    LineaSeleccionada.TipoCentroCosto = PedidoDeCompraLin.TIPO_CENTROCOSTO_OBRA;
+                    LineaSeleccionada.TipoCentroCosto = Constants.TIPO_CC_OBRA;
                     LineaSeleccionada.CodAlmacenProyecto = (String.IsNullOrWhiteSpace(LineaSeleccionada.CodAlmacenProyecto) && String.IsNullOrWhiteSpace(resultadoImputacion.Obra)) ?
                         LineaSeleccionada.CodAlmacenProyecto : resultadoImputacion.Obra;
                     LineaSeleccionada.CodPresupuesto = (String.IsNullOrWhiteSpace(LineaSeleccionada.CodPresupuesto) && String.IsNullOrWhiteSpace(resultadoImputacion.Presupuesto)) ?
@@ -583,9 +583,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                     LineaSeleccionada.CodTrabajador = 0;
                     LineaSeleccionada.DescrAsignacion = LineaSeleccionada.crearDescrAsignacion();
                 }
-                else if (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNA_OBRA)
+                else if (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNACION_PROYECTO)
                 {
-                    LineaSeleccionada.TipoCentroCosto = PedidoDeCompraLin.TIPO_CENTROCOSTO_OBRA;
+                    LineaSeleccionada.TipoCentroCosto = Constants.TIPO_CC_OBRA;
                     if (!resultadoImputacion.IsImpCostoAlmacen)
                     {
                         LineaSeleccionada.CodAlmacenProyecto = String.Empty;
@@ -596,7 +596,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                     }
                     else
                     {
-                        LineaSeleccionada.Asignacion = PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_PROYECTO;
+                        LineaSeleccionada.Asignacion = PedidoDeCompraLin.TIPO_ASIGNACION_ALMPROYECTO;
                         LineaSeleccionada.CodAlmacenProyecto = (String.IsNullOrWhiteSpace(LineaSeleccionada.CodAlmacenProyecto) && String.IsNullOrWhiteSpace(resultadoImputacion.Obra)) ?
                         LineaSeleccionada.CodAlmacenProyecto : resultadoImputacion.Obra;
                         LineaSeleccionada.Proyecto = LineaSeleccionada.CodAlmacenProyecto;
@@ -611,9 +611,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                     LineaSeleccionada.CodTrabajador = 0;
                     LineaSeleccionada.DescrAsignacion = LineaSeleccionada.crearDescrAsignacion();
                 }
-                else if (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNA_EMPLEADO)
+                else if (LineaSeleccionada.Asignacion == PedidoDeCompraLin.TIPO_ASIGNACION_PERSONAL)
                 {
-                    LineaSeleccionada.TipoCentroCosto = PedidoDeCompraLin.TIPO_CENTROCOSTO_EMPLEADO;
+                    LineaSeleccionada.TipoCentroCosto = Constants.TIPO_CC_GASTOS_PERSONAL;
                     LineaSeleccionada.Proyecto = String.Empty;
                     LineaSeleccionada.CodAlmacenProyecto = String.Empty;
                     LineaSeleccionada.CodProyecto = String.Empty;
@@ -662,8 +662,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             foreach(PedidoDeCompraLin lin in this.pedidoDeCompraLinContainer)
             {
                 lin.CleanExternalErrors();
-                if (lin.Asignacion == PedidoDeCompraLin.TIPO_ASIGNA_OBRA
-                    || lin.Asignacion == PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_PROYECTO)
+                if (lin.Asignacion == PedidoDeCompraLin.TIPO_ASIGNACION_PROYECTO
+                    || lin.Asignacion == PedidoDeCompraLin.TIPO_ASIGNACION_ALMPROYECTO)
                 {
                     if (lin.MonedaLegal != empresaBCtl.MonedaLegal)
                     {
@@ -682,14 +682,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 pedidoDeCompraLin.ImgAsignacion = String.Empty;
                 switch (pedidoDeCompraLin.Asignacion)
                 {
-                    case PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_EMPRESA:
-                    case PedidoDeCompraLin.TIPO_ASIGNA_ALMACEN_PROYECTO:
+                    case PedidoDeCompraLin.TIPO_ASIGNACION_ALMEMPRDEL:
+                    case PedidoDeCompraLin.TIPO_ASIGNACION_ALMPROYECTO:
                         pedidoDeCompraLin.ImgAsignacion = CO.PEDIDO_COMPRA_WAREHOUSEALLOCATION_IMG;
                         break;
-                    case PedidoDeCompraLin.TIPO_ASIGNA_OBRA:
+                    case PedidoDeCompraLin.TIPO_ASIGNACION_PROYECTO:
                         pedidoDeCompraLin.ImgAsignacion = CO.PEDIDO_COMPRA_PROJECTALLOCATION_IMG;
                         break;
-                    case PedidoDeCompraLin.TIPO_ASIGNA_EMPLEADO:
+                    case PedidoDeCompraLin.TIPO_ASIGNACION_PERSONAL:
                         pedidoDeCompraLin.ImgAsignacion = CO.PEDIDO_COMPRA_EMPLOYEEALLOCATION_IMG;
                         break;
                     default:
@@ -737,15 +737,15 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                             {
                                 if (unidadesPedidasYRecibidas.CantRecibida == 0)
                                 {    
-                                    pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_ENTREGA_PENDIENTE;
+                                    pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_TOT_PENDIENTE;
                                 }
                                 else if (unidadesPedidasYRecibidas.CantRecibida < pedidoDeCompraLin.Cantidad)
                                 {
-                                    pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_ENTREGA_PARCIAL;
+                                    pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_PAR_RECIBIDO;
                                 }
                                 if (unidadesPedidasYRecibidas.CantRecibida == pedidoDeCompraLin.Cantidad)
                                 {
-                                    pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_ENTREGA_RECIBIDO;
+                                    pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_COM_RECIBIDO;
                                 }
                                 
                                 setImgEstadoEntrega(pedidoDeCompraLin);
@@ -803,11 +803,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                                 {
                                     if (pCompraPendiente.CantRecibida == 0)
                                     {
-                                        pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_ENTREGA_PENDIENTE;
+                                        pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_TOT_PENDIENTE;
                                     }
                                     else if (pCompraPendiente.CantRecibida < pedidoDeCompraLin.Cantidad)
                                     {
-                                        pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_ENTREGA_PARCIAL;
+                                        pedidoDeCompraLin.EstadoEntrega = PedidoDeCompraLin.ESTADO_PAR_RECIBIDO;
                                     }
 
                                     setImgEstadoEntrega(pedidoDeCompraLin);

@@ -1375,7 +1375,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 }
             }
 
-            objObraBCtl.PersistenceState = Constants.OPERATION_COMPLETE_PERSISTENCE_STATE;
+            objObraBCtl.PersistenceState = PersistenceStateEnum.Unchanged;
             EstadoFormaE = "LOAD";
             EstadoFormaC = "LOAD";
             RefrescarDelegacionEmpresa();
@@ -1507,7 +1507,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
             OnPropertyChanged("IdTipo");
             OnPropertyChanged("IdSubtipo");
 
-            objObraBCtl.PersistenceState = Constants.NEW_PERSISTENCE_STATE;
+            objObraBCtl.PersistenceState = PersistenceStateEnum.New;
 
             _itemsDelegacionEmpresa = new ObservableCollection<KeyValuePair<int, string>>();
             _itemsDelegacionCliente = new ObservableCollection<KeyValuePair<string, string>>();
@@ -1560,7 +1560,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
             cargarItemsTagsValores();
             _tagsEditados = false;
 
-            objObraBCtl.PersistenceState = Constants.OPERATION_COMPLETE_PERSISTENCE_STATE;
+            objObraBCtl.PersistenceState = PersistenceStateEnum.Unchanged;
         }
 
         public void ValidarMonedaCertificacion()
@@ -1711,7 +1711,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                             SelectionDelegacionEmpresa = ItemsDelegacionEmpresa[iind];
                             EstadoFormaE = "EDIT";
 
-                            objObraBCtl.PersistenceState = Constants.OPERATION_COMPLETE_PERSISTENCE_STATE;
+                            objObraBCtl.PersistenceState = PersistenceStateEnum.Unchanged;
                         }
 
                         OnPropertyChanged("ItemsDelegacionEmpresa");
@@ -1764,7 +1764,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                             SelectionDelegacionCliente = ItemsDelegacionCliente[iind];
                             EstadoFormaC = "EDIT";
 
-                            objObraBCtl.PersistenceState = Constants.OPERATION_COMPLETE_PERSISTENCE_STATE;
+                            objObraBCtl.PersistenceState = PersistenceStateEnum.Unchanged;
                         }
 
                         OnPropertyChanged("ItemsDelegacionCliente");
@@ -2016,7 +2016,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
         public void etiquetasCambiadas()
         {
             // Se indica que hay que actualizar
-            objObraBCtl.PersistenceState = Constants.CHANGING_PERSISTENCE_STATE;
+            objObraBCtl.PersistenceState = PersistenceStateEnum.Modified;
         }
         #endregion
     }

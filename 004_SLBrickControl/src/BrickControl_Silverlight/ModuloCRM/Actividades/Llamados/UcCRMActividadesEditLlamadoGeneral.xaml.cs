@@ -347,7 +347,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
         {
             try
             {
-                CrmTagTipoValor crmTagTipoValor = vm.crearTagTipo(1, String.Empty, false);
+                var crmTagTipoValor = vm.crearTagTipo(1, String.Empty, false);
                 Silverlight.Globales.Tags.ChildWinTagTipoValores newTag = new Silverlight.Globales.Tags.ChildWinTagTipoValores(crmTagTipoValor);
                 newTag.CerrarVentana += new EventHandler(tagTipoValores_CerrarVentana);
 

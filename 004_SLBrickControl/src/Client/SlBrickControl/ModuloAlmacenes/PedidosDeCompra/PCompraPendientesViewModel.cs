@@ -140,31 +140,31 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             this.GrdMgr.AllowDelete = false;
 
             this.GrdMgr.addHyperLinkColumn(NROPEDIDO, String.Empty, String.Empty, Translator.Translate("Nro."),
-                                           "Entidad", false, true, 15);
-            this.GrdMgr.addDateColumn(FECHAENTREGA, string.Empty, String.Empty, Translator.Translate("Entrega"), false, true);
+                                           "Entidad", false, true, 15, 100);
+            this.GrdMgr.addDateColumn(FECHAENTREGA, string.Empty, String.Empty, Translator.Translate("Entrega"), false, true, 100);
             this.GrdMgr.addDecimalColumn(PCompraPendientesViewModel.NROLINEA, String.Empty, String.Empty, Translator.Translate("Lín."),
-                                         false, true);
+                                         false, true, false, 3, 0, 50);
             this.GrdMgr.addDecimalColumn("Ampliacion", String.Empty, String.Empty, Translator.Translate("Amp."),
-                                        false, true);
+                                        false, true, false, 3, 0, 50);
             this.GrdMgr.addHyperLinkColumn(ARTICULO, String.Empty, String.Empty, Translator.Translate("Artículo"),
-                                           "Entidad", false, true, 200);
-            this.GrdMgr.addColumn(UMCOD, String.Empty, String.Empty, Translator.Translate("U.M."), false);
+                                           "Entidad", false, true, 200, 200);
+            this.GrdMgr.addColumn(UMCOD, String.Empty, String.Empty, Translator.Translate("U.M."), false, true, 3, 50);
             this.GrdMgr.addDecimalColumn(CANTPEDIDA, String.Empty, String.Empty, Translator.Translate("Pedido"),
                                          false, true, false, 8,
-                                         3);
+                                         3, 100);
             this.GrdMgr.addDecimalColumn("PrecioNetoMonedaOrigen", String.Empty, String.Empty, Translator.Translate("Precio neto"), false,
-                             true, false, 8, 6);
+                             true, false, 8, 6, 100);
             this.GrdMgr.addDecimalColumn(CANTRECIBIDA, String.Empty, String.Empty, Translator.Translate("Recibido"),
                                          false, true, false, 8,
-                                         3);
+                                         3, 100);
             this.GrdMgr.addDecimalColumn(CANTPENDIENTE, String.Empty, String.Empty, Translator.Translate("Pendiente"),
                                          false, true, false, 8,
-                                         3);
+                                         3, 100);
             this.GrdMgr.addDecimalColumn(CANTARECIBIR, String.Empty, String.Empty, Translator.Translate("A recibir"),
                                          false, false, false, 8,
-                                         3);
-            this.GrdMgr.addImageColumn(IMGASIGNACION, String.Empty, String.Empty, " ");
-            this.GrdMgr.addColumn(DESCRASIGNACION, String.Empty, String.Empty, Translator.Translate(" "), false, true, 3);
+                                         3, 100);
+            this.GrdMgr.addImageColumn(IMGASIGNACION, String.Empty, String.Empty, " ", 60);
+            this.GrdMgr.addColumn(DESCRASIGNACION, String.Empty, String.Empty, Translator.Translate(" "), false, true, 3, 180);
 
             this.GrdMgr.Start();
         }

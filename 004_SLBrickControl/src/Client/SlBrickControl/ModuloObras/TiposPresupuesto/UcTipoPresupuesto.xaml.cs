@@ -90,7 +90,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
 
                 this.regionalizar();
 
-                if (Auxiliares.UserInfo.CurrentUser.CargarDatosGrid)
+                if (BrickControl.Auxiliares.UserInfo.CurrentUser.CargarDatosGrid)
                 {
                     this.vm.load();
                 }

@@ -16,6 +16,7 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.Util;
+using Zalvovex.BrickControl.Util.Constantes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
 {
@@ -65,7 +66,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
                     return;
 
                 loaded = true;
-                if (Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     vm.TutorialAvailable = true;
                     vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
@@ -880,9 +881,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
         {
             try
             {
-                if (Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
-                    Zalvovex.BrickControl.Silverlight.CustomControls.ZalvovexHyperlinkButton link = new BrickControl.Silverlight.CustomControls.ZalvovexHyperlinkButton { NavigateUri = new Uri(Auxiliares.UserInfo.FuncionesVideos[this.ScreenId]), TargetName = "_blank" };
+                    Zalvovex.BrickControl.Silverlight.CustomControls.ZalvovexHyperlinkButton link = new BrickControl.Silverlight.CustomControls.ZalvovexHyperlinkButton { NavigateUri = new Uri(BrickControl.Auxiliares.UserInfo.FuncionesVideos[this.ScreenId]), TargetName = "_blank" };
                     link.OnClickPublic();
                 }
             }

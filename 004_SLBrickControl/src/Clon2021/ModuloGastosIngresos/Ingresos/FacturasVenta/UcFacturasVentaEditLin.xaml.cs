@@ -278,6 +278,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             return this.Name;
         }
 
+        public void setFocus() {
+            xamGridLineas.Focus();
+        }
+
         public void regionalizar() {
             if(loaded)
                 Estilizar.recorrerControles(this.Content);

@@ -96,7 +96,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     vm.ContactosHeader = Utility.Translator.Translate("Contacto");
                 }
 
-                (((xamWebTileViewCRMContactos.Items[0] as Infragistics.Controls.Layouts.XamTile).Content as System.Windows.Controls.Grid).Children.Add(_transition));
+                ((xamWebTileViewCRMContactos.Items[0] as Infragistics.Controls.Layouts.XamTile).Content as System.Windows.Controls.Grid).Children.Add(_transition);
             }
             catch (Exception ex)
             {

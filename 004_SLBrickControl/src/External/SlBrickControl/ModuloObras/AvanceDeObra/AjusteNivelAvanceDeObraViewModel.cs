@@ -38,13 +38,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
 
                 switch (Ajuste)
                 {
-                    case TipoAjuste.ArbolCompleto:
+                    case TipoAjuste.Todo:
                         BrickControlService.Begin("AjusteMedicionesProduccionByPorcentaje", ajusteMedicionesProduccionByPorcentajeCallback, null, this.Resultado.Obra, this.Resultado.Presupuesto, DateTime.Parse(Resultado.MedicionProduccion), this.Porcentaje);
                         break;
-                    case TipoAjuste.ProyectoActual:
+                    case TipoAjuste.NivelActual:
                         BrickControlService.Begin("AjusteMedicionesProduccionByPorcentajeNivelActual", ajusteMedicionesProduccionByPorcentajeNivelActualCallback, null, this.Resultado.Obra, this.Resultado.Presupuesto, DateTime.Parse(Resultado.MedicionProduccion), this.Porcentaje, this.NodoPadre.Codigo);
                         break;
-                    case TipoAjuste.ProyectoActualProyectosInferiores:
+                    case TipoAjuste.NivelActualInferior:
                         BrickControlService.Begin("AjusteMedicionesProduccionByPorcentajeNivelActualeInferiores", ajusteMedicionesProduccionByPorcentajeNivelActualeInferioresCallback, null, this.Resultado.Obra, this.Resultado.Presupuesto, DateTime.Parse(Resultado.MedicionProduccion), this.Porcentaje, this.NodoPadre.Codigo);
                         break;
                 }

@@ -51,7 +51,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                     radioButtonParticular.IsChecked = false;
                     radioButtonPrecios.IsChecked = true;
 
-                    if (modo == ModoPantalla.Insertar)
+                    if (modo == ModoPantalla.Presupuestos)
                     {
                         ucCodeDescriptionBasePrecio.Visibility = Visibility.Visible;
                         cmbCambiarCodigo.Visibility = Visibility.Visible;

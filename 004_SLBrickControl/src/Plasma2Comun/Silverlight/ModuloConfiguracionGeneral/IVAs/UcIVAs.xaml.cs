@@ -48,7 +48,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.IVAs
 
                 regionalizar();
 
-                if (Auxiliares.UserInfo.FuncionesVideos != null && this.ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && this.ScreenId != null && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     this.vm.TutorialAvailable = true;
                     this.vm.TutorialTooltip = Utility.Translator.Translate(Constants.VIDEOTUTORIAL_DISPONIBLE);
@@ -204,11 +204,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.IVAs
         {
             try
             {
-                if (Auxiliares.UserInfo.FuncionesVideos != null && this.ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && this.ScreenId != null && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     ZalvovexHyperlinkButton zalvovexHyperlinkButton = new ZalvovexHyperlinkButton();
 
-                    zalvovexHyperlinkButton.NavigateUri = new Uri(Auxiliares.UserInfo.FuncionesVideos[this.ScreenId]);
+                    zalvovexHyperlinkButton.NavigateUri = new Uri(BrickControl.Auxiliares.UserInfo.FuncionesVideos[this.ScreenId]);
                     zalvovexHyperlinkButton.TargetName = "_blank";
 
                     zalvovexHyperlinkButton.OnClickPublic();

@@ -53,7 +53,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Integraci
 
                 this.regionalizar();
 
-                if (Auxiliares.UserInfo.FuncionesVideos != null && this.ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && this.ScreenId != null && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     this._vm.TutorialAvailable = true;
                     this._vm.TutorialTooltip = Utility.Translator.Translate(Constants.VIDEOTUTORIAL_DISPONIBLE);
@@ -134,11 +134,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Integraci
         {
             try
             {
-                if (Auxiliares.UserInfo.FuncionesVideos != null && this.ScreenId != null && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && this.ScreenId != null && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     ZalvovexHyperlinkButton zalvovexHyperlinkButton = new ZalvovexHyperlinkButton();
 
-                    zalvovexHyperlinkButton.NavigateUri = new Uri(Auxiliares.UserInfo.FuncionesVideos[this.ScreenId]);
+                    zalvovexHyperlinkButton.NavigateUri = new Uri(BrickControl.Auxiliares.UserInfo.FuncionesVideos[this.ScreenId]);
                     zalvovexHyperlinkButton.TargetName = "_blank";
 
                     zalvovexHyperlinkButton.OnClickPublic();

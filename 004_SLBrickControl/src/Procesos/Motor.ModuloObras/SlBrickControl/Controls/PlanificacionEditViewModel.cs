@@ -831,7 +831,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                         ManualStart = new ManualDateTime(DateTime.Today.AddHours(8)),
                         ManualFinish = new ManualDateTime(StartTime),
                         PercentComplete = porcCompletado,
-                        ManualDuration = ProjectDuration.FromFormatUnits(duracion, ProjectDurationFormat.Hour)
+                        ManualDuration = ProjectDuration.FromFormatUnits(duracion, ProjectDurationFormat.Hours)
                     };
 
                     rootDescompuesto = tarea_capitulo_descomp;
@@ -881,7 +881,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                         ManualStart = new ManualDateTime(DateTime.Today.AddHours(8)),
                         ManualFinish = new ManualDateTime(StartTime),
                         PercentComplete = porcCompletado,
-                        ManualDuration = ProjectDuration.FromFormatUnits(duracion, ProjectDurationFormat.Hour)
+                        ManualDuration = ProjectDuration.FromFormatUnits(duracion, ProjectDurationFormat.Hours)
                     };
 
                     rootDescompuesto = tarea_capitulo_descomp;
@@ -965,7 +965,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                 tarea.ObrCod = Obra;
                 tarea.TPreCod = Presupuesto;
                 tarea.IdVersion = IdVersion;
-                tarea.IdTarea = rootTask.Id;
+                tarea.IdTarea = (long)rootTask.Id;
                 tarea.ModoManual = false;
                 tarea.TipoTarea = "PRO";
                 tarea.IdCalendario = IdCalendario;
@@ -1989,7 +1989,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
             
             XamGanttProyecto.ContextMenuProvider = new GanttContextMenuProvider();
 
-            XamContextMenu menuItemTareaContext = (XamContextMenu)XamGanttProyecto.ContextMenuProvider[GanttContextMenuArea.TaskItem];
+            XamContextMenu menuItemTareaContext = (XamContextMenu)XamGanttProyecto.ContextMenuProvider[GanttContextMenuArea.Task];
             menuItemTareaContext.Items.RemoveAt(1);
             menuItemTareaContext.Items.RemoveAt(2);
 
@@ -2037,7 +2037,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 
             mnuMilestone2.Click += new EventHandler(milestoneItem_Click);
 
-            XamContextMenu menuItemTareaContext3 = (XamContextMenu)XamGanttProyecto.ContextMenuProvider[GanttContextMenuArea.TreeHeader];
+            XamContextMenu menuItemTareaContext3 = (XamContextMenu)XamGanttProyecto.ContextMenuProvider[GanttContextMenuArea.ColumnHeader];
             menuItemTareaContext3.Items.RemoveAt(0);
             menuItemTareaContext3.Items.RemoveAt(0);
             menuItemTareaContext3.Items.RemoveAt(0);
@@ -2054,7 +2054,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 
             mnuMilestone3.Click += new EventHandler(milestoneItem_Click);
 
-            ((XamContextMenu)XamGanttProyecto.ContextMenuProvider[GanttContextMenuArea.RowIndicator]).Visibility = Visibility.Collapsed;
+            ((XamContextMenu)XamGanttProyecto.ContextMenuProvider[GanttContextMenuArea.Row]).Visibility = Visibility.Collapsed;
         }
         #endregion
 
@@ -2120,7 +2120,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                         tarea.TPreCod = Presupuesto;
                         tarea.IdVersion = IdVersion;
 
-                        tarea.IdTarea = task.Id;
+                        tarea.IdTarea = (long)task.Id;
                         tarea.ModoManual = false;
                         tarea.TipoTarea = task.TaskType;
                         tarea.CapCod = task.CAPCode;
@@ -2150,8 +2150,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                                 tareaPredecesoras.ObrCod = Obra;
                                 tareaPredecesoras.TPreCod = Presupuesto;
                                 tareaPredecesoras.IdVersion = IdVersion;
-                                tareaPredecesoras.IdTarea = predecesora.To.Id;
-                                tareaPredecesoras.IdTareaPredecesora = predecesora.From.Id;
+                                tareaPredecesoras.IdTarea = (long)predecesora.To.Id;
+                                tareaPredecesoras.IdTareaPredecesora = (long)predecesora.From.Id;
                                 tareaPredecesoras.Tipo = getPredecesoraTipo(predecesora.Link);
                                 ProjectDuration predecesoraDuration = predecesora.Lag;
                                 string[] valIgualarDesde = predecesoraDuration.ToString().Split(' ');
@@ -2172,7 +2172,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                         tarea.TPreCod = Presupuesto;
                         tarea.IdVersion = IdVersion;
 
-                        tarea.IdTarea = task.Id;
+                        tarea.IdTarea = (long)task.Id;
                         tarea.ModoManual = false;
                         tarea.TipoTarea = task.TaskType;
                         tarea.CapCod = task.CAPCode;
@@ -2199,8 +2199,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                                 tareaPredecesoras.ObrCod = Obra;
                                 tareaPredecesoras.TPreCod = Presupuesto;
                                 tareaPredecesoras.IdVersion = IdVersion;
-                                tareaPredecesoras.IdTarea = predecesora.To.Id;
-                                tareaPredecesoras.IdTareaPredecesora = predecesora.From.Id;
+                                tareaPredecesoras.IdTarea = (long)predecesora.To.Id;
+                                tareaPredecesoras.IdTareaPredecesora = (long)predecesora.From.Id;
                                 tareaPredecesoras.Tipo = getPredecesoraTipo(predecesora.Link);
                                 ProjectDuration predecesoraDuration = predecesora.Lag;
                                 string[] valIgualarDesde = predecesoraDuration.ToString().Split(' ');
@@ -2260,16 +2260,16 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
             string tipo = string.Empty;
             switch (format)
             {
-                case ProjectDurationFormat.Hour:
+                case ProjectDurationFormat.Hours:
                     tipo = "HOR";
                     break;
-                case ProjectDurationFormat.Day:
+                case ProjectDurationFormat.Days:
                     tipo = "DIA";
                     break;
-                case ProjectDurationFormat.Week:
+                case ProjectDurationFormat.Weeks:
                     tipo = "SEM";
                     break;
-                case ProjectDurationFormat.Month:
+                case ProjectDurationFormat.Months:
                     tipo = "MES";
                     break;
             }
@@ -2279,20 +2279,20 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 
         private ProjectDurationFormat getProjectDurationFormat(string duracionTipo)
         {
-            ProjectDurationFormat format = ProjectDurationFormat.Day;
+            ProjectDurationFormat format = ProjectDurationFormat.Days;
             switch (duracionTipo)
             {
                 case "HOR":
-                    format = ProjectDurationFormat.Hour;
+                    format = ProjectDurationFormat.Hours;
                     break;
                 case "DIA":
-                    format = ProjectDurationFormat.Day;
+                    format = ProjectDurationFormat.Days;
                     break;
                 case "SEM":
-                    format = ProjectDurationFormat.Week;
+                    format = ProjectDurationFormat.Weeks;
                     break;
                 case "MES":
-                    format = ProjectDurationFormat.Month;
+                    format = ProjectDurationFormat.Months;
                     break;
             }
 
@@ -2304,16 +2304,16 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
             string tipo = string.Empty;
             switch (linkTipo)
             {
-                case ProjectTaskLinkType.FinishFinish:
+                case ProjectTaskLinkType.FinishToFinish:
                     tipo = "FAF";
                     break;
-                case ProjectTaskLinkType.FinishStart:
+                case ProjectTaskLinkType.FinishToStart:
                     tipo = "FAC";
                     break;
-                case ProjectTaskLinkType.StartFinish:
+                case ProjectTaskLinkType.StartToFinish:
                     tipo = "CAF";
                     break;
-                case ProjectTaskLinkType.StartStart:
+                case ProjectTaskLinkType.StartToStart:
                     tipo = "CAC";
                     break;
             }
@@ -2392,20 +2392,20 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 
         private ProjectTaskLinkType getProjectTaskLinkType(string tipo)
         {
-            ProjectTaskLinkType linkTipo = ProjectTaskLinkType.FinishStart;
+            ProjectTaskLinkType linkTipo = ProjectTaskLinkType.FinishToStart;
             switch (tipo)
             {
                 case "FAF":
-                    linkTipo = ProjectTaskLinkType.FinishFinish;
+                    linkTipo = ProjectTaskLinkType.FinishToFinish;
                     break;
                 case "FAC":
-                    linkTipo = ProjectTaskLinkType.FinishStart;
+                    linkTipo = ProjectTaskLinkType.FinishToStart;
                     break;
                 case "CAF":
-                    linkTipo = ProjectTaskLinkType.StartFinish;
+                    linkTipo = ProjectTaskLinkType.StartToFinish;
                     break;
                 case "CAC":
-                    linkTipo = ProjectTaskLinkType.StartStart;
+                    linkTipo = ProjectTaskLinkType.StartToStart;
                     break;
             }
 

@@ -193,8 +193,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
-            KeyValuePair<string, bool> acceso = PresentationHelper.UserHasAccessTo("B110101");
-            bool tienePermiso = acceso.Value;
+            KeyValuePair<string, bool?> acceso = UserInfo.HasAccessToScreen("B110101");
+            bool tienePermiso = acceso.Value == true;
             String screenId = acceso.Key;
 
             if (tienePermiso)

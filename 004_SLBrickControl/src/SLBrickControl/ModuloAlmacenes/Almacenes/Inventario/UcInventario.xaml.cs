@@ -300,7 +300,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
                 inventarioArticulo.StockReal = inventarioArticulo.StockCalculado + ajusteInventario;
                 inventarioArticulo.UsuarioModificacion = UserInfo.CurrentUser.Codigo;
                 inventarioArticulo.FechaModificacion = new DateTime(DateTime.Now.Ticks, DateTimeKind.Utc);
-                vm.GrdMgr.Confirm(vm.GrdMgr.Grid.ActiveCell.Row);
+                vm.GrdMgr.Confirm((Row)vm.GrdMgr.Grid.ActiveCell.Row);
             }
         }
 

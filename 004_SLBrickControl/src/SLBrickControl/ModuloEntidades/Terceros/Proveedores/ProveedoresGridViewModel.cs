@@ -136,7 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
             this.GrdMgr.AllowDelete = true;
             this.GrdMgr.UseAddRowFeature = false;
             this.GrdMgr.PagerXamWebGrid = xamWebGridPager;
-            this.GrdMgr.PageSize = Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
+            this.GrdMgr.PageSize = BrickControl.Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
 
             this.GrdMgr.addHyperLinkColumn(COL_NOMBRES, String.Empty, String.Empty, Utility.Translator.Translate("Nombre"), "Entidad", false, true, 20, 200, true);
 

@@ -33,9 +33,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
                 this.regionalizar();
 
                 #region Aviso de videoTutorial disponible
-                if (Auxiliares.UserInfo.FuncionesVideos != null
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null
                     && ScreenId != null
-                    && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
+                    && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
                     this.vm.TutorialAvailable = true;
                     this.vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
@@ -57,7 +57,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
 
                 //Si se activa esta propiedad el formulario cargara automaticamente los datos grid de inicio
                 //Si se desactiva aparecera vacio para no cargar el volumen de datos
-                if (Auxiliares.UserInfo.CurrentUser.CargarDatosGrid == true)
+                if (BrickControl.Auxiliares.UserInfo.CurrentUser.CargarDatosGrid == true)
                 {
                     this.vm.loadCategorias();
                 }
@@ -173,11 +173,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
         {
             try
             {
-                if (Auxiliares.UserInfo.FuncionesVideos != null
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null
                     && ScreenId != null
-                    && Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
+                    && BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {
-                    Uri uri = new Uri(Auxiliares.UserInfo.FuncionesVideos[ScreenId]);
+                    Uri uri = new Uri(BrickControl.Auxiliares.UserInfo.FuncionesVideos[ScreenId]);
                     CustomControls.ZalvovexHyperlinkButton linkVideoForm = new CustomControls.ZalvovexHyperlinkButton();
                     linkVideoForm.NavigateUri = uri;
                     linkVideoForm.TargetName = "_blank";

@@ -107,7 +107,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                 if (isNuevaFactura && empresaBCtl != null)
                     this.ucFacturasEdit.setEmpresaBCtl(empresaBCtl);
 
-                if (Auxiliares.UserInfo.ClientePropietarioBaseDeDatos.ToUpper() == "CALNELIN")
+                if (BrickControl.Auxiliares.UserInfo.ClientePropietarioBaseDeDatos.ToUpper() == "CALNELIN")
                 {
                     if (isNuevaFactura)
                     {

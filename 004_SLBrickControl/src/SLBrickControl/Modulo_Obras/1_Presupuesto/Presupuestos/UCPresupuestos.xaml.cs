@@ -285,7 +285,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos {
                         case TipoNodoPres.Capitulo:
                             e.Row.CellStyle = Application.Current.Resources["CellStyleCapitulo"] as Style;
                             break;
-                        case TipoNodoPres.Descomp:
+                        case TipoNodoPres.Descompuesto:
                             if ((nodo.Elemento as Descompuesto).Tipo == "1") {
                                 e.Row.CellStyle = Application.Current.Resources["CellStyleUnidadObra"] as Style;
                         } else {
@@ -318,7 +318,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos {
                             ((Infragistics.Controls.Grids.TemplateColumn)e.Row.Cells["Codigo"].Column).EditorTemplate = Resources["EditCodigoText"] as DataTemplate;
                             ((Infragistics.Controls.Grids.TemplateColumn)e.Row.Cells["Descripcion"].Column).EditorTemplate = Resources["EditDescripcionText"] as DataTemplate;
                             break;
-                        case TipoNodoPres.Descomp:
+                        case TipoNodoPres.Descompuesto:
 
                             if (nodo.PersistenceState == Zalvovex.Renrerix.Core.PersistenceStateEnum.New) {
                                 ((Infragistics.Controls.Grids.TemplateColumn)e.Row.Cells["Codigo"].Column).EditorTemplate = Resources["EditCodigoTextButton"] as DataTemplate;

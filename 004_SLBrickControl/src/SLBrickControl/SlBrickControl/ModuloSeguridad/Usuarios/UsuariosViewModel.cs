@@ -150,21 +150,21 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
                 switch (PantallaActual)
                 {
                     case ModoPantalla.Obras:
-                        _nodoAsociacionUsuarioBCtl.TipoNodo = TipoAsociacionUser.OBRA;
+                        _nodoAsociacionUsuarioBCtl.TipoNodo = TipoAsociacionUser.Obra;
                         if (_nodoAsociacionUsuarioBCtl.ObraBCtl == null)
                         {
                             _nodoAsociacionUsuarioBCtl.ObraBCtl = new ObraBCtl();
                         }
                         break;
                     case ModoPantalla.Roles:
-                        _nodoAsociacionUsuarioBCtl.TipoNodo = TipoAsociacionUser.ROL;
+                        _nodoAsociacionUsuarioBCtl.TipoNodo = TipoAsociacionUser.Rol;
                         if (_nodoAsociacionUsuarioBCtl.RolBCtl == null)
                         {
                             _nodoAsociacionUsuarioBCtl.RolBCtl = new RolBCtl();
                         }
                         break;
                     case ModoPantalla.Empresas:
-                        _nodoAsociacionUsuarioBCtl.TipoNodo = TipoAsociacionUser.EMPRESA;
+                        _nodoAsociacionUsuarioBCtl.TipoNodo = TipoAsociacionUser.Empresa;
                         if (_nodoAsociacionUsuarioBCtl.EmpresaBCtl == null)
                         {
                             _nodoAsociacionUsuarioBCtl.EmpresaBCtl = new EmpresaBCtl();
@@ -611,7 +611,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
 
         private void loadDatosGridObras()
         {
-            BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtlPagination", readNodoAsociacionEmpresasCallbak, null, UsuarioActivo.Codigo,Filtro, TipoAsociacionUser.OBRA, 0, MAX_COUNT);
+            BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtlPagination", readNodoAsociacionEmpresasCallbak, null, UsuarioActivo.Codigo,Filtro, TipoAsociacionUser.Obra, 0, MAX_COUNT);
         }
 
         private void readNodoAsociacionObrasCallbak(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
@@ -652,7 +652,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
 
         private void loadDatosGridRoles()
         {
-            BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtlPagination", readNodoAsociacionRolesCallbak, null, UsuarioActivo.Codigo, Filtro, TipoAsociacionUser.ROL, 0, MAX_COUNT);
+            BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtlPagination", readNodoAsociacionRolesCallbak, null, UsuarioActivo.Codigo, Filtro, TipoAsociacionUser.Rol, 0, MAX_COUNT);
         }
 
         private void readNodoAsociacionRolesCallbak(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
@@ -693,7 +693,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
 
         private void loadDatosGridEmpresas()
         {
-            BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtlPagination", readNodoAsociacionEmpresasCallbak, null, UsuarioActivo.Codigo, Filtro, TipoAsociacionUser.EMPRESA, 0, MAX_COUNT);
+            BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtlPagination", readNodoAsociacionEmpresasCallbak, null, UsuarioActivo.Codigo, Filtro, TipoAsociacionUser.Empresa, 0, MAX_COUNT);
         }
 
         private void readNodoAsociacionEmpresasCallbak(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
@@ -794,7 +794,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
 
         public void validarModuloSeguridad()
         {
-            BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtl", readNodoAsociacionUsuarioBCtlCallbak, null, string.Empty, TipoAsociacionUser.ROL);
+            BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtl", readNodoAsociacionUsuarioBCtlCallbak, null, string.Empty, TipoAsociacionUser.Rol);
         }
 
         private void readNodoAsociacionUsuarioBCtlCallbak(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)

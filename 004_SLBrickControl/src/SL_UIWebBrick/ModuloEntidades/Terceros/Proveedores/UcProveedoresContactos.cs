@@ -9,6 +9,7 @@ using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.BrickControl.Presentation.Util;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Grids;
+using Zalvovex.BrickControl.Util.Constantes;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
 {

@@ -69,7 +69,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
 
                 this.regionalizar();
                 this.vm.resetPagination();
-                if (Auxiliares.UserInfo.CurrentUser.CargarDatosGrid)
+                if (BrickControl.Auxiliares.UserInfo.CurrentUser.CargarDatosGrid)
                     this.vm.load();
 
                 this.objZalvovexTextBoxBuscar.KeyUp += new KeyEventHandler(objZalvovexTextBoxBuscar_KeyUp);

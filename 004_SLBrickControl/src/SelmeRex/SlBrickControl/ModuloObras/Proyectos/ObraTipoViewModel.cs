@@ -87,7 +87,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
             this.GrdMgr.AllowDelete = true;
             this.GrdMgr.UseAddRowFeature = true;
             this.GrdMgr.PagerXamWebGrid = xamWebGridPager;
-            this.GrdMgr.PageSize = Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
+            this.GrdMgr.PageSize = BrickControl.Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
 
             this.GrdMgr.addColumn(COL_DESCRIPCION, String.Empty, String.Empty, Utility.Translator.Translate(COL_DESCRIPCION), false, false, 50, 440);
 

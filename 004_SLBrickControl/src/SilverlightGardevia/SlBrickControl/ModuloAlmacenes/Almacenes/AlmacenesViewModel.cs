@@ -211,7 +211,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
       this.GrdMgrAlmacenes.AllowSorting = true;
       this.GrdMgrAlmacenes.AllowGroupBy = true;
       this.GrdMgrAlmacenes.AllowDelete = false;
-      this.GrdMgrAlmacenes.PageSize = Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
+      this.GrdMgrAlmacenes.PageSize = BrickControl.Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
 
       this.GrdMgrAlmacenes.addHyperLinkColumn(ALM_ALMACEN, string.Empty, string.Empty, Translator.Translate("Almacén"), "Entidad", false, true, 15, 150, true);
       this.GrdMgrAlmacenes.addImageColumn(ALM_TIPOIMAGEN, string.Empty, string.Empty, Translator.Translate("Tipo"), 60);
@@ -237,7 +237,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
 
           bool conMovimetos = this.AlmacenesAVerSel.Key == "almacenes_con_movimiento";
           BrickControlService.Begin("CountAlmacenInfoByFilters", countAlmacenInfoByFiltersCallback, null
-                                    , this.FiltroAlmacenes, conMovimetos, this.AlmacenEmpresa, this.TiposAlmacenSel.Key, Auxiliares.UserInfo.CurrentUser.Codigo);
+                                    , this.FiltroAlmacenes, conMovimetos, this.AlmacenEmpresa, this.TiposAlmacenSel.Key, BrickControl.Auxiliares.UserInfo.CurrentUser.Codigo);
         }
       }
       catch (Exception ex)
@@ -278,7 +278,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
                 int fila = this.posiciones[this.GrdMgrAlmacenes.PageIndex * this.GrdMgrAlmacenes.PageSize];
                 int fila2 = this.GrdMgrAlmacenes.PageIndex * this.GrdMgrAlmacenes.PageSize + this.GrdMgrAlmacenes.PageSize - 1 < this.posiciones.Count ? this.posiciones[this.GrdMgrAlmacenes.PageIndex * this.GrdMgrAlmacenes.PageSize + this.GrdMgrAlmacenes.PageSize - 1] : this.posiciones[this.posiciones.Count - 1];
                 BrickControlService.Begin("ReadAlmacenInfoByFilters", readAlmacenInfoByFiltersCallback, null
-                  , this.FiltroAlmacenes, conMovimientos, this.AlmacenEmpresa, this.TiposAlmacenSel.Key, Auxiliares.UserInfo.CurrentUser.Codigo
+                  , this.FiltroAlmacenes, conMovimientos, this.AlmacenEmpresa, this.TiposAlmacenSel.Key, BrickControl.Auxiliares.UserInfo.CurrentUser.Codigo
                   , fila, fila2);
               }
               else

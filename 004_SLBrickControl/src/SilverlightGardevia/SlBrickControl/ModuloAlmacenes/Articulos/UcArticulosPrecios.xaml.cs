@@ -242,7 +242,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
       KeyValuePair<string, bool> keyValorScreenId = new KeyValuePair<string, bool>();
 
       NodoInfoBCtl nodoPadre;
-      if (Auxiliares.UserInfo.Pantallas.TryGetValue(screenId.Substring(0, 3), out nodoPadre))
+      if (BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue(screenId.Substring(0, 3), out nodoPadre))
       {
         NodoInfoBCtl nodoInfoBCtl = null;
         for (int i = 0; i < nodoPadre.Hijos.Count && nodoInfoBCtl == null; i++)

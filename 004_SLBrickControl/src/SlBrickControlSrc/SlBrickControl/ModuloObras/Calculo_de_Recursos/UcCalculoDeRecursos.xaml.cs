@@ -289,7 +289,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
             {
                 if (e.Row.Data != null && !(e.Row is SummaryRow))
                 {
-                    if (vm.SelectionComboVista.Key == "EXT" && (e.Row.Data).ToString() == "Zalvovex.Orathor.Core.PresupuestosObra.NodoCalculoRecursoN1")
+                    if (vm.SelectionComboVista.Key == "EXT" && (e.Row.Data).ToString() == "Zalvovex.Renrerix.Core.PresupuestosObra.NodoCalculoRecursoN1")
                     {
                         (e.Row.Cells["PedidoArticuloUnidadMedida"].Column as TemplateColumn).ItemTemplate = this.Resources["DT_UnidadMedida"] as DataTemplate;
                     }

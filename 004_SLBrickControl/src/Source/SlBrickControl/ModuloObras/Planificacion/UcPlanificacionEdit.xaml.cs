@@ -86,7 +86,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
             this.windowExportar.Close();
             switch (e.Formato)
             {
-                case FormatoArchivo.Pdf:
+                case FormatoArchivo.XML:
                     vm.exportarProject(e.FileStream);
                     break;
                 default:
@@ -299,7 +299,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
         {
             if (this.xamgantt.ActiveRow != null)
             {
-                Presentation.Controls.ZalvovexProjectTask task = (Presentation.Controls.ZalvovexProjectTask)this.xamgantt.ActiveRow.Value.Task;
+                ZalvovexProjectTask task = (ZalvovexProjectTask)this.xamgantt.ActiveRow.Value.Task;
 
                 if (task != null && task.TaskType == "UOB")
                 {                    

@@ -5,7 +5,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Controls.DataVisualization.Charting;
     using Zalvovex.BrickControl.Auxiliares;
     using Zalvovex.BrickControl.Presentation.Controls;
     using Zalvovex.BrickControl.Silverlight.Busquedas;

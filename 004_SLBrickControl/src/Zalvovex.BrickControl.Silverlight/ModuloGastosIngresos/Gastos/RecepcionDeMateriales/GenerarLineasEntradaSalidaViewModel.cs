@@ -496,7 +496,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                         if( articuloStockInfo.Retirar > 0
                             && articuloStockInfo.Retirar <= articuloStockInfo.CantidadEnStock )
                         {
-                            this.almArticuloSeleccionado = almArticulosStock.GetValueOrNull(articuloStockInfo.IdArticulo);
+                            this.almArticuloSeleccionado = almArticulosStock.GetValueOrDefault(articuloStockInfo.IdArticulo);
                             FacturaDeCompraLinea facturaDeCompraLinea =
                                 new FacturaDeCompraLinea
                                     {

@@ -1653,7 +1653,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         internal void LoadProjects()
         {
             Zalvovex.BrickControl.WCFClient.ServiceAccess.BrickControlService.Begin("ReadNodoAsociacionUsuarioBCtlPagination", new EventHandler<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(readNodoAsociacionObrasCallbak), null,
-                new object[] { ((Usuario)UserInfo.CurrentUser).Codigo, String.Empty, TipoAsociacionUser.Proyecto, 0, 1000 });
+                new object[] { ((Usuario)UserInfo.CurrentUser).Codigo, String.Empty, TipoAsociacionUser.Obra, 0, 1000 });
         }
 
         private void readNodoAsociacionObrasCallbak(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)

@@ -20,6 +20,7 @@ using Zalvovex.Renrerix.Utils;
 using Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager;
 using Infragistics.Controls.Menus;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
+using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
 {

@@ -56,7 +56,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
         {
             switch (vm.Formato.Key)
             {
-                case FormatoArchivo.MSPROXML:
+                case FormatoArchivo.XML:
                     enableButtons();
                     break;
 
@@ -73,7 +73,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 
                 switch (vm.Formato.Key)
                 {
-                    case FormatoArchivo.MSPROXML:
+                    case FormatoArchivo.XML:
                         {
                             sfd.DefaultExt = ".xml";
                             sfd.Filter = Utility.Translator.Translate("MS Project XML") + "|*.xml";

@@ -66,7 +66,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             ucPedidoDeCompraEditCab.cmbDelegaciones.SelectionChanged += new SelectionChangedEventHandler(cmbDelegaciones_SelectionChanged);
             ucPedidoDeCompraEditCab.ucCodeDescriptionProveedores.OnSelect += new EventHandler(ucCodeDescriptionProveedores_OnSelect);
             ucPedidoDeCompraEditCab.ucCodeDescripcionMonedas.OnSelect += new EventHandler(ucCodeDescripcionMonedas_OnSelect);
-            ucPedidoDeCompraEditCab.datePickerFechaPedido.SelectedDateChanged += new Telerik.Windows.Controls.SelectionChangedEventHandler(datePickerFechaPedido_SelectedDateChanged);
+            ucPedidoDeCompraEditCab.datePickerFechaPedido.SelectedDateChanged += new System.Windows.Controls.SelectionChangedEventHandler(datePickerFechaPedido_SelectedDateChanged);
             ucPedidoDeCompraEditCab.textBoxNumeroPedido.LostFocus += new RoutedEventHandler(textBoxNumeroPedido_LostFocus);
             ucPedidoDeCompraEditCab.ucCodeDescripcionProyecto.OnSelect += new EventHandler(ucCodeDescripcionProyecto_OnSelect);
             ucPedidoDeCompraEditCab.ucCodeDescripcionProyecto.AutoCompleteBoxControl.TextChanged += new RoutedEventHandler(ucCodeDescripcionProyecto_TextChanged);
@@ -1354,7 +1354,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             try
             {
-                if (FocusManager.GetFocusedElement() != null && (FocusManager.GetFocusedElement() as FrameworkElement).Name == "GridSplitter")
+                if (Keyboard.FocusedElement != null && (Keyboard.FocusedElement as FrameworkElement).Name == "GridSplitter")
                     this.ucPedidoDeCompraEditLin.setFocus();
             }
             catch (Exception ex)

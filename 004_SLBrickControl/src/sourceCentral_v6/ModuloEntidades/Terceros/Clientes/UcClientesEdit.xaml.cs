@@ -576,23 +576,23 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
            
             switch (subp)
             {
-                case ViewModelClasses.ClientesEditViewModel.SubPantallas.DatosGenerales:
+                case ClientesEditViewModel.SubPantallas.DatosGenerales:
                     _tabControl.mostrarTab(0);
                     break;
 
-                case ViewModelClasses.ClientesEditViewModel.SubPantallas.Contactos:
+                case ClientesEditViewModel.SubPantallas.Contactos:
                     _tabControl.mostrarTab(1);
                     break;
 
-                case ViewModelClasses.ClientesEditViewModel.SubPantallas.Delegaciones:
+                case ClientesEditViewModel.SubPantallas.Delegaciones:
                     _tabControl.mostrarTab(2);
                     break;
 
-                case ViewModelClasses.ClientesEditViewModel.SubPantallas.Imagenes:
+                case ClientesEditViewModel.SubPantallas.Imagenes:
                     _tabControl.mostrarTab(4);
                     break;
 
-                case ViewModelClasses.ClientesEditViewModel.SubPantallas.Archivos:
+                case ClientesEditViewModel.SubPantallas.Archivos:
                     _tabControl.mostrarTab(5);
                     break;
             }

@@ -38,7 +38,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
 
         
         private ZalvovexMessageBoxViewModel _vm;
-        public ChWinZalvovexMessageBox(String title, String message, Constantes.InformMessageType tipo, Constantes.InformMessageButton button)
+        public ChWinZalvovexMessageBox(String title, String message, Constantes.InformMessageType tipo, Constantes.InformMessageButton button = Constantes.InformMessageButton.Ok)
             : base()
         {
             try

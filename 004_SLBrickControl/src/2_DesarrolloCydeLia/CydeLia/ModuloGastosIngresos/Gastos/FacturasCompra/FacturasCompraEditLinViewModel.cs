@@ -201,8 +201,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
 					facturaDeCompraLinea.TipoDocumento = facturaDeCompra.TipoDocumento;
 					facturaDeCompraLinea.FechaFactura = facturaDeCompra.FechaFactura;
 					facturaDeCompraLinea.Unidades = 1M;
-					facturaDeCompraLinea.Precio = tipoCambio > 0M ? (facturaDeCompraLinea.BaseImpOrigen * tipoCambio).Round(6, Zalvovex.Renrerix.Utils.MidpointRounding.ToEven) : facturaDeCompraLinea.BaseImpOrigen;
-					facturaDeCompraLinea.BaseImponible = (facturaDeCompraLinea.Unidades * facturaDeCompraLinea.Precio).Round(2, Zalvovex.Renrerix.Utils.MidpointRounding.ToEven);
+					facturaDeCompraLinea.Precio = tipoCambio > 0M ? Zalvovex.Renrerix.Utils.MathExt.Round(facturaDeCompraLinea.BaseImpOrigen * tipoCambio, 6, Zalvovex.Renrerix.Utils.MidpointRounding.ToEven) : facturaDeCompraLinea.BaseImpOrigen;
+					facturaDeCompraLinea.BaseImponible = Zalvovex.Renrerix.Utils.MathExt.Round(facturaDeCompraLinea.Unidades * facturaDeCompraLinea.Precio, 2, Zalvovex.Renrerix.Utils.MidpointRounding.ToEven);
 				}
 			}
 			facturaDeCompra.Lineas = containerFacturaDeCompraLinea;

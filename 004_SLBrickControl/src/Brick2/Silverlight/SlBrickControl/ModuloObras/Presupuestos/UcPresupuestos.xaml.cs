@@ -163,7 +163,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos {
         }
 
         public void EditDescripcionLarga(NodoPresupuesto nodo) {
-            if (nodo != null && nodo.TipoNodo != TipoNodoPres.Vacio) {
+            if (nodo != null && nodo.TipoNodo != TipoNodoPres.NoAsignado) {
                 PanelDescripcionLarga.Header = Utility.Translator.Translate("Descripción Larga") + ": [" + nodo.Codigo + "] " + nodo.Descripcion;
                 ucEdicionDescripcionLarga.setNodoPresupuesto(nodo);
             } else {
@@ -183,7 +183,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos {
 
         public void EditDetallesAdicionales(NodoPresupuesto nodo) {
             if (nodo != null) {
-                if (nodo.Padre != null && nodo.Padre.TipoNodo == TipoNodoPres.Unidad_Obra && nodo.TipoNodo == TipoNodoPres.Unitario) {
+                if (nodo.Padre != null && nodo.Padre.TipoNodo == TipoNodoPres.Descompuesto && nodo.TipoNodo == TipoNodoPres.Unitario) {
                     PanelLineasDeMedicion.Header = Utility.Translator.Translate("Datos adicionales") + ": [" + nodo.Codigo + "] " + nodo.Descripcion;
 
                     ucLineasDeMedicion.Visibility = Visibility.Collapsed;
@@ -195,7 +195,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos {
 
                     ucDatosUnitario.setNodoUnitario(null);
 
-                    if (nodo.TipoNodo == TipoNodoPres.Unidad_Obra && (nodo.Elemento as Descompuesto).Tipo == "1") {
+                    if (nodo.TipoNodo == TipoNodoPres.Descompuesto && (nodo.Elemento as Descompuesto).Tipo == "1") {
                         PanelLineasDeMedicion.Header = Utility.Translator.Translate("Medición de Proyecto") + ": [" + nodo.Codigo + "] " + nodo.Descripcion;
                         ucLineasDeMedicion.setNodoPresupuesto(nodo, vm.Datos.DigitosCantidad);
                     } else {

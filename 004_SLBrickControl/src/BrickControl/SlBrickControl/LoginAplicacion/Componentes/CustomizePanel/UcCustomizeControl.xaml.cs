@@ -19,12 +19,12 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
 
         private void Checked(object sender, RoutedEventArgs e)
         {
-            OpenPanel.Begin();
+            ((System.Windows.Media.Animation.Storyboard)Resources["OpenPanel"]).Begin();
 
         }
         private void Unchecked(object sender, RoutedEventArgs e)
         {
-          ClosePanel.Begin();
+          ((System.Windows.Media.Animation.Storyboard)Resources["ClosePanel"]).Begin();
         }
 
 

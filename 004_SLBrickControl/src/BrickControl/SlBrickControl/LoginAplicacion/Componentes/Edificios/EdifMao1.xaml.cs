@@ -17,7 +17,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
 
         void LayoutRoot_Loaded(object sender, RoutedEventArgs e)
         {
-            ST_Construct.Begin();
+            ((Storyboard)Resources["ST_Construct"]).Begin();
         }
 
    

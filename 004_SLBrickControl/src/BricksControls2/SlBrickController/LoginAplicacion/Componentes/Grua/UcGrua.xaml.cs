@@ -15,7 +15,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
 
         private void LayoutRoot_Loaded(object sender, RoutedEventArgs e)
         {
-            StUCBrazo.Begin();
+            ((Storyboard)Resources["StUCBrazo"]).Begin();
         }
     }
 }

@@ -11,6 +11,7 @@ using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Seguridad;
+using Zalvovex.BrickControl.Auxiliares;
 
 using Zalvovex.Renrerix.Utils.WCF;
 

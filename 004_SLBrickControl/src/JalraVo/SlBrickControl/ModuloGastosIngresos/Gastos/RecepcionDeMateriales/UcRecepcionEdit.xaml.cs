@@ -1068,7 +1068,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
         {
             try
             {
-                var focus = FocusManager.GetFocusedElement() as FrameworkElement;
+                var focus = Keyboard.FocusedElement as FrameworkElement;
                 if (focus != null && focus.Name == "GridSplitter")
                 {
                     ucRecepcionEditLin.setFocus();

@@ -9,6 +9,7 @@ using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
 using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Facturas;
+using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.RecepcionDeMateriales
 {

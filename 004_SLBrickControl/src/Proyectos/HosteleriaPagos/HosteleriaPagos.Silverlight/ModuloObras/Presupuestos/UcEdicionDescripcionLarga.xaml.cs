@@ -40,7 +40,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
             textBox_editor.Text = !String.IsNullOrEmpty(_nodo.DescripcionLarga) ? _nodo.DescripcionLarga : " ";
 
-            if (_nodo.TipoNodo == TipoNodoPres.COSTE && _nodo.Padre.TipoNodo == TipoNodoPres.CAPITULO)
+            if (_nodo.TipoNodo == TipoNodoPres.Descompuesto && _nodo.Padre.TipoNodo == TipoNodoPres.Capitulo)
             {
                 _descompuesto = (Descompuesto)_nodo.Elemento;
                 textBox_codigoExterno.Text = !String.IsNullOrEmpty(_descompuesto.CodigoExterno) ? _descompuesto.CodigoExterno : " ";
@@ -68,7 +68,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         private void button_aceptar_Click(object sender, RoutedEventArgs e)
         {
             _nodo.DescripcionLarga = textBox_editor.Text;
-            if (_nodo.TipoNodo == TipoNodoPres.COSTE && _nodo.Padre.TipoNodo == TipoNodoPres.CAPITULO)
+            if (_nodo.TipoNodo == TipoNodoPres.Descompuesto && _nodo.Padre.TipoNodo == TipoNodoPres.Capitulo)
             {
                 _descompuesto.CodigoExterno = textBox_codigoExterno.Text;
                 _descompuesto.DescripcionExterna = textBox_descripcionExterna.Text;

@@ -57,11 +57,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             grdMgr.AllowDelete = false;
             grdMgr.UseAddRowFeature = false;
             grdMgr.AllowDelete = false;
-            grdMgr.addColumn(VENC_NUMERO, string.Empty, string.Empty, Translator.Translate("Número"), allowInvalid: false, allowEdit: true, maxLength: 3, width: 100);
-            grdMgr.addDateColumn(VENC_FECHA, string.Empty, string.Empty, Translator.Translate("Vencimiento"), allowInvalid: false, allowEdit: true, width: 100);
-            grdMgr.addDecimalColumn(VENC_IMPORTE, string.Empty, string.Empty, Translator.Translate("Importe"), allowInvalid: false, allowEdit: true, allowAggregate: true, precision: 13, scale: 2, width: 150);
+            grdMgr.addColumn(VENC_NUMERO, string.Empty, string.Empty, Translator.Translate("Número"), false, true, 3, 100);
+            grdMgr.addDateColumn(VENC_FECHA, string.Empty, string.Empty, Translator.Translate("Vencimiento"), false, true, 100);
+            grdMgr.addDecimalColumn(VENC_IMPORTE, string.Empty, string.Empty, Translator.Translate("Importe"), false, true, true, 13, 2, 150);
             grdMgr.addComboBoxColumn(VENC_TIPO, string.Empty, string.Empty, Translator.Translate("Tipo"), tiposDocumentos, 150, TextAlignment.Left);
-            grdMgr.addDateColumn(VENC_FECHA_PAGO, string.Empty, string.Empty, Translator.Translate("Fecha de Cobro"), allowInvalid: false, allowEdit: false, width: 100);
+            grdMgr.addDateColumn(VENC_FECHA_PAGO, string.Empty, string.Empty, Translator.Translate("Fecha de Cobro"), false, false, 100);
             grdMgr.Start();
 
             containerFacturaDeVentaVenc = new BusinessContainer<FacturaDeVentaVencimiento>();

@@ -60,10 +60,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             grdMgr.AllowDelete = false;
             grdMgr.UseAddRowFeature = false;
             grdMgr.AllowDelete = false;
-            grdMgr.addColumn (IMPUESTO_IVA_DESCRIPCION, string.Empty, string.Empty, Translator.Translate("Tipo"), allowInvalid: false, allowEdit: true, maxLength: 300, width: 250);
-            grdMgr.addDecimalColumn (IMPUESTO_IMPORTE_BASE_IMP, string.Empty, string.Empty, Translator.Translate("Base\nimponible"), allowInvalid: false, allowEdit: true, allowAggregate: true, precision: 12, scale: 2, width: 120);
-            grdMgr.addDecimalColumn (IMPUESTO_IMPORTE_IMPUESTO, string.Empty, string.Empty, Translator.Translate("I.V.A."), allowInvalid: false, allowEdit: true, allowAggregate: true, precision: 12, scale: 2, width: 120);
-            grdMgr.addDecimalColumn (IMPUESTO_IMPORTE_TOTAL, string.Empty, string.Empty, Translator.Translate("Total"), allowInvalid: false, allowEdit: true, allowAggregate: true, precision: 12, scale: 2, width: 120);
+            grdMgr.addColumn (IMPUESTO_IVA_DESCRIPCION, string.Empty, string.Empty, Translator.Translate("Tipo"), false, true, 300, 250);
+            grdMgr.addDecimalColumn (IMPUESTO_IMPORTE_BASE_IMP, string.Empty, string.Empty, Translator.Translate("Base\nimponible"), false, true, true, 12, 2, 120);
+            grdMgr.addDecimalColumn (IMPUESTO_IMPORTE_IMPUESTO, string.Empty, string.Empty, Translator.Translate("I.V.A."), false, true, true, 12, 2, 120);
+            grdMgr.addDecimalColumn (IMPUESTO_IMPORTE_TOTAL, string.Empty, string.Empty, Translator.Translate("Total"), false, true, true, 12, 2, 120);
             grdMgr.Start();
         }
 

@@ -102,15 +102,15 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             grdMgr.UseAddRowFeature = true;
             grdMgr.AllowDelete = true;
 
-            grdMgr.addColumn(LIN_COD, string.Empty, string.Empty, Translator.Translate("Línea"), allowInvalid: true, allowEdit: true, maxLength: 3, width: 100);
-            grdMgr.addColumnTextMultiLine(LIN_CONCEPTO, string.Empty, string.Empty, Translator.Translate(LIN_CONCEPTO), allowInvalid: false, allowEdit: false, maxLength: 1000, width: 250);
-            grdMgr.addDecimalColumn(LIN_CANTIDAD, string.Empty, string.Empty, Translator.Translate(LIN_CANTIDAD), allowInvalid: false, allowEdit: false, allowAggregate: false, precision: 9, scale: 3, width: 100);
-            grdMgr.addDecimalColumn(LIN_PRECIO_VENTA, string.Empty, string.Empty, Translator.Translate("Precio  Venta"), allowInvalid: false, allowEdit: false, allowAggregate: false, precision: 12, scale: 3, width: 150);
-            grdMgr.addDecimalColumn(LIN_IMPORTE, string.Empty, string.Empty, Translator.Translate("Importe"), allowInvalid: false, allowEdit: true, allowAggregate: true, precision: 13, scale: 2, width: 150);
-            grdMgr.addTextSearchColumn(LIN_IVA, string.Empty, string.Empty, Translator.Translate("I.V.A."), LIN_IVA, allowInvalid: false, allowEdit: false, maxLength: 100, width: null);
+            grdMgr.addColumn(LIN_COD, string.Empty, string.Empty, Translator.Translate("Línea"), true, true, 3, 100);
+            grdMgr.addColumnTextMultiLine(LIN_CONCEPTO, string.Empty, string.Empty, Translator.Translate(LIN_CONCEPTO), false, false, 1000, 250);
+            grdMgr.addDecimalColumn(LIN_CANTIDAD, string.Empty, string.Empty, Translator.Translate(LIN_CANTIDAD), false, false, false, 9, 3, 100);
+            grdMgr.addDecimalColumn(LIN_PRECIO_VENTA, string.Empty, string.Empty, Translator.Translate("Precio  Venta"), false, false, false, 12, 3, 150);
+            grdMgr.addDecimalColumn(LIN_IMPORTE, string.Empty, string.Empty, Translator.Translate("Importe"), false, true, true, 13, 2, 150);
+            grdMgr.addTextSearchColumn(LIN_IVA, string.Empty, string.Empty, Translator.Translate("I.V.A."), LIN_IVA, false, false, 100, null);
 
-            grdMgr.addComboBoxAndButtonColumn(LIN_TIPO_IMPUT, string.Empty, string.Empty, Translator.Translate("Asignación"), allowInvalid: false, allowEdit: false, comboItems: comboItems, contentButton: "/SolnoRen;component/Imagenes/ToolBar/editar.png", width: 190, nameEvent: "focus_button");
-            grdMgr.addColumn(LIN_COD_IMPUT, string.Empty, string.Empty, Translator.Translate("Código Asignación"), allowInvalid: false, allowEdit: true, maxLength: 20, width: 180);
+            grdMgr.addComboBoxAndButtonColumn(LIN_TIPO_IMPUT, string.Empty, string.Empty, Translator.Translate("Asignación"), false, false, comboItems, "/SolnoRen;component/Imagenes/ToolBar/editar.png", 190, "focus_button");
+            grdMgr.addColumn(LIN_COD_IMPUT, string.Empty, string.Empty, Translator.Translate("Código Asignación"), false, true, 20, 180);
 
             grdMgr.addColumn(LIN_REFERENCIA, string.Empty, string.Empty, Translator.Translate(LIN_REFERENCIA), false, false, 255, 250);
 

@@ -130,7 +130,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
         {
             if (sender is Infragistics.Controls.Editors.XamNumericInput)
             {
-                if (e.Key == Key.Subtract || e.PlatformKeyCode == 188 || e.PlatformKeyCode == 190)
+                if (e.Key == Key.Subtract || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 188 || System.Windows.Input.KeyInterop.VirtualKeyFromKey(e.Key) == 190)
                 {
                     int maskValue= 0;
                     int.TryParse((sender as Infragistics.Controls.Editors.XamNumericInput).Mask.Split('.')[0].Split(':')[1],out maskValue); 
@@ -324,7 +324,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                     BitmapImage bi = new BitmapImage();
                     MemoryStream ms = new MemoryStream(facturaDeCompra.ImagenPorDefecto);
 
-                    bi.SetSource(ms);
+                    bi.BeginInit(); bi.StreamSource = ms; bi.EndInit();
                     ImagenPorDefecto.Source = bi;
                 }
                 catch

@@ -390,6 +390,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
         {
             return Name;
         }
+        public void setFocus()
+        {
+            xamGridLineas.Focus();
+        }
+
         public void regionalizar()
         {
             if (loaded)

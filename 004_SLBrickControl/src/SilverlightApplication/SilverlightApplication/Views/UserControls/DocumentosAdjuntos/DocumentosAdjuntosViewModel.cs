@@ -13,6 +13,7 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Utility;
 using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
+using ClientEventArgs = Zalvovex.WCFClientCommons.ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs;
 using System.ServiceModel;
 using System.Windows.Controls.Primitives;
 

@@ -22,6 +22,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using Utility;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra
 {
@@ -694,6 +695,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
         /// <summary>
         /// Regionaliza los controles de la pestaña
         /// </summary>
+        public void setFocus()
+        {
+            buttonRecibirPedidos.Focus();
+        }
+
         public void regionalizar()
         {
             if (loaded)

@@ -174,7 +174,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
                 ucCodeDescriptionCapitulo.AutoCompleteBoxControl.TextChanged += new RoutedEventHandler(AutoCompleteBoxControlCapitulo_TextChanged);
                 ucCodeDescriptionDescompuesto.AutoCompleteBoxControl.TextChanged += new RoutedEventHandler(AutoCompleteBoxControlDescompuesto_TextChanged);
 
-                ucCodeDescriptionObra.TextInputUpdate += new TextCompositionEventHandler(ucCodeDescriptionObra_TextInputUpdate); 
+                TextCompositionManager.AddTextInputUpdateHandler(ucCodeDescriptionObra, new TextCompositionEventHandler(ucCodeDescriptionObra_TextInputUpdate)); 
             }
             catch (Exception exc)
             {

@@ -320,7 +320,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
                 GrdMgr.UseAddRowFeature = false;
                 GrdMgr.AllowSumary = true;
                 GrdMgr.AllowDelete = false;
-                GrdMgr.SummaryLocation = GridSummaryLocation.SummaryTopAndBottom;
+                GrdMgr.SummaryLocation = GridSummaryLocation.TopAndBottom;
                 GrdMgr.ClearColumns();
 
                 switch (Nivel)

@@ -97,7 +97,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                         }
                         else if (pedidoDeCompraAmp.NroAmpliacion == 0)
                         {
-                            int valorOriginal = Convert.ToInt16(((ValueInput)e.Editor).OriginalValue);
+                            int valorOriginal = Convert.ToInt16(e.Cell.Value);
                             e.NewValue = valorOriginal;
                             pedidoDeCompraAmp.NroAmpliacion = valorOriginal;
                             this.LimpiarCelda(e);
@@ -136,7 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             pedidoDeCompraAmp.IsLocalDuplicated = false;
             pedidoDeCompraAmp.DisplayState = Zalvovex.Renrerix.Core.DisplayStateEnum.Normal;
             e.Cell.Row.Cells[this.vm.GrdMgr.Grid.Columns.RowSelectorColumn].Style = null;
-            e.Cell.Row.Cells[this.vm.GrdMgr.Grid.Columns.RowSelectorColumn].Style = App.Current.Resources["StyleRowSelectorCellControl"] as Style;
+            e.Cell.Row.Cells[this.vm.GrdMgr.Grid.Columns.RowSelectorColumn].Style = Application.Current.Resources["StyleRowSelectorCellControl"] as Style;
         }
 
 
@@ -156,7 +156,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                     pedidoDeCompraAmp.IsLocalDuplicated = false;
                     pedidoDeCompraAmp.DisplayState = Zalvovex.Renrerix.Core.DisplayStateEnum.Normal;
                     e.Row.Cells[this.vm.GrdMgr.Grid.Columns.RowSelectorColumn].Style = null;
-                    e.Row.Cells[this.vm.GrdMgr.Grid.Columns.RowSelectorColumn].Style = App.Current.Resources["StyleRowSelectorCellControl"] as Style;
+                    e.Row.Cells[this.vm.GrdMgr.Grid.Columns.RowSelectorColumn].Style = Application.Current.Resources["StyleRowSelectorCellControl"] as Style;
                 }
 
             }

@@ -563,8 +563,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 			{
 				nodo = (NodoPresupuesto)Datos.GridManagerNodosPresupuesto.GetSelectedObject();
 				if (nodo != null && !string.IsNullOrWhiteSpace(nodo.Codigo)
-					 && nodo.TipoNodo != TipoNodoPres.Unitarios
-					 && nodo.TipoNodo != TipoNodoPres.Porcentual)
+					 && nodo.TipoNodo != TipoNodoPres.UnitarioPrecios
+					 && nodo.TipoNodo != TipoNodoPres.UnitarioPrecios)
 				{
 					Datos.NodoPadre = nodo;
 					BrickControlService.Begin("ReadNodosPresupuesto", navegarCallback, null, nodo);
@@ -588,8 +588,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 			IsBusy = true;
 			try
 			{
-				if (nodo != null && (nodo.TipoNodo != TipoNodoPres.Unitarios ||
-				                     nodo.TipoNodo != TipoNodoPres.Porcentual))
+				if (nodo != null && (nodo.TipoNodo != TipoNodoPres.UnitarioPrecios ||
+				                     nodo.TipoNodo != TipoNodoPres.UnitarioPrecios))
 				{
 					Datos.NodoPadre = nodo;
 					BrickControlService.Begin("ReadNodosPresupuesto", navegarCallback, null, nodo);
@@ -617,7 +617,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 						}
 						Datos.GridManagerNodosPresupuesto.SetSource(typeof(NodoPresupuesto), Datos.ListaNodosPresupuesto);
 						Datos.GridManagerNodosPresupuesto.Refresh();
-						Datos.GridManagerNodosPresupuesto.AllowReordering = Datos.NodoPadre.TipoNodo == TipoNodoPres.Descompuesto && !Datos.NodoPadre.IsPartida && !Datos.NodoPadre.Disabled;
+						Datos.GridManagerNodosPresupuesto.AllowReordering = Datos.NodoPadre.TipoNodo == TipoNodoPres.DescompuestoPrecios && !Datos.NodoPadre.IsPartida && !Datos.NodoPadre.Disabled;
 						if (EndNavegar != null)
 						{
 							EndNavegar(this, new EventArgs());
@@ -731,25 +731,25 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 						var message = "Importación finalizada.";
 						switch (estadoImportar)
 						{
-							case EstadoImportarBC3.CapitulosCantidadesCero:
+							case EstadoImportarBC3.HayCapitulosNoVacios_CantCero:
 								message = "El archivo BC3 contiene capitulos con cantidades en cero y Orathor no maneja cantidades a nivel de Capítulos, por lo que es posible existan diferencias de totales con respecto a la aplicación de origen.";
 								break;
-							case EstadoImportarBC3.CapitulosCantidadesMayorUno:
+							case EstadoImportarBC3.HayCapitulosNoVacios_CantMayorUno:
 								message = "El archivo BC3 contiene capitulos con cantidades mayores a uno y Orathor no maneja cantidades a nivel de Capítulos, por lo que es posible existan diferencias de totales con respecto a la aplicación de origen.";
 								break;
-							case EstadoImportarBC3.DescompuestoConPorcentualSinUnitario:
+							case EstadoImportarBC3.HayUnitarioPorcentual_SinPrecedentes:
 								message = "El archivo BC3 contiene descompuestos con unitarios porcentuales sin unitarios que los precedan, por lo que es posible existan diferencias de totales con respecto a la aplicación de origen.";
 								break;
-							case EstadoImportarBC3.UnidadMedicionFormula:
+							case EstadoImportarBC3.HayUnidadesConFormula:
 								message = "El archivo BC3 contiene descompuestos con unidades de medición que incluyen fórmulas, por lo que es posible existan diferencias de totales con respecto a la aplicación de origen.";
 								break;
-							case EstadoImportarBC3.ArchivoMalLeido:
+							case EstadoImportarBC3.ErrorDeLectura:
 								message = "Error de lectura del archivo BC3";
 								break;
-							case EstadoImportarBC3.DefinicionesDuplicadas:
+							case EstadoImportarBC3.RegistroDuplicado:
 								message = "El archivo contiene definciones duplicadas.";
 								break;
-							case EstadoImportarBC3.MasDeUnRaiz:
+							case EstadoImportarBC3.RaizDuplicada:
 								message = "La raiz del BC3 esta definida mas de una vez.";
 								break;
 						    case EstadoImportarBC3.DemasiadosNiveles:
@@ -892,7 +892,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 				var nodoPadre = Datos.NodoPadre;
 				var descompuestoPr = new DescompuestoPrecios { IdBaseDatos = Datos.NodoMaestro.IdBaseDatos };
 				descompuestoPr.Tipo = nodoPadre.TipoNodo == TipoNodoPres.NivelPrecios ? "1" : "2";
-				var nuevoNodo = new NodoPresupuesto(TipoNodoPres.Descompuesto)
+				var nuevoNodo = new NodoPresupuesto(TipoNodoPres.DescompuestoPrecios)
 				{
 					Padre = nodoPadre,
 					Elemento = descompuestoPr,
@@ -925,13 +925,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 		    nuevoNodo.DescripcionLarga = descompPr.DescripcionLarga;
 			nuevoNodo.Tipo = Datos.NodoPadre.TipoNodo == TipoNodoPres.NivelPrecios ? "1" : "2";
 			NuevoNodo.Elemento = nuevoNodo;
-			NuevoNodo.Origen = Origen.Bdp;
+			NuevoNodo.Origen = Origen.Maestro;
 		}
 
 		public bool puedoAgregarUnitarioPrecios()
 		{
 			var nodoPadre = Datos.NodoPadre;
-			return (nodoPadre.TipoNodo == TipoNodoPres.Descompuesto && !nodoPadre.IsPartida && !nodoPadre.Disabled) ||
+			return (nodoPadre.TipoNodo == TipoNodoPres.DescompuestoPrecios && !nodoPadre.IsPartida && !nodoPadre.Disabled) ||
 				   nodoPadre.TipoNodo == TipoNodoPres.NivelPrecios;
 		}
 
@@ -965,7 +965,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 					}
 
 				}
-				NuevoNodo = new NodoPresupuesto(TipoNodoPres.Unitarios)
+				NuevoNodo = new NodoPresupuesto(TipoNodoPres.UnitarioPrecios)
 				{
 					Padre = nodoPadre,
 					Elemento = unitarioPr,
@@ -1005,7 +1005,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 			unitarioPr.Orden = nuevoNodo.Orden;
 
 			NuevoNodo.Elemento = unitarioPr;
-			NuevoNodo.Origen = Origen.Bdp;
+			NuevoNodo.Origen = Origen.Maestro;
 
 			if (unitarioPr.IsPorcentual)
 			{
@@ -1021,7 +1021,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 		public void insertarRecursoPorcentual(UnitarioPrecios unitarioPrecios)
 		{
 
-			var nuevoNodo = new NodoPresupuesto(TipoNodoPres.Porcentual) { Padre = Datos.NodoPadre, Elemento = unitarioPrecios };
+			var nuevoNodo = new NodoPresupuesto(TipoNodoPres.UnitarioPrecios) { Padre = Datos.NodoPadre, Elemento = unitarioPrecios };
 			nuevoNodo.DigitosCantidad = Datos.DigitosCantidad;
 			nuevoNodo.DigitosTotalCosto = Datos.DigitosCalculoCosto;
 			nuevoNodo.DigitosTotalVenta = Datos.DigitosCalculoVenta;
@@ -1040,7 +1040,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 
 		private void calcularRendimiento(NodoPresupuesto nodo, bool confirm = true)
 		{
-			if (nodo.Padre.TipoNodo == TipoNodoPres.Descompuesto)
+			if (nodo.Padre.TipoNodo == TipoNodoPres.DescompuestoPrecios)
 			{
 				var naturaleza = ((UnitarioPrecios)nodo.Elemento).Codigo.Contains('#') ? ((UnitarioPrecios)nodo.Elemento).Codigo.Split('#')[0] : null;
 				var codigo = ((UnitarioPrecios)nodo.Elemento).Codigo.Contains('#') ? ((UnitarioPrecios)nodo.Elemento).Codigo.Split('#')[1].Split('%')[0] : ((UnitarioPrecios)nodo.Elemento).Codigo.Split('%')[0];
@@ -1103,7 +1103,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 										}
 									}
 								});
-				nodo.Rendimiento = (total / 100).Round(nodo.DigitosCantidad);
+				nodo.Rendimiento = MathExt.Round(total / 100, nodo.DigitosCantidad, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
 				if (confirm)
 				{
 					Datos.GridManagerNodosPresupuesto.RefreshSummaries();
@@ -1118,7 +1118,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 		{
 			var  nodoPadre = Datos.NodoPadre;
 			var nodo = (NodoPresupuesto)Datos.GridManagerNodosPresupuesto.GetSelectedObject();
-			return nodo != null && nodo.TipoNodo == TipoNodoPres.Unitarios && !nodoPadre.IsPartida && !nodoPadre.Disabled;
+			return nodo != null && nodo.TipoNodo == TipoNodoPres.UnitarioPrecios && !nodoPadre.IsPartida && !nodoPadre.Disabled;
 		}
 
 		public void cambiarNaturalezaUnitarioPrecio(string sTipoUnitario)
@@ -1152,13 +1152,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 				{
 					switch (NuevoNodo.TipoNodo)
 					{
-						case TipoNodoPres.Descompuesto:
+						case TipoNodoPres.DescompuestoPrecios:
 							IsBusy = true;
 							var descompuestoPr = (DescompuestoPrecios)NuevoNodo.Elemento;
 							NuevoNodo.ErrorCode = string.Empty;
 							BrickControlService.Begin("ReadDescompuestoPrecios", readDescompuestoPreciosCallback, null, descompuestoPr.IdBaseDatos, descompuestoPr.Codigo);
 							break;
-						case TipoNodoPres.Unitarios:
+						case TipoNodoPres.UnitarioPrecios:
 							IsBusy = true;
 							var unitarioPr = (UnitarioPrecios)NuevoNodo.Elemento;
 							NuevoNodo.ErrorCode = string.Empty;
@@ -1196,7 +1196,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 						{
 							IsBusy = false;
 							((DescompuestoPrecios)NuevoNodo.Elemento).IdDescompuesto = 0;
-							NuevoNodo.Origen = Origen.Local;
+							NuevoNodo.Origen = Origen.Manual;
 						}
 					}
 					else
@@ -1229,7 +1229,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 						else
 						{
 							IsBusy = false;
-							NuevoNodo.Origen = Origen.Local;
+							NuevoNodo.Origen = Origen.Manual;
 						}
 					}
 					else
@@ -1277,14 +1277,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 			var nodo = (NodoPresupuesto)Datos.GridManagerNodosPresupuesto.GetSelectedObject();
 			if (nodo != null)
 			{
-				resul = nodo.TipoNodo == TipoNodoPres.Descompuesto && nodo.IsPartida;
+				resul = nodo.TipoNodo == TipoNodoPres.DescompuestoPrecios && nodo.IsPartida;
 			}
 			return resul;
 		}
 
 		public void setPartida(NodoPresupuesto nodo)
 		{
-			if (nodo.TipoNodo == TipoNodoPres.Capitulo || nodo.TipoNodo == TipoNodoPres.Descompuesto)
+			if (nodo.TipoNodo == TipoNodoPres.Capitulo || nodo.TipoNodo == TipoNodoPres.DescompuestoPrecios)
 			{
 				nodo.SetPartida();
 				nodo.HayCambioPrecio = true;
@@ -1415,10 +1415,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Bases_de_Precios
 					case TipoNodoPres.NivelPrecios:
 						source = "/SolnoRen;component/Imagenes/Presupuestos/capitulo.png";
 						break;
-					case TipoNodoPres.Descompuesto:
+					case TipoNodoPres.DescompuestoPrecios:
 						source = ((DescompuestoPrecios)objNodo.Elemento).Tipo == "1" ? "/SolnoRen;component/Imagenes/Presupuestos/descompuesto.png" : "/SolnoRen;component/Imagenes/Presupuestos/descompuesto2.png";
 						break;
-					case TipoNodoPres.Unitarios:
+					case TipoNodoPres.UnitarioPrecios:
 						switch (((UnitarioPrecios)objNodo.Elemento).Naturaleza.Trim())
 						{
 							case "MAO":

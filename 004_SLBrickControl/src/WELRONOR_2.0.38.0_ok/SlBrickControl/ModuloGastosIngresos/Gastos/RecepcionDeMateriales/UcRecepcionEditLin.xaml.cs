@@ -671,7 +671,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                     {
                         if (recepcionDeMaterial.isRelacionadaConPedido())
                         {
-                            UcEstadoPCompraLinea ucEstadoPCompraLinea = new UcEstadoPCompraLinea(recepcionDeMaterial.PCompraEmp, recepcionDeMaterial.PCompraTipo, recepcionDeMaterial.PCompraId, recepcionDeMaterial.PCompraLinea, recepcionDeMaterial.IdArticulo, recepcionDeMaterial.UmCod, isConsultaDeSoloLectura: true);
+                            UcEstadoPCompraLinea ucEstadoPCompraLinea = new UcEstadoPCompraLinea(recepcionDeMaterial.PCompraEmp, recepcionDeMaterial.PCompraTipo, recepcionDeMaterial.PCompraId, recepcionDeMaterial.PCompraLinea, recepcionDeMaterial.IdArticulo, recepcionDeMaterial.UmCod, true);
                             ZalvovexChildWindow cw = new ZalvovexChildWindow(Translator.Translate("Consulta estado de línea de Pedido de Compra"), ucEstadoPCompraLinea);
                             cw.Closed += delegate(object winSender, EventArgs winArgs)
                             {
@@ -821,6 +821,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
         public string getName()
         {
             return this.Name;
+        }
+
+        public void setFocus()
+        {
+            buttonRecibirPedidos.Focus();
         }
 
         public void regionalizar()

@@ -9,7 +9,6 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Infragistics.Controls.Grids.Primitives;
 using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.BrickControl.Silverlight.CustomControls;
-using Infragistics.Controls.Layouts.Primitives;
 using System.ServiceModel;
 using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.Presentation.Mensajes;

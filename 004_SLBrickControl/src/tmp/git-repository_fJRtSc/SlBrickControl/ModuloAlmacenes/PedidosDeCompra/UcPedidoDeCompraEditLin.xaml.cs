@@ -703,7 +703,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                                 pedidoDeCompraLin.Descuento = 100;
                             }
 
-                            pedidoDeCompraLin.ImporteMonedaOrigen = MathExt.Round(pedidoDeCompraLin.Cantidad * pedidoDeCompraLin.PrecioMonedaOrigen * (1 - (pedidoDeCompraLin.Descuento / 100)), 2);
+                            pedidoDeCompraLin.ImporteMonedaOrigen = MathExt.Round(pedidoDeCompraLin.Cantidad * pedidoDeCompraLin.PrecioMonedaOrigen * (1 - (pedidoDeCompraLin.Descuento / 100)), 2, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
                         }
                     }
                 }
@@ -725,8 +725,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                                     if (vm.PrecioOrigenAnterior != pedidoDeCompraLin.PrecioMonedaOrigen ||
                                         vm.TipoIVAAnterior != pedidoDeCompraLin.CodTipoIva)
                                     {
-                                        pedidoDeCompraLin.PrecioMonedaOrigen = MathExt.Round(pedidoDeCompraLin.PrecioMonedaOrigen / (vm.devolverTipoIVA(pedidoDeCompraLin.CodTipoIva) / 100 + 1), 6);
-                                        pedidoDeCompraLin.ImporteMonedaOrigen = MathExt.Round(pedidoDeCompraLin.Cantidad * pedidoDeCompraLin.PrecioMonedaOrigen * (1 - (pedidoDeCompraLin.Descuento / 100)), 2);
+                                        pedidoDeCompraLin.PrecioMonedaOrigen = MathExt.Round(pedidoDeCompraLin.PrecioMonedaOrigen / (vm.devolverTipoIVA(pedidoDeCompraLin.CodTipoIva) / 100 + 1), 6, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
+                                        pedidoDeCompraLin.ImporteMonedaOrigen = MathExt.Round(pedidoDeCompraLin.Cantidad * pedidoDeCompraLin.PrecioMonedaOrigen * (1 - (pedidoDeCompraLin.Descuento / 100)), 2, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
                                         vm.PrecioOrigenAnterior = pedidoDeCompraLin.PrecioMonedaOrigen;
                                         vm.TipoIVAAnterior = pedidoDeCompraLin.CodTipoIva;
                                     }
@@ -935,6 +935,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         public string getName()
         {
             return this.Name;
+        }
+
+        public void setFocus()
+        {
+            xamGridLineas.Focus();
         }
 
         public void regionalizar()

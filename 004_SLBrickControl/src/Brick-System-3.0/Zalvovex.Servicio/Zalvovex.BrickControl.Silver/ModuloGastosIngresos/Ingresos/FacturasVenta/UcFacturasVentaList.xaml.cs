@@ -273,7 +273,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
         {
             try
             {                
-                if (Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && UserInfo.FuncionesVideos.ContainsKey(ScreenId))
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null && ScreenId != null && UserInfo.FuncionesVideos.ContainsKey(ScreenId))
                 {                    
                     CustomControls.ZalvovexHyperlinkButton hlb = new CustomControls.ZalvovexHyperlinkButton();
                     hlb.NavigateUri = new Uri(UserInfo.FuncionesVideos[ScreenId]);

@@ -109,7 +109,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             GrdMgr.AllowDelete = false;
             GrdMgr.UseAddRowFeature = false;
             GrdMgr.PagerXamWebGrid = xamWebGridPager;
-            GrdMgr.PageSize = Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
+            GrdMgr.PageSize = BrickControl.Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
 
             GrdMgr.addColumn(CONTACTO_CUENTA, string.Empty, string.Empty, Utility.Translator.Translate("Cuenta"), false, true, 15, 120);
             GrdMgr.addCheckColumn(CONTACTO_SELECION, string.Empty, string.Empty, Utility.Translator.Translate("Sel."), false, 120);

@@ -77,7 +77,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo
             GrdMgr.AllowDelete = true;
             GrdMgr.UseAddRowFeature = true;
             GrdMgr.PagerXamWebGrid = xamWebGridPager;
-            GrdMgr.PageSize = Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
+            GrdMgr.PageSize = BrickControl.Auxiliares.UserInfo.CurrentUser.NumeroRegistrosGrid;
 
             GrdMgr.addColumn(COL_DESCRIPCION, string.Empty, string.Empty, Utility.Translator.Translate("Descripción"), false, false, 50, 200);
             GrdMgr.addCheckColumn(COL_VENCIMIENTO, string.Empty, string.Empty, Utility.Translator.Translate("Vencimineto"), false, 200);

@@ -67,7 +67,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo
                 if (this.loaded) return;
                 this.loaded = true;
                 regionalizar();
-                if (Auxiliares.UserInfo.CurrentUser.CargarDatosGrid)
+                if (BrickControl.Auxiliares.UserInfo.CurrentUser.CargarDatosGrid)
                 {
                     vm.load();
                 }

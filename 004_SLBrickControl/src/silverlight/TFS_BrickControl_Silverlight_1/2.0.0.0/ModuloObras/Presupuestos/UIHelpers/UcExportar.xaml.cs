@@ -189,6 +189,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         {
             ea = new ExportarEventArgs();
             ea.Formato = vm.Formato.Key;
+            ea.Tipo = vm.VersionFormato.Key;
             ea.IdProyecto = vm.IdProyecto;
             ea.IdPresupuesto = vm.IdPresupuesto;
             ea.Capitulos = vm.Capitulos;
@@ -213,7 +214,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         private void comboBox_TipoInforme_SelectionChanged(object sender,
             System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == TipoInforme.Invesgoc)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkCapitulos.IsEnabled = false;
                 checkUnidadesObra.IsEnabled = true;
@@ -268,7 +269,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void checkSubdescompuestos_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == TipoInforme.Invesgoc)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 if (!vm.Subdescompuestos)
                 {
@@ -284,11 +285,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void checkUnidadesObra_Checked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == TipoInforme.Invesgoc)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkDescripcionesLargasUnidadesObra.IsEnabled = true;
                 checkLineasMedicion.IsEnabled = true;
-                if (vm.CostoOVentaCombo.Key == CostoOVenta.Coste)
+                if (vm.CostoOVentaCombo.Key == CostoOVenta.Costo)
                 {
                     checkSubdescompuestos.IsEnabled = true;
                 }
@@ -297,7 +298,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void checkUnidadesObra_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == TipoInforme.Invesgoc)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkSubdescompuestos.IsEnabled = false;
                 checkDescripcionesLargasSubdescompuestos.IsEnabled = false;
@@ -317,7 +318,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void checkSubdescompuestos_Checked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == TipoInforme.Invesgoc)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkUnitarios.IsEnabled = true;
                 vm.Unitarios = true;
@@ -327,7 +328,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void checkSubdescompuestos_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == TipoInforme.Invesgoc)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 vm.Unitarios = false;
                 vm.DescripcionesLargasSubdescompuestos = false;
@@ -337,7 +338,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void checkUnitarios_Checked(object sender, RoutedEventArgs e)
         {
-            if(vm.TipoInformeCombo.Key == TipoInforme.Invesgoc)
+            if(vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 vm.Subdescompuestos = true;
                 checkDescripcionesLargasUnitarios.IsEnabled = true;
@@ -346,7 +347,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void checkUnitarios_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (vm.TipoInformeCombo.Key == TipoInforme.Invesgoc)
+            if (vm.TipoInformeCombo.Key == TipoInforme.FicheroImpresion)
             {
                 checkDescripcionesLargasUnitarios.IsEnabled = false;
                 vm.DescripcionesLargasUnitarios = false;
@@ -362,7 +363,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void comboBox_CostoOVenta_Changed()
         {
-            if (vm.CostoOVentaCombo.Key == CostoOVenta.Coste)
+            if (vm.CostoOVentaCombo.Key == CostoOVenta.Costo)
             {
                 checkSubdescompuestos.IsEnabled = true;
                 checkDescripcionesLargasSubdescompuestos.IsEnabled = true;

@@ -25,6 +25,7 @@ using Zalvovex.BrickControl.Presentation.GridManager;
 using Zalvovex.BrickControl.Auxiliares;
 using System.Text.RegularExpressions;
 
+using IDataErrorInfo = System.ComponentModel.IDataErrorInfo;
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra
 {
     public class FacturasCompraEditCabViewModel : ViewModelBase, IDataErrorInfo

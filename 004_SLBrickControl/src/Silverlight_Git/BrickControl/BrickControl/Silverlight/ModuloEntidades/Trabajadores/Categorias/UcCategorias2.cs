@@ -41,9 +41,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
 
                 regionalizar();
 
-                if (Auxiliares.UserInfo.FuncionesVideos != null &&
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null &&
                     this.ScreenId != null &&
-                    Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId)) {
+                    BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId)) {
                     this.vm.TutorialAvailable = true;
                     this.vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
@@ -193,11 +193,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
         /// <param name="e">Arguments.</param>
         private void buttonAyuda_Click(object sender, RoutedEventArgs e) {
             try {
-                if (Auxiliares.UserInfo.FuncionesVideos != null &&
+                if (BrickControl.Auxiliares.UserInfo.FuncionesVideos != null &&
                     this.ScreenId != null &&
-                    Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId)) {
+                    BrickControl.Auxiliares.UserInfo.FuncionesVideos.ContainsKey(this.ScreenId)) {
                     CustomControls.ZalvovexHyperlinkButton objBtn = new CustomControls.ZalvovexHyperlinkButton();
-                    objBtn.NavigateUri = new Uri(Auxiliares.UserInfo.FuncionesVideos[this.ScreenId]);
+                    objBtn.NavigateUri = new Uri(BrickControl.Auxiliares.UserInfo.FuncionesVideos[this.ScreenId]);
                     objBtn.TargetName = "_blank";
                     objBtn.OnClickPublic();
                 }
