@@ -9,14 +9,15 @@ namespace Infragistics
 	/// </summary>
 	internal static class SR
 	{
-		private static readonly ResourceManager g_resources = new ResourceManager("XamGantt.Strings", typeof(SR).Assembly);
+		// read as a resource set: a ResourceManager scans the assembly's attributes, which name WPF types (ThemeInfo)
+		private static readonly ResourceSet g_resources = new ResourceSet(typeof(SR).Assembly.GetManifestResourceStream("XamGantt.Strings.resources"));
 
 		public static string GetString(string name)
 		{
 			if (name == null)
 				return null;
 
-			return g_resources.GetString(name, CultureInfo.CurrentUICulture) ?? name;
+			return g_resources.GetString(name) ?? name;
 		}
 
 		public static string GetString(string name, params object[] args)
