@@ -149,16 +149,21 @@ namespace BrickControlServer
                 }
 
                 Type entity = entityType(operation, resultType, sent);
+                if (operation.StartsWith("Exist", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool) && args.Length > 0)
+                    return exists(store, operation, parameters, args, sent);
                 if (report.IsMatch(operation))
-                    return reportFile(operation, resultType, entity == null ? sent : stored(store, entity));
+                    return reportFile(operation, resultType, entity == null ? namedBy(store, args, sent) : stored(store, entity));
                 if (sent.Count > 0 && (delete.IsMatch(operation) || write.IsMatch(operation)))
                     return written(resultType, confirm(store, sent, delete.IsMatch(operation)));
+                // Create… without an object (e.g. CreateNodoPresupuestoRaiz): the new, empty object of the type it answers
+                if (sent.Count == 0 && operation.StartsWith("Create", StringComparison.OrdinalIgnoreCase) && typeof(BusinessObject).IsAssignableFrom(resultType))
+                    return empty(resultType);
 
                 if (entity == null)
                     return empty(resultType);
                 int textIndex = Array.FindIndex(parameters, p => p.ParameterType == typeof(string));
                 string filter = textIndex < 0 ? null : (string)args[textIndex];
-                List<BusinessObject> found = stored(store, entity).Where(o => matches(o, filter, resultType == entity)).ToList();
+                List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, filter, resultType == entity)).ToList();
                 if (operation.StartsWith("Exists", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool))
                     return found.Count > 0;
                 if (operation.StartsWith("Count", StringComparison.OrdinalIgnoreCase) && resultType == typeof(int))
@@ -177,6 +182,66 @@ namespace BrickControlServer
                 }
                 return empty(resultType);
             }
+        }
+
+        /// <summary>
+        /// Exists…/Existe…(valor, clave del que se edita) o Exists…(objeto): si hay guardado otro objeto (de otra clave) que tenga
+        /// ese valor en sus datos. El valor es el primer texto de la llamada o, si se envía el objeto, su identificador
+        /// fiscal; se busca entre los objetos del tipo que nombra la operación al final (o entre todos si no nombra ninguno).
+        /// </summary>
+        private static bool exists(Dictionary<Type, List<BusinessObject>> store, string operation, ParameterInfo[] parameters, object[] args, List<BusinessObject> sent)
+        {
+            int textIndex = Array.FindIndex(parameters, p => p.ParameterType == typeof(string));
+            BusinessObject own = sent.FirstOrDefault();
+            string value = textIndex >= 0 ? (string)args[textIndex] : own == null ? null : fiscalId(own);
+            if (string.IsNullOrWhiteSpace(value))
+                return false;
+            int keyIndex = Array.FindIndex(parameters, p => p.Position != textIndex && !typeof(BusinessObject).IsAssignableFrom(p.ParameterType));
+            string ownKey = own != null ? Convert.ToString(key(own)) : keyIndex >= 0 ? Convert.ToString(args[keyIndex]) : null;
+            string noun = Regex.Match(operation, "[A-Z][a-z]+$").Value;
+            List<BusinessObject> candidates = store.Where(e => own != null ? e.Key == own.GetType() : named(e.Key, noun)).SelectMany(e => e.Value).ToList();
+            if (own == null && !store.Keys.Any(t => named(t, noun)))
+                candidates = store.Values.SelectMany(l => l).ToList();
+            return candidates.Any(o => Convert.ToString(key(o)) != ownKey && dataMembers(o.GetType())
+                .Any(p => p.PropertyType == typeof(string) && string.Equals(((string)valueOf(p, o) ?? string.Empty).Trim(), value.Trim(), StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>
+        /// Los objetos de la entidad que una exportación nombra por su código (Cli, Pro, Tra…: el comienzo del nombre de
+        /// su tipo) o, si no nombra ninguna guardada, los enviados.
+        /// </summary>
+        private static List<BusinessObject> namedBy(Dictionary<Type, List<BusinessObject>> store, object[] args, List<BusinessObject> sent)
+        {
+            List<BusinessObject> named = args.OfType<string>().Where(code => code.Length > 0)
+                .SelectMany(code => store.Where(e => e.Key.Name.StartsWith(code, StringComparison.OrdinalIgnoreCase)).SelectMany(e => e.Value)).ToList();
+            return named.Count > 0 ? named : sent;
+        }
+
+        /// <summary>
+        /// Los objetos de la entidad guardados dentro de otros (las líneas de una cabecera, los permisos de un rol):
+        /// los que llevan las colecciones de datos de los objetos guardados.
+        /// </summary>
+        private static IEnumerable<BusinessObject> nestedIn(Dictionary<Type, List<BusinessObject>> store, Type entity)
+        {
+            foreach (BusinessObject parent in store.Where(e => e.Key != entity).SelectMany(e => e.Value))
+                foreach (PropertyInfo p in dataMembers(parent.GetType()).Where(m => typeof(IEnumerable).IsAssignableFrom(m.PropertyType) && m.PropertyType != typeof(string)))
+                    foreach (object child in (IEnumerable)valueOf(p, parent) ?? new object[0])
+                        if (entity.IsInstanceOfType(child))
+                            yield return (BusinessObject)child;
+        }
+
+        private static bool named(Type type, string noun)
+        {
+            for (; noun.Length > 0 && type != null && type != typeof(BusinessObject); type = type.BaseType)
+                if (type.Name.StartsWith(noun, StringComparison.Ordinal))
+                    return true;
+            return false;
+        }
+
+        private static string fiscalId(BusinessObject bo)
+        {
+            PropertyInfo p = dataMembers(bo.GetType()).FirstOrDefault(m => m.PropertyType == typeof(string) && Regex.IsMatch(m.Name, "^(Cif|Dni|Nif)$", RegexOptions.IgnoreCase));
+            return p == null ? null : (string)valueOf(p, bo);
         }
 
         /// <summary>
@@ -230,7 +295,7 @@ namespace BrickControlServer
                 return first;
             if (resultType == typeof(BusinessResult))
             {
-                BusinessResult result = new BusinessResult { Count = saved.Count };
+                BusinessResult result = new BusinessResult { Count = saved.Count, Other = first };
                 foreach (BusinessObject bo in saved)
                     result.Objects.Add(bo);
                 if (first != null)

@@ -1,4 +1,6 @@
 // Stand-in for Infragistics' XamGrid (outside code).
+using System.Windows;
+
 namespace Infragistics.Controls.Grids
 {
 	/// <summary>Whether the summary row is shown, and the summaries computed for the rows.</summary>
@@ -9,6 +11,9 @@ namespace Infragistics.Controls.Grids
 		public SummaryRowLocation AllowSummaryRow { get; set; }
 
 		public SummaryScope SummaryScope { get; set; }
+
+		/// <summary>The style of the summary row's cells.</summary>
+		public Style Style { get; set; }
 
 		public SummaryDefinitionCollection SummaryDefinitionCollection
 		{

@@ -150,6 +150,15 @@ namespace Infragistics.Controls.Grids
 				this.EnterEditMode(cell);
 		}
 
+		/// <summary>Puts the row into edit mode at the given cell.</summary>
+		public void EnterEditMode(Row row, CellBase cell)
+		{
+			if (cell is Cell && cell.Row == row)
+				this.EnterEditMode((Cell)cell);
+			else
+				this.EnterEditMode(row);
+		}
+
 		/// <summary>Makes the columns take the width, unless a ColumnResizing handler cancels it.</summary>
 		public void ResizeColumns(IList<Column> columns, double width)
 		{

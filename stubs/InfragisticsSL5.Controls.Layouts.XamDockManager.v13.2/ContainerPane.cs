@@ -12,7 +12,14 @@ namespace Infragistics.Controls.Layouts
 
         public ContainerPane()
         {
-            ItemsSource = panes;
+            // the panes are the tab control's own items (not an ItemsSource), so they are its logical children:
+            // a pane finds the names of its screen (FindName) and the dock manager finds its panes
+            panes.CollectionChanged += (s, e) =>
+            {
+                Items.Clear();
+                foreach (T pane in panes)
+                    Items.Add(pane);
+            };
         }
 
         public ObservableCollection<T> Panes

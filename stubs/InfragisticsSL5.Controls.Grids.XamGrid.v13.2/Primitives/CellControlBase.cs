@@ -34,6 +34,10 @@ namespace Infragistics.Controls.Grids.Primitives
 			cell.Control = this;
 			this.DataContext = cell.Row != null ? cell.Row.Data : null;
 
+			Style rowStyle = cell.Row is HeaderRow ? cell.Column.HeaderStyle : cell.Row is SummaryRow && cell.Row.Grid != null ? cell.Row.Grid.SummaryRowSettings.Style : null;
+			if (rowStyle != null && rowStyle.TargetType.IsInstanceOfType(this))
+				this.Style = rowStyle;
+
 			Cell dataCell = cell as Cell;
 			ColumnContentProviderBase provider = this.ContentProvider;
 

@@ -92,14 +92,14 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager
                 #region Mi BrickControl
 
                 case "B010101": // Mi BrickControl - Modificación Suscripcion
-                    if(Auxiliares.UserInfo.UsarFormularioSilverlightSuscripcionPayPal)
+                    if(BrickControl.Auxiliares.UserInfo.UsarFormularioSilverlightSuscripcionPayPal)
                         userControl = new UcModificarMiSuscripcion();
                     else
                     {
                         ZalvovexHyperlinkButton hipLink = new ZalvovexHyperlinkButton();
-                        hipLink.NavigateUri = ((Zalvovex.Renrerix.Core.Seguridad.Usuario) Auxiliares.UserInfo.CurrentUser).Idioma.ToUpper() == "ES" ? 
-                            new Uri(Auxiliares.UserInfo.UrlFormularioSuscripcionExternoES):
-                            new Uri(Auxiliares.UserInfo.UrlFormularioSuscripcionExternoEN);
+                        hipLink.NavigateUri = ((Zalvovex.Renrerix.Core.Seguridad.Usuario) BrickControl.Auxiliares.UserInfo.CurrentUser).Idioma.ToUpper() == "ES" ? 
+                            new Uri(BrickControl.Auxiliares.UserInfo.UrlFormularioSuscripcionExternoES):
+                            new Uri(BrickControl.Auxiliares.UserInfo.UrlFormularioSuscripcionExternoEN);
                         hipLink.TargetName = "_blank";
                         hipLink.OnClickPublic();
                         return null;
@@ -386,7 +386,7 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager
                 case "B080101":
                     {
                         ZalvovexHyperlinkButton hipLink = new ZalvovexHyperlinkButton();
-                        hipLink.NavigateUri= ((Zalvovex.Renrerix.Core.Seguridad.Usuario) Auxiliares.UserInfo.CurrentUser).Idioma.ToUpper() == "ES"
+                        hipLink.NavigateUri= ((Zalvovex.Renrerix.Core.Seguridad.Usuario) BrickControl.Auxiliares.UserInfo.CurrentUser).Idioma.ToUpper() == "ES"
                             ? new Uri("http://es.wiki.vendor.example")
                             : new Uri("http://en.wiki.vendor.example");
                         hipLink.TargetName = "_blank";
@@ -418,7 +418,7 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager
                     // -- Solicitar una Demo
                     {
                         ZalvovexHyperlinkButton hipLink = new ZalvovexHyperlinkButton();
-                        hipLink.NavigateUri = ((Zalvovex.Renrerix.Core.Seguridad.Usuario)Auxiliares.UserInfo.CurrentUser).Idioma.ToUpper() == "ES"
+                        hipLink.NavigateUri = ((Zalvovex.Renrerix.Core.Seguridad.Usuario)BrickControl.Auxiliares.UserInfo.CurrentUser).Idioma.ToUpper() == "ES"
                             ? new Uri("http://www.vendor.example/es/demos")
                             : new Uri("http://www.vendor.example/demos");
                         hipLink.TargetName = "_blank";
@@ -430,7 +430,7 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager
                     // -- Consultar con un Ninja
                     {
                         ZalvovexHyperlinkButton hipLink = new ZalvovexHyperlinkButton();
-                        hipLink.NavigateUri = ((Zalvovex.Renrerix.Core.Seguridad.Usuario)Auxiliares.UserInfo.CurrentUser).Idioma.ToUpper() == "ES"
+                        hipLink.NavigateUri = ((Zalvovex.Renrerix.Core.Seguridad.Usuario)BrickControl.Auxiliares.UserInfo.CurrentUser).Idioma.ToUpper() == "ES"
                              ? new Uri("http://www.vendor.example/es/chat/")
                              : new Uri("http://www.vendor.example/chat/");
                         hipLink.TargetName = "_blank";

@@ -7,6 +7,7 @@ using Infragistics.Controls.Grids;
 using Infragistics.Controls.Menus;
 using Infragistics.Controls.Grids.Primitives;
 using Zalvovex.BrickControl.Util;
+using Zalvovex.BrickControl.Util.Constantes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
@@ -632,8 +633,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
         private void showOrderingOptions(XamContextMenu menu)
         {
-            XamMenuItem menuUp = (from i in menu.Items where (i as XamMenuItem).Name == ITEM_MOVEUP select i).FirstOrDefault() as XamMenuItem;
-            XamMenuItem menuDown = (from i in menu.Items where (i as XamMenuItem).Name == ITEM_MOVEDOWN select i).FirstOrDefault() as XamMenuItem;
+            XamMenuItem menuUp = (from object i in menu.Items where (i as XamMenuItem).Name == ITEM_MOVEUP select i).FirstOrDefault() as XamMenuItem;
+            XamMenuItem menuDown = (from object i in menu.Items where (i as XamMenuItem).Name == ITEM_MOVEDOWN select i).FirstOrDefault() as XamMenuItem;
             if (vm.Datos.GridManagerNodosPresupuesto.AllowReordering)
             {
                 var nodePre = vm.Datos.GridManagerNodosPresupuesto.GetSelectedObject() as NodoPresupuesto;

@@ -2813,7 +2813,7 @@ namespace WCFBrickControlServices
 
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginWriteCrmCuentas(CrmCuentas objCRMCuenta, AsyncCallback callback, object asyncState);
-        CrmCuentas EndWriteCrmCuentas(IAsyncResult result);
+        BusinessResult EndWriteCrmCuentas(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginWriteCrmOportunidad(CrmOportunidades objCRMOportunidad, AsyncCallback callback, object asyncState);

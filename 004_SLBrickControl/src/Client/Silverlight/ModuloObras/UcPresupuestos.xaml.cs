@@ -193,7 +193,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
             //En este ventana temporalmente se lleva la referencia a las lineas de medición, cuando nosotros movamos alguna se perderá
             PanelLineasDeMedicion = (((xamDockManager.DocumentContentHost.Panes[0] as TabGroupPane).Panes[0]) as ContentPane).FindName("PanelLineasDeMedicion") as ContentPane;
             ucLineasDeMedicion = (((xamDockManager.DocumentContentHost.Panes[0] as TabGroupPane).Panes[0]) as ContentPane).FindName("ucLineasDeMedicion") as UcLineasDeMedicion;
-            ucDatosUnitario = (((xamDockManager.DocumentContentHost.Panes[0] as TabGroupPane).Panes[0]) as ContentPane).FindName("ucDatosUnitario") as Zalvovex.Kronos.UcPresupuestos.Datos.UcDatosUnitario;
+            ucDatosUnitario = (((xamDockManager.DocumentContentHost.Panes[0] as TabGroupPane).Panes[0]) as ContentPane).FindName("ucDatosUnitario") as UcDatosUnitario;
             this.PanelDescripcionLarga = (((xamDockManager.DocumentContentHost.Panes[0] as TabGroupPane).Panes[0]) as ContentPane).FindName("PanelDescripcionLarga") as ContentPane;
             this.ucEdicionDescripcionLarga = (((xamDockManager.DocumentContentHost.Panes[0] as TabGroupPane).Panes[0]) as ContentPane).FindName("ucEdicionDescripcionLarga") as UcEdicionDescripcionLarga;
         }

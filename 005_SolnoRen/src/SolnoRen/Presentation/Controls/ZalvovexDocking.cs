@@ -9,23 +9,14 @@ namespace Zalvovex.BrickControl.Presentation.Controls
     public class ZalvovexDocking : XamDockManager
     {
         /// <summary>
-        /// Oculta los paneles auxiliares (los que no están en el área del documento).
+        /// Oculta los paneles auxiliares (los de los grupos que rodean el área del documento).
         /// </summary>
         public void HidePanes()
         {
-            ocultar(this);
-        }
-
-        private void ocultar(DependencyObject padre)
-        {
-            foreach (object hijo in LogicalTreeHelper.GetChildren(padre))
+            foreach (SplitPane grupo in Panes)
             {
-                if (hijo == DocumentContentHost)
-                    continue;
-                if (hijo is ContentPane)
-                    ((ContentPane)hijo).Visibility = Visibility.Collapsed;
-                else if (hijo is DependencyObject)
-                    ocultar((DependencyObject)hijo);
+                foreach (ContentPane panel in grupo.Panes)
+                    panel.Visibility = Visibility.Collapsed;
             }
         }
     }

@@ -113,7 +113,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                         throw clientEventArgs.ReturnValue as FaultException;
 
                     BusinessResult result = clientEventArgs.LoadResult<BusinessResult>();
-                    CrmContacto contacto = result.Objects.Count > 0 ? (CrmContacto)result.Objects[0] : objCRMContacto;
+                    CrmContacto contacto = result.Other as CrmContacto ?? objCRMContacto;
                     switch (Entidad) {
                         case "CRMCUENTA":
                             CrmCuentas cuenta = Objeto as CrmCuentas;

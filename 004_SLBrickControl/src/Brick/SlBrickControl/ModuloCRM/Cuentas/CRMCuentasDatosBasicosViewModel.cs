@@ -316,7 +316,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                 try {
                     IsBusy = false;
                     if (!(clientEventArgs.ReturnValue is Exception)) {
-                        objCRMCuenta = clientEventArgs.LoadResult<CrmCuentas>();
+                        objCRMCuenta = clientEventArgs.LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>().Other as CrmCuentas;
                         switch (Entidad)
                         {
                             case "CRMCONTACTO":

@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using System.Windows.Threading;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
@@ -54,11 +53,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
         {
             NuevaMedicion = true;
             MedicionCertificacionBase = string.Empty;
-        }
-
-        public override void init(Dispatcher uiThread)
-        {
-            base.init(uiThread);
         }
 
         public string Obra
