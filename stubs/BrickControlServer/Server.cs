@@ -19,7 +19,7 @@ using Zalvovex.WCFClientCommons;
 
 namespace BrickControlServer
 {
-    public class Server
+    public partial class Server
     {
         private static readonly Regex billing = new Regex("Login|Suscri|Suscr|PruebaGratuita|Paypal|PayPal|Pago|Puntos|BPoints|Licencia", RegexOptions.IgnoreCase);
         private static readonly Regex pay = new Regex("Comprar|Paypal|PayPal|Pagar", RegexOptions.IgnoreCase);
@@ -151,6 +151,8 @@ namespace BrickControlServer
                 Type entity = entityType(operation, resultType, sent);
                 if (operation.StartsWith("Exist", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool) && args.Length > 0)
                     return exists(store, operation, parameters, args, sent);
+                if (operation.StartsWith("GenerarVencimientosFactura", StringComparison.Ordinal) && sent.Count > 0 && resultType.IsInstanceOfType(sent[0]))
+                    return dueDates(store, sent[0]);
                 if (report.IsMatch(operation))
                     return reportFile(operation, resultType, entity == null ? namedBy(store, args, sent) : stored(store, entity));
                 if (sent.Count > 0 && (delete.IsMatch(operation) || write.IsMatch(operation)))
@@ -198,11 +200,12 @@ namespace BrickControlServer
                 return false;
             int keyIndex = Array.FindIndex(parameters, p => p.Position != textIndex && !typeof(BusinessObject).IsAssignableFrom(p.ParameterType));
             string ownKey = own != null ? Convert.ToString(key(own)) : keyIndex >= 0 ? Convert.ToString(args[keyIndex]) : null;
+            Func<BusinessObject, string> keyOf = o => Convert.ToString(own != null || keyProperty(o.GetType()) == null ? key(o) : valueOf(keyProperty(o.GetType()), o));
             string noun = Regex.Match(operation, "[A-Z][a-z]+$").Value;
             List<BusinessObject> candidates = store.Where(e => own != null ? e.Key == own.GetType() : named(e.Key, noun)).SelectMany(e => e.Value).ToList();
             if (own == null && !store.Keys.Any(t => named(t, noun)))
                 candidates = store.Values.SelectMany(l => l).ToList();
-            return candidates.Any(o => Convert.ToString(key(o)) != ownKey && dataMembers(o.GetType())
+            return candidates.Any(o => keyOf(o) != ownKey && dataMembers(o.GetType())
                 .Any(p => p.PropertyType == typeof(string) && string.Equals(((string)valueOf(p, o) ?? string.Empty).Trim(), value.Trim(), StringComparison.OrdinalIgnoreCase)));
         }
 
@@ -266,6 +269,8 @@ namespace BrickControlServer
                         break;
                     case PersistenceStateEnum.New:
                     case PersistenceStateEnum.Modified:
+                        if (state == PersistenceStateEnum.New && index < 0)
+                            index = numbered(list, bo);
                         if (!bo.IsValid())
                         {
                             invalid.Add(bo);
@@ -284,6 +289,17 @@ namespace BrickControlServer
             if (invalid.Count > 0)
                 throw new FaultException<InvalidBusinessObjectFault>(new InvalidBusinessObjectFault(invalid), "Invalid business objects");
             return saved;
+        }
+
+        /// <summary>
+        /// Un objeto nuevo de clave numérica sin dar (0) recibe la siguiente libre, como la numera el servidor.
+        /// </summary>
+        private static int numbered(List<BusinessObject> list, BusinessObject bo)
+        {
+            PropertyInfo p = keyProperty(bo.GetType());
+            if (p != null && p.CanWrite && (p.PropertyType == typeof(int) || p.PropertyType == typeof(long)) && Convert.ToInt64(p.GetValue(bo)) == 0)
+                p.SetValue(bo, Convert.ChangeType(list.Select(o => Convert.ToInt64(valueOf(p, o))).DefaultIfEmpty(0).Max() + 1, p.PropertyType));
+            return -1;
         }
 
         private object written(Type resultType, BusinessContainer<BusinessObject> saved)
@@ -447,8 +463,47 @@ namespace BrickControlServer
         /// </summary>
         private static object key(BusinessObject bo)
         {
+            PropertyInfo[] keys = keyProperties(bo.GetType());
+            if (keys.Length > 0)
+                return string.Join("|", keys.Select(k => Convert.ToString(valueOf(k, bo))));
             PropertyInfo p = keyProperty(bo.GetType());
             return p == null ? bo : valueOf(p, bo);
+        }
+
+        private static readonly Dictionary<Type, PropertyInfo[]> keysByType = new Dictionary<Type, PropertyInfo[]>();
+
+        /// <summary>
+        /// Los campos de la clave de un tipo, como los señalan los propios objetos: los que, al cambiar, ponen IsKeyChanged
+        /// (una cabecera y su número de línea, por ejemplo). Ninguno si el tipo no lo hace.
+        /// </summary>
+        private static PropertyInfo[] keyProperties(Type type)
+        {
+            lock (keysByType)
+            {
+                PropertyInfo[] keys;
+                if (!keysByType.TryGetValue(type, out keys))
+                    keysByType[type] = keys = dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject) && marksKey(type, p)).ToArray();
+                return keys;
+            }
+        }
+
+        private static bool marksKey(Type type, PropertyInfo p)
+        {
+            object probe = p.PropertyType == typeof(string) ? "k" : p.PropertyType == typeof(DateTime) ? (object)DateTime.Today
+                : p.PropertyType.IsPrimitive || p.PropertyType == typeof(decimal) ? Convert.ChangeType(1, p.PropertyType) : null;
+            if (probe == null || !p.CanWrite || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+                return false;
+            try
+            {
+                BusinessObject bo = (BusinessObject)Activator.CreateInstance(type);
+                bo.IsKeyChanged = false;
+                p.SetValue(bo, probe);
+                return bo.IsKeyChanged;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         private static object valueOf(PropertyInfo p, object o)

@@ -1,0 +1,117 @@
+using System;
+using System.Threading;
+using BrickControlServer;
+using Xunit;
+using Zalvovex.BrickControl.WCFClient;
+using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.Comunes;
+using Zalvovex.Renrerix.Core.ImputacionCostos;
+using Zalvovex.WCFClientCommons;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
+
+namespace BrickControl.Tests.GastosAlmacenes
+{
+    // ServiceAccess is static: these tests run apart from every other test.
+    [CollectionDefinition("ServiceAccess GastosAlmacenes", DisableParallelization = true)]
+    public class ServiceAccessCollection
+    {
+    }
+
+    // The server paths of the purchase/sales invoice and warehouse screens, called with the arguments their view models
+    // pass (the view models answer on the Dispatcher, which can't load here).
+    [Collection("ServiceAccess GastosAlmacenes")]
+    public class GastosAlmacenesServerTests
+    {
+        public GastosAlmacenesServerTests()
+        {
+            ServiceAccess.HostingBrickControlSvc = "http://localhost/BrickControl/BrickControlServices.svc";
+            ServiceAccess.HostingGenericSvc = "http://localhost/BrickControl/GenericService.svc";
+            ServiceAccess.SetChannelFactory(new Server().CreateChannel);
+        }
+
+        private static T call<T>(Action<EventHandler<T>> begin) where T : EventArgs
+        {
+            T result = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                SynchronizationContext previous = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
+                try
+                {
+                    begin((sender, e) => { result = e; done.Set(); });
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(previous);
+                }
+                Assert.True(done.Wait(TimeSpan.FromSeconds(10)), "the callback never ran");
+            }
+            return result;
+        }
+
+        private static ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs brick(string operation, params object[] args)
+        {
+            var result = call<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(cb => BrickControlService.Begin(operation, cb, null, args));
+            Assert.False(result.ReturnValue is Exception, Convert.ToString(result.ReturnValue));
+            return result;
+        }
+
+        private static void guardar(params BusinessObject[] objetos)
+        {
+            var container = new BusinessContainer<BusinessObject>();
+            foreach (BusinessObject bo in objetos)
+            {
+                bo.PersistenceState = PersistenceStateEnum.New;
+                container.Add(bo);
+            }
+            var result = call<ServiceClient<Zalvovex.ClientAccess.ServiceContracts.IGenericService>.ClientEventArgs>(cb => GenericService.Begin("ConfirmData", cb, null, container));
+            Assert.False(result.ReturnValue is Exception, Convert.ToString(result.ReturnValue));
+        }
+
+        private static FacturaDeCompra factura(string nro)
+        {
+            return new FacturaDeCompra
+            {
+                Empresa = "EMP1", TipoDocumento = "F", TipoFactura = "O", CodProveedor = 7, NroFactura = nro,
+                FechaFactura = new DateTime(2024, 3, 15), FormaPago = "3VTO", MonedaOrigen = "EUR",
+                ImporteOrigen = 100m, TipoCambio = 1m,
+            };
+        }
+
+        // B060101 save (FacturasCompraEditViewModel.generarVencimientosDePagoAlConfirmar): the due dates of a new
+        // invoice come from its payment terms: three dates 30 days apart from day 30, the amount split in equal parts.
+        [Fact]
+        public void PurchaseInvoiceDueDatesFollowItsPaymentTerms()
+        {
+            guardar(new FormaDePago("3VTO", "Tres recibos", 3, 30, 30, 0m, 0m, 0m, "R", "Recibo", "S", 1));
+
+            FacturaDeCompra conVencimientos = brick("GenerarVencimientosFacturaCompra", factura("A-1")).LoadResult<FacturaDeCompra>();
+
+            Assert.Equal(string.Empty, conVencimientos.GetError("Vencimientos"));
+            Assert.Equal(3, conVencimientos.Vencimientos.Count);
+            Assert.Equal(new DateTime(2024, 4, 14), conVencimientos.Vencimientos[0].FechaVencimiento);
+            Assert.Equal(new DateTime(2024, 6, 13), conVencimientos.Vencimientos[2].FechaVencimiento);
+            Assert.Equal(33.33m, conVencimientos.Vencimientos[0].ImporteOrigen);
+            Assert.Equal(33.34m, conVencimientos.Vencimientos[2].ImporteOrigen);
+
+            FacturaDeCompra sinForma = factura("A-2");
+            sinForma.FormaPago = "NO";
+            Assert.NotEqual(string.Empty, brick("GenerarVencimientosFacturaCompra", sinForma).LoadResult<FacturaDeCompra>().GetError("Vencimientos"));
+        }
+
+        // B060101 save of a new invoice: ExistsFacturaDeCompra, then WriteFacturaDeCompra; the list and the edit read it
+        // back, and a second invoice of the same supplier with another number is not taken for it.
+        [Fact]
+        public void NewPurchaseInvoiceIsWrittenAndReadBack()
+        {
+            FacturaDeCompra f = factura("A-10");
+            Assert.False(brick("ExistsFacturaDeCompra", f.Empresa, f.TipoDocumento, f.CodProveedor, f.NroFactura, f.FechaFactura).LoadResult<bool>());
+            f.PersistenceState = PersistenceStateEnum.New;
+            brick("WriteFacturaDeCompra", f);
+
+            FacturaDeCompra leida = brick("ReadFacturaDeCompra", "EMP1", "F", 7, "A-10", f.FechaFactura).LoadResult<FacturaDeCompra>();
+            Assert.Equal(100m, leida.ImporteOrigen);
+            Assert.False(brick("ExistsFacturaDeCompra", "EMP1", "F", 7, "A-11", f.FechaFactura).LoadResult<bool>());
+        }
+    }
+}
