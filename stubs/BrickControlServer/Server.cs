@@ -151,6 +151,8 @@ namespace BrickControlServer
                 Type entity = entityType(operation, resultType, sent);
                 if (operation.StartsWith("Exist", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool) && args.Length > 0)
                     return exists(store, operation, parameters, args, sent);
+                if (Regex.IsMatch(operation, "^(Des)?[Bb]loquear") && sent.Count == 0 && args.Length > 1 && args[args.Length - 1] is DateTime)
+                    return lockDate(store, operation, args);
                 if (operation.StartsWith("GenerarVencimientosFactura", StringComparison.Ordinal) && sent.Count > 0 && resultType.IsInstanceOfType(sent[0]))
                     return dueDates(store, sent[0]);
                 if (report.IsMatch(operation))
@@ -205,6 +207,9 @@ namespace BrickControlServer
             List<BusinessObject> candidates = store.Where(e => own != null ? e.Key == own.GetType() : named(e.Key, noun)).SelectMany(e => e.Value).ToList();
             if (own == null && !store.Keys.Any(t => named(t, noun)))
                 candidates = store.Values.SelectMany(l => l).ToList();
+            // a key of several values (empresa, tipo, proveedor, número, fecha…): a stored object they name (holdsKey)
+            if (own == null && args.Length >= 3)
+                return candidates.Any(o => holdsKey(o, args.Where(a => a != null).ToArray()));
             return candidates.Any(o => keyOf(o) != ownKey && dataMembers(o.GetType())
                 .Any(p => p.PropertyType == typeof(string) && string.Equals(((string)valueOf(p, o) ?? string.Empty).Trim(), value.Trim(), StringComparison.OrdinalIgnoreCase)));
         }

@@ -109,9 +109,60 @@ namespace BrickControl.Tests.GastosAlmacenes
             f.PersistenceState = PersistenceStateEnum.New;
             brick("WriteFacturaDeCompra", f);
 
-            FacturaDeCompra leida = brick("ReadFacturaDeCompra", "EMP1", "F", 7, "A-10", f.FechaFactura).LoadResult<FacturaDeCompra>();
+            FacturaDeCompra leida = brick("ReadFacturaDeCompra", "EMP1", "F", 7, "A-10", f.FechaFactura).LoadResult<Zalvovex.Renrerix.Utils.BusinessReadResult<FacturaDeCompra>>().Objects[0];
             Assert.Equal(100m, leida.ImporteOrigen);
             Assert.False(brick("ExistsFacturaDeCompra", "EMP1", "F", 7, "A-11", f.FechaFactura).LoadResult<bool>());
+        }
+
+        // B120104 save (PedidoDeCompraEditViewModel.guardarPedidoDeCompra): every save asks ExistsPedidoDeCompra(empresa,
+        // tipo, correlativo, número) first; only another order with the same number stops it, not the order being edited.
+        [Fact]
+        public void PurchaseOrderNumberIsCheckedAgainstOtherOrdersOnly()
+        {
+            var pedido = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra { CodEmpresa = "EMP1", TipoDocumento = "P", NroCorrelativo = 3, Numero = "P-1", CodProveedor = 7, CodMoneda = "EUR", FechaPedido = new DateTime(2024, 3, 1), FechaEntrega = new DateTime(2024, 3, 10) };
+            Assert.False(brick("ExistsPedidoDeCompra", "EMP1", "P", 0L, "P-1").LoadResult<bool>());
+            pedido.PersistenceState = PersistenceStateEnum.New;
+            Assert.True(brick("SavePedidoDeCompra", pedido).LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>().IsSuccess);
+
+            Assert.False(brick("ExistsPedidoDeCompra", "EMP1", "P", 3L, "P-1").LoadResult<bool>());   // the order edited
+            Assert.True(brick("ExistsPedidoDeCompra", "EMP1", "P", 0L, "P-1").LoadResult<bool>());    // a new one, same number
+            Assert.True(brick("ExistsPedidoDeCompra", "EMP1", "P", 4L, "P-1").LoadResult<bool>());    // another one renumbered
+            Assert.False(brick("ExistsPedidoDeCompra", "EMP1", "P", 0L, "P-2").LoadResult<bool>());
+        }
+
+        // B120102 save (TraspasoDeMaterialEditViewModel.guardarTraspasoDeMaterial): WriteTraspasoDeMaterial answers the
+        // transfer's key, by which the edit reads it back (ReadTraspasoDeMaterial).
+        [Fact]
+        public void StockTransferIsWrittenAndReadBackByItsKey()
+        {
+            var traspaso = new Zalvovex.Renrerix.Core.Almacenes.TraspasoDeMaterial { IdTraspaso = 12, Fecha = new DateTime(2024, 5, 2), IdArticulo = 40, CodigoArticulo = "ART40", Cantidad = 5m };
+            traspaso.PersistenceState = PersistenceStateEnum.New;
+
+            var result = brick("WriteTraspasoDeMaterial", traspaso).LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>();
+            Assert.True(result.IsSuccess);
+            long id = Convert.ToInt64(result.PrimaryKey[0].Value);
+
+            var leido = brick("ReadTraspasoDeMaterial", id).LoadResult<Zalvovex.Renrerix.Utils.BusinessReadResult<Zalvovex.Renrerix.Core.Almacenes.TraspasoDeMaterial>>();
+            Assert.Equal(5m, leido.Objects[0].Cantidad);
+        }
+
+        // B060101 lock/unlock (FacturasCompraEditCabViewModel.bloquearFacturaDeCompra/desbloquearFacturaDeCompra): the
+        // invoice read again keeps its lock date, which the edit screen turns into "not editable".
+        [Fact]
+        public void LockedPurchaseInvoiceKeepsItsLockDate()
+        {
+            FacturaDeCompra f = factura("A-20");
+            f.PersistenceState = PersistenceStateEnum.New;
+            brick("WriteFacturaDeCompra", f);
+            DateTime bloqueo = new DateTime(2024, 4, 1);
+
+            brick("BloquearFacturaDeCompra", "EMP1", "F", 7, "A-20", (DateTime?)f.FechaFactura, bloqueo);
+            FacturaDeCompra leida = brick("ReadFacturaDeCompra", "EMP1", "F", 7, "A-20", f.FechaFactura).LoadResult<Zalvovex.Renrerix.Utils.BusinessReadResult<FacturaDeCompra>>().Objects[0];
+            Assert.Equal(bloqueo, leida.FechaBloqueo);
+
+            brick("DesbloquearFacturaDeCompra", "EMP1", "F", 7, "A-20", (DateTime?)f.FechaFactura, Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus);
+            leida = brick("ReadFacturaDeCompra", "EMP1", "F", 7, "A-20", f.FechaFactura).LoadResult<Zalvovex.Renrerix.Utils.BusinessReadResult<FacturaDeCompra>>().Objects[0];
+            Assert.Equal(Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus, leida.FechaBloqueo);
         }
     }
 }

@@ -115,7 +115,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                 manager.UseAddRowFeature = false;
                 manager.AllowSumary = true;
                 manager.AllowDelete = false;
-                manager.SummaryLocation = GridSummaryLocation.TopFixed;
+                manager.SummaryLocation = GridSummaryLocation.Top;
 
 
                 manager.addImageColumn(COL_IMAGEN, string.Empty, string.Empty, " ", 24, string.Empty, false, true);
@@ -158,7 +158,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                     case TipoNodoPres.Capitulo:
                         urlSourceImagen = "/SolnoRen;component/Imagenes/Presupuestos/capitulo.png";
                         break;
-                    case TipoNodoPres.Partida:
+                    case TipoNodoPres.Descompuesto:
                         if(((Descompuesto)objNodo.Elemento).Tipo=="1")
                             urlSourceImagen = "/SolnoRen;component/Imagenes/Presupuestos/descompuesto.png";
                         else
@@ -223,7 +223,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
             {
                 if (nodo != null)
                 {
-                    if (!(nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto || nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.ResumenCapitulo))
+                    if (!(nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto || nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto))
                     {
                         DatosLocales.NodoPadre = nodo;
                         BrickControlService.Begin("ReadNodosMedicionCertificacion", navegarCallback, null, new object[] { nodo });
@@ -246,7 +246,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
             {
                 nodoNavegador = (NodoMedicionCertificacion)DatosLocales.GridManagerCertificacion.GetSelectedObject();
 
-                if (nodoNavegador != null && nodoNavegador.ElementoPresupuesto.TipoNodo != TipoNodoPres.Descompuesto&& nodoNavegador.ElementoPresupuesto.TipoNodo != TipoNodoPres.Partida)
+                if (nodoNavegador != null && nodoNavegador.ElementoPresupuesto.TipoNodo != TipoNodoPres.Descompuesto&& nodoNavegador.ElementoPresupuesto.TipoNodo != TipoNodoPres.Descompuesto)
                 {
                     DatosLocales.NodoPadre = nodoNavegador;
                     BrickControlService.Begin("ReadNodosMedicionCertificacion", navegarCallback, null, new object[] { nodoNavegador });
@@ -537,7 +537,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
                         SubtituloMoneda = ResultadoAbrirCertificacion.MonedaDescripcion + " [" + ResultadoAbrirCertificacion.Moneda + "]";
-                        DatosLocales.NodoRaiz = new NodoMedicionCertificacion();
+                        DatosLocales.NodoRaiz = new NodoMedicionCertificacion(null, null, false);
                         DatosLocales.NodoRaiz.ElementoPresupuesto = clientEventArgs.LoadResult<NodoPresupuesto>();
                         DatosLocales.NodoPadre = DatosLocales.NodoRaiz;
 
@@ -1005,7 +1005,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
             manager.AllowPagination = false;
             manager.AllowSumary = true;
             manager.AllowDelete = false;
-            manager.SummaryLocation = GridSummaryLocation.TopFixed;
+            manager.SummaryLocation = GridSummaryLocation.Top;
 
             manager.AllowRecordFilter = true;
 
@@ -1077,7 +1077,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                     this.IsBusy = true;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        DatosLocales.NodoRaiz = new NodoMedicionCertificacion();
+                        DatosLocales.NodoRaiz = new NodoMedicionCertificacion(null, null, false);
                         DatosLocales.NodoRaiz.ElementoPresupuesto = clientEventArgs.LoadResult<NodoPresupuesto>();
                         DatosLocales.NodoPadre = DatosLocales.NodoRaiz;
 
@@ -1134,7 +1134,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                 GrdMgrCapt.UseAddRowFeature = false;
                 GrdMgrCapt.AllowSumary = true;
                 GrdMgrCapt.AllowDelete = false;
-                GrdMgrCapt.SummaryLocation = GridSummaryLocation.TopFixed;
+                GrdMgrCapt.SummaryLocation = GridSummaryLocation.Top;
                 GrdMgrCapt.AllowRecordFilter = true;
 
                 GrdMgrCapt.addColumn(COL_DESCRIPCION, string.Empty, string.Empty, "Capítulos", false, true, 0, 200);

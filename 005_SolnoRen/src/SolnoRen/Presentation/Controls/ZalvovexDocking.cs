@@ -16,7 +16,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
             foreach (SplitPane grupo in Panes)
             {
                 foreach (ContentPane panel in grupo.Panes)
-                    panel.Visibility = Visibility.Collapsed;
+                    panel.SetCurrentValue(UIElement.VisibilityProperty, Visibility.Collapsed);   // a pane bound to its view model shows again when it says so
             }
         }
     }

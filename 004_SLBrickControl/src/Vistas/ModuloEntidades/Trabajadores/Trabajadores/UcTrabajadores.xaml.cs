@@ -118,7 +118,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Close);
+                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.Error, InformMessageButton.Close);
                 mybox.Show();
             }
         }
@@ -139,7 +139,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Close);
+                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.Error, InformMessageButton.Close);
                 mybox.Show();
             }
         }
@@ -162,7 +162,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Close);
+                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.Error, InformMessageButton.Close);
                 mybox.Show();
             }
         }
@@ -176,7 +176,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Close);
+                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.Error, InformMessageButton.Close);
                 mybox.Show();
             }
         }
@@ -190,7 +190,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Close);
+                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.Error, InformMessageButton.Close);
                 mybox.Show();
             }
         }
@@ -227,7 +227,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             catch (Exception ex)
             {
-                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Close);
+                ChWinZalvovexMessageBox mybox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, InformMessageType.Error, InformMessageButton.Close);
                 mybox.Show();
             }            
         }
@@ -322,8 +322,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 cerrar = false;
                 ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Confirmación"),
                                                                     Utility.Translator.Translate("Desea guardar los cambios antes de continuar?"),
-                                                                    Constantes.InformMessageType.Warning,
-                                                                    Constantes.InformMessageButton.YesNoCancel);
+                                                                    InformMessageType.Warning,
+                                                                    InformMessageButton.YesNoCancel);
 
                 messageBox.OnChWinZalvovexMessageBoxClosed += new ChWinZalvovexMessageBox.ChWinZalvovexMessageBoxClosedDelegate(messageBox_OnChWinZalvovexMessageBoxClosed);
                 messageBox.Show();

@@ -1,8 +1,11 @@
 // Stand-in: the BrickControl server. The due dates it makes for an invoice from its payment terms
-// (GenerarVencimientosFacturaCompra/Recepcion/Venta).
+// (GenerarVencimientosFacturaCompra/Recepcion/Venta), the lock date it keeps (Bloquear…/Desbloquear…) and the values of
+// a key it compares (Exists…).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Facturacion;
@@ -60,6 +63,59 @@ namespace BrickControlServer
             else
                 compra.VencimientosRecepcion = recepcionVenc;
             return invoice;
+        }
+
+        /// <summary>
+        /// Bloquear…/Desbloquear…(valores de la clave, fecha de bloqueo): la fecha de bloqueo que la pantalla manda (la
+        /// nula al desbloquear) queda en los objetos guardados del tipo que nombra la operación que tienen esos valores.
+        /// </summary>
+        private static object lockDate(Dictionary<Type, List<BusinessObject>> store, string operation, object[] args)
+        {
+            string noun = Regex.Replace(operation, "^(Des)?[Bb]loquear", string.Empty);
+            object[] key = args.Take(args.Length - 1).Where(a => a != null).ToArray();
+            foreach (BusinessObject bo in store.Where(e => e.Key.Name == noun).SelectMany(e => e.Value))
+            {
+                PropertyInfo fecha = bo.GetType().GetProperty("FechaBloqueo");
+                if (fecha != null && key.All(a => dataMembers(bo.GetType()).Any(p => sameValue(valueOf(p, bo), a))))
+                    fecha.SetValue(bo, args[args.Length - 1]);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Exists…(valores de una clave de varios campos): si el objeto guardado es el que nombran. Si tiene todos los
+        /// valores: sí, salvo que entre ellos estén su clave entera y además otro dato (es el mismo objeto que se edita,
+        /// p. ej. ExistsPedidoDeCompra(empresa, tipo, correlativo, número)). Si le faltan valores: sí cuando los que le
+        /// faltan son de su clave y tiene los demás datos (otro objeto con el mismo dato, p. ej. el mismo número de pedido).
+        /// </summary>
+        private static bool holdsKey(BusinessObject o, object[] values)
+        {
+            PropertyInfo[] members = dataMembers(o.GetType());
+            PropertyInfo[] keys = keyProperties(o.GetType());
+            if (keys.Length == 0)
+                return values.All(a => members.Any(p => sameValue(valueOf(p, o), a)));
+            // a zero is no value (the id of an object not saved yet)
+            List<object> missing = values.Where(a => isNumber(a.GetType()) && Convert.ToDecimal(a) == 0 || !members.Any(p => sameValue(valueOf(p, o), a))).ToList();
+            bool otherData = values.Except(missing).Any(a => !keys.Any(k => sameValue(valueOf(k, o), a)));
+            if (missing.Count == 0)
+                return !(otherData && keys.All(k => values.Any(a => sameValue(valueOf(k, o), a))));
+            return otherData && missing.All(a => keys.Any(k => k.PropertyType == a.GetType() || isNumber(k.PropertyType) && isNumber(a.GetType())));
+        }
+
+        private static bool isNumber(Type t)
+        {
+            return t.IsPrimitive && t != typeof(bool) && t != typeof(char) || t == typeof(decimal);
+        }
+
+        // a stored value and one of the key values a call sends: texts alike but for case and spaces, numbers alike
+        // whatever their type, the rest equal
+        private static bool sameValue(object stored, object sent)
+        {
+            if (stored is string || sent is string)
+                return string.Equals(Convert.ToString(stored).Trim(), Convert.ToString(sent).Trim(), StringComparison.OrdinalIgnoreCase);
+            if (stored is IConvertible && sent is IConvertible && !(stored is DateTime) && !(sent is DateTime) && !(stored is bool) && !(sent is bool))
+                return Convert.ToDecimal(stored) == Convert.ToDecimal(sent);
+            return Equals(stored, sent);
         }
     }
 }
