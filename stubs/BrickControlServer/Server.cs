@@ -153,6 +153,8 @@ namespace BrickControlServer
                     return exists(store, operation, parameters, args, sent);
                 if (Regex.IsMatch(operation, "^(Des)?[Bb]loquear") && sent.Count == 0 && args.Length > 1 && args[args.Length - 1] is DateTime)
                     return lockDate(store, operation, args);
+                if (operation == "GenerarInventario" && resultType == typeof(BusinessResult))
+                    return inventory(store, args);
                 if (operation.StartsWith("GenerarVencimientosFactura", StringComparison.Ordinal) && sent.Count > 0 && resultType.IsInstanceOfType(sent[0]))
                     return dueDates(store, sent[0]);
                 if (report.IsMatch(operation))

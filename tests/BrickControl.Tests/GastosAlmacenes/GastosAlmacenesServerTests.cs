@@ -164,5 +164,26 @@ namespace BrickControl.Tests.GastosAlmacenes
             leida = brick("ReadFacturaDeCompra", "EMP1", "F", 7, "A-20", f.FechaFactura).LoadResult<Zalvovex.Renrerix.Utils.BusinessReadResult<FacturaDeCompra>>().Objects[0];
             Assert.Equal(Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus, leida.FechaBloqueo);
         }
+
+        // B120103 new inventory (InventarioNuevoViewModel, GenerarInventario): a line per article in the warehouse's stock,
+        // counted as the stock there; the answer's fifth key field is the inventory's number, by which it is read back.
+        [Fact]
+        public void NewInventoryCountsTheWarehouseStock()
+        {
+            guardar(new Zalvovex.Renrerix.Core.Almacenes.Almacenes.ArticuloStockInfo { CodEmpresa = "EMP1", TipoAlmacen = "E", CodAlmacen = "A1", IdArticulo = 40, CantidadEnStock = 12m, ValorEnStock = 60m },
+                    new Zalvovex.Renrerix.Core.Almacenes.Almacenes.ArticuloStockInfo { CodEmpresa = "EMP1", TipoAlmacen = "E", CodAlmacen = "A1", IdArticulo = 41, CantidadEnStock = 0m },
+                    new Zalvovex.Renrerix.Core.Almacenes.Almacenes.ArticuloStockInfo { CodEmpresa = "EMP1", TipoAlmacen = "E", CodAlmacen = "A2", IdArticulo = 42, CantidadEnStock = 3m });
+
+            var result = brick("GenerarInventario", "EMP1", "EUR", "E", "A1", new DateTime(2024, 6, 30), "Cierre", "TOT", false, false,
+                0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, new DateTime(2024, 6, 30), "USR").LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>();
+            Assert.True(result.IsSuccess);
+            long id = long.Parse(result.PrimaryKey[4].Value);
+
+            var leido = brick("ReadInventario", "EMP1", "E", "A1", new DateTime(2024, 6, 30), id).LoadResult<Zalvovex.Renrerix.Utils.BusinessReadResult<Zalvovex.Renrerix.Core.Almacenes.Almacenes.Inventario>>();
+            var lineas = leido.Objects[0].InventarioArticuloContainer;
+            Assert.Single(lineas);
+            Assert.Equal(12m, lineas[0].StockCalculado);
+            Assert.Equal(12m, lineas[0].StockReal);
+        }
     }
 }
