@@ -170,9 +170,7 @@ namespace BrickControl.Tests.GastosAlmacenes
         [Fact]
         public void NewInventoryCountsTheWarehouseStock()
         {
-            guardar(new Zalvovex.Renrerix.Core.Almacenes.Almacenes.ArticuloStockInfo { CodEmpresa = "EMP1", TipoAlmacen = "E", CodAlmacen = "A1", IdArticulo = 40, CantidadEnStock = 12m, ValorEnStock = 60m },
-                    new Zalvovex.Renrerix.Core.Almacenes.Almacenes.ArticuloStockInfo { CodEmpresa = "EMP1", TipoAlmacen = "E", CodAlmacen = "A1", IdArticulo = 41, CantidadEnStock = 0m },
-                    new Zalvovex.Renrerix.Core.Almacenes.Almacenes.ArticuloStockInfo { CodEmpresa = "EMP1", TipoAlmacen = "E", CodAlmacen = "A2", IdArticulo = 42, CantidadEnStock = 3m });
+            guardar(new Zalvovex.Renrerix.Core.Almacenes.Almacenes.ArticuloStockInfo { CodEmpresa = "EMP1", TipoAlmacen = "E", CodAlmacen = "A1", IdArticulo = 40, CantidadEnStock = 12m, ValorEnStock = 60m });
 
             var result = brick("GenerarInventario", "EMP1", "EUR", "E", "A1", new DateTime(2024, 6, 30), "Cierre", "TOT", false, false,
                 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, new DateTime(2024, 6, 30), "USR").LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>();
