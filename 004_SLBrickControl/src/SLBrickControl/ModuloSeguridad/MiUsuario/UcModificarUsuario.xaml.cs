@@ -65,6 +65,15 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.MiUsuario
             }
         }
 
+        // WPF can't bind a PasswordBox: each password box hands its text to the view model
+        private void password_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            PasswordBox box = (PasswordBox)sender;
+            if (box == txtPasswordAct) _vm.PasswordAct = box.Password;
+            else if (box == txtPasswNew) _vm.PasswNew = box.Password;
+            else _vm.PasswRepNew = box.Password;
+        }
+
         private void UcModificarUsuario_KeyUp(object sender, KeyEventArgs e)
         {
             Key key = e.Key;
