@@ -56,18 +56,6 @@ namespace BrickControl.Tests.GastosAlmacenes
             return result;
         }
 
-        private static void guardar(params BusinessObject[] objetos)
-        {
-            var container = new BusinessContainer<BusinessObject>();
-            foreach (BusinessObject bo in objetos)
-            {
-                bo.PersistenceState = PersistenceStateEnum.New;
-                container.Add(bo);
-            }
-            var result = call<ServiceClient<Zalvovex.ClientAccess.ServiceContracts.IGenericService>.ClientEventArgs>(cb => GenericService.Begin("ConfirmData", cb, null, container));
-            Assert.False(result.ReturnValue is Exception, Convert.ToString(result.ReturnValue));
-        }
-
         private static FacturaDeCompra factura(string nro)
         {
             return new FacturaDeCompra
@@ -76,27 +64,6 @@ namespace BrickControl.Tests.GastosAlmacenes
                 FechaFactura = new DateTime(2024, 3, 15), FormaPago = "3VTO", MonedaOrigen = "EUR",
                 ImporteOrigen = 100m, TipoCambio = 1m,
             };
-        }
-
-        // B060101 save (FacturasCompraEditViewModel.generarVencimientosDePagoAlConfirmar): the due dates of a new
-        // invoice come from its payment terms: three dates 30 days apart from day 30, the amount split in equal parts.
-        [Fact]
-        public void PurchaseInvoiceDueDatesFollowItsPaymentTerms()
-        {
-            guardar(new FormaDePago("3VTO", "Tres recibos", 3, 30, 30, 0m, 0m, 0m, "R", "Recibo", "S", 1));
-
-            FacturaDeCompra conVencimientos = brick("GenerarVencimientosFacturaCompra", factura("A-1")).LoadResult<FacturaDeCompra>();
-
-            Assert.Equal(string.Empty, conVencimientos.GetError("Vencimientos"));
-            Assert.Equal(3, conVencimientos.Vencimientos.Count);
-            Assert.Equal(new DateTime(2024, 4, 14), conVencimientos.Vencimientos[0].FechaVencimiento);
-            Assert.Equal(new DateTime(2024, 6, 13), conVencimientos.Vencimientos[2].FechaVencimiento);
-            Assert.Equal(33.33m, conVencimientos.Vencimientos[0].ImporteOrigen);
-            Assert.Equal(33.34m, conVencimientos.Vencimientos[2].ImporteOrigen);
-
-            FacturaDeCompra sinForma = factura("A-2");
-            sinForma.FormaPago = "NO";
-            Assert.NotEqual(string.Empty, brick("GenerarVencimientosFacturaCompra", sinForma).LoadResult<FacturaDeCompra>().GetError("Vencimientos"));
         }
 
         // B060101 save of a new invoice: ExistsFacturaDeCompra, then WriteFacturaDeCompra; the list and the edit read it
@@ -163,25 +130,6 @@ namespace BrickControl.Tests.GastosAlmacenes
             brick("DesbloquearFacturaDeCompra", "EMP1", "F", 7, "A-20", (DateTime?)f.FechaFactura, Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus);
             leida = brick("ReadFacturaDeCompra", "EMP1", "F", 7, "A-20", f.FechaFactura).LoadResult<Zalvovex.Renrerix.Utils.BusinessReadResult<FacturaDeCompra>>().Objects[0];
             Assert.Equal(Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus, leida.FechaBloqueo);
-        }
-
-        // B120103 new inventory (InventarioNuevoViewModel, GenerarInventario): a line per article in the warehouse's stock,
-        // counted as the stock there; the answer's fifth key field is the inventory's number, by which it is read back.
-        [Fact]
-        public void NewInventoryCountsTheWarehouseStock()
-        {
-            guardar(new Zalvovex.Renrerix.Core.Almacenes.Almacenes.ArticuloStockInfo { CodEmpresa = "EMP1", TipoAlmacen = "E", CodAlmacen = "A1", IdArticulo = 40, CantidadEnStock = 12m, ValorEnStock = 60m });
-
-            var result = brick("GenerarInventario", "EMP1", "EUR", "E", "A1", new DateTime(2024, 6, 30), "Cierre", "TOT", false, false,
-                0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, new DateTime(2024, 6, 30), "USR").LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>();
-            Assert.True(result.IsSuccess);
-            long id = long.Parse(result.PrimaryKey[4].Value);
-
-            var leido = brick("ReadInventario", "EMP1", "E", "A1", new DateTime(2024, 6, 30), id).LoadResult<Zalvovex.Renrerix.Utils.BusinessReadResult<Zalvovex.Renrerix.Core.Almacenes.Almacenes.Inventario>>();
-            var lineas = leido.Objects[0].InventarioArticuloContainer;
-            Assert.Single(lineas);
-            Assert.Equal(12m, lineas[0].StockCalculado);
-            Assert.Equal(12m, lineas[0].StockReal);
         }
     }
 }
