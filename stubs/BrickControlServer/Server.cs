@@ -13,6 +13,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using EvilAttributes;
 using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.WCFClientCommons;
@@ -48,7 +49,7 @@ namespace BrickControlServer
         {
             MethodInfo create = typeof(DispatchProxy).GetMethod("Create", 2, Type.EmptyTypes).MakeGenericMethod(contract, typeof(Channel));
             object proxy = create.Invoke(null, null);
-            ((Channel)proxy).Init(this, contract);
+            ((Channel)proxy).Init(this, contract, address);
             return proxy;
         }
 
@@ -59,11 +60,13 @@ namespace BrickControlServer
         {
             private Server server;
             private Type contract;
+            private string address;
 
-            internal void Init(Server server, Type contract)
+            internal void Init(Server server, Type contract, string address)
             {
                 this.server = server;
                 this.contract = contract;
+                this.address = address;
             }
 
             protected override object Invoke(MethodInfo method, object[] args)
@@ -84,11 +87,15 @@ namespace BrickControlServer
                 ParameterInfo[] parameters = method.GetParameters().Take(args.Length - 2).ToArray();
                 object[] values = args.Take(args.Length - 2).ToArray();
                 Type resultType = contract.GetMethod("End" + operation).ReturnType;
+                // Count… counts the objects of the type its Read… reads (CountCrmOportunidadVersiones: ReadCrmOportunidadVersiones)
+                Type read = !operation.StartsWith("Count", StringComparison.Ordinal) ? null : contract.GetMethods()
+                    .Where(m => m.Name.StartsWith("EndRead" + operation.Substring("Count".Length), StringComparison.Ordinal) && elementType(m.ReturnType) != null)
+                    .OrderBy(m => m.Name.Length).Select(m => elementType(m.ReturnType)).FirstOrDefault();
                 ThreadPool.QueueUserWorkItem(state =>
                 {
                     try
                     {
-                        call.Result = server.Answer(store, operation, resultType, parameters, values);
+                        call.Result = server.Answer(store, address, operation, resultType, parameters, values, read);
                     }
                     catch (Exception e)
                     {
@@ -125,7 +132,7 @@ namespace BrickControlServer
             }
         }
 
-        internal object Answer(string storeKey, string operation, Type resultType, ParameterInfo[] parameters, object[] args)
+        internal object Answer(string storeKey, string address, string operation, Type resultType, ParameterInfo[] parameters, object[] args, Type read)
         {
             lock (sync)
             {
@@ -134,7 +141,7 @@ namespace BrickControlServer
                     stores[storeKey] = store = new Dictionary<Type, List<BusinessObject>>();
 
                 if (resultType == typeof(LoginInfo))
-                    return new LoginInfo { LoginResult = LoginResult };
+                    return login(store, storeKey, address, args);
                 if (billing.IsMatch(operation) && pay.IsMatch(operation))
                     throw new FaultException("Payment not confirmed: the subscription is unpaid");
 
@@ -148,7 +155,7 @@ namespace BrickControlServer
                         return confirm(store, sent, true);
                 }
 
-                Type entity = entityType(operation, resultType, sent);
+                Type entity = read != null && read != typeof(BusinessObject) ? read : entityType(operation, resultType, sent);
                 if (operation.StartsWith("Exist", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool) && args.Length > 0)
                     return exists(store, operation, parameters, args, sent);
                 if (Regex.IsMatch(operation, "^(Des)?[Bb]loquear") && sent.Count == 0 && args.Length > 1 && args[args.Length - 1] is DateTime)
@@ -157,6 +164,12 @@ namespace BrickControlServer
                     return inventory(store, args);
                 if (operation.StartsWith("GenerarVencimientosFactura", StringComparison.Ordinal) && sent.Count > 0 && resultType.IsInstanceOfType(sent[0]))
                     return dueDates(store, sent[0]);
+                if (operation == "ImprimirInformeBC")
+                    return reportFile(operation, resultType, informe(store, args));
+                if (operation == "CrearVersion" && sent.Count == 1)
+                    return newVersion(store, sent[0]);
+                if (resultType == typeof(PlantillaWordReportDTO))
+                    return budgetDocument(store, args);
                 if (report.IsMatch(operation))
                     return reportFile(operation, resultType, entity == null ? namedBy(store, args, sent) : stored(store, entity));
                 if (sent.Count > 0 && (delete.IsMatch(operation) || write.IsMatch(operation)))
@@ -175,8 +188,9 @@ namespace BrickControlServer
                 if (operation.StartsWith("Count", StringComparison.OrdinalIgnoreCase) && resultType == typeof(int))
                     return found.Count;
                 List<BusinessObject> page = this.page(operation, parameters, args, found);
+                // a Get… (GetPrecioUltimaCompra) answers an empty object when none is stored: its callers read it
                 if (entity.IsAssignableFrom(resultType))
-                    return found.Select(o => o.GetClone()).FirstOrDefault();
+                    return found.Select(o => o.GetClone()).FirstOrDefault() ?? (operation.StartsWith("Get", StringComparison.Ordinal) ? empty(resultType) : null);
                 if (isGeneric(resultType, typeof(BusinessContainer<>)))
                     return container(resultType, page);
                 if (isGeneric(resultType, typeof(BusinessReadResult<>)))

@@ -4,10 +4,12 @@ using System.ServiceModel;
 using System.Threading;
 using BrickControlServer;
 using Xunit;
+using Zalvovex.BrickControl.Auxiliares;
 using Zalvovex.BrickControl.WCFClient;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 using Zalvovex.Renrerix.Utils;
+using Zalvovex.Renrerix.Utils.Config.Encrypters;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.WCFClientCommons;
 using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
@@ -130,12 +132,19 @@ namespace BrickControl.Tests.Services
                 read.LoadResult<BusinessContainer<TrabajadorBCtl>>().Select(x => x.Orden + " " + x.Nombre).OrderBy(x => x));
         }
 
+        // LoginViewModel.login, then, after the "renew?" box, abrirMiSuscripcion: the user who tried becomes the current
+        // user and the subscription form opens
         [Fact]
         public void LoginAnswersThatTheSubscriptionIsUnpaidAndExpired()
         {
-            var login = call<WCFBrickControlServices.IBrickControlServices>(cb => BrickControlService.Begin("LoginBrickControl", cb, null, new object[] { "usuario", "clave", string.Empty }));
+            object[] param = { EncrypterSilverlight.EncryptString("ana@example.com", string.Empty), EncrypterSilverlight.EncryptString("clave", string.Empty), string.Empty };
+            LoginInfo info = call<WCFBrickControlServices.IBrickControlServices>(cb => BrickControlService.Begin("LoginBrickControl", cb, null, param)).LoadResult<LoginInfo>();
 
-            Assert.Equal(LoginInfo.Result.Suscrption_NotPaid_Expired, login.LoadResult<LoginInfo>().LoginResult);
+            Assert.Equal(LoginInfo.Result.Suscrption_NotPaid_Expired, info.LoginResult);
+            UserInfo.DestroyInfo();
+            UserInfo.CreateInstance(info.RegIdEncrypted, "ana@example.com");
+            UserInfo.CurrentUser = info.Usuario;
+            Assert.True(new Uri(UserInfo.CurrentUser.Idioma.ToUpper() == "ES" ? info.UrlFormularioSuscripcionExternoES : info.UrlFormularioSuscripcionExternoEN).IsAbsoluteUri);
         }
     }
 }

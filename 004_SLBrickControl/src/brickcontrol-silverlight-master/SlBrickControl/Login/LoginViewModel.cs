@@ -519,6 +519,9 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
                 UserInfo.TipoSuscripcion = loginInfo.TipoSuscripcion;
                 UserInfo.DiasPrueba = loginInfo.DiasPrueba;
                 UserInfo.SuscrFechaHasta = loginInfo.SuscrFechaHasta;
+                UserInfo.UsarFormularioSilverlightSuscripcionPayPal = loginInfo.UsarFormularioSilverlightSuscripcionPayPal;
+                UserInfo.UrlFormularioSuscripcionExternoES = loginInfo.UrlFormularioSuscripcionExternoES;
+                UserInfo.UrlFormularioSuscripcionExternoEN = loginInfo.UrlFormularioSuscripcionExternoEN;
 
                 UserData.UserName = UserInfo.UserName;
                 UserData.DiccionariosEstilos = UserInfo.DiccionariosEstilos;

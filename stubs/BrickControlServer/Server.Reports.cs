@@ -1,0 +1,173 @@
+// Stand-in: the BrickControl server. The report screens' listings (ImprimirInformeBC: the stored records of the entity
+// the report names, as a CSV file) and the budget with prices of the report viewer (EjecutarPlantillaPresupuestoConPrecios:
+// an XPS package of plain pages, as the FirstFloor.Documents stand-in opens it, or the same pages as a PDF).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.ServiceModel;
+using System.Text;
+using System.Xml.Linq;
+using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.Comunes;
+using Zalvovex.Renrerix.Core.Facturacion;
+using Zalvovex.Renrerix.Core.ImputacionCostos;
+using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
+using Zalvovex.Renrerix.Core.PresupuestosObra;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
+using Zalvovex.Renrerix.Core.Seguridad;
+using Zalvovex.Renrerix.Core.Terceros;
+
+namespace BrickControlServer
+{
+    public partial class Server
+    {
+        // the report each screen of ModuloInformes names (ImprimirInformeBC's first argument) and the entity it lists
+        private static readonly Dictionary<string, Type> informes = new Dictionary<string, Type>
+        {
+            { "Empresas", typeof(EmpresaBCtl) }, { "Clientes", typeof(ClienteTercerosBCtl) }, { "Proveedores", typeof(ProveedorBCtl) },
+            { "Trabajadores", typeof(TrabajadorBCtl) }, { "Usuarios", typeof(UsuarioBCtl) }, { "Roles", typeof(RolBCtl) },
+            { "TipoCambio", typeof(TipoCambio) }, { "Proyectos", typeof(ObraBCtl) }, { "FCompra", typeof(FacturaDeCompra) },
+            { "Partes", typeof(ParteTrabajadorBCtl) }, { "FVenta", typeof(FacturaDeVenta) }, { "Cobros", typeof(FacturaDeVentaVencimiento) },
+            { "Pagos", typeof(FacturaDeCompraVencimiento) },
+        };
+
+        private const string XPS = "http://schemas.microsoft.com/xps/2005/06";
+        private const int LINES_PER_PAGE = 60;
+
+        /// <summary>
+        /// ImprimirInformeBC(informe, usuario, cabeceras, filtros, total, fecha desde, fecha hasta): los objetos guardados
+        /// de la entidad del informe (también los que van dentro de otros), filtrados como los lee su pantalla: por el
+        /// primer filtro, el primer texto de su lectura. Un informe que no se conoce lista los de la entidad que nombra.
+        /// </summary>
+        private static List<BusinessObject> informe(Dictionary<Type, List<BusinessObject>> store, object[] args)
+        {
+            Type entity;
+            if (!informes.TryGetValue(Convert.ToString(args[0]), out entity))
+                return namedBy(store, new[] { args[0] }, new List<BusinessObject>());
+            string[] filtros = args[3] as string[];
+            string filter = filtros == null || filtros.Length == 0 ? null : filtros[0];
+            return stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, filter, false)).ToList();
+        }
+
+        /// <summary>
+        /// EjecutarPlantillaPresupuestoConPrecios(obra, presupuesto, formato, acción): el presupuesto guardado (su cabecera
+        /// y los capítulos, descompuestos y unitarios de esa obra y ese presupuesto, sueltos o en nodos) con sus precios de
+        /// venta, en el formato pedido (XPS o PDF) y con la acción pedida.
+        /// </summary>
+        private static PlantillaWordReportDTO budgetDocument(Dictionary<Type, List<BusinessObject>> store, object[] args)
+        {
+            string obra = (string)args[0], codigo = (string)args[1];
+            ConvertFileFormat format = (ConvertFileFormat)args[2];
+            Presupuesto cabecera = stored(store, typeof(Presupuesto)).Concat(stored(store, typeof(PresupuestoBCtl))).Cast<Presupuesto>()
+                .FirstOrDefault(p => p.ObrCod == obra && p.TPreCod == codigo);
+            List<NodoPresupuesto> nodos = store.Values.SelectMany(l => l)
+                .Select(o => o as NodoPresupuesto ?? (o is Capitulo || o is Descompuesto || o is Unitario ? new NodoPresupuesto { Elemento = o } : null))
+                .Where(n => n != null && n.Elemento != null && n.IsPresupuesto && n.Obra == obra && n.Presupuesto == codigo).ToList();
+
+            List<string> lines = new List<string>
+            {
+                "Presupuesto " + (cabecera == null ? codigo : cabecera.TPreDes + " [" + codigo + "]") + " - Proyecto " + obra,
+                string.Empty,
+                string.Format("{0,-12} {1,-40} {2,-4} {3,12} {4,12} {5,14}", "Código", "Descripción", "Ud", "Cantidad", "Precio", "Importe"),
+            };
+            foreach (NodoPresupuesto nodo in nodos)
+            {
+                if (cabecera != null)
+                {
+                    nodo.DigitosCantidad = cabecera.ObrCanDec;
+                    nodo.DigitosPVenta = cabecera.ObrPVenDe;
+                    nodo.DigitosTotalVenta = cabecera.ObrCerDec;
+                }
+                string descripcion = nodo.Descripcion ?? string.Empty;
+                lines.Add(string.Format(CultureInfo.CurrentCulture, "{0,-12} {1,-40} {2,-4} {3,12} {4,12} {5,14}", nodo.Codigo,
+                    descripcion.Length > 40 ? descripcion.Substring(0, 40) : descripcion, nodo.UnidadMedida,
+                    nodo.Unidades.ToString("N" + nodo.DigitosCantidad), nodo.PrecioVenta.ToString("N" + nodo.DigitosPVenta), nodo.TotalVenta.ToString("N" + nodo.DigitosTotalVenta)));
+            }
+
+            List<List<string>> pages = lines.Select((l, i) => new { l, i }).GroupBy(x => x.i / LINES_PER_PAGE, x => x.l).Select(g => g.ToList()).ToList();
+            byte[] document;
+            switch (format)
+            {
+                case ConvertFileFormat.XPS:
+                    document = xpsPackage(pages);
+                    break;
+                case ConvertFileFormat.PDF:
+                    document = pdfDocument(pages);
+                    break;
+                default:
+                    throw new FaultException("The server stand-in writes the budget as XPS or PDF only, not " + format);
+            }
+            return new PlantillaWordReportDTO { ReportArray = document, DocumentFormat = format, ActionOnReturn = (ActionOnReturnReport)args[3] };
+        }
+
+        /// <summary>
+        /// Un paquete XPS con un documento fijo (la relación "fixedrepresentation" del paquete lleva a él) de una página por
+        /// cada grupo de líneas; cada línea es un TextBlock de letra de ancho fijo en su sitio de la página.
+        /// </summary>
+        private static byte[] xpsPackage(List<List<string>> pages)
+        {
+            XNamespace xps = XPS;
+            using (MemoryStream stream = new MemoryStream())
+            {
+                using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
+                {
+                    XNamespace types = "http://schemas.openxmlformats.org/package/2006/content-types";
+                    part(zip, "[Content_Types].xml", new XElement(types + "Types",
+                        new XElement(types + "Default", new XAttribute("Extension", "rels"), new XAttribute("ContentType", "application/vnd.openxmlformats-package.relationships+xml")),
+                        new XElement(types + "Default", new XAttribute("Extension", "fdoc"), new XAttribute("ContentType", "application/vnd.ms-package.xps-fixeddocument+xml")),
+                        new XElement(types + "Default", new XAttribute("Extension", "fpage"), new XAttribute("ContentType", "application/vnd.ms-package.xps-fixedpage+xml"))));
+                    XNamespace rels = "http://schemas.openxmlformats.org/package/2006/relationships";
+                    part(zip, "_rels/.rels", new XElement(rels + "Relationships", new XElement(rels + "Relationship",
+                        new XAttribute("Id", "R0"), new XAttribute("Type", XPS + "/fixedrepresentation"), new XAttribute("Target", "/FixedDocument.fdoc"))));
+                    part(zip, "FixedDocument.fdoc", new XElement(xps + "FixedDocument",
+                        pages.Select((p, i) => new XElement(xps + "PageContent", new XAttribute("Source", "Pages/" + (i + 1) + ".fpage")))));
+                    for (int i = 0; i < pages.Count; i++)
+                        part(zip, "Pages/" + (i + 1) + ".fpage", new XElement(xps + "FixedPage", new XAttribute("Width", 816), new XAttribute("Height", 1056),
+                            pages[i].Select((line, j) => new XElement(xps + "TextBlock", new XAttribute("FontFamily", "Courier New"), new XAttribute("FontSize", 10),
+                                new XAttribute("FixedPage.Left", 40), new XAttribute("FixedPage.Top", 40 + j * 16), line))));
+                }
+                return stream.ToArray();
+            }
+        }
+
+        private static void part(ZipArchive zip, string name, XElement content)
+        {
+            using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false)))
+                writer.Write(new XDeclaration("1.0", "utf-8", null) + Environment.NewLine + content);
+        }
+
+        /// <summary>
+        /// Un PDF de una página (A4) por cada grupo de líneas, en Courier (una de las letras que todo lector de PDF tiene).
+        /// </summary>
+        private static byte[] pdfDocument(List<List<string>> pages)
+        {
+            List<string> objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", null, "<< /Type /Font /Subtype /Type1 /BaseFont /Courier /Encoding /WinAnsiEncoding >>" };
+            List<int> kids = new List<int>();
+            foreach (List<string> page in pages)
+            {
+                string content = "BT /F1 8 Tf 10 TL 30 800 Td " + string.Concat(page.Select(l => "(" + l.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") Tj T* ")) + "ET";
+                objects.Add("<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream");
+                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (objects.Count) + " 0 R >>");
+                kids.Add(objects.Count);
+            }
+            objects[1] = "<< /Type /Pages /Kids [" + string.Join(" ", kids.Select(k => k + " 0 R")) + "] /Count " + kids.Count + " >>";
+            StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
+            List<int> offsets = new List<int>();
+            for (int i = 0; i < objects.Count; i++)
+            {
+                offsets.Add(pdf.Length);
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 ").Append(objects.Count + 1).Append("\n0000000000 65535 f \n");
+            foreach (int offset in offsets)
+                pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Count + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            return Encoding.Latin1.GetBytes(pdf.ToString());
+        }
+    }
+}
