@@ -25,28 +25,12 @@ namespace BrickControl.Tests.Entidades
     {
         public EntidadesServerTests()
         {
-            ServiceAccess.HostingBrickControlSvc = "http://localhost/BrickControl/BrickControlServices.svc";
-            ServiceAccess.HostingGenericSvc = "http://localhost/BrickControl/GenericService.svc";
-            ServiceAccess.SetChannelFactory(new Server().CreateChannel);
+            StandInServer.Start();
         }
 
         private static ServiceClient<T>.ClientEventArgs call<T>(string operation, params object[] args) where T : class
         {
-            ServiceClient<T>.ClientEventArgs result = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                SynchronizationContext previous = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
-                try
-                {
-                    ServiceClient<T>.Begin(operation, (sender, e) => { result = e; done.Set(); }, null, args);
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(previous);
-                }
-                Assert.True(done.Wait(TimeSpan.FromSeconds(10)), "the callback never ran");
-            }
+            ServiceClient<T>.ClientEventArgs result = StandInServer.Call<ServiceClient<T>.ClientEventArgs>(cb => ServiceClient<T>.Begin(operation, cb, null, args));
             return result;
         }
 

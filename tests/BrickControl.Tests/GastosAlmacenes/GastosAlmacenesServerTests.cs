@@ -24,28 +24,12 @@ namespace BrickControl.Tests.GastosAlmacenes
     {
         public GastosAlmacenesServerTests()
         {
-            ServiceAccess.HostingBrickControlSvc = "http://localhost/BrickControl/BrickControlServices.svc";
-            ServiceAccess.HostingGenericSvc = "http://localhost/BrickControl/GenericService.svc";
-            ServiceAccess.SetChannelFactory(new Server().CreateChannel);
+            StandInServer.Start();
         }
 
         private static T call<T>(Action<EventHandler<T>> begin) where T : EventArgs
         {
-            T result = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                SynchronizationContext previous = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
-                try
-                {
-                    begin((sender, e) => { result = e; done.Set(); });
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(previous);
-                }
-                Assert.True(done.Wait(TimeSpan.FromSeconds(10)), "the callback never ran");
-            }
+            T result = StandInServer.Call<T>(cb => begin(cb));
             return result;
         }
 

@@ -25,28 +25,12 @@ namespace BrickControl.Tests.ObrasPresupuestos
     {
         public ObrasPresupuestosServerTests()
         {
-            ServiceAccess.HostingBrickControlSvc = "http://localhost/BrickControl/BrickControlServices.svc";
-            ServiceAccess.HostingGenericSvc = "http://localhost/BrickControl/GenericService.svc";
-            ServiceAccess.SetChannelFactory(new Server().CreateChannel);
+            StandInServer.Start();
         }
 
         private static ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs brick(string operation, params object[] args)
         {
-            ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs result = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                SynchronizationContext previous = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
-                try
-                {
-                    BrickControlService.Begin(operation, (sender, e) => { result = e; done.Set(); }, null, args);
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(previous);
-                }
-                Assert.True(done.Wait(TimeSpan.FromSeconds(10)), "the callback never ran");
-            }
+            ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs result = StandInServer.Call<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(cb => BrickControlService.Begin(operation, cb, null, args));
             Assert.False(result.ReturnValue is Exception, Convert.ToString(result.ReturnValue));
             return result;
         }

@@ -34,28 +34,12 @@ namespace BrickControl.Tests.Services
 
         public ServerAnswersTests()
         {
-            ServiceAccess.HostingBrickControlSvc = "http://localhost/BrickControl/BrickControlServices.svc";
-            ServiceAccess.HostingGenericSvc = "http://localhost/BrickControl/GenericService.svc";
-            ServiceAccess.SetChannelFactory(server.CreateChannel);
+            StandInServer.Start(server);
         }
 
         private static ServiceClient<T>.ClientEventArgs call<T>(Action<EventHandler<ServiceClient<T>.ClientEventArgs>> begin) where T : class
         {
-            ServiceClient<T>.ClientEventArgs result = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                SynchronizationContext previous = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
-                try
-                {
-                    begin((sender, e) => { result = e; done.Set(); });
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(previous);
-                }
-                Assert.True(done.Wait(TimeSpan.FromSeconds(10)), "the callback never ran");
-            }
+            ServiceClient<T>.ClientEventArgs result = StandInServer.Call<ServiceClient<T>.ClientEventArgs>(cb => begin(cb));
             Assert.False(result.ReturnValue is Exception, Convert.ToString(result.ReturnValue));
             return result;
         }
