@@ -122,7 +122,7 @@ namespace SlBrickControl
                 {
                     //Carga login Traducciones
                     Translator.LoadLoginDictionary(Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName,
-                                                   "/SlBrickControlClient;component/Utils/Translation/Login.xml");
+                                                   "/SlBrickControl;component/Utils/Translation/Login.xml");
                     //Visor de paginas
                     MainPageManager.Instance.init(this.mainFrameDes);
                     //Indica el modo de BrickControl
