@@ -88,7 +88,8 @@ namespace Utility
             Idioma = idioma;
             using (Stream stream = abrir(Path.Combine(Carpeta, FICHERO_DICCIONARIO)))
             {
-                SetTranslator(stream != null ? leer(stream, idioma) : new Dictionary<string, string>());
+                if (stream != null)
+                    SetTranslator(leer(stream, idioma));
             }
             EventHandler handler = DictionaryReaded;
             if (handler != null)
