@@ -10,8 +10,6 @@ namespace Zalvovex.BrickControl.WCFClient
     /// </summary>
     public static class ServiceAccess
     {
-        private static Func<Type, string, object> channelFactory;
-
         /// <summary>
         /// Dirección del servicio de BrickControl.
         /// </summary>
@@ -27,7 +25,6 @@ namespace Zalvovex.BrickControl.WCFClient
         /// </summary>
         public static void SetChannelFactory(Func<Type, string, object> factory)
         {
-            channelFactory = factory;
             BrickControlService.ChannelFactory = () => (IBrickControlServices)factory(typeof(IBrickControlServices), HostingBrickControlSvc);
             GenericService.ChannelFactory = () => (IGenericService)factory(typeof(IGenericService), HostingGenericSvc);
         }

@@ -5,6 +5,7 @@ using System.Resources;
 using System.Runtime.Serialization;
 using System.Windows.Resources;
 using IEnumerable = System.Collections.IEnumerable;
+using Attributes = Zalvovex.Renrerix.Core;
 
 #endregion
 
@@ -202,7 +203,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				{
 					idOportunidad = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidad");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidad");
 				}
 			}
 		}
@@ -219,7 +220,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				{
 					idOportunidadVersion = value;
 					IsKeyChanged = true;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadVersion");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadVersion");
 				}
 			}
 		}
@@ -234,7 +235,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadAsociada != value)
 				{
 					idOportunidadAsociada = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadAsociada");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadAsociada");
 				}
 			}
 		}
@@ -249,7 +250,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (nombre != value)
 				{
 					nombre = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Nombre");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Nombre");
 				}
 			}
 		}
@@ -263,7 +264,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (fechaCreacion != value)
 				{
 					fechaCreacion = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "FechaCreacion");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "FechaCreacion");
 				}
 			}
 		}
@@ -276,7 +277,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (fechaEntrega != value)
 				{
 					fechaEntrega = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "FechaEntrega");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "FechaEntrega");
 				}
 			}
 		}
@@ -289,7 +290,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (fechaEstimadaCierre != value)
 				{
 					fechaEstimadaCierre = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "FechaEstimadaCierre");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "FechaEstimadaCierre");
 				}
 			}
 		}
@@ -303,7 +304,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (importeOferta != value)
 				{
 					importeOferta = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "ImporteOferta");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "ImporteOferta");
 				}
 			}
 		}
@@ -317,7 +318,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idMonedaOferta != value)
 				{
 					idMonedaOferta = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdMonedaOferta");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdMonedaOferta");
 				}
 			}
 		}
@@ -332,7 +333,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (costoReferencia != value)
 				{
 					costoReferencia = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "CostoReferencia");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "CostoReferencia");
 				}
 			}
 		}
@@ -347,7 +348,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (calculoBaja != value)
 				{
 					calculoBaja = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "CalculoBaja");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "CalculoBaja");
 				}
 			}
 		}
@@ -361,7 +362,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (probabilidad != value)
 				{
 					probabilidad = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Probabilidad");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Probabilidad");
 				}
 			}
 		}
@@ -375,7 +376,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (estado != value)
 				{
 					estado = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Estado");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Estado");
 				}
 			}
 		}
@@ -389,7 +390,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (clasificacion != value)
 				{
 					clasificacion = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Clasificacion");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Clasificacion");
 				}
 			}
 		}
@@ -403,7 +404,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (responsable != value)
 				{
 					responsable = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Responsable");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Responsable");
 				}
 			}
 		}
@@ -417,7 +418,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (descripcion != value)
 				{
 					descripcion = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Descripcion");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Descripcion");
 				}
 			}
 		}
@@ -431,7 +432,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (referencia1 != value)
 				{
 					referencia1 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Referencia1");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Referencia1");
 				}
 			}
 		}
@@ -445,7 +446,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (referencia2 != value)
 				{
 					referencia2 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Referencia2");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Referencia2");
 				}
 			}
 		}
@@ -459,7 +460,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (referencia3 != value)
 				{
 					referencia3 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Referencia3");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Referencia3");
 				}
 			}
 		}
@@ -473,7 +474,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (referencia4 != value)
 				{
 					referencia4 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Referencia4");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Referencia4");
 				}
 			}
 		}
@@ -487,7 +488,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (producto != value)
 				{
 					producto = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Producto");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Producto");
 				}
 			}
 		}
@@ -502,7 +503,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idCuentaTipo != value)
 				{
 					idCuentaTipo = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdCuentaTipo");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdCuentaTipo");
 				}
 			}
 		}
@@ -517,7 +518,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase1 != value)
 				{
 					idOportunidadClase1 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase1");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase1");
 				}
 			}
 		}
@@ -531,7 +532,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase1Sub != value)
 				{
 					idOportunidadClase1Sub = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase1Sub");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase1Sub");
 				}
 			}
 		}
@@ -545,7 +546,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase2 != value)
 				{
 					idOportunidadClase2 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase2");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase2");
 				}
 			}
 		}
@@ -559,7 +560,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase2Sub != value)
 				{
 					idOportunidadClase2Sub = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase2Sub");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase2Sub");
 				}
 			}
 		}
@@ -573,7 +574,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase3 != value)
 				{
 					idOportunidadClase3 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase3");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase3");
 				}
 			}
 		}
@@ -587,7 +588,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase3Sub != value)
 				{
 					idOportunidadClase3Sub = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase3Sub");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase3Sub");
 				}
 			}
 		}
@@ -601,7 +602,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase4 != value)
 				{
 					idOportunidadClase4 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase4");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase4");
 				}
 			}
 		}
@@ -615,7 +616,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase4Sub != value)
 				{
 					idOportunidadClase4Sub = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase4Sub");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase4Sub");
 				}
 			}
 		}
@@ -629,7 +630,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase5 != value)
 				{
 					idOportunidadClase5 = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase5");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase5");
 				}
 			}
 		}
@@ -643,7 +644,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadClase5Sub != value)
 				{
 					idOportunidadClase5Sub = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadClase5Sub");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadClase5Sub");
 				}
 			}
 		}
@@ -657,7 +658,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOrigenDato != value)
 				{
 					idOrigenDato = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOrigenDato");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOrigenDato");
 				}
 			}
 		}
@@ -671,7 +672,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (asignada != value)
 				{
 					asignada = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Asignada");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Asignada");
 				}
 			}
 		}
@@ -685,7 +686,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (usuario != value)
 				{
 					usuario = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Usuario");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Usuario");
 				}
 			}
 		}
@@ -698,7 +699,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (activo != value)
 				{
 					activo = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Activo");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Activo");
 				}
 			}
 		}
@@ -711,7 +712,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (idOportunidadVersionActiva != value)
 				{
 					idOportunidadVersionActiva = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "IdOportunidadVersionActiva");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "IdOportunidadVersionActiva");
 				}
 			}
 		}
@@ -724,7 +725,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (fechaAlta != value)
 				{
 					fechaAlta = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "FechaAlta");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "FechaAlta");
 				}
 			}
 		}
@@ -834,7 +835,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (imagenPorDefecto != value)
 				{
 					imagenPorDefecto = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "ImagenPorDefecto");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "ImagenPorDefecto");
 				}
 			}
 		}
@@ -849,7 +850,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (moneda_NombreCompuesto != value)
 				{
 					moneda_NombreCompuesto = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Moneda_NombreCompuesto");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Moneda_NombreCompuesto");
 				}
 			}
 		}
@@ -862,7 +863,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (estado_NombreCompuesto != value)
 				{
 					estado_NombreCompuesto = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Estado_NombreCompuesto");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Estado_NombreCompuesto");
 				}
 			}
 		}
@@ -875,7 +876,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (estado_Nombre != value)
 				{
 					estado_Nombre = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "estado_Nombre");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "estado_Nombre");
 				}
 			}
 		}
@@ -888,7 +889,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (cuenta != value)
 				{
 					cuenta = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Cuenta");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Cuenta");
 				}
 			}
 		}
@@ -901,7 +902,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (contacto != value)
 				{
 					contacto = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Contacto");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Contacto");
 				}
 			}
 		}
@@ -914,7 +915,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (nombre_CodigoNombre != value)
 				{
 					nombre_CodigoNombre = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Nombre_CodigoNombre");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Nombre_CodigoNombre");
 				}
 			}
 		}
@@ -928,7 +929,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (cliente_IdCuenta != value)
 				{
 					cliente_IdCuenta = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Cliente_IdCuenta");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Cliente_IdCuenta");
 				}
 			}
 		}
@@ -942,7 +943,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 				if (cliente_DescCuenta != value)
 				{
 					cliente_DescCuenta = value;
-					ChangePersistenceState(PersistenceStateEnum.Modified, "Cliente_DescCuenta");
+					ChangePersistenceState(Attributes.PersistenceStateEnum.Modified, "Cliente_DescCuenta");
 				}
 			}
 		}
@@ -1134,7 +1135,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 		public long getNextIdGarantia()
 		{
 			long idNext = 1;
-			foreach (CrmOportunidadesGarantias g in Garantias)
+			foreach (var g in Garantias)
 			{
 				if (g.IdGarantia >= idNext)
 				{
@@ -1147,7 +1148,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 		public long getNextIdNota()
 		{
 			long idNext = 1;
-			foreach (CrmOportunidadesNotas g in Notas)
+			foreach (var g in Notas)
 			{
 				if (g.IdNota >= idNext)
 				{
@@ -1159,7 +1160,7 @@ namespace Zalvovex.Renrerix.Core.CRM
 		public long getNextArchivoCod()
 		{
 			long IdNext = 1;
-			foreach (CrmOportunidadesArchivos g in Archivos)
+			foreach (var g in Archivos)
 			{
 				if (g.IdArchivo >= IdNext)
 				{

@@ -24,6 +24,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Orathor = Zalvovex.Renrerix;
 using ClientEventArgs = Zalvovex.WCFClientCommons.ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs;
 
 namespace Zalvovex.BrickControl.Silverlight.Busquedas
@@ -2447,7 +2448,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                         {
                             case "Moneda":
                                 {
-                                    foreach (Moneda moneda in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<Moneda>>())
+                                    foreach (Moneda moneda in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<Moneda>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = moneda.Codigo, Description = moneda.Descripcion, SelectedObject = moneda });
                                     }
@@ -2456,7 +2457,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                             case "Empresa":
                             case "EmpresaBCtlAll":
                                 {
-                                    foreach (EmpresaBCtl empresa in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<EmpresaBCtl>>())
+                                    foreach (EmpresaBCtl empresa in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<EmpresaBCtl>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = empresa.CodEmpresa, CodeAlter = empresa.EmpCodM, Description = empresa.Denominacion, SelectedObject = empresa });
                                     }
@@ -2464,7 +2465,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "EmpDelegacion":
                                 {
-                                    foreach (Delegacion delegacion in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<Delegacion>>())
+                                    foreach (Delegacion delegacion in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<Delegacion>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = delegacion.Codigo.ToString(), Description = delegacion.Descripcion, SelectedObject = delegacion });
                                     }
@@ -2473,7 +2474,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                             case "Trabajador":
                             case "TrabajadorNormal":
                                 {
-                                    foreach (TrabajadorBCtl trabajador in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<TrabajadorBCtl>>())
+                                    foreach (TrabajadorBCtl trabajador in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<TrabajadorBCtl>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = trabajador.Orden.ToString(), CodeAlter = trabajador.TraOrdenM, Description = trabajador.NombreCompleto, SelectedObject = trabajador });
                                     }
@@ -2481,7 +2482,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Proveedor":
                                 {
-                                    foreach (ProveedorBCtl proveedor in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<ProveedorBCtl>>())
+                                    foreach (ProveedorBCtl proveedor in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<ProveedorBCtl>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = proveedor.Codigo.ToString(), CodeAlter = proveedor.PrrCodM, Description = proveedor.NombreCompleto, SelectedObject = proveedor });
                                     }
@@ -2489,7 +2490,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Cliente":
                                 {
-                                    foreach (ClienteTercerosBCtl cliente in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<ClienteTercerosBCtl>>())
+                                    foreach (ClienteTercerosBCtl cliente in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<ClienteTercerosBCtl>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = cliente.Codigo.ToString(), CodeAlter = cliente.CltCodM, Description = cliente.NombreCompleto, SelectedObject = cliente });
                                     }
@@ -2497,7 +2498,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Forma de Pago":
                                 {
-                                    foreach (FormaDePago formaDePago in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<FormaDePago>>())
+                                    foreach (FormaDePago formaDePago in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<FormaDePago>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = formaDePago.Codigo, Description = formaDePago.Descripcion, SelectedObject = formaDePago });
                                     }
@@ -2505,7 +2506,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "TipoIva":
                                 {
-                                    foreach (TipoIva tipoIva in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<TipoIva>>())
+                                    foreach (TipoIva tipoIva in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<TipoIva>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = tipoIva.Codigo, Description = tipoIva.Descripcion, SelectedObject = tipoIva });
                                     }
@@ -2513,7 +2514,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "UnidadDeMedida":
                                 {
-                                    foreach (UnidadDeMedida unidadesDeMedida in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<UnidadDeMedida>>())
+                                    foreach (UnidadDeMedida unidadesDeMedida in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<UnidadDeMedida>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = unidadesDeMedida.Codigo, Description = unidadesDeMedida.Descripcion, SelectedObject = unidadesDeMedida });
                                     }
@@ -2522,7 +2523,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                             case "ObraBCtl":
                             case "ObraBCtlAll":
                                 {
-                                    foreach (ObraBCtl obraBCtl in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<ObraBCtl>>())
+                                    foreach (ObraBCtl obraBCtl in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<ObraBCtl>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = obraBCtl.Codigo, CodeAlter = obraBCtl.ObrCodM, Description = obraBCtl.Descripcion, SelectedObject = obraBCtl });
                                     }
@@ -2530,7 +2531,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "TipoPresupuesto":
                                 {
-                                    foreach (TipoPresupuesto tipoPresupuesto in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<TipoPresupuesto>>())
+                                    foreach (TipoPresupuesto tipoPresupuesto in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<TipoPresupuesto>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = tipoPresupuesto.Codigo, Description = tipoPresupuesto.Descripcion, SelectedObject = tipoPresupuesto });
                                     }
@@ -2538,7 +2539,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Capitulo":
                                 {
-                                    foreach (Capitulo capitulo in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<Capitulo>>())
+                                    foreach (Capitulo capitulo in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<Capitulo>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = capitulo.Codigo, Description = capitulo.Descripcion, SelectedObject = capitulo });
                                     }
@@ -2546,7 +2547,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Descompuesto":
                                 {
-                                    foreach (Descompuesto desc in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<Descompuesto>>())
+                                    foreach (Descompuesto desc in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<Descompuesto>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = desc.Codigo, Description = desc.Descripcion, SelectedObject = desc });
                                     }
@@ -2554,7 +2555,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "AcopiodeNecesidades":
                                 {
-                                    foreach (AcopiodeNecesidades acNece in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<AcopiodeNecesidades>>())
+                                    foreach (AcopiodeNecesidades acNece in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<AcopiodeNecesidades>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = acNece.AnUniCod, Description = acNece.DescripcionUnitario, SelectedObject = acNece });
                                     }
@@ -2562,7 +2563,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "MaestroPrecios":
                                 {
-                                    foreach (MaestroPrecios maesPrecios in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<MaestroPrecios>>())
+                                    foreach (MaestroPrecios maesPrecios in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<MaestroPrecios>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = maesPrecios.IdBaseDatos, Description = maesPrecios.Descripcion, SelectedObject = maesPrecios });
                                     }
@@ -2570,7 +2571,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CategoriaTrabajador":
                                 {
-                                    foreach (CategoriaTrabajador categoriaTrabajador in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CategoriaTrabajador>>())
+                                    foreach (CategoriaTrabajador categoriaTrabajador in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CategoriaTrabajador>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = categoriaTrabajador.Codigo, Description = categoriaTrabajador.Categoria, SelectedObject = categoriaTrabajador });
                                     }
@@ -2578,7 +2579,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Curso":
                                 {
-                                    foreach (Curso curso in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<Curso>>())
+                                    foreach (Curso curso in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<Curso>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = curso.Codigo.ToString(), Description = curso.Descripcion, SelectedObject = curso });
                                     }
@@ -2586,7 +2587,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "RolBCtl":
                                 {
-                                    foreach (RolBCtl rol in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<RolBCtl>>())
+                                    foreach (RolBCtl rol in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<RolBCtl>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = rol.Codigo.ToString(), Description = rol.Denominacion, SelectedObject = rol });
                                     }
@@ -2594,7 +2595,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Serie":
                                 {
-                                    foreach (Serie serie in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<Serie>>())
+                                    foreach (Serie serie in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<Serie>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = serie.SerieLibre, Description = string.Empty, SelectedObject = serie });
                                     }
@@ -2602,7 +2603,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "PlantillaWord":
                                 {
-                                    foreach (PlantillaWord plantillaWord in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<PlantillaWord>>())
+                                    foreach (PlantillaWord plantillaWord in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<PlantillaWord>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = plantillaWord.Descripcion + '[' + plantillaWord.Codigo + ']', Description = string.Empty, SelectedObject = plantillaWord });
                                     }
@@ -2610,7 +2611,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Pais":
                                 {
-                                    foreach (SusPaises susPaises in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<SusPaises>>())
+                                    foreach (SusPaises susPaises in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<SusPaises>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = susPaises.Codigo, Description = susPaises.Nombre, SelectedObject = susPaises });
                                     }
@@ -2618,7 +2619,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmActividades":
                                 {
-                                    foreach (CRMActividad actividad in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CRMActividad>>())
+                                    foreach (CRMActividad actividad in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CRMActividad>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = actividad.IdActividad.ToString(), Description = actividad.Descripcion, SelectedObject = actividad });
                                     }
@@ -2652,7 +2653,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmTipoCuenta":
                                 {
-                                    foreach (CrmCuentasTipos tipoCuenta in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmCuentasTipos>>())
+                                    foreach (CrmCuentasTipos tipoCuenta in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmCuentasTipos>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = tipoCuenta.IdCuentaTipo.ToString(), Description = tipoCuenta.Nombre, SelectedObject = tipoCuenta });
                                     }
@@ -2660,7 +2661,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmOrigenDato":
                                 {
-                                    foreach (CrmOrigenDatos origenDato in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOrigenDatos>>())
+                                    foreach (CrmOrigenDatos origenDato in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOrigenDatos>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = origenDato.Codigo.ToString(), Description = origenDato.Nombre, SelectedObject = origenDato });
                                     }
@@ -2668,7 +2669,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmContactoClase":
                                 {
-                                    foreach (CrmContactosClase1 claseContacto in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmContactosClase1>>())
+                                    foreach (CrmContactosClase1 claseContacto in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmContactosClase1>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = claseContacto.Codigo.ToString(), Description = claseContacto.Nombre, SelectedObject = claseContacto });
                                     }
@@ -2676,7 +2677,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmContactoSubClase":
                                 {
-                                    foreach (CrmContactosClase1Sub claseContacto in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmContactosClase1Sub>>())
+                                    foreach (CrmContactosClase1Sub claseContacto in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmContactosClase1Sub>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = claseContacto.Codigo.ToString(), Description = claseContacto.Nombre, SelectedObject = claseContacto });
                                     }
@@ -2684,7 +2685,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmCuentaClase1":
                                 {
-                                    foreach (CrmCuentasClase1 cuentaClase1 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmCuentasClase1>>())
+                                    foreach (CrmCuentasClase1 cuentaClase1 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmCuentasClase1>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = cuentaClase1.Codigo.ToString(), Description = cuentaClase1.Nombre, SelectedObject = cuentaClase1 });
                                     }
@@ -2692,7 +2693,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmCuentaSubClase1":
                                 {
-                                    foreach (CrmCuentasClase1Sub cuentaClase1 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmCuentasClase1Sub>>())
+                                    foreach (CrmCuentasClase1Sub cuentaClase1 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmCuentasClase1Sub>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = cuentaClase1.Codigo.ToString(), Description = cuentaClase1.Nombre, SelectedObject = cuentaClase1 });
                                     }
@@ -2700,7 +2701,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmCuentaClase2":
                                 {
-                                    foreach (CrmCuentasClase2 cuentaClase2 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmCuentasClase2>>())
+                                    foreach (CrmCuentasClase2 cuentaClase2 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmCuentasClase2>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = cuentaClase2.Codigo.ToString(), Description = cuentaClase2.Nombre, SelectedObject = cuentaClase2 });
                                     }
@@ -2708,7 +2709,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmCuentaSubClase2":
                                 {
-                                    foreach (CrmCuentasClase2Sub cuentaClase2 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmCuentasClase2Sub>>())
+                                    foreach (CrmCuentasClase2Sub cuentaClase2 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmCuentasClase2Sub>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = cuentaClase2.Codigo.ToString(), Description = cuentaClase2.Nombre, SelectedObject = cuentaClase2 });
                                     }
@@ -2716,7 +2717,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADCLASE1":
                                 {
-                                    foreach (CrmOportunidadesClase1 clase1 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase1>>())
+                                    foreach (CrmOportunidadesClase1 clase1 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase1>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = clase1.IdOportunidadClase1.ToString(), Description = clase1.Nombre, SelectedObject = clase1 });
                                     }
@@ -2724,7 +2725,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADCLASE2":
                                 {
-                                    foreach (CrmOportunidadesClase2 clase2 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase2>>())
+                                    foreach (CrmOportunidadesClase2 clase2 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase2>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = clase2.IdOportunidadClase2.ToString(), Description = clase2.Nombre, SelectedObject = clase2 });
                                     }
@@ -2732,7 +2733,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADCLASE3":
                                 {
-                                    foreach (CrmOportunidadesClase3 clase3 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase3>>())
+                                    foreach (CrmOportunidadesClase3 clase3 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase3>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = clase3.IdOportunidadClase3.ToString(), Description = clase3.Nombre, SelectedObject = clase3 });
                                     }
@@ -2740,7 +2741,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADCLASE4":
                                 {
-                                    foreach (CrmOportunidadesClase4 clase4 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase4>>())
+                                    foreach (CrmOportunidadesClase4 clase4 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase4>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = clase4.IdOportunidadClase4.ToString(), Description = clase4.Nombre, SelectedObject = clase4 });
                                     }
@@ -2748,7 +2749,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADCLASE5":
                                 {
-                                    foreach (CrmOportunidadesClase5 clase5 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase5>>())
+                                    foreach (CrmOportunidadesClase5 clase5 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase5>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = clase5.IdOportunidadClase5.ToString(), Description = clase5.Nombre, SelectedObject = clase5 });
                                     }
@@ -2756,7 +2757,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADSUBCLASE1":
                                 {
-                                    foreach (CrmOportunidadesClase1Sub subclase1 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase1Sub>>())
+                                    foreach (CrmOportunidadesClase1Sub subclase1 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase1Sub>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = subclase1.SubClase1.ToString(), Description = subclase1.Nombre, SelectedObject = subclase1 });
                                     }
@@ -2764,7 +2765,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADSUBCLASE2":
                                 {
-                                    foreach (CrmOportunidadesClase2Sub subclase2 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase2Sub>>())
+                                    foreach (CrmOportunidadesClase2Sub subclase2 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase2Sub>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = subclase2.SubClase2.ToString(), Description = subclase2.Nombre, SelectedObject = subclase2 });
                                     }
@@ -2772,7 +2773,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADSUBCLASE3":
                                 {
-                                    foreach (CrmOportunidadesClase3Sub subclase3 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase3Sub>>())
+                                    foreach (CrmOportunidadesClase3Sub subclase3 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase3Sub>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = subclase3.SubClase3.ToString(), Description = subclase3.Nombre, SelectedObject = subclase3 });
                                     }
@@ -2780,7 +2781,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADSUBCLASE4":
                                 {
-                                    foreach (CrmOportunidadesClase4Sub subclase4 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase4Sub>>())
+                                    foreach (CrmOportunidadesClase4Sub subclase4 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase4Sub>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = subclase4.SubClase4.ToString(), Description = subclase4.Nombre, SelectedObject = subclase4 });
                                     }
@@ -2788,7 +2789,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CRMOPORTUNIDADSUBCLASE5":
                                 {
-                                    foreach (CrmOportunidadesClase5Sub subclase5 in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesClase5Sub>>())
+                                    foreach (CrmOportunidadesClase5Sub subclase5 in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesClase5Sub>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = subclase5.SubClase5.ToString(), Description = subclase5.Nombre, SelectedObject = subclase5 });
                                     }
@@ -2796,7 +2797,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmOportunidadEstado":
                                 {
-                                    foreach (CrmOportunidadesEstados estado in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidadesEstados>>())
+                                    foreach (CrmOportunidadesEstados estado in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidadesEstados>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = estado.IdOportunidadEstado.ToString(), Description = estado.Nombre, SelectedObject = estado });
                                     }
@@ -2804,7 +2805,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Usuario":
                                 {
-                                    foreach (UsuarioBCtl usuario in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<UsuarioBCtl>>())
+                                    foreach (UsuarioBCtl usuario in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<UsuarioBCtl>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = usuario.Codigo, Description = string.Empty, SelectedObject = usuario });
                                     }
@@ -2812,7 +2813,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmOportunidades":
                                 {
-                                    foreach (CrmOportunidades oportunidades in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CrmOportunidades>>())
+                                    foreach (CrmOportunidades oportunidades in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CrmOportunidades>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = oportunidades.IdOportunidad.ToString(), Description = oportunidades.Nombre, SelectedObject = oportunidades });
                                     }
@@ -2820,7 +2821,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmActividadTipo":
                                 {
-                                    foreach (CRMActividadTipo actividadTipo in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CRMActividadTipo>>())
+                                    foreach (CRMActividadTipo actividadTipo in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CRMActividadTipo>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = actividadTipo.Codigo.ToString(), Description = actividadTipo.Nombre, SelectedObject = actividadTipo });
                                     }
@@ -2828,7 +2829,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "CrmActividadMotivoCompletado":
                                 {
-                                    foreach (CRMActividadMotivoCompletado motivo in clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<CRMActividadMotivoCompletado>>())
+                                    foreach (CRMActividadMotivoCompletado motivo in clientEventArgs.LoadResult<Orathor.Core.BusinessContainer<CRMActividadMotivoCompletado>>())
                                     {
                                         cdList.Add(new CodeDescription { Code = motivo.Codigo.ToString(), Description = motivo.Nombre, SelectedObject = motivo });
                                     }

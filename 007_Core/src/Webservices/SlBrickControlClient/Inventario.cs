@@ -3,9 +3,10 @@ using Zalvovex.Renrerix.Utils;
 
 namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
 {
+    using Core = Zalvovex.Renrerix;
 
     [System.Runtime.Serialization.DataContractAttribute(Name = "Inventory", Namespace = "Core")]
-    public class Inventario : Zalvovex.Renrerix.Core.BusinessObject
+    public class Inventario : Core.Core.BusinessObject
     {
         public const string TIPO_PARCIAL = "PAR";
 
@@ -55,7 +56,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
 
         private string usuarioModificacionField;
 
-        private Zalvovex.Renrerix.Core.BusinessContainer<InventarioArticulo> inventarioArticuloContainerField;
+        private Core.Core.BusinessContainer<InventarioArticulo> inventarioArticuloContainerField;
         #endregion // Campos miembro
 
         #region Constructores
@@ -79,7 +80,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
             this.usuarioAltaField = string.Empty;
             this.fechaModificacionField = Renrerix.Utils.DateUtil.NullValueGenexus;
             this.usuarioModificacionField = string.Empty;
-            this.inventarioArticuloContainerField = new Zalvovex.Renrerix.Core.BusinessContainer<InventarioArticulo>();
+            this.inventarioArticuloContainerField = new Core.Core.BusinessContainer<InventarioArticulo>();
         }
 
         /// <summary>
@@ -115,7 +116,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
             this.usuarioAltaField = usuarioAlta;
             this.fechaModificacionField = fechaModificacion;
             this.usuarioModificacionField = usuarioModificacion;
-            this.inventarioArticuloContainerField = new Zalvovex.Renrerix.Core.BusinessContainer<InventarioArticulo>();
+            this.inventarioArticuloContainerField = new Core.Core.BusinessContainer<InventarioArticulo>();
         }
         #endregion // Constructores
 
@@ -140,7 +141,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.codEmpresaField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "CodEmpresa");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "CodEmpresa");
                 }
             }
         }
@@ -164,7 +165,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.tipoAlmacenField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "TipoAlmacen");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "TipoAlmacen");
                 }
             }
         }
@@ -189,7 +190,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.idAlmacenField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdAlmacen");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "IdAlmacen");
                 }
             }
         }
@@ -212,7 +213,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.fechaField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Fecha");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Fecha");
                 }
             }
         }
@@ -246,7 +247,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 {
                     this.idInventarioField = value;
                     IsKeyChanged = true;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "IdInventario");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "IdInventario");
                 }
             }
         }
@@ -268,7 +269,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.Descripcion != value)
                 {
                     this.descripcionField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Descripcion");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Descripcion");
                 }
             }
         }
@@ -290,7 +291,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.Tipo != value)
                 {
                     this.tipoField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Tipo");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Tipo");
                 }
             }
         }
@@ -315,7 +316,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.Valor.Equals(value) != true))
                 {
                     this.valorField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Valor");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Valor");
                 }
             }
         }
@@ -337,7 +338,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.Moneda != value)
                 {
                     this.monedaField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "Moneda");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "Moneda");
                 }
             }
         }
@@ -358,7 +359,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.MovimientosNoIncluidos.Equals(value) != true))
                 {
                     this.movimientosNoIncluidosField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "MovimientosNoIncluidos");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "MovimientosNoIncluidos");
                 }
             }
         }
@@ -379,7 +380,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.FechaAlta.Equals(value) != true))
                 {
                     this.fechaAltaField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "FechaAlta");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "FechaAlta");
                 }
             }
         }
@@ -401,7 +402,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.UsuarioAlta != value)
                 {
                     this.usuarioAltaField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "UsuarioAlta");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "UsuarioAlta");
                 }
             }
         }
@@ -422,7 +423,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if ((this.FechaModificacion.Equals(value) != true))
                 {
                     this.fechaModificacionField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "FechaModificacion");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "FechaModificacion");
                 }
             }
         }
@@ -444,7 +445,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                 if (this.UsuarioModificacion != value)
                 {
                     this.usuarioModificacionField = value;
-                    this.ChangePersistenceState(Zalvovex.Renrerix.Core.PersistenceStateEnum.Modified, "UsuarioModificacion");
+                    this.ChangePersistenceState(Core.Core.PersistenceStateEnum.Modified, "UsuarioModificacion");
                 }
             }
         }
@@ -454,7 +455,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
         /// Wrapper para el atributo InventarioArticuloContainer
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute(Name = "Items", Order = 140)]
-        public Zalvovex.Renrerix.Core.BusinessContainer<InventarioArticulo> InventarioArticuloContainer
+        public Core.Core.BusinessContainer<InventarioArticulo> InventarioArticuloContainer
         {
             get
             {
@@ -505,7 +506,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
         /// <summary>
         /// Método abstracto Copy
         /// </summary>
-        public override void Copy(Zalvovex.Renrerix.Core.BusinessObject objBO)
+        public override void Copy(Core.Core.BusinessObject objBO)
         {
             Inventario objInfo = (Inventario)objBO;
 

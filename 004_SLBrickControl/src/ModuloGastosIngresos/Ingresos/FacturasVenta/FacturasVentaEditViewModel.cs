@@ -11,12 +11,13 @@ using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Facturacion;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Zalvovex.Renrerix.Core.Terceros;
+using Orathor = Zalvovex.Renrerix;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.FacturasVenta
 {
     public class FacturasVentaEditViewModel : ViewModelBase
     {
-        private Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta;
+        private Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta;
         private string facturasHeader;
 
         public event EventHandler<EventArgs> OnReadFacturaDeVenta;
@@ -34,7 +35,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
         public decimal ImporteSeleccionado { get; set; }
         public DateTime FechaSeleccionada { get; set; }
 
-        public Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta FacturaDeVentaInicial { get; set; }
+        public Orathor.Core.Facturacion.FacturaDeVenta FacturaDeVentaInicial { get; set; }
 
 
         public FacturasVentaEditViewModel()
@@ -51,7 +52,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             get { return facturasHeader; }
             set { facturasHeader = value; OnPropertyChanged("FacturasHeader"); }
         }
-        public void editFacturaVentaSeleccionada(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVentaCabezal)
+        public void editFacturaVentaSeleccionada(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVentaCabezal)
         {
             if (facturaDeVentaCabezal != null)
             {
@@ -70,7 +71,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                     IsBusy = false;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        FacturaDeVentaInicial = clientEventArgs.ReturnValue as Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta;
+                        FacturaDeVentaInicial = clientEventArgs.ReturnValue as Orathor.Core.Facturacion.FacturaDeVenta;
                         if (OnReadFacturaDeVenta != null)
                         {
                             OnReadFacturaDeVenta(FacturaDeVentaInicial, null);
@@ -92,7 +93,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }));
         }
 
-        public void guardarFacturaDeVenta(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta, bool isVencimientosGenerados)
+        public void guardarFacturaDeVenta(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta, bool isVencimientosGenerados)
         {
             try
             {
@@ -113,7 +114,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
 
         private bool modificarFacturaContabilizada = true;
 
-        private void guardarFacturaDeVenta(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta)
+        private void guardarFacturaDeVenta(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta)
         {
             try
             {
@@ -227,7 +228,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             } ));
         }
 
-        public void generarVencimientosDePago(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta)
+        public void generarVencimientosDePago(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta)
         {
             if (facturaDeVenta != null && !String.IsNullOrEmpty(facturaDeVenta.FormaPago) && facturaDeVenta.ImpTotalMOrigen > 0)
             {
@@ -238,7 +239,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             else
             {
                 IsBusy = false;
-                facturaDeVenta.Vencimientos = new BusinessContainer<Zalvovex.Renrerix.Core.Facturacion.FacturaDeVentaVencimiento>();
+                facturaDeVenta.Vencimientos = new BusinessContainer<Orathor.Core.Facturacion.FacturaDeVentaVencimiento>();
                 if (OnGenerarVencimientosDePago != null)
                 {
                     OnGenerarVencimientosDePago(facturaDeVenta, null);
@@ -255,7 +256,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                     IsBusy = false;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVentaVencimientos = clientEventArgs.ReturnValue as Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta;
+                        Orathor.Core.Facturacion.FacturaDeVenta facturaDeVentaVencimientos = clientEventArgs.ReturnValue as Orathor.Core.Facturacion.FacturaDeVenta;
                         if (facturaDeVentaVencimientos.GetError("Vencimientos") == string.Empty)
                         {
                             if (OnGenerarVencimientosDePago != null)
@@ -284,7 +285,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }));
         }
 
-        private void generarVencimientosDePagoAlConfirmar(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta)
+        private void generarVencimientosDePagoAlConfirmar(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta)
         {
             BrickControlService.Begin("GenerarVencimientosFacturaVenta", new EventHandler<ServiceClient<IBrickControlServices>.ClientEventArgs>(
                                       generarVencimientosFacturaVentaCallback2), null, new object[] { facturaDeVenta });
@@ -300,7 +301,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVentaVencimientos = clientEventArgs.ReturnValue as Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta;
+                        Orathor.Core.Facturacion.FacturaDeVenta facturaDeVentaVencimientos = clientEventArgs.ReturnValue as Orathor.Core.Facturacion.FacturaDeVenta;
 
                         if (facturaDeVentaVencimientos.GetError("Vencimientos") == string.Empty)
                         {
@@ -334,7 +335,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }));
         }
 
-        public void eliminarFacturaDeVenta(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta)
+        public void eliminarFacturaDeVenta(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta)
         {
             try
             {

@@ -8,6 +8,7 @@ using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Facturacion;
 using Zalvovex.Renrerix.Core.Seguridad;
 using Utility;
+using Orathor = Zalvovex.Renrerix;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.FacturasVenta
 {
@@ -124,7 +125,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
 
         #endregion
 
-        private BusinessContainer<Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta> facturasVentaContainer;
+        private BusinessContainer<Orathor.Core.Facturacion.FacturaDeVenta> facturasVentaContainer;
 
         public FacturasVentaListViewModel()
         {
@@ -240,8 +241,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                     {
                         if (!(clientEventArgs.ReturnValue is Exception))
                         {
-                            facturasVentaContainer = clientEventArgs.LoadResult<BusinessContainer<Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta>>();
-                            GrdMgr.SetSource(typeof (Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta), facturasVentaContainer);
+                            facturasVentaContainer = clientEventArgs.LoadResult<BusinessContainer<Orathor.Core.Facturacion.FacturaDeVenta>>();
+                            GrdMgr.SetSource(typeof (Orathor.Core.Facturacion.FacturaDeVenta), facturasVentaContainer);
                             GrdMgr.Refresh();
                         }
                         else
@@ -272,7 +273,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
         {
             try
             {
-                foreach (Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta item in facturasVentaContainer)
+                foreach (Orathor.Core.Facturacion.FacturaDeVenta item in facturasVentaContainer)
                 {
                     if (item.PersistenceState != PersistenceStateEnum.New)
                     {
@@ -289,14 +290,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }
         }
 
-        public void actualizarListado(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta)
+        public void actualizarListado(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta)
         {
             try
             {
                 if (facturaDeVenta != null)
                 {
                     Boolean isNewFactura = true;
-                    foreach (Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta item in facturasVentaContainer)
+                    foreach (Orathor.Core.Facturacion.FacturaDeVenta item in facturasVentaContainer)
                     {
                         if (item.Equals(facturaDeVenta))
                         {
@@ -327,7 +328,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }
         }
 
-        public void eliminarDeListado(Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta facturaDeVenta)
+        public void eliminarDeListado(Orathor.Core.Facturacion.FacturaDeVenta facturaDeVenta)
         {
             try
             {
@@ -343,11 +344,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
             }
         }
 
-        public Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta getFacturaVentaSeleccionada()
+        public Orathor.Core.Facturacion.FacturaDeVenta getFacturaVentaSeleccionada()
         {
             if (GrdMgr.GetSelectedObject() != null)
             {
-                return (GrdMgr.GetSelectedObject() as Zalvovex.Renrerix.Core.Facturacion.FacturaDeVenta);
+                return (GrdMgr.GetSelectedObject() as Orathor.Core.Facturacion.FacturaDeVenta);
             }
             return null;
         }

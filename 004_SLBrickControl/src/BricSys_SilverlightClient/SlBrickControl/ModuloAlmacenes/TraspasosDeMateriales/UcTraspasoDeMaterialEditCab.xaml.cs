@@ -8,6 +8,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
     using System.Windows.Controls;
     using System.Windows.Input;
     using Telerik.Windows.Controls;
+    using Orathor = Zalvovex.Renrerix;
 
     public partial class UcTraspasoDeMaterialEditCab : UserControl, Zalvovex.BrickControl.Silverlight.MenuPrincipal.Manager.IUserControlManager
     {
@@ -79,13 +80,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                 this.clearCodeDescriptionDestino();
                 
                 // Deshabilitar ciertos campos y/o controles ...
-                Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodoPantalla;
+                Orathor.Utils.WCF.NodoInfoBCtl nodoPantalla;
                 if (BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out nodoPantalla))
                 {
                     Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodoSubPantalla = BrickControl.Auxiliares.UserInfo.getNodoScreenId("B120102", nodoPantalla); // si no tiene nodoSubPantalla no tiene acceso a esa pantalla, y no podrá entrar
                     if (nodoSubPantalla != null)
                     {
-                        foreach (Zalvovex.Renrerix.Core.Seguridad.RolPermisoEspecial r in nodoSubPantalla.PermisosEspeciales)
+                        foreach (Orathor.Core.Seguridad.RolPermisoEspecial r in nodoSubPantalla.PermisosEspeciales)
                         {
                             switch (Convert.ToInt32(r.IdPermiso))
                             {
@@ -247,7 +248,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionObraOri_OnSelect(object sender, EventArgs e)
         {
             try {
-                Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl obra = this.ucCodeDescriptionObraOri.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl;
+                Orathor.Core.PresupuestosObra.Obras.ObraBCtl obra = this.ucCodeDescriptionObraOri.SelectedObject as Orathor.Core.PresupuestosObra.Obras.ObraBCtl;
                 if (obra != null)
                 {
                     String[] idCapituloOri = this.ucCodeDescriptionCapituloOri.RelatedTo.Split(',');
@@ -330,7 +331,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionCapituloOri_OnSelect(object sender, EventArgs e)
         {
             try {
-                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo capitulo = this.ucCodeDescriptionCapituloOri.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo;
+                Orathor.Core.PresupuestosObra.Presupuestos.Capitulo capitulo = this.ucCodeDescriptionCapituloOri.SelectedObject as Orathor.Core.PresupuestosObra.Presupuestos.Capitulo;
                 if (capitulo != null)
                 {
                     String[] idUnidadDeObraOri = this.ucCodeDescriptionUnidadObraOri.RelatedTo.Split(',');
@@ -382,7 +383,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionUnidadObraOri_OnSelect(object sender, EventArgs e)
         {
             try {
-                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto unidadObra = this.ucCodeDescriptionUnidadObraOri.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto;
+                Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto unidadObra = this.ucCodeDescriptionUnidadObraOri.SelectedObject as Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto;
                 if (unidadObra != null)
                 {
                     String[] idUnitarioOri = this.ucCodeDescriptionUnitarioOri.RelatedTo.Split(',');
@@ -511,7 +512,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionObraDest_OnSelect(object sender, EventArgs e)
         {
             try {
-                Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl obra = this.ucCodeDescriptionObraDest.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl;
+                Orathor.Core.PresupuestosObra.Obras.ObraBCtl obra = this.ucCodeDescriptionObraDest.SelectedObject as Orathor.Core.PresupuestosObra.Obras.ObraBCtl;
                 if (obra != null)
                 {
                     String[] idCapituloDest = this.ucCodeDescriptionCapituloDest.RelatedTo.Split(',');
@@ -594,7 +595,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionCapituloDest_OnSelect(object sender, EventArgs e)
         {
             try {
-                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo capitulo = this.ucCodeDescriptionCapituloDest.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Capitulo;
+                Orathor.Core.PresupuestosObra.Presupuestos.Capitulo capitulo = this.ucCodeDescriptionCapituloDest.SelectedObject as Orathor.Core.PresupuestosObra.Presupuestos.Capitulo;
                 if (capitulo != null)
                 {
                     String[] idUnidadDeObraDest = this.ucCodeDescriptionUnidadObraDest.RelatedTo.Split(',');
@@ -646,7 +647,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         private void ucCodeDescriptionUnidadObraDest_OnSelect(object sender, EventArgs e)
         {
             try {
-                Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto unidadObra = this.ucCodeDescriptionUnidadObraDest.SelectedObject as Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos.Descompuesto;
+                Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto unidadObra = this.ucCodeDescriptionUnidadObraDest.SelectedObject as Orathor.Core.PresupuestosObra.Presupuestos.Descompuesto;
                 if (unidadObra != null)
                 {
                     String[] idUnitarioDest = this.ucCodeDescriptionUnitarioDest.RelatedTo.Split(',');

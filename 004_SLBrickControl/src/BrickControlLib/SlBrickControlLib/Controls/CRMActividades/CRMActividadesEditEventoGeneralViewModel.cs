@@ -8,6 +8,7 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
+using Orathor = Zalvovex.Renrerix;
 
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
@@ -185,12 +186,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (SelectedTipoRelacion.Key == "CUE")
                     {
-                        return ((Zalvovex.Renrerix.Core.CRM.CrmCuentas)SelectedRelacion).Descripcion;
+                        return ((Orathor.Core.CRM.CrmCuentas)SelectedRelacion).Descripcion;
                     }
 
                     if (SelectedTipoRelacion.Key == "OPO")
                     {
-                        return ((Zalvovex.Renrerix.Core.CRM.CrmOportunidades)SelectedRelacion).Descripcion;
+                        return ((Orathor.Core.CRM.CrmOportunidades)SelectedRelacion).Descripcion;
                     }
                 }
 
@@ -382,9 +383,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 
             descripcion = string.Empty;
 
-            codigoUsuario = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Zalvovex.Renrerix.Core.Seguridad.Usuario).Codigo;
+            codigoUsuario = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Orathor.Core.Seguridad.Usuario).Codigo;
 
-            fecha = Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus;
+            fecha = Orathor.Utils.DateUtil.NullValueGenexus;
 
             selectedTipoRelacion = tiposRelaciones[0];
             codigoRelacion = 0;
@@ -393,8 +394,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 
             FechaAlta = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second, DateTimeKind.Local);
 
-            usrCreador = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Zalvovex.Renrerix.Core.Seguridad.Usuario).Codigo;
-            usrCreadorNom = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Zalvovex.Renrerix.Core.Seguridad.Usuario).Nombre;
+            usrCreador = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Orathor.Core.Seguridad.Usuario).Codigo;
+            usrCreadorNom = (Zalvovex.BrickControl.Auxiliares.UserInfo.CurrentUser as Orathor.Core.Seguridad.Usuario).Nombre;
 
             selectedTipoPrioridad = tiposPrioridades[0];
             selectedTipoEstado = tiposEstados[0];
@@ -438,12 +439,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var tipos = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.Comunes.TagTipo>();
+                        var tipos = clientEventArgs.LoadResult<Orathor.Core.Comunes.TagTipo>();
                         if (tipos != null && tipos.Valores.Count > 0)
                         {
                             _itemsTagsValores = new ObservableCollection<KeyValuePair<long, string>>();
 
-                            foreach (Zalvovex.Renrerix.Core.Comunes.TagTipoValor valor in tipos.Valores)
+                            foreach (Orathor.Core.Comunes.TagTipoValor valor in tipos.Valores)
                             {
                                 
                                 _itemsTagsValores.Add(new KeyValuePair<long, string>(valor.IdTagValor, valor.Nombre));
@@ -469,16 +470,16 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
         }
 
 
-        public Zalvovex.Renrerix.Core.Comunes.TagTipo crearTagTipo(long idtagtipo, String nombre, bool editable)
+        public Orathor.Core.Comunes.TagTipo crearTagTipo(long idtagtipo, String nombre, bool editable)
         {
-            return new Zalvovex.Renrerix.Core.Comunes.TagTipo(ENTIDAD, idtagtipo, nombre, editable);
+            return new Orathor.Core.Comunes.TagTipo(ENTIDAD, idtagtipo, nombre, editable);
         }
 
         #region GridSupport
 
         public Zalvovex.BrickControl.Presentation.GridManager.GridManager GrdMgrParticipantes { get; set; }
 
-        public Zalvovex.Renrerix.Core.BusinessObject SelectedObject
+        public Orathor.Core.BusinessObject SelectedObject
         {
             get
             {
@@ -505,15 +506,15 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             GrdMgrParticipantes.Start();
         }
 
-        public void loadParticipantes(Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto> contactos)
+        public void loadParticipantes(Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto> contactos)
         {
             if (contactos == null)
             {
-                GrdMgrParticipantes.SetSource(typeof(Zalvovex.Renrerix.Core.CRM.CRMActividadContacto), new Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto>());
+                GrdMgrParticipantes.SetSource(typeof(Orathor.Core.CRM.CRMActividadContacto), new Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto>());
             }
             else
             {
-                GrdMgrParticipantes.SetSource(typeof(Zalvovex.Renrerix.Core.CRM.CRMActividadContacto), contactos);
+                GrdMgrParticipantes.SetSource(typeof(Orathor.Core.CRM.CRMActividadContacto), contactos);
             }
             GrdMgrParticipantes.Refresh();
         }
@@ -538,7 +539,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             {
                 foreach (Zalvovex.Renrerix.Core.CRM.CRMActividadContacto actividadContacto in (GrdMgrParticipantes.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto>))
                 {
-                    if (actividadContacto.PersistenceState != Zalvovex.Renrerix.Core.PersistenceStateEnum.Unchanged && actividadContacto.PersistenceState != Zalvovex.Renrerix.Core.PersistenceStateEnum.Deleted) 
+                    if (actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Unchanged && actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Deleted) 
                     {
                         cantidad++;
                     }
@@ -548,7 +549,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             return cantidad;
         }
 
-        public bool existenCambiosPorConfirmar(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividadInicial, bool isNuevaActividad)
+        public bool existenCambiosPorConfirmar(Orathor.Core.CRM.CRMActividad cRMActividadInicial, bool isNuevaActividad)
         {
             var returnValue = false;
             if (isNuevaActividad)
@@ -582,7 +583,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             return returnValue;
         }
         
-        public void setDatosContacto(Zalvovex.Renrerix.Core.CRM.CrmContacto cRMContacto)
+        public void setDatosContacto(Orathor.Core.CRM.CrmContacto cRMContacto)
         {
             Zalvovex.Renrerix.Core.CRM.CRMActividadContacto contacto = GrdMgrParticipantes.GetSelectedObject() as Zalvovex.Renrerix.Core.CRM.CRMActividadContacto;
             if(contacto != null)
@@ -597,7 +598,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             }
         }
 
-        public void screenToObject(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividad)
+        public void screenToObject(Orathor.Core.CRM.CRMActividad cRMActividad)
         {
             cRMActividad.TipoActividad     = "EVE";
             cRMActividad.Descripcion       = Descripcion;
@@ -614,13 +615,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             {
                 cRMActividad.IdCuenta      = CodigoRelacion;
                 cRMActividad.IdOportunidad = 0;
-                cRMActividad.NombreRelacion = SelectedRelacion is Zalvovex.Renrerix.Core.CRM.CrmCuentas ? (SelectedRelacion as Zalvovex.Renrerix.Core.CRM.CrmCuentas).Nombre : string.Empty;
+                cRMActividad.NombreRelacion = SelectedRelacion is Orathor.Core.CRM.CrmCuentas ? (SelectedRelacion as Orathor.Core.CRM.CrmCuentas).Nombre : string.Empty;
             }
             else
             {
                 cRMActividad.IdCuenta       = 0;
                 cRMActividad.IdOportunidad  = CodigoRelacion;
-                cRMActividad.NombreRelacion = SelectedRelacion is Zalvovex.Renrerix.Core.CRM.CrmOportunidades ? (SelectedRelacion as Zalvovex.Renrerix.Core.CRM.CrmOportunidades).Nombre : string.Empty;
+                cRMActividad.NombreRelacion = SelectedRelacion is Orathor.Core.CRM.CrmOportunidades ? (SelectedRelacion as Orathor.Core.CRM.CrmOportunidades).Nombre : string.Empty;
             }            
             cRMActividad.FechaAlta         = FechaAlta;
             cRMActividad.IdActividadTipo   = IdActividadTipo;
@@ -633,10 +634,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             cargarTagsSeleccionadasEnObjeto(cRMActividad);
             _tagsEditados = false;
             //Participantes(Contactos asociados a la Actividad)
-            cRMActividad.Contactos = GrdMgrParticipantes.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto>;
+            cRMActividad.Contactos = GrdMgrParticipantes.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto>;
         }
 
-        public void objectToScreen(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividad)
+        public void objectToScreen(Orathor.Core.CRM.CRMActividad cRMActividad)
         {
             Descripcion        = cRMActividad.Descripcion;
             CodigoUsuario      = cRMActividad.Asignada;
@@ -660,7 +661,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             if (OnNotifyComplete != null)
                 OnNotifyComplete(ItemsTagsValores, new EventArgs());
             
-            GrdMgrParticipantes.SetSource(typeof(Zalvovex.Renrerix.Core.CRM.CRMActividadContacto), cRMActividad.Contactos);
+            GrdMgrParticipantes.SetSource(typeof(Orathor.Core.CRM.CRMActividadContacto), cRMActividad.Contactos);
             GrdMgrParticipantes.Refresh();
         }
 
@@ -681,13 +682,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
 
         public Dictionary<long, string> diccTagsValoresSeleccionados = new Dictionary<long, string>();
 
-        private void cargaDiccionarioTagsSeleccionadosObjetoInicial(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividad)
+        private void cargaDiccionarioTagsSeleccionadosObjetoInicial(Orathor.Core.CRM.CRMActividad cRMActividad)
         {
             diccTagsValoresSeleccionados.Clear();
-            Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipo TagTipo = cRMActividad.TagsTipos[0];
+            Orathor.Core.CRM.CRMActividadTagTipo TagTipo = cRMActividad.TagsTipos[0];
             if (TagTipo.Tags.Count > 0)
             {
-                foreach (Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipoValor tabTipoValor in TagTipo.Tags)
+                foreach (Orathor.Core.CRM.CRMActividadTagTipoValor tabTipoValor in TagTipo.Tags)
                 {
                     diccTagsValoresSeleccionados.Add(tabTipoValor.IdTagValor, string.Empty);
                 }
@@ -695,14 +696,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
         }
 
 
-        private void cargarTagsSeleccionadasEnObjeto(Zalvovex.Renrerix.Core.CRM.CRMActividad cRMActividad)
+        private void cargarTagsSeleccionadasEnObjeto(Orathor.Core.CRM.CRMActividad cRMActividad)
         {
-            cRMActividad.TagsTipos = new Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipo>();
-            Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipo TagTipo = new Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipo();
+            cRMActividad.TagsTipos = new Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadTagTipo>();
+            Orathor.Core.CRM.CRMActividadTagTipo TagTipo = new Orathor.Core.CRM.CRMActividadTagTipo();
             TagTipo.Codigo = cRMActividad.IdActividad;
             TagTipo.Entidad = ENTIDAD;
             TagTipo.IdTagTipo = 1;
-            TagTipo.Tags = new Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipoValor>();
+            TagTipo.Tags = new Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadTagTipoValor>();
             cRMActividad.TagsTipos.Add(TagTipo);
 
             if (StoreTagsSelectedValues != null)
@@ -712,7 +713,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     foreach (long cod in diccTagsValoresSeleccionados.Keys)
                     {
-                        Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipoValor tabTipoValor = new Zalvovex.Renrerix.Core.CRM.CRMActividadTagTipoValor();
+                        Orathor.Core.CRM.CRMActividadTagTipoValor tabTipoValor = new Orathor.Core.CRM.CRMActividadTagTipoValor();
                         tabTipoValor.Codigo = cRMActividad.IdActividad;
                         tabTipoValor.Entidad = cRMActividad.TagsTipos[0].Entidad; //implementa el mismo nombre de entidad	
                         tabTipoValor.IdTagTipo = cRMActividad.TagsTipos[0].IdTagTipo;
@@ -732,7 +733,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             try
             {
                 IsBusy = true;
-                Zalvovex.BrickControl.WCFClient.ServiceAccess.BrickControlService.Begin("ReadCrmContactoConImagenPorDefecto", readCrmContactoCallback, null, ((Zalvovex.Renrerix.Core.CRM.CRMActividadContacto)SelectedObject).IdContacto);
+                Zalvovex.BrickControl.WCFClient.ServiceAccess.BrickControlService.Begin("ReadCrmContactoConImagenPorDefecto", readCrmContactoCallback, null, ((Orathor.Core.CRM.CRMActividadContacto)SelectedObject).IdContacto);
             }
             catch (Exception ex)
             {
@@ -750,7 +751,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                     IsBusy = false;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var crmContacto = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.CRM.CrmContacto>();
+                        var crmContacto = clientEventArgs.LoadResult<Orathor.Core.CRM.CrmContacto>();
                         if (ehCargarContacto != null)
                             ehCargarContacto(crmContacto, clientEventArgs);                        
                     }
@@ -794,7 +795,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var crmCuenta = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.CRM.CrmCuentas>();
+                        var crmCuenta = clientEventArgs.LoadResult<Orathor.Core.CRM.CrmCuentas>();
                         if (ehCargarCuenta != null)
                             ehCargarCuenta(crmCuenta, clientEventArgs);                        
                     }
@@ -838,7 +839,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var crmOportunidad = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.CRM.CrmOportunidades>();
+                        var crmOportunidad = clientEventArgs.LoadResult<Orathor.Core.CRM.CrmOportunidades>();
                         if (ehCargarOportunidad != null)
                             ehCargarOportunidad(crmOportunidad, new EventArgs());                        
                     }

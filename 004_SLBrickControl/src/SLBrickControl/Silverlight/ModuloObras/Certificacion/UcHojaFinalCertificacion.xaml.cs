@@ -12,6 +12,7 @@ using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Auxiliares;
 using Utility;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
+using Orathor = Zalvovex.Renrerix;
 
 
 
@@ -269,14 +270,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                
                 if (Zalvovex.BrickControl.Auxiliares.UserInfo.ClientePropietarioBaseDeDatos.ToUpper() == "CALNELIN")
                 {
-                    if (vm.FechaContabilizacion != Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus)
+                    if (vm.FechaContabilizacion != Orathor.Utils.DateUtil.NullValueGenexus)
                     {
                         DateTime fcon = vm.FechaContabilizacion;
                         MessageBox.Show("Factura contabilizada no se puede modificar");
                     }
                     else
                     {
-                        if (vm.FechaBloqueo != Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus)
+                        if (vm.FechaBloqueo != Orathor.Utils.DateUtil.NullValueGenexus)
                         {
                             DateTime fb = vm.FechaBloqueo;
                             MessageBox.Show("Factura bloqueada no se puede modificar");
@@ -315,7 +316,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                 }
                 else
                 {                    
-                    if (vm.FechaBloqueo != Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus)
+                    if (vm.FechaBloqueo != Orathor.Utils.DateUtil.NullValueGenexus)
                     {
                         DateTime fb = vm.FechaBloqueo;
                         
@@ -418,14 +419,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             {
                 if (Zalvovex.BrickControl.Auxiliares.UserInfo.ClientePropietarioBaseDeDatos.ToUpper() == "CALNELIN")
                 {
-                    if (vm.FechaContabilizacion != Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus)
+                    if (vm.FechaContabilizacion != Orathor.Utils.DateUtil.NullValueGenexus)
                     {
                         DateTime fcon = vm.FechaContabilizacion;
                         MessageBox.Show("Factura contabilizada no se puede borrar");
                     }
                     else
                     {
-                        if (vm.FechaBloqueo != Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus)
+                        if (vm.FechaBloqueo != Orathor.Utils.DateUtil.NullValueGenexus)
                         {
                             DateTime fb = vm.FechaBloqueo;
                             MessageBox.Show("Factura bloqueada no se puede borrar");
@@ -462,7 +463,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                 }
                 else
                 {
-                    if (vm.FechaBloqueo != Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus)
+                    if (vm.FechaBloqueo != Orathor.Utils.DateUtil.NullValueGenexus)
                     {
                         DateTime fb = vm.FechaBloqueo;
                         MessageBox.Show("Factura bloqueada no se puede borrar");
@@ -572,7 +573,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
         {
             if (!vm.EsFacturaNueva)
             {
-                if (vm.FechaBloqueo == Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus)
+                if (vm.FechaBloqueo == Orathor.Utils.DateUtil.NullValueGenexus)
                 {                     
                     ChWinZalvovexMessageBox ms = new ChWinZalvovexMessageBox(
                                                         "Bloqueo de Factura"
@@ -618,7 +619,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 
         private void ckbBloqueado_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (vm.FechaBloqueo != Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus)
+            if (vm.FechaBloqueo != Orathor.Utils.DateUtil.NullValueGenexus)
             {                 
                 ChWinZalvovexMessageBox ms = new ChWinZalvovexMessageBox(
                                                             "Desbloqueo de Factura"
@@ -642,7 +643,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 
                         if (result == System.Windows.MessageBoxResult.Yes)
                         {
-                            vm.FechaBloqueo = Zalvovex.Renrerix.Utils.DateUtil.NullValueGenexus;                            
+                            vm.FechaBloqueo = Orathor.Utils.DateUtil.NullValueGenexus;                            
                             vm.desbloquearFacturaDeVenta();
                         }
                         break;

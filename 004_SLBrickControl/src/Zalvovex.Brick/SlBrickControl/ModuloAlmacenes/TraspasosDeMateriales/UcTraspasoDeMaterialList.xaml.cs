@@ -11,6 +11,7 @@ using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Zalvovex.BrickControl.Silverlight.ControlesPersonalizados;
 using Zalvovex.BrickControl.Auxiliares;
+using Orathor = Zalvovex.Renrerix;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriales
 {
@@ -43,12 +44,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                 if (UserInfo.FuncionesVideos != null && this.ScreenId != null && UserInfo.FuncionesVideos.ContainsKey(this.ScreenId))
                 {
                     vm.TutorialAvailable = true;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_DISPONIBLE);
                 }
                 else
                 {
                     vm.TutorialAvailable = false;
-                    vm.TutorialTooltip = Utility.Translator.Translate(Zalvovex.Renrerix.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
+                    vm.TutorialTooltip = Utility.Translator.Translate(Orathor.Utils.Constants.VIDEOTUTORIAL_NO_DISPONIBLE);
                 }                
 
                 vm.GrdMgr = new GridManager(xamGridTraspasos);
@@ -100,7 +101,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                     var controlCodeDescription = sender as CodeDescription;
                     if (controlCodeDescription != null)
                     {
-                        Zalvovex.Renrerix.Core.Almacenes.AlmArticuloFamilia familia = controlCodeDescription.SelectedObject as Zalvovex.Renrerix.Core.Almacenes.AlmArticuloFamilia;
+                        Orathor.Core.Almacenes.AlmArticuloFamilia familia = controlCodeDescription.SelectedObject as Orathor.Core.Almacenes.AlmArticuloFamilia;
                         if (!UcCodeDescription.Session.ContainsKey("AlmDescArticuloFamilia"))
                             UcCodeDescription.Session.Add("AlmDescArticuloFamilia", familia.Nombre);
                         else
@@ -210,19 +211,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
 
         private void ucAlmacenDeEmpresaOri_OnAccept(object sender, EventArgs e)
         {
-            var obrabctl = sender as Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl;
+            var obrabctl = sender as Orathor.Core.Comunes.EmpresaBCtl;
             if (obrabctl != null)
                 vm.setAlmacenDeEmpresa(obrabctl, "filtro_origen");
         }
         private void ucAlmacenDeDelegacionOri_OnAccept(object sender, EventArgs e)
         {
-            var delebctl = sender as Zalvovex.Renrerix.Core.Comunes.Delegacion;
+            var delebctl = sender as Orathor.Core.Comunes.Delegacion;
             if (delebctl != null)
                 vm.setAlmacenDeDelegacion(delebctl, "filtro_origen");
         }
         private void ucAlmacenDeProyectoOri_OnAccept(object sender, EventArgs e)
         {
-            var obraBCtl = sender as Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl;
+            var obraBCtl = sender as Orathor.Core.PresupuestosObra.Obras.ObraBCtl;
             if (obraBCtl != null)
                 vm.setAlmacenDeProyecto(obraBCtl, "filtro_origen");
         }
@@ -240,19 +241,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         }
         private void ucAlmacenDeEmpresaDest_OnAccept(object sender, EventArgs e)
         {
-            var obrabctl = sender as Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl;
+            var obrabctl = sender as Orathor.Core.Comunes.EmpresaBCtl;
             if (obrabctl != null)
                 vm.setAlmacenDeEmpresa(obrabctl, "filtro_destino");
         }
         private void ucAlmacenDeDelegacionDest_OnAccept(object sender, EventArgs e)
         {
-            var delebctl = sender as Zalvovex.Renrerix.Core.Comunes.Delegacion;
+            var delebctl = sender as Orathor.Core.Comunes.Delegacion;
             if (delebctl != null)
                 vm.setAlmacenDeDelegacion(delebctl, "filtro_destino");
         }
         private void ucAlmacenDeProyectoDest_OnAccept(object sender, EventArgs e)
         {
-            var obraBCtl = sender as Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl;
+            var obraBCtl = sender as Orathor.Core.PresupuestosObra.Obras.ObraBCtl;
             if (obraBCtl != null)
                 vm.setAlmacenDeProyecto(obraBCtl, "filtro_destino");
         }

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using Infra=Infragistics.Controls;
 using Zalvovex.BrickControl.Silverlight.Busquedas;
 using Translator = Utility.Translator;
+using Orathor = Zalvovex.Renrerix;
 
 namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 {
@@ -422,17 +423,17 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     // instanciamos un pedido de compra
                         // obtenemos su número correlativo de la pantalla
-                    var pedidoDeCompra = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra();
+                    var pedidoDeCompra = new Orathor.Core.Almacenes.PedidoDeCompra();
                     this.ucPedidoDeCompraEditCab.screenToObject(ref pedidoDeCompra); // guardamos la info que hay en pantalla
                     long numeroCorrelativo = pedidoDeCompra.NroCorrelativo;
 
-                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraAmp pedidoDeCompraAmp = null;
+                    Orathor.Core.Almacenes.PedidoDeCompraAmp pedidoDeCompraAmp = null;
 
                     // Obtenemos última ampliación de la coleccion de ampliaciones que hay en grid
                     Infra.Grids.XamGrid xamGrid = (Infra.Grids.XamGrid)sender;
                     if (xamGrid != null && xamGrid.Rows.Count > 0)
                     {
-                        pedidoDeCompraAmp = (Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraAmp)xamGrid.Rows[xamGrid.Rows.Count - 1].Data;
+                        pedidoDeCompraAmp = (Orathor.Core.Almacenes.PedidoDeCompraAmp)xamGrid.Rows[xamGrid.Rows.Count - 1].Data;
                     }
 
                     this.ucPedidoDeCompraEditAmpliacion.vm.pedidoDeCompraLinContainer = this.ucPedidoDeCompraEditLin.getPedidoLineas();
@@ -527,7 +528,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             try
             {
-                Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = sender as Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra;
+                Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = sender as Orathor.Core.Almacenes.PedidoDeCompra;
 
                 if (OnSaved != null)
                 {
@@ -887,7 +888,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             try
             {
                 if (this.OnDeleted != null)
-                    this.OnDeleted(sender as Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra, null);
+                    this.OnDeleted(sender as Orathor.Core.Almacenes.PedidoDeCompra, null);
 
                 closePedidoDeCompraEdit();
             }
@@ -997,7 +998,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     if (codeDescription != null)
                     {
-                        Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl selectedEmpresa = (Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl)codeDescription.SelectedObject;
+                        Orathor.Core.Comunes.EmpresaBCtl selectedEmpresa = (Orathor.Core.Comunes.EmpresaBCtl)codeDescription.SelectedObject;
                         this.ucPedidoDeCompraEditCab.setEmpresaColor(selectedEmpresa.ColorEmpresa);
 
                         if (this.vm.EmpresaSeleccionada != null && selectedEmpresa != null && this.vm.EmpresaSeleccionada.CodEmpresa == selectedEmpresa.CodEmpresa)
@@ -1051,7 +1052,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     if (codeDescription != null)
                     {
-                        Zalvovex.Renrerix.Core.Terceros.ProveedorBCtl selectedProveedor = (Zalvovex.Renrerix.Core.Terceros.ProveedorBCtl)codeDescription.SelectedObject;
+                        Orathor.Core.Terceros.ProveedorBCtl selectedProveedor = (Orathor.Core.Terceros.ProveedorBCtl)codeDescription.SelectedObject;
 
                         if (this.vm.ProveedorSeleccionado != null && selectedProveedor != null && this.vm.ProveedorSeleccionado.Codigo == selectedProveedor.Codigo)
                         {
@@ -1126,7 +1127,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     if (codeDescription != null)
                     {
-                        Zalvovex.Renrerix.Core.Comunes.Moneda selectedMoneda = (Zalvovex.Renrerix.Core.Comunes.Moneda)codeDescription.SelectedObject;
+                        Orathor.Core.Comunes.Moneda selectedMoneda = (Orathor.Core.Comunes.Moneda)codeDescription.SelectedObject;
 
                         if (this.vm.MonedaSeleccionada == selectedMoneda.Codigo)
                         {
@@ -1162,9 +1163,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 {
                     CodeDescription codeDescription = sender as CodeDescription;
 
-                    if (codeDescription != null && codeDescription.SelectedObject is Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl)
+                    if (codeDescription != null && codeDescription.SelectedObject is Orathor.Core.PresupuestosObra.Obras.ObraBCtl)
                     {
-                        Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl selectedObra = (Zalvovex.Renrerix.Core.PresupuestosObra.Obras.ObraBCtl)codeDescription.SelectedObject;
+                        Orathor.Core.PresupuestosObra.Obras.ObraBCtl selectedObra = (Orathor.Core.PresupuestosObra.Obras.ObraBCtl)codeDescription.SelectedObject;
 
                         this.vm.ProyectoUsr = selectedObra.ObrCodM;
                         foreach (var presupuesto in selectedObra.Presupuestos)
@@ -1275,7 +1276,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
                     // por defecto instanciamos un pedido, por si en la edicion externa se accede aqui antes de guardar los datos en el viewmodel
                     // por si el pedido de compra es null, no habrá ningún problema
-                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra(); 
+                    Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = new Orathor.Core.Almacenes.PedidoDeCompra(); 
 
                     /// recogemos los valores actuales de la pantalla para el pedido
                     this.ucPedidoDeCompraEditCab.screenToObject(ref pedidoDeCompra);
@@ -1301,13 +1302,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                     }
 
                     /// recupero la última línea cliqueada en edición
-                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraLin pedidoDeCompraLin = null;
+                    Orathor.Core.Almacenes.PedidoDeCompraLin pedidoDeCompraLin = null;
 
                     // Obtenemos última línea de la coleccion de líneas que hay en grid
                     Infra.Grids.XamGrid xamGrid = (Infra.Grids.XamGrid)sender;
                     if (xamGrid != null && xamGrid.Rows.Count > 0)
                     {
-                        pedidoDeCompraLin = (Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraLin)xamGrid.Rows[xamGrid.Rows.Count - 1].Data;
+                        pedidoDeCompraLin = (Orathor.Core.Almacenes.PedidoDeCompraLin)xamGrid.Rows[xamGrid.Rows.Count - 1].Data;
                     }
 
                     // establecemos los valores por defecto de la linea 
@@ -1335,7 +1336,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 if (tabControlDetalles.SelectedIndex == 1) // es la pestaña de impuestos
                 {
-                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = screenToObject();
+                    Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = screenToObject();
                     this.ucPedidoDeCompraEditImp.objectToScreen(pedidoDeCompra);
                 }
             }
@@ -1428,9 +1429,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 lock (this)
                 {
-                    if (sender is Zalvovex.Renrerix.Core.Comunes.TipoCambio)
+                    if (sender is Orathor.Core.Comunes.TipoCambio)
                     {
-                        this.ucPedidoDeCompraEditLin.setTipoCambio((sender as Zalvovex.Renrerix.Core.Comunes.TipoCambio).Valor);
+                        this.ucPedidoDeCompraEditLin.setTipoCambio((sender as Orathor.Core.Comunes.TipoCambio).Valor);
                     }
                     this.vm.IsBusy = false;
                 }
@@ -1471,7 +1472,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 lock (this)
                 {
-                    Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = screenToObject();
+                    Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = screenToObject();
                     Decimal importeTotal = this.ucPedidoDeCompraEditImp.calcularTotal(pedidoDeCompra);
                     this.ucPedidoDeCompraEditCab.setImporteTotal(importeTotal);
                 }
@@ -1495,7 +1496,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             {
                 if (e.AddedItems != null && e.AddedItems.Count > 0)
                 {
-                    Zalvovex.Renrerix.Core.Comunes.Delegacion delegacion = e.AddedItems[0] as Zalvovex.Renrerix.Core.Comunes.Delegacion;
+                    Orathor.Core.Comunes.Delegacion delegacion = e.AddedItems[0] as Orathor.Core.Comunes.Delegacion;
 
                     // si hay algún tipo de bind, guardamos el codigo de la delegación en el campo del vm
                     this.vm.DelegacionSeleccionada = (delegacion != null) ? delegacion.Codigo : 0;
@@ -1660,7 +1661,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 this.tabControl.apagarTab(2);
                 this.tabControl.ClearTabErrors();
 
-                this.vm.PedidoDeCompraInicial = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra();
+                this.vm.PedidoDeCompraInicial = new Orathor.Core.Almacenes.PedidoDeCompra();
 
                 this.ucPedidoDeCompraEditCab.habilitarEdicion(true);
 
@@ -1678,7 +1679,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
 
         #region Métodos Públicos
 
-        public void setEmpresaBCtl(Zalvovex.Renrerix.Core.Comunes.EmpresaBCtl empresaBCtl)
+        public void setEmpresaBCtl(Orathor.Core.Comunes.EmpresaBCtl empresaBCtl)
         {
             if (empresaBCtl != null)
             {
@@ -1695,7 +1696,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
             }
         }
 
-        public void setTiposIva(Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.Comunes.TipoIva> tiposIvaContainer)
+        public void setTiposIva(Orathor.Core.BusinessContainer<Orathor.Core.Comunes.TipoIva> tiposIvaContainer)
         {
             vm.TiposIva = tiposIvaContainer;
             this.ucPedidoDeCompraEditImp.setTiposIva(tiposIvaContainer);
@@ -1720,7 +1721,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         /// por lo tanto se asegura que se rompa la espera (storyboard) y se obtenga el pedido de compra.
         /// </summary>
         /// <param name="pedidoDeCompra"></param>
-        public void editPedidoDeCompra(Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
+        public void editPedidoDeCompra(Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
         {
             this.vm.editPedidoDeCompra(pedidoDeCompra);
         }
@@ -1735,7 +1736,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             try
             {
-                Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = sender as Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra;
+                Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = sender as Orathor.Core.Almacenes.PedidoDeCompra;
                 if (pedidoDeCompra != null)
                 {
                     this.tabControl.ClearTabErrors();
@@ -1755,7 +1756,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         /// Método para controlar campo a campo su presentación
         /// </summary>
         /// <param name="pedidoDeCompra"></param>
-        private void objectToScreen(Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
+        private void objectToScreen(Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra)
         {
             this.vm.EmpresaSeleccionada = pedidoDeCompra.EmpresaObj;
             this.vm.DelegacionSeleccionada = pedidoDeCompra.CodDelegacion;
@@ -1783,16 +1784,16 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         /// Método para controlar campo a campo su presentación
         /// </summary>
         /// <param name="pedidoDeCompra"></param>
-        private Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra screenToObject()
+        private Orathor.Core.Almacenes.PedidoDeCompra screenToObject()
         {
-            Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra pedidoDeCompra = new Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompra();
+            Orathor.Core.Almacenes.PedidoDeCompra pedidoDeCompra = new Orathor.Core.Almacenes.PedidoDeCompra();
 
             this.ucPedidoDeCompraEditCab.screenToObject(ref pedidoDeCompra);
             this.ucPedidoDeCompraEditLin.screenToObject(ref pedidoDeCompra);
 
             //Asignamos valores de los Datos Adjuntos a pedidoDeCompra
-            pedidoDeCompra.Imagenes = this.ucImagenesAdjuntas.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraArchivo>;
-            pedidoDeCompra.Documentos = this.ucDocumentosAdjuntos.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.Almacenes.PedidoDeCompraArchivo>;
+            pedidoDeCompra.Imagenes = this.ucImagenesAdjuntas.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.Almacenes.PedidoDeCompraArchivo>;
+            pedidoDeCompra.Documentos = this.ucDocumentosAdjuntos.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.Almacenes.PedidoDeCompraArchivo>;
 
             this.ucPedidoDeCompraEditAdditionalData.screenToObject(ref pedidoDeCompra);
             this.ucPedidoDeCompraEditAmpliacion.screenToObject(ref pedidoDeCompra);

@@ -4,7 +4,7 @@ using System.Globalization;
 namespace EvilAttributes
 {
     /// <summary>
-    /// El texto del valor (cadena o número) no puede superar el largo dado.
+    /// El texto del valor (cadena o número), o el contenido de un arreglo (un archivo), no puede superar el largo dado.
     /// </summary>
     public class ValidateMaxLengthAttribute : EvilBaseAttribute
     {
@@ -27,7 +27,7 @@ namespace EvilAttributes
         }
 
         /// <summary>
-        /// Largo del valor escrito: las cadenas tal cual, los números sin ceros decimales sobrantes; lo demás no cuenta.
+        /// Largo del valor escrito: las cadenas tal cual, los números sin ceros decimales sobrantes, los arreglos por sus elementos; lo demás no cuenta.
         /// </summary>
         internal static int Length(object value)
         {
@@ -37,6 +37,8 @@ namespace EvilAttributes
                 return ((decimal)value).ToString("G29", CultureInfo.InvariantCulture).Length;
             if (value is double || value is float || value is long || value is int || value is short || value is byte)
                 return Convert.ToString(value, CultureInfo.InvariantCulture).Length;
+            if (value is Array)
+                return ((Array)value).Length;
             return 0;
         }
     }
