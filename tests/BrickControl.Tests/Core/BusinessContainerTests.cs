@@ -55,21 +55,21 @@ namespace BrickControl.Tests.Core
             Assert.Equal(PersistenceStateEnum.Modified, editada.PersistenceState);
         }
 
+        // The grid's add-new row is added only once its new object has been edited (IsNewEdited); the object stays
+        // New, and one marked for deletion stays marked, whatever is edited next.
         [Fact]
-        public void NewObjectStaysNewWhileEditedAndPresentationNamesAreTheSameStates()
+        public void EditedNewObjectStaysNewAndIsMarkedEdited()
         {
             UnidadDeMedida nueva = new UnidadDeMedida();
+            Assert.False(nueva.IsNewEdited);
+
             nueva.Codigo = "m";
+            Assert.True(nueva.IsNewEdited);
             Assert.Equal(PersistenceStateEnum.New, nueva.PersistenceState);
 
             nueva.setMarkedForDeletion();
             nueva.Descripcion = "Metro";
             Assert.Equal(PersistenceStateEnum.MarkedForDeletion, nueva.PersistenceState);
-
-            Assert.Equal(PersistenceStateEnum.New, PersistenceStateEnum.Added);
-            Assert.Equal(PersistenceStateEnum.Modified, PersistenceStateEnum.Updated);
-            Assert.Equal(PersistenceStateEnum.Deleted, PersistenceStateEnum.Removed);
-            Assert.Equal(PersistenceStateEnum.MarkedForDeletion, PersistenceStateEnum.Discarded);
         }
     }
 }

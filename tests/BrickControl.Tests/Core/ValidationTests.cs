@@ -1,6 +1,7 @@
 using Xunit;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
+using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
 
 namespace BrickControl.Tests.Core
 {
@@ -24,6 +25,10 @@ namespace BrickControl.Tests.Core
             Assert.True(larga.IsValid());
             Assert.False(larga.IsInvalid);
             Assert.Equal(string.Empty, larga.Error);
+
+            // a file counts by its bytes (ArchivoTrabajador.Archivo, at most 4000)
+            ArchivoTrabajador archivo = new ArchivoTrabajador { Archivo = new byte[4001] };
+            Assert.False(archivo.IsValid("Archivo"));
         }
 
         [Fact]
