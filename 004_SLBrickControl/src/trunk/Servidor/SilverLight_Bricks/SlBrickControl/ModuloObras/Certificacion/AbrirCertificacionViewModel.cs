@@ -235,8 +235,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             if (ExisteMedicion)
                 BrickControlService.Begin("ReadMonedaByObraPres", monedaCallback, null, _obra, _presupuesto);
             else
-                BrickControlService.Begin("ValidarNuevaFechaCertificacion", validarNuevaFechaCertificacionCallback, null,
-                    _obra, _presupuesto, int.Parse(_medicionCertificacion), _medicionCertificacionFecha.Value);
+                BrickControlService.Begin("GetUltimaMedicionCertificacionCabecera", getUltimaMedicionCertificacionCabeceraCallback, null, _obra, _presupuesto);
         }
 
         /// <summary>
@@ -273,7 +272,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                 PresupuestosIguales,
                 SeleccionMedicionProduccion,
                 MedicionProdu != null ? MedicionProdu.Fecha.ToShortDateString() : string.Empty);
-            result.ObjMedicionCertificacion = MedicionCerti;
+            // la certificación abierta, o la última existente si es nueva (sin ninguna: una cabecera vacía, no facturada)
+            result.ObjMedicionCertificacion = MedicionCerti ?? new MedicionCertificacion();
 
             if (Aceptar != null)
                 Aceptar(result, new EventArgs());
@@ -340,6 +340,32 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                 catch (Exception)
                 {
                     this.MsgException = Utility.Translator.Translate("Error en la lectura de la Certificación de Proyecto");
+                }
+            });
+        }
+
+        /// <summary>
+        /// La certificación es nueva: se guarda la última existente (su cabecera) y se valida la fecha.
+        /// </summary>
+        private void getUltimaMedicionCertificacionCabeceraCallback(object sender, ServiceClient<IBrickControlServices>.ClientEventArgs clientEventArgs)
+        {
+            this.UiThread.BeginInvoke(delegate
+            {
+                try
+                {
+                    if (clientEventArgs.ReturnValue is Exception)
+                        throw (FaultException)clientEventArgs.ReturnValue;
+
+                    // sin certificaciones el servidor responde una cabecera vacía
+                    MedicionCertificacion ultima = clientEventArgs.LoadResult<MedicionCertificacion>();
+                    MedicionCerti = ultima != null && !string.IsNullOrEmpty(ultima.Obra) ? ultima : null;
+                    BrickControlService.Begin("ValidarNuevaFechaCertificacion", validarNuevaFechaCertificacionCallback, null,
+                        _obra, _presupuesto, int.Parse(_medicionCertificacion), _medicionCertificacionFecha.Value);
+                }
+                catch (Exception)
+                {
+                    IsBusy = false;
+                    this.MsgException = Utility.Translator.Translate("Error en la lectura de la última Certificación de Proyecto");
                 }
             });
         }
