@@ -169,7 +169,7 @@ namespace Infragistics.Controls.Schedules
 
 		public override string ToString()
 		{
-			return ProjectDurationConverter.ToString(this, null, CultureInfo.CurrentCulture, 480, 2400, 20, ProjectDurationFormat.Days);
+			return ProjectDurationConverter.ToString(this, null, CultureInfo.InvariantCulture, 480, 2400, 20, ProjectDurationFormat.Days);
 		}
 
 		#endregion //Methods
