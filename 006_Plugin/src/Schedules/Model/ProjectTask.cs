@@ -25,7 +25,7 @@ namespace Infragistics.Controls.Schedules
 		private ProjectTaskDependencyCollection _successors;
 		private ProjectTaskResourceCollection _resources;
 		private ProjectTaskSettings _taskSettings;
-		private int? _id;
+		private int _id;
 		private int _index;
 		private bool _isSealed;
 		private bool _isBeingRepositioned;
@@ -173,7 +173,7 @@ namespace Infragistics.Controls.Schedules
 		}
 
 		/// <summary>The row number of the task in the project (the root task is 0).</summary>
-		public int? Id
+		public int Id
 		{
 			get { return _id; }
 			internal set
@@ -669,6 +669,11 @@ namespace Infragistics.Controls.Schedules
 		IEnumerable<IProjectTask> IProjectTask.Tasks
 		{
 			get { return this.Tasks; }
+		}
+
+		int? IProjectTask.Id
+		{
+			get { return this.Id; }
 		}
 
 		#endregion //IProjectTask

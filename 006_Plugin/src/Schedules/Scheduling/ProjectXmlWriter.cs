@@ -160,7 +160,7 @@ namespace Infragistics.Controls.Schedules
 
 		private static string GetUid(ProjectTask task)
 		{
-			return (task.Id ?? 0).ToString(CultureInfo.InvariantCulture);
+			return task.Id.ToString(CultureInfo.InvariantCulture);
 		}
 
 		private static void WriteDate(XmlWriter writer, string name, DateTime utc, TimeZoneToken token)

@@ -965,7 +965,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                 tarea.ObrCod = Obra;
                 tarea.TPreCod = Presupuesto;
                 tarea.IdVersion = IdVersion;
-                tarea.IdTarea = (long)rootTask.Id;
+                tarea.IdTarea = rootTask.Id;
                 tarea.ModoManual = false;
                 tarea.TipoTarea = "PRO";
                 tarea.IdCalendario = IdCalendario;
@@ -2120,7 +2120,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                         tarea.TPreCod = Presupuesto;
                         tarea.IdVersion = IdVersion;
 
-                        tarea.IdTarea = (long)task.Id;
+                        tarea.IdTarea = task.Id;
                         tarea.ModoManual = false;
                         tarea.TipoTarea = task.TaskType;
                         tarea.CapCod = task.CAPCode;
@@ -2150,8 +2150,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                                 tareaPredecesoras.ObrCod = Obra;
                                 tareaPredecesoras.TPreCod = Presupuesto;
                                 tareaPredecesoras.IdVersion = IdVersion;
-                                tareaPredecesoras.IdTarea = (long)predecesora.To.Id;
-                                tareaPredecesoras.IdTareaPredecesora = (long)predecesora.From.Id;
+                                tareaPredecesoras.IdTarea = predecesora.To.Id;
+                                tareaPredecesoras.IdTareaPredecesora = predecesora.From.Id;
                                 tareaPredecesoras.Tipo = getPredecesoraTipo(predecesora.Link);
                                 ProjectDuration predecesoraDuration = predecesora.Lag;
                                 string[] valIgualarDesde = predecesoraDuration.ToString().Split(' ');
@@ -2172,7 +2172,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                         tarea.TPreCod = Presupuesto;
                         tarea.IdVersion = IdVersion;
 
-                        tarea.IdTarea = (long)task.Id;
+                        tarea.IdTarea = task.Id;
                         tarea.ModoManual = false;
                         tarea.TipoTarea = task.TaskType;
                         tarea.CapCod = task.CAPCode;
@@ -2199,8 +2199,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                                 tareaPredecesoras.ObrCod = Obra;
                                 tareaPredecesoras.TPreCod = Presupuesto;
                                 tareaPredecesoras.IdVersion = IdVersion;
-                                tareaPredecesoras.IdTarea = (long)predecesora.To.Id;
-                                tareaPredecesoras.IdTareaPredecesora = (long)predecesora.From.Id;
+                                tareaPredecesoras.IdTarea = predecesora.To.Id;
+                                tareaPredecesoras.IdTareaPredecesora = predecesora.From.Id;
                                 tareaPredecesoras.Tipo = getPredecesoraTipo(predecesora.Link);
                                 ProjectDuration predecesoraDuration = predecesora.Lag;
                                 string[] valIgualarDesde = predecesoraDuration.ToString().Split(' ');

@@ -66,7 +66,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 				ProjectTask xTask = isSuccessors ? xD.To : xD.From;
 				ProjectTask yTask = isSuccessors ? yD.To : yD.From;
 
-				int result = Nullable.Compare(xTask.Id, yTask.Id);
+				int result = xTask.Id.CompareTo(yTask.Id);
 				if (result != 0)
 					return result;
 
