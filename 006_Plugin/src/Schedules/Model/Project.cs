@@ -50,6 +50,7 @@ namespace Infragistics.Controls.Schedules
 		private bool _isRecalculatePending;
 		private bool _isCalculating;
 		private int _transactionCount;
+		private ProjectTransaction _transaction;
 		private readonly List<ProjectTaskDependency> _pendingRespectLinks = new List<ProjectTaskDependency>();
 		private DataErrorInfo _blockingError;
 
@@ -578,12 +579,26 @@ namespace Infragistics.Controls.Schedules
 		internal ITransaction CreateTransaction(bool nested = false)
 		{
 			_transactionCount++;
-			return new ProjectTransaction(this);
+			ProjectTransaction transaction = new ProjectTransaction(this, _transaction);
+
+			if (_transaction == null)
+				_transaction = transaction;
+
+			return transaction;
+		}
+
+		/// <summary>Whether the open transaction is being cancelled (one of its transactions was cancelled or ended without being committed).</summary>
+		internal bool IsTransactionCancelling
+		{
+			get { return _transaction != null && _transaction.IsCancelling; }
 		}
 
 		private void OnTransactionEnded(ProjectTransaction transaction)
 		{
 			_transactionCount--;
+
+			if (_transactionCount == 0)
+				_transaction = null;
 
 			if (_transactionCount == 0 && _isRecalculatePending)
 				this.TryRecalculateOnEdit();
@@ -748,34 +763,41 @@ namespace Infragistics.Controls.Schedules
 
 		#region ProjectTransaction
 
-		/// <summary>A transaction of the project: the project is scheduled when the outermost transaction ends.</summary>
+		/// <summary>
+		/// A transaction of the project: the project is scheduled when the outermost transaction ends. A transaction
+		/// that is cancelled, or ends without being committed, cancels the outermost one.
+		/// </summary>
 		private class ProjectTransaction : ITransaction
 		{
 			private Project _project;
+			private ProjectTransaction _root;
 			private bool _isCancelling;
+			private bool _isCommitted;
 
-			internal ProjectTransaction(Project project)
+			internal ProjectTransaction(Project project, ProjectTransaction root)
 			{
 				_project = project;
+				_root = root ?? this;
 			}
 
 			public bool IsCancelling
 			{
-				get { return _isCancelling; }
+				get { return _root._isCancelling; }
 			}
 
 			public ITransaction RootTransaction
 			{
-				get { return this; }
+				get { return _root; }
 			}
 
 			public void Cancel()
 			{
-				_isCancelling = true;
+				_root._isCancelling = true;
 			}
 
 			public void Commit()
 			{
+				_isCommitted = true;
 			}
 
 			public bool OnTaskChanging(ProjectTask task)
@@ -789,7 +811,12 @@ namespace Infragistics.Controls.Schedules
 				_project = null;
 
 				if (project != null)
+				{
+					if (!_isCommitted)
+						this.Cancel();
+
 					project.OnTransactionEnded(this);
+				}
 			}
 		}
 

@@ -31,6 +31,7 @@ namespace Infragistics.Controls.Schedules
 		private bool _isBeingRepositioned;
 		private bool _rollup;
 		private int _localTransactionCount;
+		private bool _isLocalTransactionCancelling;
 
 		// user values
 		private string _taskName;
@@ -525,10 +526,18 @@ namespace Infragistics.Controls.Schedules
 			return new TaskTransaction(this);
 		}
 
-		/// <summary>Whether the current transaction is being cancelled.</summary>
+		/// <summary>Whether the current transaction (the project's, or the task's own while it is in no project) is being cancelled.</summary>
 		internal bool IsTransactionCancelling
 		{
-			get { return false; }
+			get
+			{
+				Project project = this.Project;
+
+				if (project != null)
+					return project.IsTransactionCancelling;
+
+				return _localTransactionCount > 0 && _isLocalTransactionCancelling;
+			}
 		}
 
 		/// <summary>Whether the project of the task is loading data (changes are then not checked).</summary>
@@ -556,30 +565,44 @@ namespace Infragistics.Controls.Schedules
 				throw new InvalidOperationException(SR.GetString("LE_ProjectIsReadOnly"));
 		}
 
+		/// <summary>A transaction of a task in no project: one that ends without being committed cancels the task's open transactions.</summary>
 		private class TaskTransaction : ITransaction
 		{
 			private ProjectTask _task;
+			private bool _isCommitted;
 
 			internal TaskTransaction(ProjectTask task)
 			{
 				_task = task;
 			}
 
-			public bool IsCancelling { get { return false; } }
+			public bool IsCancelling { get { return _task != null && _task._isLocalTransactionCancelling; } }
 
 			public ITransaction RootTransaction { get { return this; } }
 
-			public void Cancel() { }
+			public void Cancel()
+			{
+				if (_task != null)
+					_task._isLocalTransactionCancelling = true;
+			}
 
-			public void Commit() { }
+			public void Commit()
+			{
+				_isCommitted = true;
+			}
 
-			public bool OnTaskChanging(ProjectTask task) { return true; }
+			public bool OnTaskChanging(ProjectTask task) { return !this.IsCancelling; }
 
 			public void Dispose()
 			{
 				if (_task != null)
 				{
-					_task._localTransactionCount--;
+					if (!_isCommitted)
+						this.Cancel();
+
+					if (--_task._localTransactionCount == 0)
+						_task._isLocalTransactionCancelling = false;
+
 					_task = null;
 				}
 			}
