@@ -302,7 +302,6 @@ namespace Infragistics.Controls.Editors.Primitives
 			if (_textBox != null)
 			{
 				_textBox.LostFocus -= this.OnTextBoxLostFocus;
-				_textBox.TextChanged -= this.OnTextBoxTextChanged;
 			}
 
 			_textBox = this.GetTemplateChild(TextBoxPart) as TextBox;
@@ -317,7 +316,6 @@ namespace Infragistics.Controls.Editors.Primitives
 			if (_textBox != null)
 			{
 				_textBox.LostFocus += this.OnTextBoxLostFocus;
-				_textBox.TextChanged += this.OnTextBoxTextChanged;
 				_textBox.IsReadOnly = this.IsReadOnly;
 				this.UpdateTextFromValue();
 			}
@@ -400,10 +398,6 @@ namespace Infragistics.Controls.Editors.Primitives
 		private void OnTextBoxLostFocus(object sender, RoutedEventArgs e)
 		{
 			this.UpdateValueFromText(false);
-		}
-
-		private void OnTextBoxTextChanged(object sender, TextChangedEventArgs e)
-		{
 		}
 
 		#endregion //Base class overrides
