@@ -1,4 +1,3 @@
-// Written for issue 6 (006 XamGantt): the task of the planning screens (issue 12).
 using System;
 using Infragistics.Controls.Schedules;
 
