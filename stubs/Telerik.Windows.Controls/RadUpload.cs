@@ -27,6 +27,7 @@ namespace Telerik.Windows.Controls
         private readonly Button uploadButton = new Button { Margin = new Thickness(2), Padding = new Thickness(6, 2, 6, 2) };
         private readonly Button cancelButton = new Button { Margin = new Thickness(2), Padding = new Thickness(6, 2, 6, 2) };
         private CancellationTokenSource uploading;
+        private bool uploadFailed;
 
         public RadUpload()
         {
@@ -172,6 +173,7 @@ namespace Telerik.Windows.Controls
             List<string> files = selectedFiles.ToList();
             CancellationTokenSource cancel = new CancellationTokenSource();
             uploading = cancel;
+            uploadFailed = false;
             RefreshTexts();
 
             UploadStartedEventHandler started = UploadStarted;
@@ -190,7 +192,8 @@ namespace Telerik.Windows.Controls
                     }
                     await UploadFile(file, cancel.Token);
                 }
-                if (!cancel.IsCancellationRequested)
+                // a failed file ends the upload as failed (FileUploadFailed told it): the files stay chosen
+                if (!cancel.IsCancellationRequested && !uploadFailed)
                 {
                     selectedFiles.Clear();
                     RoutedEventHandler finished = UploadFinished;
@@ -301,6 +304,7 @@ namespace Telerik.Windows.Controls
 
         private void RaiseFailed(string file, string message)
         {
+            uploadFailed = true;
             FileUploadFailedEventHandler failed = FileUploadFailed;
             if (failed != null)
             {
