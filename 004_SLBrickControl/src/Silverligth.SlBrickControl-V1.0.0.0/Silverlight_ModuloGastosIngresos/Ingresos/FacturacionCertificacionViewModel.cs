@@ -223,7 +223,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
             {
                 if (nodo != null)
                 {
-                    if (!(nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto || nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto))
+                    if (!(nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Descompuesto || nodo.ElementoPresupuesto.TipoNodo == TipoNodoPres.Unitario))
                     {
                         DatosLocales.NodoPadre = nodo;
                         BrickControlService.Begin("ReadNodosMedicionCertificacion", navegarCallback, null, new object[] { nodo });
@@ -246,7 +246,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
             {
                 nodoNavegador = (NodoMedicionCertificacion)DatosLocales.GridManagerCertificacion.GetSelectedObject();
 
-                if (nodoNavegador != null && nodoNavegador.ElementoPresupuesto.TipoNodo != TipoNodoPres.Descompuesto&& nodoNavegador.ElementoPresupuesto.TipoNodo != TipoNodoPres.Descompuesto)
+                if (nodoNavegador != null && nodoNavegador.ElementoPresupuesto.TipoNodo != TipoNodoPres.Descompuesto&& nodoNavegador.ElementoPresupuesto.TipoNodo != TipoNodoPres.Unitario)
                 {
                     DatosLocales.NodoPadre = nodoNavegador;
                     BrickControlService.Begin("ReadNodosMedicionCertificacion", navegarCallback, null, new object[] { nodoNavegador });
