@@ -113,6 +113,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                         throw clientEventArgs.ReturnValue as FaultException;
 
                     BusinessResult result = clientEventArgs.LoadResult<BusinessResult>();
+                    if (!result.IsSuccess) {
+                        MsgException = result.getMessageErrors();
+                        return;
+                    }
                     CrmContacto contacto = result.Other as CrmContacto ?? objCRMContacto;
                     switch (Entidad) {
                         case "CRMCUENTA":

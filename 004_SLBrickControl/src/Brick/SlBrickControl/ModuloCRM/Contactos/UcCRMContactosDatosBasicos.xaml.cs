@@ -41,9 +41,17 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
 
 		private void buttonAceptar_Click(object sender, RoutedEventArgs e) {
 			if (!vm.ExistenDatosErroneos()) {
-				vm.aceptar(Aceptar);
-				((ChildWindow)this.Parent).DialogResult = true;
+				vm.aceptar(new EventHandler(vm_Aceptar));
 			}
+		}
+
+		/// <summary>
+		/// El contacto se grabó: se avisa a quien abrió el alta y se cierra la ventana.
+		/// </summary>
+		private void vm_Aceptar(object sender, EventArgs e) {
+			if (Aceptar != null)
+				Aceptar(sender, e);
+			((ChildWindow)this.Parent).DialogResult = true;
 		}
 	}
 }

@@ -109,6 +109,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                         if (ucCodeDescription != null)
                         {
                             ucCodeDescription.OnSelect += new EventHandler(ucCodeDescription_OnSelectContacto);
+                            // Un contacto que no existe se da de alta desde aquí (alta básica).
+                            ucCodeDescription.vm.PropertyChanged -= vm_PropertyChanged;
+                            ucCodeDescription.vm.PropertyChanged += vm_PropertyChanged;
                         }
                     }
                 }
