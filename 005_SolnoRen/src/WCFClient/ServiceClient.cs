@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using Zalvovex.WCFClientCommons.ExceptionsWCF;
 
@@ -64,6 +65,7 @@ namespace Zalvovex.WCFClientCommons
         public static void Begin(string operation, EventHandler<ClientEventArgs> callback, object userState, params object[] args)
         {
             SynchronizationContext context = SynchronizationContext.Current;
+            bool raised = false;
             args = args ?? new object[] { null };
             try
             {
@@ -90,6 +92,7 @@ namespace Zalvovex.WCFClientCommons
                     {
                         result = e.InnerException;
                     }
+                    raised = true;
                     raise(context, callback, channel, new ClientEventArgs(result, userState));
                 });
                 beginArgs[args.Length + 1] = userState;
@@ -99,9 +102,12 @@ namespace Zalvovex.WCFClientCommons
             }
             catch (TargetInvocationException e)
             {
+                // a channel that completes in Begin runs the callback there: what the callback throws is its caller's
+                if (raised)
+                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 raise(context, callback, null, new ClientEventArgs(e.InnerException, userState));
             }
-            catch (Exception e)
+            catch (Exception e) when (!raised)
             {
                 raise(context, callback, null, new ClientEventArgs(e, userState));
             }
