@@ -26,14 +26,19 @@ namespace BrickControlServer
         /// si no hay, uno nuevo), con la dirección del formulario de suscripción (junto al servicio) que abre quien renueva.
         /// Si el resultado deja entrar (Logged o un aviso), el usuario recibe un ticket nuevo que queda guardado (lo
         /// comprueba CheckTicketNumber) y la sesión lleva su idioma, sus pantallas, los estilos y paletas, y la conexión de
-        /// este almacén; la suscripción del usuario queda guardada si el almacén no tiene ninguna.
+        /// este almacén; la suscripción del usuario queda guardada, en el estado que dice el resultado, si el almacén no tiene ninguna.
         /// </summary>
         private LoginInfo login(Dictionary<Type, List<BusinessObject>> store, string storeKey, string address, object[] args)
         {
             string codigo = args.OfType<string>().Select(decrypted).FirstOrDefault() ?? string.Empty;
             List<BusinessObject> usuarios = stored(store, typeof(UsuarioBCtl));
+            // a new user: what its own validation requires (a name, a language, its state with its subscription, a date format)
             UsuarioBCtl usuario = usuarios.Cast<UsuarioBCtl>().FirstOrDefault(u => string.Equals(u.Codigo, codigo, StringComparison.OrdinalIgnoreCase))
-                ?? new UsuarioBCtl { Codigo = codigo };
+                ?? new UsuarioBCtl
+                {
+                    Codigo = codigo, Nombre = new string(codigo.Split('@')[0].Take(30).ToArray()), Estado = Constants.ESTADO_ACTIVO, SusID = 1, FormatoFecha = "DD//MM//YYYY",
+                    Idioma = stored(store, typeof(IdiomaGen)).Cast<IdiomaGen>().Select(i => i.Idioma).FirstOrDefault() ?? "ES",
+                };
             LoginInfo info = new LoginInfo
             {
                 LoginResult = LoginResult,
@@ -49,15 +54,22 @@ namespace BrickControlServer
                 && LoginResult != LoginInfo.Result.PagoPuntualNoConfirmada_Advise && LoginResult != LoginInfo.Result.Not_LicAssigned_Advise)
                 return info;
 
-            usuario.Ticket = Guid.NewGuid().ToString("N");
+            usuario.Ticket = Guid.NewGuid().ToString("N").Substring(0, 10);
             usuario.UltimoLogin = DateTime.Now;
             usuario.PersistenceState = PersistenceStateEnum.Unchanged;
             if (!usuarios.Contains(usuario))
                 usuarios.Add(usuario);
             info.Usuario = (UsuarioBCtl)usuario.GetClone();
+            // the subscription as the result tells it: active (with no licence for this user when it says so), or pending
+            // payment when it lets the user in with a warning that it isn't paid
             List<BusinessObject> suscripciones = stored(store, typeof(WebSuscripciones));
+            bool activa = LoginResult == LoginInfo.Result.Logged || LoginResult == LoginInfo.Result.Not_LicAssigned_Advise;
             if (suscripciones.Count == 0)
-                suscripciones.Add(new WebSuscripciones { RegId = 1, SusId = 1, SusUsuario = codigo, SusMail = codigo, SusEstado = WebSuscripciones.ESTADO_ACTIVA, LicenciasAsignadas = 1, PersistenceState = PersistenceStateEnum.Unchanged });
+                suscripciones.Add(new WebSuscripciones
+                {
+                    RegId = 1, SusId = 1, SusUsuario = codigo, SusMail = codigo, SusEstado = activa ? WebSuscripciones.ESTADO_ACTIVA : WebSuscripciones.ESTADO_PENDIENTE,
+                    LicenciasAsignadas = LoginResult == LoginInfo.Result.Not_LicAssigned_Advise ? 0 : 1, PersistenceState = PersistenceStateEnum.Unchanged,
+                });
             info.LicenciasContratadas = suscripciones.Cast<WebSuscripciones>().First().LicenciasAsignadas;
             info.StringConexionEsquemaUsuario = storeKey;
             List<IdiomaGen> idiomas = stored(store, typeof(IdiomaGen)).Cast<IdiomaGen>().ToList();

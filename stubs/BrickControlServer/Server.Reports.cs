@@ -35,22 +35,46 @@ namespace BrickControlServer
             { "Pagos", typeof(FacturaDeCompraVencimiento) },
         };
 
+        // what each report's filters are, in the order its screen sends them (Inf…ViewModel.Imprimir), and the date
+        // field its two dates bound
+        private static readonly Dictionary<string, string[]> filtrosInforme = new Dictionary<string, string[]>
+        {
+            { "Empresas", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "selectionCombo", "userCode" } },
+            { "Clientes", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "selectionCombo" } },
+            { "Proveedores", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP" } },
+            { "Trabajadores", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "userCode", "filtroEstado", "filtroCategoria", "filtroEmpresa" } },
+            { "Usuarios", new[] { "filtroEmp", "filtroObra", "filtroRol" } },
+            { "Roles", new[] { "filtro" } },
+            { "TipoCambio", new[] { "filtroMonBase", "filtroMonExtr", "fechaCotizacion" } },
+            { "Proyectos", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "filtroCli", "filtroEmp", "selectionCombo" } },
+            { "FCompra", new[] { "filtroEmpresa", "filtroProveedor", "filtroMonedaO", "userCode", "fechaFactura" } },
+            { "Partes", new[] { "filtroNombre", "tipoUnidad", "tipoHora", "cCosto", "filtroCosto", "fecha" } },
+            { "FVenta", new[] { "filtroEmpresa", "filtroCliente", "filtroMonedaO", "filtroSerie", "userCode", "fecha" } },
+            { "Cobros", new[] { "filtroEmpresa", "filtroCliente", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "fechaVencimiento" } },
+            { "Pagos", new[] { "filtroEmpresa", "filtroProveedor", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "fechaVencimiento" } },
+        };
+
         private const string XPS = "http://schemas.microsoft.com/xps/2005/06";
         private const int LINES_PER_PAGE = 60;
 
         /// <summary>
         /// ImprimirInformeBC(informe, usuario, cabeceras, filtros, total, fecha desde, fecha hasta): los objetos guardados
-        /// de la entidad del informe (también los que van dentro de otros), filtrados como los lee su pantalla: por el
-        /// primer filtro, el primer texto de su lectura. Un informe que no se conoce lista los de la entidad que nombra.
+        /// de la entidad del informe (también los que van dentro de otros), filtrados como los lee su pantalla: cada filtro
+        /// por lo que es en ella, y las dos fechas acotando la fecha del informe. Un informe que no se conoce lista los de
+        /// la entidad que nombra.
         /// </summary>
         private static List<BusinessObject> informe(Dictionary<Type, List<BusinessObject>> store, object[] args)
         {
             Type entity;
             if (!informes.TryGetValue(Convert.ToString(args[0]), out entity))
                 return namedBy(store, new[] { args[0] }, new List<BusinessObject>());
-            string[] filtros = args[3] as string[];
-            string filter = filtros == null || filtros.Length == 0 ? null : filtros[0];
-            return stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, filter, false)).ToList();
+            string[] filtros = args[3] as string[] ?? new string[0];
+            string[] names = filtrosInforme[(string)args[0]];
+            string fecha = names.Length > filtros.Length ? names[names.Length - 1] : "fecha";
+            names = names.Take(filtros.Length).Concat(Enumerable.Repeat("filtro", filtros.Length - Math.Min(filtros.Length, names.Length))).Concat(new[] { fecha + "D", fecha + "H" }).ToArray();
+            Type[] types = filtros.Select(f => typeof(string)).Concat(new[] { typeof(DateTime), typeof(DateTime) }).ToArray();
+            object[] values = filtros.Concat(new[] { args[5], args[6] }).ToArray();
+            return stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, names, types, values, false, new int[0])).ToList();
         }
 
         /// <summary>

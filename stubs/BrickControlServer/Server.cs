@@ -1,16 +1,20 @@
 // Stand-in: the BrickControl server (IBrickControlServices, IGenericService, IEvleDorServices) can't be had.
-// This plain in-process server answers every operation by its name and declared types over an in-memory store.
-// Sign-in, subscription, trial, payment and points operations answer unpaid/expired.
+// This plain in-process server answers every operation by its name and declared types over an in-memory store, from
+// copies of what the caller sends, as the wire copies them; an operation that needs the server's own business rules
+// answers a fault that names it. Sign-in, subscription, trial, payment and points operations answer unpaid/expired.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml;
 using EvilAttributes;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
@@ -27,6 +31,9 @@ namespace BrickControlServer
         private static readonly Regex report = new Regex("^(Imprimir|Exportar|Export|Informe|Generar.*Informe|Generar.*(Excel|Pdf|Word))", RegexOptions.IgnoreCase);
         private static readonly Regex write = new Regex("^(Write|Save|Update|Insert|Create|Guardar|Grabar|Actualizar)", RegexOptions.IgnoreCase);
         private static readonly Regex delete = new Regex("^(Delete|Eliminar|Borrar|Remove)", RegexOptions.IgnoreCase);
+        // operations whose names look like a save or a read but that need the server's own rules (link a resource to a
+        // cost analysis, compute an invoice's taxes)
+        private static readonly HashSet<string> rules = new HashSet<string> { "ActualizarEnlaceUnitario", "CalcularImpuestosFacturaRecepcion" };
 
         private readonly Dictionary<string, Dictionary<Type, List<BusinessObject>>> stores = new Dictionary<string, Dictionary<Type, List<BusinessObject>>>();
         private readonly object sync = new object();
@@ -85,7 +92,7 @@ namespace BrickControlServer
                 ServiceCallHeaders headers = ServiceCallHeaders.Current;
                 string store = headers == null ? string.Empty : headers.UserConnectionString ?? string.Empty;
                 ParameterInfo[] parameters = method.GetParameters().Take(args.Length - 2).ToArray();
-                object[] values = args.Take(args.Length - 2).ToArray();
+                object[] values = args.Take(args.Length - 2).Select(wire).ToArray();
                 Type resultType = contract.GetMethod("End" + operation).ReturnType;
                 // Count… counts the objects of the type its Read… reads (CountCrmOportunidadVersiones: ReadCrmOportunidadVersiones)
                 Type read = !operation.StartsWith("Count", StringComparison.Ordinal) ? null : contract.GetMethods()
@@ -95,7 +102,7 @@ namespace BrickControlServer
                 {
                     try
                     {
-                        call.Result = server.Answer(store, address, operation, resultType, parameters, values, read);
+                        call.Result = wire(server.Answer(store, address, operation, resultType, parameters, values, read));
                     }
                     catch (Exception e)
                     {
@@ -132,6 +139,52 @@ namespace BrickControlServer
             }
         }
 
+        /// <summary>
+        /// Lo que llega al otro lado: una copia hecha por un DataContractSerializer, como la que viaja entre el cliente y
+        /// el servidor (los textos, números, fechas y enumerados pasan tal cual). Los tipos de los objetos viajan con ellos.
+        /// </summary>
+        private static object wire(object value)
+        {
+            if (value == null || value is string || value is decimal || value is DateTime || value.GetType().IsPrimitive || value.GetType().IsEnum)
+                return value;
+            DataContractSerializer serializer = new DataContractSerializer(value.GetType(), new DataContractSerializerSettings { DataContractResolver = new AnyType(), PreserveObjectReferences = true });
+            using (MemoryStream stream = new MemoryStream())
+            {
+                try
+                {
+                    serializer.WriteObject(stream, value);
+                    stream.Position = 0;
+                    return serializer.ReadObject(stream);
+                }
+                catch (FileNotFoundException)
+                {
+                    // a type whose members name assemblies this runtime can't load (WPF's, on the plain runtime of the
+                    // tests) can't be copied: the value passes as it is
+                    return value;
+                }
+            }
+        }
+
+        private class AnyType : DataContractResolver
+        {
+            private const string NAMESPACE = "urn:brickcontrol:type";
+
+            public override bool TryResolveType(Type type, Type declaredType, DataContractResolver knownTypeResolver, out XmlDictionaryString typeName, out XmlDictionaryString typeNamespace)
+            {
+                if (knownTypeResolver.TryResolveType(type, declaredType, null, out typeName, out typeNamespace))
+                    return true;
+                XmlDictionary dictionary = new XmlDictionary();
+                typeName = dictionary.Add(type.AssemblyQualifiedName);
+                typeNamespace = dictionary.Add(NAMESPACE);
+                return true;
+            }
+
+            public override Type ResolveName(string typeName, string typeNamespace, Type declaredType, DataContractResolver knownTypeResolver)
+            {
+                return typeNamespace == NAMESPACE ? Type.GetType(typeName) : knownTypeResolver.ResolveName(typeName, typeNamespace, declaredType, null);
+            }
+        }
+
         internal object Answer(string storeKey, string address, string operation, Type resultType, ParameterInfo[] parameters, object[] args, Type read)
         {
             lock (sync)
@@ -156,6 +209,11 @@ namespace BrickControlServer
                 }
 
                 Type entity = read != null && read != typeof(BusinessObject) ? read : entityType(operation, resultType, sent);
+                object done;
+                if (storeWork(store, operation, resultType, parameters, args, sent, entity, out done))
+                    return done;
+                if (rules.Contains(operation))
+                    throw unsupported(operation);
                 if (operation.StartsWith("Exist", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool) && args.Length > 0)
                     return exists(store, operation, parameters, args, sent);
                 if (Regex.IsMatch(operation, "^(Des)?[Bb]loquear") && sent.Count == 0 && args.Length > 1 && args[args.Length - 1] is DateTime)
@@ -168,26 +226,26 @@ namespace BrickControlServer
                     return reportFile(operation, resultType, informe(store, args));
                 if (operation == "CrearVersion" && sent.Count == 1)
                     return newVersion(store, sent[0]);
+                if (operation.StartsWith("Complete", StringComparison.Ordinal) && sent.Count == 1 && resultType.IsInstanceOfType(sent[0]))
+                    return completed(store, sent[0]);
                 if (resultType == typeof(PlantillaWordReportDTO))
                     return budgetDocument(store, args);
                 if (report.IsMatch(operation))
                     return reportFile(operation, resultType, entity == null ? namedBy(store, args, sent) : stored(store, entity));
                 if (sent.Count > 0 && (delete.IsMatch(operation) || write.IsMatch(operation)))
-                    return written(resultType, confirm(store, sent, delete.IsMatch(operation)));
-                // Create… without an object (e.g. CreateNodoPresupuestoRaiz): the new, empty object of the type it answers
-                if (sent.Count == 0 && operation.StartsWith("Create", StringComparison.OrdinalIgnoreCase) && typeof(BusinessObject).IsAssignableFrom(resultType))
-                    return empty(resultType);
-
+                    return written(operation, resultType, confirm(store, sent, delete.IsMatch(operation)));
                 if (entity == null)
-                    return empty(resultType);
-                int textIndex = Array.FindIndex(parameters, p => p.ParameterType == typeof(string));
-                string filter = textIndex < 0 ? null : (string)args[textIndex];
-                List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, filter, resultType == entity)).ToList();
+                    throw unsupported(operation);
+                int begin, end, max;
+                List<int> counts = countArguments(operation, parameters, out begin, out end, out max);
+                string[] names = parameters.Select(p => p.Name).ToArray();
+                Type[] types = parameters.Select(p => p.ParameterType).ToArray();
+                List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, names, types, args, resultType == entity, counts)).ToList();
                 if (operation.StartsWith("Exists", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool))
                     return found.Count > 0;
                 if (operation.StartsWith("Count", StringComparison.OrdinalIgnoreCase) && resultType == typeof(int))
                     return found.Count;
-                List<BusinessObject> page = this.page(operation, parameters, args, found);
+                List<BusinessObject> page = this.page(args, begin, end, max, found);
                 // a Get… (GetPrecioUltimaCompra) answers an empty object when none is stored: its callers read it
                 if (entity.IsAssignableFrom(resultType))
                     return found.Select(o => o.GetClone()).FirstOrDefault() ?? (operation.StartsWith("Get", StringComparison.Ordinal) ? empty(resultType) : null);
@@ -200,7 +258,7 @@ namespace BrickControlServer
                     resultType.GetProperty("Count").SetValue(result, found.Count);
                     return result;
                 }
-                return empty(resultType);
+                throw unsupported(operation);
             }
         }
 
@@ -228,6 +286,20 @@ namespace BrickControlServer
                 return candidates.Any(o => holdsKey(o, args.Where(a => a != null).ToArray()));
             return candidates.Any(o => keyOf(o) != ownKey && dataMembers(o.GetType())
                 .Any(p => p.PropertyType == typeof(string) && string.Equals(((string)valueOf(p, o) ?? string.Empty).Trim(), value.Trim(), StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>
+        /// Complete…(fila): la fila guardada que es la enviada, la que tiene todos los datos que ya trae (los textos no
+        /// vacíos, los números no cero, las fechas, las marcas puestas), con lo demás que se guardó de ella; ninguna si no
+        /// hay (la fila es nueva).
+        /// </summary>
+        private static BusinessObject completed(Dictionary<Type, List<BusinessObject>> store, BusinessObject row)
+        {
+            PropertyInfo[] given = dataMembers(row.GetType()).Where(p => p.DeclaringType != typeof(BusinessObject) && p.CanWrite)
+                .Where(p => { object v = valueOf(p, row); return hasValue(v) && !false.Equals(v) && !(v is IEnumerable && !(v is string)); }).ToArray();
+            BusinessObject found = stored(store, row.GetType()).Concat(nestedIn(store, row.GetType()))
+                .FirstOrDefault(o => given.All(p => sameValue(valueOf(p, o), valueOf(p, row))));
+            return found == null ? null : found.GetClone();
         }
 
         /// <summary>
@@ -270,60 +342,124 @@ namespace BrickControlServer
 
         /// <summary>
         /// Aplica el estado de persistencia de cada objeto: los nuevos y modificados se guardan (si son válidos),
-        /// los marcados para borrar o borrados se quitan; los no válidos vuelven en un InvalidBusinessObjectFault.
+        /// los marcados para borrar o borrados se quitan; los no válidos, y los nuevos con la clave de otro guardado
+        /// (IsDuplicated), vuelven en un InvalidBusinessObjectFault y entonces no se guarda ninguno. Lo guardado no lleva
+        /// los hijos marcados para borrar y los demás quedan sin cambios.
         /// </summary>
         private BusinessContainer<BusinessObject> confirm(Dictionary<Type, List<BusinessObject>> store, List<BusinessObject> objects, bool deleteAll)
         {
             BusinessContainer<BusinessObject> saved = new BusinessContainer<BusinessObject>();
             BusinessContainer<BusinessObject> invalid = new BusinessContainer<BusinessObject>();
+            List<Action> changes = new List<Action>();
+            Dictionary<Type, List<BusinessObject>> added = new Dictionary<Type, List<BusinessObject>>();
             foreach (BusinessObject bo in objects)
             {
                 List<BusinessObject> list = stored(store, bo.GetType());
-                int index = list.FindIndex(o => Equals(key(o), key(bo)));
+                List<BusinessObject> kept = list.Concat(stored(added, bo.GetType())).ToList();
                 PersistenceStateEnum state = deleteAll ? PersistenceStateEnum.Deleted : bo.PersistenceState;
                 switch (state)
                 {
                     case PersistenceStateEnum.MarkedForDeletion:
                     case PersistenceStateEnum.Deleted:
-                        if (index >= 0)
-                            list.RemoveAt(index);
+                        changes.Add(() => list.RemoveAll(o => Equals(key(o), key(bo))));
                         break;
                     case PersistenceStateEnum.New:
                     case PersistenceStateEnum.Modified:
-                        if (state == PersistenceStateEnum.New && index < 0)
-                            index = numbered(list, bo);
-                        if (!bo.IsValid())
+                        if (state == PersistenceStateEnum.New)
+                            numbered(kept, bo);
+                        bool valid = bo.IsValid();
+                        if (state == PersistenceStateEnum.New && knownKey(bo.GetType()) && kept.Any(o => Equals(key(o), key(bo))))
+                            bo.IsDuplicated = true;
+                        if (!valid || bo.IsDuplicated)
                         {
                             invalid.Add(bo);
                             break;
                         }
                         BusinessObject copy = bo.GetClone();
-                        copy.PersistenceState = PersistenceStateEnum.Unchanged;
-                        if (index >= 0)
-                            list[index] = copy;
-                        else
-                            list.Add(copy);
+                        settle(copy);
+                        stored(added, bo.GetType()).Add(copy);
+                        changes.Add(() =>
+                        {
+                            int index = state == PersistenceStateEnum.New ? -1 : list.FindIndex(o => Equals(key(o), key(copy)));
+                            if (index >= 0)
+                                list[index] = copy;
+                            else
+                                list.Add(copy);
+                        });
                         saved.Add(copy.GetClone());
                         break;
                 }
             }
             if (invalid.Count > 0)
+            {
+                // the fault keys each object's errors by its CurrentHashCode, which only GridManager sets: one not set, or
+                // already taken, gets one of its own
+                HashSet<int> codes = new HashSet<int>();
+                foreach (BusinessObject bo in invalid)
+                    while (!codes.Add(bo.CurrentHashCode))
+                        bo.CurrentHashCode = bo.CurrentHashCode == 0 ? RuntimeHelpers.GetHashCode(bo) : bo.CurrentHashCode + 1;
                 throw new FaultException<InvalidBusinessObjectFault>(new InvalidBusinessObjectFault(invalid), "Invalid business objects");
+            }
+            foreach (Action change in changes)
+                change();
             return saved;
         }
 
+        // whether the key of a type is known: its objects mark it (one guessed from the first required data, such as the
+        // day of a timesheet line or the code of a budget line, is no key two objects can't share)
+        private static bool knownKey(Type type)
+        {
+            return keyProperties(type).Length > 0;
+        }
+
+        // a saved object and the objects it holds: without those marked for deletion, the rest unchanged
+        private static void settle(BusinessObject bo)
+        {
+            bo.PersistenceState = PersistenceStateEnum.Unchanged;
+            foreach (PropertyInfo p in dataMembers(bo.GetType()).Where(m => typeof(IList).IsAssignableFrom(m.PropertyType)))
+            {
+                IList children = valueOf(p, bo) as IList;
+                if (children == null || children.IsReadOnly || children.IsFixedSize)
+                    continue;
+                foreach (BusinessObject child in children.OfType<BusinessObject>().ToList())
+                {
+                    if (child.PersistenceState == PersistenceStateEnum.MarkedForDeletion || child.PersistenceState == PersistenceStateEnum.Deleted)
+                        children.Remove(child);
+                    else
+                        settle(child);
+                }
+            }
+        }
+
         /// <summary>
-        /// Un objeto nuevo de clave numérica sin dar (0) recibe la siguiente libre, como la numera el servidor.
+        /// Un objeto nuevo de clave numérica sin dar (0) recibe la siguiente libre, como la numera el servidor; uno cuya clave
+        /// entera es un texto sin dar (el CodEmpresa de una empresa nueva), el número siguiente al mayor de los guardados, con
+        /// su ancho; el número sin dar de una clave de varios campos (el NroFactura de una factura de una serie), el siguiente
+        /// de los guardados con el resto de su clave.
         /// </summary>
         private static int numbered(List<BusinessObject> list, BusinessObject bo)
         {
             PropertyInfo p = keyProperty(bo.GetType());
             if (p != null && p.CanWrite && (p.PropertyType == typeof(int) || p.PropertyType == typeof(long)) && Convert.ToInt64(p.GetValue(bo)) == 0)
                 p.SetValue(bo, Convert.ChangeType(list.Select(o => Convert.ToInt64(valueOf(p, o))).DefaultIfEmpty(0).Max() + 1, p.PropertyType));
+            else if (p != null && p.CanWrite && p.PropertyType == typeof(string) && keyProperties(bo.GetType()).SequenceEqual(new[] { p }) && string.IsNullOrWhiteSpace((string)p.GetValue(bo)))
+            {
+                List<string> codes = list.Select(o => (string)valueOf(p, o)).Where(c => c != null && Regex.IsMatch(c, "^[0-9]{1,18}$")).ToList();
+                p.SetValue(bo, (codes.Select(long.Parse).DefaultIfEmpty(0).Max() + 1).ToString().PadLeft(codes.Select(c => c.Length).DefaultIfEmpty(0).Max(), '0'));
+            }
+            PropertyInfo[] keys = keyProperties(bo.GetType());
+            PropertyInfo number = keys.Length < 2 ? null : keys.FirstOrDefault(k => k.CanWrite && (k.PropertyType == typeof(int) || k.PropertyType == typeof(long)) && Convert.ToInt64(k.GetValue(bo)) == 0);
+            if (number != null)
+                number.SetValue(bo, Convert.ChangeType(list.Where(o => keys.Where(k => k != number).All(k => sameValue(valueOf(k, o), valueOf(k, bo))))
+                    .Select(o => Convert.ToInt64(valueOf(number, o))).DefaultIfEmpty(0).Max() + 1, number.PropertyType));
             return -1;
         }
 
-        private object written(Type resultType, BusinessContainer<BusinessObject> saved)
+        // the callers of these writes read the key the object was saved with in Other (EmpresaEditViewModel: the code of a
+        // new company), the others the saved object
+        private static readonly HashSet<string> keyInOther = new HashSet<string> { "WriteEmpresaBCtl" };
+
+        private object written(string operation, Type resultType, BusinessContainer<BusinessObject> saved)
         {
             BusinessObject first = saved.FirstOrDefault();
             if (resultType == typeof(void))
@@ -332,7 +468,7 @@ namespace BrickControlServer
                 return first;
             if (resultType == typeof(BusinessResult))
             {
-                BusinessResult result = new BusinessResult { Count = saved.Count, Other = first };
+                BusinessResult result = new BusinessResult { Count = saved.Count, Other = first != null && keyInOther.Contains(operation) ? valueOf(keyProperty(first.GetType()), first) : first };
                 foreach (BusinessObject bo in saved)
                     result.Objects.Add(bo);
                 if (first != null)
@@ -341,9 +477,13 @@ namespace BrickControlServer
             }
             if (resultType == typeof(bool))
                 return true;
+            // a number: the one the object was saved with (WriteFacturaDeVenta: its NroFactura), or else how many were saved
+            PropertyInfo numero = first == null ? null : keyProperties(first.GetType()).FirstOrDefault(k => k.PropertyType == typeof(int) || k.PropertyType == typeof(long));
             if (resultType.IsPrimitive || resultType == typeof(decimal))
-                return Convert.ChangeType(saved.Count, resultType);
-            return empty(resultType);
+                return Convert.ChangeType(numero != null ? valueOf(numero, first) : saved.Count, resultType);
+            if (isGeneric(resultType, typeof(BusinessContainer<>)))
+                return container(resultType, saved);
+            throw unsupported(operation);
         }
 
         private static string reportFile(string operation, Type resultType, List<BusinessObject> rows)
@@ -358,20 +498,10 @@ namespace BrickControlServer
             return path;
         }
 
-        private List<BusinessObject> page(string operation, ParameterInfo[] parameters, object[] args, List<BusinessObject> found)
+        private List<BusinessObject> page(object[] args, int b, int e, int max, List<BusinessObject> found)
         {
-            int b = Array.FindIndex(parameters, p => p.Name.StartsWith("begin", StringComparison.OrdinalIgnoreCase));
-            int e = Array.FindIndex(parameters, p => p.Name.StartsWith("end", StringComparison.OrdinalIgnoreCase));
-            if ((b < 0 || e < 0) && operation.IndexOf("Pagin", StringComparison.OrdinalIgnoreCase) >= 0)
-            {
-                for (int i = parameters.Length - 1; i > 0; i--)
-                    if (parameters[i].ParameterType == typeof(int) && parameters[i - 1].ParameterType == typeof(int))
-                    {
-                        b = i - 1;
-                        e = i;
-                        break;
-                    }
-            }
+            if (max >= 0 && Convert.ToInt32(args[max]) > 0)
+                return found.Take(Convert.ToInt32(args[max])).ToList();
             if (b < 0 || e < 0)
                 return found;
             int begin = Math.Max(1, Convert.ToInt32(args[b]));
@@ -381,24 +511,9 @@ namespace BrickControlServer
             return found.Skip(begin - 1).Take(end - begin + 1).ToList();
         }
 
-        private static bool matches(BusinessObject o, string filter, bool exact)
-        {
-            if (string.IsNullOrEmpty(filter))
-                return true;
-            foreach (PropertyInfo p in dataMembers(o.GetType()).Where(p => p.PropertyType == typeof(string)))
-            {
-                string value = (string)valueOf(p, o);
-                if (value == null)
-                    continue;
-                if (exact ? value == filter : value.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0)
-                    return true;
-            }
-            return false;
-        }
-
         /// <summary>
         /// La entidad de una operación: la del tipo que devuelve, la de los objetos que recibe o, si no, el tipo de
-        /// negocio de nombre más largo que aparece en el nombre de la operación.
+        /// negocio de nombre más largo que aparece como palabra en el nombre de la operación.
         /// </summary>
         private Type entityType(string operation, Type resultType, List<BusinessObject> sent)
         {
@@ -410,7 +525,9 @@ namespace BrickControlServer
             if (businessTypes == null)
                 businessTypes = loadableTypes(typeof(BusinessObject).Assembly).Concat(loadableTypes(typeof(LoginInfo).Assembly))
                     .Where(t => typeof(BusinessObject).IsAssignableFrom(t) && !t.IsAbstract).ToList();
-            return businessTypes.Where(t => operation.IndexOf(t.Name, StringComparison.OrdinalIgnoreCase) >= 0)
+            // as a word of the name (Unidad is no entity of CountOportunidades…), the CRM ones also without their Crm
+            return businessTypes.Where(t => operation.IndexOf(t.Name, StringComparison.Ordinal) >= 0
+                    || t.Name.StartsWith("Crm", StringComparison.OrdinalIgnoreCase) && operation.IndexOf(t.Name.Substring(3), StringComparison.Ordinal) >= 0)
                 .OrderByDescending(t => t.Name.Length).FirstOrDefault();
         }
 

@@ -2232,7 +2232,7 @@ namespace WCFBrickControlServices
         BusinessContainer<RolPermiso> EndReadPermisosBCtlByDesc(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
-        IAsyncResult BeginReadPermisosBCtlByRoleId(string codigo, AsyncCallback callback, object asyncState);
+        IAsyncResult BeginReadPermisosBCtlByRoleId(string rol, AsyncCallback callback, object asyncState);
         BusinessContainer<RolPermiso> EndReadPermisosBCtlByRoleId(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
@@ -2564,7 +2564,7 @@ namespace WCFBrickControlServices
         BusinessContainer<Unitario> EndReadUnitariosByFilterAndPagination(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
-        IAsyncResult BeginReadUsuarioBCtl(string userCode, AsyncCallback callback, object asyncState);
+        IAsyncResult BeginReadUsuarioBCtl(string codigo, AsyncCallback callback, object asyncState);
         UsuarioBCtl EndReadUsuarioBCtl(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
