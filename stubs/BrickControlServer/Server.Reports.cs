@@ -1,6 +1,7 @@
 // Stand-in: the BrickControl server. The report screens' listings (ImprimirInformeBC: the stored records of the entity
 // the report names, as a CSV file) and the budget with prices of the report viewer (EjecutarPlantillaPresupuestoConPrecios:
-// an XPS package of plain pages, as the FirstFloor.Documents stand-in opens it, or the same pages as a PDF).
+// an XPS package whose pages carry their text in Glyphs, as a real XPS does and the FirstFloor.Documents stand-in
+// reads it, or the same pages as a PDF).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -130,11 +131,16 @@ namespace BrickControlServer
 
         /// <summary>
         /// Un paquete XPS con un documento fijo (la relación "fixedrepresentation" del paquete lleva a él) de una página por
-        /// cada grupo de líneas; cada línea es un TextBlock de letra de ancho fijo en su sitio de la página.
+        /// cada grupo de líneas; cada línea es, como en todo XPS, un Glyphs con su texto en UnicodeString, en una letra de
+        /// ancho fijo que el paquete lleva dentro (cada página la nombra como recurso que necesita).
         /// </summary>
         private static byte[] xpsPackage(List<List<string>> pages)
         {
             XNamespace xps = XPS;
+            string font = fontFile();
+            if (font == null)
+                throw new FaultException("The server stand-in finds no fixed-width TrueType font to write the XPS pages in");
+            string fontPart = "/Resources/" + Path.GetFileName(font);
             using (MemoryStream stream = new MemoryStream())
             {
                 using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
@@ -143,19 +149,40 @@ namespace BrickControlServer
                     part(zip, "[Content_Types].xml", new XElement(types + "Types",
                         new XElement(types + "Default", new XAttribute("Extension", "rels"), new XAttribute("ContentType", "application/vnd.openxmlformats-package.relationships+xml")),
                         new XElement(types + "Default", new XAttribute("Extension", "fdoc"), new XAttribute("ContentType", "application/vnd.ms-package.xps-fixeddocument+xml")),
-                        new XElement(types + "Default", new XAttribute("Extension", "fpage"), new XAttribute("ContentType", "application/vnd.ms-package.xps-fixedpage+xml"))));
+                        new XElement(types + "Default", new XAttribute("Extension", "fpage"), new XAttribute("ContentType", "application/vnd.ms-package.xps-fixedpage+xml")),
+                        new XElement(types + "Default", new XAttribute("Extension", Path.GetExtension(font).TrimStart('.')), new XAttribute("ContentType", "application/vnd.ms-opentype"))));
                     XNamespace rels = "http://schemas.openxmlformats.org/package/2006/relationships";
                     part(zip, "_rels/.rels", new XElement(rels + "Relationships", new XElement(rels + "Relationship",
                         new XAttribute("Id", "R0"), new XAttribute("Type", XPS + "/fixedrepresentation"), new XAttribute("Target", "/FixedDocument.fdoc"))));
                     part(zip, "FixedDocument.fdoc", new XElement(xps + "FixedDocument",
                         pages.Select((p, i) => new XElement(xps + "PageContent", new XAttribute("Source", "Pages/" + (i + 1) + ".fpage")))));
+                    using (Stream target = zip.CreateEntry(fontPart.TrimStart('/')).Open())
+                    using (Stream source = File.OpenRead(font))
+                        source.CopyTo(target);
                     for (int i = 0; i < pages.Count; i++)
+                    {
                         part(zip, "Pages/" + (i + 1) + ".fpage", new XElement(xps + "FixedPage", new XAttribute("Width", 816), new XAttribute("Height", 1056),
-                            pages[i].Select((line, j) => new XElement(xps + "TextBlock", new XAttribute("FontFamily", "Courier New"), new XAttribute("FontSize", 10),
-                                new XAttribute("FixedPage.Left", 40), new XAttribute("FixedPage.Top", 40 + j * 16), line))));
+                            new XAttribute(XNamespace.Xml + "lang", "es-ES"),
+                            pages[i].Select((line, j) => new { line, j }).Where(l => l.line.Trim().Length > 0).Select(l => new XElement(xps + "Glyphs",
+                                new XAttribute("FontUri", fontPart), new XAttribute("FontRenderingEmSize", 10), new XAttribute("OriginX", 40), new XAttribute("OriginY", 52 + l.j * 16),
+                                new XAttribute("Fill", "#FF000000"), new XAttribute("UnicodeString", (l.line.StartsWith("{") ? "{}" : string.Empty) + l.line)))));
+                        part(zip, "Pages/_rels/" + (i + 1) + ".fpage.rels", new XElement(rels + "Relationships", new XElement(rels + "Relationship",
+                            new XAttribute("Id", "R0"), new XAttribute("Type", XPS + "/required-resource"), new XAttribute("Target", fontPart))));
+                    }
                 }
                 return stream.ToArray();
             }
+        }
+
+        // the fixed-width TrueType font the pages are written in: Courier New where Windows keeps its fonts or, if it is
+        // not there, another one of the system's (…Mono)
+        private static string fontFile()
+        {
+            string[] folders = { Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "/usr/share/fonts", "/usr/local/share/fonts", "/Library/Fonts" };
+            List<string> files = folders.Where(f => !string.IsNullOrEmpty(f) && Directory.Exists(f))
+                .SelectMany(f => Directory.EnumerateFiles(f, "*.ttf", SearchOption.AllDirectories)).ToList();
+            return files.FirstOrDefault(f => Path.GetFileName(f).Equals("cour.ttf", StringComparison.OrdinalIgnoreCase))
+                ?? files.Where(f => Path.GetFileNameWithoutExtension(f).EndsWith("Mono", StringComparison.OrdinalIgnoreCase)).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
         }
 
         private static void part(ZipArchive zip, string name, XElement content)
