@@ -1,6 +1,7 @@
 // Stand-in: the BrickControl server. The report screens' listings (ImprimirInformeBC: the stored records of the entity
 // the report names, as a CSV file) and the budget with prices of the report viewer (EjecutarPlantillaPresupuestoConPrecios:
-// an XPS package of plain pages, as the FirstFloor.Documents stand-in opens it, or the same pages as a PDF).
+// an XPS package whose pages carry their text in Glyphs, as a real XPS does and the FirstFloor.Documents stand-in
+// reads it, or the same pages as a PDF).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,22 +36,46 @@ namespace BrickControlServer
             { "Pagos", typeof(FacturaDeCompraVencimiento) },
         };
 
+        // what each report's filters are, in the order its screen sends them (Inf…ViewModel.Imprimir), and the date
+        // field its two dates bound
+        private static readonly Dictionary<string, string[]> filtrosInforme = new Dictionary<string, string[]>
+        {
+            { "Empresas", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "selectionCombo", "userCode" } },
+            { "Clientes", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "selectionCombo" } },
+            { "Proveedores", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP" } },
+            { "Trabajadores", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "userCode", "filtroEstado", "filtroCategoria", "filtroEmpresa" } },
+            { "Usuarios", new[] { "filtroEmp", "filtroObra", "filtroRol" } },
+            { "Roles", new[] { "filtro" } },
+            { "TipoCambio", new[] { "filtroMonBase", "filtroMonExtr", "fechaCotizacion" } },
+            { "Proyectos", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "filtroCli", "filtroEmp", "selectionCombo" } },
+            { "FCompra", new[] { "filtroEmpresa", "filtroProveedor", "filtroMonedaO", "userCode", "fechaFactura" } },
+            { "Partes", new[] { "filtroNombre", "tipoUnidad", "tipoHora", "cCosto", "filtroCosto", "fecha" } },
+            { "FVenta", new[] { "filtroEmpresa", "filtroCliente", "filtroMonedaO", "filtroSerie", "userCode", "fecha" } },
+            { "Cobros", new[] { "filtroEmpresa", "filtroCliente", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "fechaVencimiento" } },
+            { "Pagos", new[] { "filtroEmpresa", "filtroProveedor", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "fechaVencimiento" } },
+        };
+
         private const string XPS = "http://schemas.microsoft.com/xps/2005/06";
         private const int LINES_PER_PAGE = 60;
 
         /// <summary>
         /// ImprimirInformeBC(informe, usuario, cabeceras, filtros, total, fecha desde, fecha hasta): los objetos guardados
-        /// de la entidad del informe (también los que van dentro de otros), filtrados como los lee su pantalla: por el
-        /// primer filtro, el primer texto de su lectura. Un informe que no se conoce lista los de la entidad que nombra.
+        /// de la entidad del informe (también los que van dentro de otros), filtrados como los lee su pantalla: cada filtro
+        /// por lo que es en ella, y las dos fechas acotando la fecha del informe. Un informe que no se conoce lista los de
+        /// la entidad que nombra.
         /// </summary>
         private static List<BusinessObject> informe(Dictionary<Type, List<BusinessObject>> store, object[] args)
         {
             Type entity;
             if (!informes.TryGetValue(Convert.ToString(args[0]), out entity))
                 return namedBy(store, new[] { args[0] }, new List<BusinessObject>());
-            string[] filtros = args[3] as string[];
-            string filter = filtros == null || filtros.Length == 0 ? null : filtros[0];
-            return stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, filter, false)).ToList();
+            string[] filtros = args[3] as string[] ?? new string[0];
+            string[] names = filtrosInforme[(string)args[0]];
+            string fecha = names.Length > filtros.Length ? names[names.Length - 1] : "fecha";
+            names = names.Take(filtros.Length).Concat(Enumerable.Repeat("filtro", filtros.Length - Math.Min(filtros.Length, names.Length))).Concat(new[] { fecha + "D", fecha + "H" }).ToArray();
+            Type[] types = filtros.Select(f => typeof(string)).Concat(new[] { typeof(DateTime), typeof(DateTime) }).ToArray();
+            object[] values = filtros.Concat(new[] { args[5], args[6] }).ToArray();
+            return stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, names, types, values, false, new int[0])).ToList();
         }
 
         /// <summary>
@@ -106,11 +131,16 @@ namespace BrickControlServer
 
         /// <summary>
         /// Un paquete XPS con un documento fijo (la relación "fixedrepresentation" del paquete lleva a él) de una página por
-        /// cada grupo de líneas; cada línea es un TextBlock de letra de ancho fijo en su sitio de la página.
+        /// cada grupo de líneas; cada línea es, como en todo XPS, un Glyphs con su texto en UnicodeString, en una letra de
+        /// ancho fijo que el paquete lleva dentro (cada página la nombra como recurso que necesita).
         /// </summary>
         private static byte[] xpsPackage(List<List<string>> pages)
         {
             XNamespace xps = XPS;
+            string font = fontFile();
+            if (font == null)
+                throw new FaultException("The server stand-in finds no fixed-width TrueType font to write the XPS pages in");
+            string fontPart = "/Resources/" + Path.GetFileName(font);
             using (MemoryStream stream = new MemoryStream())
             {
                 using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
@@ -119,19 +149,40 @@ namespace BrickControlServer
                     part(zip, "[Content_Types].xml", new XElement(types + "Types",
                         new XElement(types + "Default", new XAttribute("Extension", "rels"), new XAttribute("ContentType", "application/vnd.openxmlformats-package.relationships+xml")),
                         new XElement(types + "Default", new XAttribute("Extension", "fdoc"), new XAttribute("ContentType", "application/vnd.ms-package.xps-fixeddocument+xml")),
-                        new XElement(types + "Default", new XAttribute("Extension", "fpage"), new XAttribute("ContentType", "application/vnd.ms-package.xps-fixedpage+xml"))));
+                        new XElement(types + "Default", new XAttribute("Extension", "fpage"), new XAttribute("ContentType", "application/vnd.ms-package.xps-fixedpage+xml")),
+                        new XElement(types + "Default", new XAttribute("Extension", Path.GetExtension(font).TrimStart('.')), new XAttribute("ContentType", "application/vnd.ms-opentype"))));
                     XNamespace rels = "http://schemas.openxmlformats.org/package/2006/relationships";
                     part(zip, "_rels/.rels", new XElement(rels + "Relationships", new XElement(rels + "Relationship",
                         new XAttribute("Id", "R0"), new XAttribute("Type", XPS + "/fixedrepresentation"), new XAttribute("Target", "/FixedDocument.fdoc"))));
                     part(zip, "FixedDocument.fdoc", new XElement(xps + "FixedDocument",
                         pages.Select((p, i) => new XElement(xps + "PageContent", new XAttribute("Source", "Pages/" + (i + 1) + ".fpage")))));
+                    using (Stream target = zip.CreateEntry(fontPart.TrimStart('/')).Open())
+                    using (Stream source = File.OpenRead(font))
+                        source.CopyTo(target);
                     for (int i = 0; i < pages.Count; i++)
+                    {
                         part(zip, "Pages/" + (i + 1) + ".fpage", new XElement(xps + "FixedPage", new XAttribute("Width", 816), new XAttribute("Height", 1056),
-                            pages[i].Select((line, j) => new XElement(xps + "TextBlock", new XAttribute("FontFamily", "Courier New"), new XAttribute("FontSize", 10),
-                                new XAttribute("FixedPage.Left", 40), new XAttribute("FixedPage.Top", 40 + j * 16), line))));
+                            new XAttribute(XNamespace.Xml + "lang", "es-ES"),
+                            pages[i].Select((line, j) => new { line, j }).Where(l => l.line.Trim().Length > 0).Select(l => new XElement(xps + "Glyphs",
+                                new XAttribute("FontUri", fontPart), new XAttribute("FontRenderingEmSize", 10), new XAttribute("OriginX", 40), new XAttribute("OriginY", 52 + l.j * 16),
+                                new XAttribute("Fill", "#FF000000"), new XAttribute("UnicodeString", (l.line.StartsWith("{") ? "{}" : string.Empty) + l.line)))));
+                        part(zip, "Pages/_rels/" + (i + 1) + ".fpage.rels", new XElement(rels + "Relationships", new XElement(rels + "Relationship",
+                            new XAttribute("Id", "R0"), new XAttribute("Type", XPS + "/required-resource"), new XAttribute("Target", fontPart))));
+                    }
                 }
                 return stream.ToArray();
             }
+        }
+
+        // the fixed-width TrueType font the pages are written in: Courier New where Windows keeps its fonts or, if it is
+        // not there, another one of the system's (…Mono)
+        private static string fontFile()
+        {
+            string[] folders = { Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "/usr/share/fonts", "/usr/local/share/fonts", "/Library/Fonts" };
+            List<string> files = folders.Where(f => !string.IsNullOrEmpty(f) && Directory.Exists(f))
+                .SelectMany(f => Directory.EnumerateFiles(f, "*.ttf", SearchOption.AllDirectories)).ToList();
+            return files.FirstOrDefault(f => Path.GetFileName(f).Equals("cour.ttf", StringComparison.OrdinalIgnoreCase))
+                ?? files.Where(f => Path.GetFileNameWithoutExtension(f).EndsWith("Mono", StringComparison.OrdinalIgnoreCase)).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
         }
 
         private static void part(ZipArchive zip, string name, XElement content)
