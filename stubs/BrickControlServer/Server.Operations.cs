@@ -1,7 +1,8 @@
 // Stand-in: the BrickControl server. The operations its names don't tell how to answer: the store work their
 // arguments define (delete by key, copy a planning version, a budget's root node and its chapter totals, the highest
-// chapter code of a level, the stored rows a screen reloads) and, for those that need the server's own business rules,
-// the failure their callers handle (an import of a file that isn't there) or a fault that names the operation.
+// chapter code of a level, the stored rows a screen reloads, a new certification's date after the stored ones) and,
+// for those that need the server's own business rules, the failure their callers handle (an import of a file that
+// isn't there) or a fault that names the operation.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ using System.ServiceModel;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.PlanificacionObra.Gantt;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Utils;
@@ -43,6 +45,11 @@ namespace BrickControlServer
                 case "DeleteCrmOportunidadVersiones":
                     // the versions of an opportunity are its stored CrmOportunidades
                     answer = deleteByKey(store, operation, resultType, parameters, args, typeof(Zalvovex.Renrerix.Core.CRM.CrmOportunidades));
+                    return true;
+                case "ValidarNuevaFechaCertificacion":
+                    // (obra, presupuesto, certificación, fecha): la fecha va después de la de las demás certificaciones guardadas
+                    answer = stored(store, typeof(MedicionCertificacion)).Cast<MedicionCertificacion>()
+                        .Where(m => m.Obra == (string)args[0] && m.Presupuesto == (string)args[1] && m.Codigo != (int)args[2]).All(m => m.Fecha < (DateTime)args[3]);
                     return true;
                 case "RecargarRecepcionesMateriales":
                     answer = Activator.CreateInstance(resultType);

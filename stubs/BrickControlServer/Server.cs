@@ -246,9 +246,10 @@ namespace BrickControlServer
                 if (operation.StartsWith("Count", StringComparison.OrdinalIgnoreCase) && resultType == typeof(int))
                     return found.Count;
                 List<BusinessObject> page = this.page(args, begin, end, max, found);
-                // a Get… (GetPrecioUltimaCompra) answers an empty object when none is stored: its callers read it
+                // a Get… (GetPrecioUltimaCompra) answers an empty object when none is stored: its callers read it; a GetUltima…
+                // (GetUltimaMedicionCertificacionCabecera) the last one stored
                 if (entity.IsAssignableFrom(resultType))
-                    return found.Select(o => o.GetClone()).FirstOrDefault() ?? (operation.StartsWith("Get", StringComparison.Ordinal) ? empty(resultType) : null);
+                    return found.Select(o => o.GetClone()).Skip(operation.StartsWith("GetUltim", StringComparison.Ordinal) ? Math.Max(0, found.Count - 1) : 0).FirstOrDefault() ?? (operation.StartsWith("Get", StringComparison.Ordinal) ? empty(resultType) : null);
                 if (isGeneric(resultType, typeof(BusinessContainer<>)))
                     return container(resultType, page);
                 if (isGeneric(resultType, typeof(BusinessReadResult<>)))

@@ -21,7 +21,7 @@ namespace BrickControl.Tests.Services
         [Fact]
         public void ServerFaultReachesTheCallbackAsReturnValue()
         {
-            TrabajadorBCtl trabajador = new TrabajadorBCtl { Orden = 123456, Nombre = "Orden de más de cinco cifras" };
+            TrabajadorBCtl trabajador = new TrabajadorBCtl { Orden = 123456, TraOrdenM = "123456", Nombre = "Orden de más de cinco cifras" };
             var written = StandInServer.Call<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(cb =>
                 BrickControlService.Begin("WriteTrabajadorBCtl", cb, "fila 3", trabajador));
 
