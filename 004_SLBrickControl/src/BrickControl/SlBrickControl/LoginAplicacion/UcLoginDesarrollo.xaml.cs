@@ -38,6 +38,10 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
                     vm.login();
                 }
             }
+            catch (ArgumentException ex) // WPF: el PasswordBox no se enlaza, "Password inválido" llega aquí y no como error de validación
+            {
+                vm.MsgException = ex.Message;
+            }
             catch (Exception ex)
             {
                 vm.InformException = ex;

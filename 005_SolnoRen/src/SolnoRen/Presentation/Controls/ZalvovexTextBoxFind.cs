@@ -43,6 +43,9 @@ namespace Zalvovex.BrickControl.Presentation.Controls
         protected override void OnKeyUp(KeyEventArgs e)
         {
             base.OnKeyUp(e);
+            // Intro busca con el texto escrito: el enlace de Text se actualiza antes de avisar
+            if (e.Key == Key.Enter && GetBindingExpression(TextProperty) != null)
+                GetBindingExpression(TextProperty).UpdateSource();
             if (e.Key == Key.Enter && OnEnterKeyPress != null)
                 OnEnterKeyPress(e);
         }

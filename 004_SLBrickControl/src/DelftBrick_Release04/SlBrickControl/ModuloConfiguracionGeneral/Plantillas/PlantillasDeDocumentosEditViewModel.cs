@@ -75,6 +75,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantilla
             //###################################### Combo Tipo de Documento ###################################
 
             _itemsComboTipos = getItemsTiposPlantillas();
+            OnPropertyChanged("ItemsComboTipos");
         }
 
 

@@ -371,6 +371,10 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
                     ret = true;
                 }
             }
+            catch (ArgumentException ex) // WPF: el PasswordBox no se enlaza, "Password inválido" llega aquí y no como error de validación
+            {
+                ViewModel.MsgException = ex.Message;
+            }
             catch (Exception ex)
             {
                 NotifyErrorsHelper.NotifyException(ex);
