@@ -42,6 +42,11 @@ namespace BrickControl.Tests.Presentation
                 Translator.SetTranslator(new Dictionary<string, string> { { "Cancelar", "Cancel" } });
                 Assert.Equal("Cancel", Translator.Translate("Cancelar"));
                 Assert.Equal("Aceptar", Translator.Translate("Aceptar"));
+
+                // without the program's dictionary file the one it has stays
+                File.Delete(Path.Combine(carpeta, Translator.FICHERO_DICCIONARIO));
+                Translator.LoadDictionary("en");
+                Assert.Equal("Cancel", Translator.Translate("Cancelar"));
             }
             finally
             {
