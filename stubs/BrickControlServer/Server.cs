@@ -249,7 +249,10 @@ namespace BrickControlServer
                 // a Get… (GetPrecioUltimaCompra) answers an empty object when none is stored: its callers read it; a GetUltima…
                 // (GetUltimaMedicionCertificacionCabecera) the last one stored
                 if (entity.IsAssignableFrom(resultType))
-                    return found.Select(o => o.GetClone()).Skip(operation.StartsWith("GetUltim", StringComparison.Ordinal) ? Math.Max(0, found.Count - 1) : 0).FirstOrDefault() ?? (operation.StartsWith("Get", StringComparison.Ordinal) ? empty(resultType) : null);
+                {
+                    BusinessObject one = operation.StartsWith("GetUltim", StringComparison.Ordinal) ? found.LastOrDefault() : found.FirstOrDefault();
+                    return one != null ? one.GetClone() : operation.StartsWith("Get", StringComparison.Ordinal) ? empty(resultType) : null;
+                }
                 if (isGeneric(resultType, typeof(BusinessContainer<>)))
                     return container(resultType, page);
                 if (isGeneric(resultType, typeof(BusinessReadResult<>)))
@@ -438,7 +441,7 @@ namespace BrickControlServer
         /// su ancho; el número sin dar de una clave de varios campos (el NroFactura de una factura de una serie), el siguiente
         /// de los guardados con el resto de su clave.
         /// </summary>
-        private static int numbered(List<BusinessObject> list, BusinessObject bo)
+        private static void numbered(List<BusinessObject> list, BusinessObject bo)
         {
             PropertyInfo p = keyProperty(bo.GetType());
             if (p != null && p.CanWrite && (p.PropertyType == typeof(int) || p.PropertyType == typeof(long)) && Convert.ToInt64(p.GetValue(bo)) == 0)
@@ -453,7 +456,6 @@ namespace BrickControlServer
             if (number != null)
                 number.SetValue(bo, Convert.ChangeType(list.Where(o => keys.Where(k => k != number).All(k => sameValue(valueOf(k, o), valueOf(k, bo))))
                     .Select(o => Convert.ToInt64(valueOf(number, o))).DefaultIfEmpty(0).Max() + 1, number.PropertyType));
-            return -1;
         }
 
         // the callers of these writes read the key the object was saved with in Other (EmpresaEditViewModel: the code of a
