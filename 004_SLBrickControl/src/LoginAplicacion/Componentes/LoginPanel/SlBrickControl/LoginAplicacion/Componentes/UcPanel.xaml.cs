@@ -169,6 +169,8 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
                 this.textBlockPassword.Text = Utility.Translator.Translate("Password");
                 this.checkBoxSession.Content = Utility.Translator.Translate("No cerrar sesión");
                 this.hyperLinkForgotPassword.Content = Utility.Translator.Translate("¿Olvidó su contraseña?");
+                this.BtnEntrar.Content = Utility.Translator.Translate("Entrar");
+                this.BtnOlvido.Content = Utility.Translator.Translate("Olvidé mi contraseña");
                 this.pbox_Pass.FontFamily = new System.Windows.Media.FontFamily("Arial");
 
                 if (!this.autoLogin)
