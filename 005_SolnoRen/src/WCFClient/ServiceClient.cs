@@ -102,12 +102,12 @@ namespace Zalvovex.WCFClientCommons
             }
             catch (TargetInvocationException e)
             {
-                // a channel that completes in Begin runs the callback there: what the callback throws is its caller's
+                // un canal que termina dentro de Begin llama allí al callback: lo que éste lance es de quien llamó a Begin
                 if (raised)
                     ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 raise(context, callback, null, new ClientEventArgs(e.InnerException, userState));
             }
-            catch (Exception e) when (!raised)
+            catch (Exception e)
             {
                 raise(context, callback, null, new ClientEventArgs(e, userState));
             }

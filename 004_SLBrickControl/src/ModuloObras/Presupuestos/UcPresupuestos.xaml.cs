@@ -329,31 +329,40 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         {
             try
             {
-                switch (((XamMenuItem)e.Item).Name)
+                if (!vm.existeAjustePrecioVentaPorFases)
                 {
-                    case "menuNivel":
-                        {
-                            UcAjusteNivelPresupuesto l_uc2 = new UcAjusteNivelPresupuesto();
-                            l_uc2.EndAjusteTotal += new EventHandler(ajusteTotales_EndAjusteNivel);
-                            l_uc2.load(vm.Datos.NodoSelected, false);
-                            ZalvovexChildWindow window2 = new ZalvovexChildWindow(Translator.Translate("Ajustar sólo en el nivel actual"), l_uc2);
-                            window2.Show();
-                            break;
-                        }
-                    case "menuNivelInferior":
-                        {
-                            UcAjusteNivelPresupuesto l_uc = new UcAjusteNivelPresupuesto();
-                            l_uc.EndAjusteTotal += new EventHandler(ajusteTotales_EndAjusteNivel);
-                            l_uc.load(vm.Datos.NodoSelected, true);
-                            ZalvovexChildWindow window = new ZalvovexChildWindow(Translator.Translate("Ajustar en este nivel y en los inferiores"), l_uc);
-                            window.Show();
-                            break;
-                        }
-                    case "menuTodo":
-                        {
-                            vm.checkAplicaConceptosPorcentuales();
-                            break;
-                        }
+                    switch (((XamMenuItem)e.Item).Name)
+                    {
+                        case "menuNivel":
+                            {
+                                UcAjusteNivelPresupuesto l_uc2 = new UcAjusteNivelPresupuesto();
+                                l_uc2.EndAjusteTotal += new EventHandler(ajusteTotales_EndAjusteNivel);
+                                l_uc2.load(vm.Datos.NodoSelected, false);
+                                ZalvovexChildWindow window2 = new ZalvovexChildWindow(Translator.Translate("Ajustar sólo en el nivel actual"), l_uc2);
+                                window2.Show();
+                                break;
+                            }
+                        case "menuNivelInferior":
+                            {
+                                UcAjusteNivelPresupuesto l_uc = new UcAjusteNivelPresupuesto();
+                                l_uc.EndAjusteTotal += new EventHandler(ajusteTotales_EndAjusteNivel);
+                                l_uc.load(vm.Datos.NodoSelected, true);
+                                ZalvovexChildWindow window = new ZalvovexChildWindow(Translator.Translate("Ajustar en este nivel y en los inferiores"), l_uc);
+                                window.Show();
+                                break;
+                            }
+                        case "menuTodo":
+                            {
+                                vm.checkAplicaConceptosPorcentuales();
+                                break;
+                            }
+                    }
+                }
+                else
+                {
+                    ChWinZalvovexMessageBox l_msgbox;
+                    l_msgbox = new ChWinZalvovexMessageBox(Translator.Translate("Información"), Translator.Translate("Existen ajustes de precios de venta por fases de certificación.\r\nNO es compatible con los otros tipos de ajustes de precio de venta existentes."), InformMessageType.Information, InformMessageButton.Ok);
+                    l_msgbox.Show();
                 }
             }
             catch (Exception ex)

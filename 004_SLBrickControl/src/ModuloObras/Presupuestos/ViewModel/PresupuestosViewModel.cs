@@ -185,6 +185,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
         public bool HayObrasNuevas { get; set; }
 
         /// <summary>
+        /// El presupuesto tiene ajustes de precio de venta por fases de certificación (incompatibles con los otros ajustes).
+        /// </summary>
+        public bool existeAjustePrecioVentaPorFases { get; set; }
+
+        /// <summary>
         /// Respuesta del servidor: la tarea seleccionada puede cambiarse por otra (no se usa en otros documentos).
         /// </summary>
         public bool sePuedeCambiarTarea { get; set; }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Input;
 using Zalvovex.BrickControl.Presentation.Controls;
 using Zalvovex.BrickControl.Presentation.Mensajes;
@@ -66,22 +65,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.MiUsuario
             }
         }
 
-        // WPF can't bind a PasswordBox: each password box hands its text to the view model, and what a setter refuses
-        // is marked on the box's Tag binding as a validation error, as the bound box reported it
+        // WPF can't bind a PasswordBox: each password box hands its text to the view model
         private void password_PasswordChanged(object sender, RoutedEventArgs e)
         {
             PasswordBox box = (PasswordBox)sender;
-            BindingExpression binding = box.GetBindingExpression(TagProperty);
             try
             {
                 if (box == txtPasswordAct) _vm.PasswordAct = box.Password;
                 else if (box == txtPasswNew) _vm.PasswNew = box.Password;
                 else _vm.PasswRepNew = box.Password;
-                Validation.ClearInvalid(binding);
             }
-            catch (ArgumentException ex)
+            catch (ArgumentException ex) // WPF: el PasswordBox no se enlaza, lo que el setter rechaza llega aquí y no como error de validación
             {
-                Validation.MarkInvalid(binding, new ValidationError(new ExceptionValidationRule(), binding, ex.Message, ex));
+                _vm.MsgException = ex.Message;
             }
         }
 

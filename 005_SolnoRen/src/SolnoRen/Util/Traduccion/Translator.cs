@@ -85,12 +85,7 @@ namespace Utility
         /// </summary>
         public static void LoadDictionary(string idioma)
         {
-            Idioma = idioma;
-            using (Stream stream = abrir(Path.Combine(Carpeta, FICHERO_DICCIONARIO)))
-            {
-                if (stream != null)
-                    SetTranslator(leer(stream, idioma));
-            }
+            LoadLoginDictionary(idioma, Path.Combine(Carpeta, FICHERO_DICCIONARIO));
             EventHandler handler = DictionaryReaded;
             if (handler != null)
                 handler(null, EventArgs.Empty);

@@ -83,7 +83,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                 Orathor.Utils.WCF.NodoInfoBCtl nodoPantalla;
                 if (BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out nodoPantalla))
                 {
-                    Zalvovex.Renrerix.Utils.WCF.NodoInfoBCtl nodoSubPantalla = BrickControl.Auxiliares.UserInfo.getNodoScreenId("B120102", nodoPantalla); // si no tiene nodoSubPantalla no tiene acceso a esa pantalla, y no podrá entrar
+                    Orathor.Utils.WCF.NodoInfoBCtl nodoSubPantalla = BrickControl.Auxiliares.UserInfo.getNodoScreenId("B120102", nodoPantalla); // si no tiene nodoSubPantalla no tiene acceso a esa pantalla, y no podrá entrar
                     if (nodoSubPantalla != null)
                     {
                         foreach (Orathor.Core.Seguridad.RolPermisoEspecial r in nodoSubPantalla.PermisosEspeciales)

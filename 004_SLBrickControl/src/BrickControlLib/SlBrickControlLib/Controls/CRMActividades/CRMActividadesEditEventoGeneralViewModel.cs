@@ -537,7 +537,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             int cantidad = 0;
             if (GrdMgrParticipantes.DataSource != null)
             {
-                foreach (Zalvovex.Renrerix.Core.CRM.CRMActividadContacto actividadContacto in (GrdMgrParticipantes.DataSource as Zalvovex.Renrerix.Core.BusinessContainer<Zalvovex.Renrerix.Core.CRM.CRMActividadContacto>))
+                foreach (Zalvovex.Renrerix.Core.CRM.CRMActividadContacto actividadContacto in (GrdMgrParticipantes.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto>))
                 {
                     if (actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Unchanged && actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Deleted) 
                     {
@@ -585,7 +585,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
         
         public void setDatosContacto(Orathor.Core.CRM.CrmContacto cRMContacto)
         {
-            Zalvovex.Renrerix.Core.CRM.CRMActividadContacto contacto = GrdMgrParticipantes.GetSelectedObject() as Zalvovex.Renrerix.Core.CRM.CRMActividadContacto;
+            Zalvovex.Renrerix.Core.CRM.CRMActividadContacto contacto = GrdMgrParticipantes.GetSelectedObject() as Orathor.Core.CRM.CRMActividadContacto;
             if(contacto != null)
             {
                 contacto.NombreCompuesto = cRMContacto.NombreCompuesto;
