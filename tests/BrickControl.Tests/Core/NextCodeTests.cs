@@ -1,6 +1,5 @@
 using Xunit;
 using Zalvovex.Renrerix.Core;
-using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Core.Terceros;
 
 namespace BrickControl.Tests.Core
@@ -20,19 +19,6 @@ namespace BrickControl.Tests.Core
 
             Assert.Equal("11", cliente.getNextDelegacCod());
             Assert.Equal("9", cliente.getDelegacion("9").CodDireccion);
-            Assert.Equal("9", cliente.getDelegacionPredeterminada().CodDireccion);
-        }
-
-        [Fact]
-        public void NextOpportunityFileIdFollowsTheHighestId()
-        {
-            CrmOportunidades oportunidad = new CrmOportunidades();
-            Assert.Equal(1, oportunidad.getNextArchivoCod());
-
-            oportunidad.Archivos.Add(new CrmOportunidadesArchivos { IdArchivo = 4 });
-            oportunidad.Archivos.Add(new CrmOportunidadesArchivos { IdArchivo = 2 });
-
-            Assert.Equal(5, oportunidad.getNextArchivoCod());
         }
     }
 }

@@ -16,6 +16,11 @@ namespace BrickControl.Tests.CrmInformes
             contacto.Notas.Add(new CrmContactosNotas { IdContacto = 7, IdNota = 1 });
 
             Assert.Equal(4, contacto.getNextIdNota());
+
+            // a contact whose only note is 1
+            CrmContacto unaNota = new CrmContacto { Codigo = 8 };
+            unaNota.Notas.Add(new CrmContactosNotas { IdContacto = 8, IdNota = 1 });
+            Assert.Equal(2, unaNota.getNextIdNota());
         }
 
         // General data (UcCRMContactosDatosGenerales, choosing the account): the account chosen becomes the only principal one.

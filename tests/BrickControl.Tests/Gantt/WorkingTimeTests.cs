@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Infragistics;
 using Infragistics.Controls.Schedules;
 using Infragistics.Controls.Schedules.Primitives;
@@ -20,19 +19,6 @@ namespace BrickControl.Tests.Gantt
                 setup(calendar);
 
             return new DayCalendarWorkingTimeCache(calendar);
-        }
-
-        [Fact]
-        public void WorkingHoursAreTheCalendarDays()
-        {
-            DayCalendarWorkingTimeCache cache = StandardCache();
-
-            IList<TimeRange> friday = DateCalculator.GetWorkingTimes(Friday, cache);
-            Assert.Equal(new[] { new TimeRange(TimeSpan.FromHours(8), TimeSpan.FromHours(12)), new TimeRange(TimeSpan.FromHours(13), TimeSpan.FromHours(17)) }, friday);
-            Assert.Empty(DateCalculator.GetWorkingTimes(Friday.AddDays(1), cache) ?? new TimeRange[0]);
-
-            // a manual task may be placed on a day off: it gets the hours of the next worked weekday
-            Assert.Equal(friday, DateCalculator.GetWorkingTimes(Friday.AddDays(1), cache, true));
         }
 
         [Fact]

@@ -69,8 +69,8 @@ namespace BrickControl.Tests.GastosAlmacenes
             Assert.Equal(11m, impuestos[1].Importe);
         }
 
-        // B060101: without payment terms (or amount, or exchange rate) an invoice gets no due dates and the screen is told
-        // at once; with them the due dates are the server's (GenerarVencimientosFacturaCompra).
+        // B060101: without payment terms (or amount, or exchange rate) an invoice loses the due dates it had and the screen
+        // is told at once; with them the due dates are the server's (GenerarVencimientosFacturaCompra).
         [Fact]
         public void InvoiceWithoutPaymentTermsGetsNoDueDates()
         {
@@ -78,6 +78,7 @@ namespace BrickControl.Tests.GastosAlmacenes
             object avisado = null;
             vm.OnGenerarVencimientosDePago += (s, e) => avisado = s;
             var factura = new FacturaDeCompra { TipoFactura = "O", FormaPago = string.Empty, ImporteOrigen = 100m, TipoCambio = 1m };
+            factura.Vencimientos.Add(new FacturaDeCompraVencimiento());   // generated for the payment terms cleared since
 
             vm.generarVencimientosDePago(factura);
 

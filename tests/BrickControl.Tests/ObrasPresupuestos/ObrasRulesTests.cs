@@ -112,6 +112,7 @@ namespace BrickControl.Tests.ObrasPresupuestos
             Assert.False(nueva.PresupuestosIguales);
             Assert.Equal("3", nueva.MedicionCertificacion);
             Assert.Equal(new DateTime(2024, 3, 31).ToShortDateString(), nueva.MedicionCertificacionFecha);
+            Assert.False(nueva.ObjMedicionCertificacion.CertDeProyectoFacturada);   // no stored header: an empty, not invoiced one
 
             vm.PresupuestoCosto = "VENTA";  // certifying the cost budget: the certification starts from the progress
             vm.ExisteMedicion = true;       // an existing certification is opened, not written again
