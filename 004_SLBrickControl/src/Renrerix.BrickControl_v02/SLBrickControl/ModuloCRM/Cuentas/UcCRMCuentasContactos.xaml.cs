@@ -145,7 +145,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         private void vm_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             CodeDescriptionViewModel codeDes = (sender as CodeDescriptionViewModel);
-            if (!codeDes.getExistsCodeDescription() && !codeDes.ErrorMessage.Equals(String.Empty))
+            if (!codeDes.getExistsCodeDescription() && !string.IsNullOrWhiteSpace(codeDes.ErrorMessage))
             {
                 UcCRMContactosDatosBasicos ucDatosBasicos = new UcCRMContactosDatosBasicos("CRMCUENTA", vm.objCrmCuenta);
                 ucDatosBasicos.Aceptar += new EventHandler(UcDatosBasicos_Aceptar);
