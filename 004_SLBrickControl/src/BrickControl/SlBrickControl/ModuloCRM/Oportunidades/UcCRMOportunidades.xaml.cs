@@ -73,6 +73,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 ucOportunidadesEdit.ButtonCerrarClickEvent += ucOportunidadEdit_ButtonCerrarClickEvent;
                 ucOportunidadesEdit.ehOportunidadEliminada += ucOportunidadEdit_ehOportunidadEliminada;
                 ucOportunidadesEdit.ehOportunidadGrabada += ucOportunidadEdit_ehOportunidadGrabada;
+                ucOportunidadesEdit.CerrarVentana += ucOportunidadEdit_CerrarVentana;
 
                 _transition = new ZalvovexTransitionControl(ScreenManager.Instance.AnimacionListaEdicionTipo, ScreenManager.Instance.AnimacionListaEdicionTiempo, ScreenManager.Instance.AnimacionesHabilitadas);
 
@@ -135,6 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 ucOportunidadesEdit.ButtonCerrarClickEvent += ucOportunidadEdit_ButtonCerrarClickEvent;
                 ucOportunidadesEdit.ehOportunidadEliminada += ucOportunidadEdit_ehOportunidadEliminada;
                 ucOportunidadesEdit.ehOportunidadGrabada += ucOportunidadEdit_ehOportunidadGrabada;
+                ucOportunidadesEdit.CerrarVentana += ucOportunidadEdit_CerrarVentana;
 
                 if (_pantalla == 0)
                 {

@@ -108,6 +108,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     if (codeDescription != null)
                     {
                         codeDescription.OnSelect += new EventHandler(ucCodeDescription_OnSelectCuenta);
+                        // Una cuenta que no existe se da de alta desde aquí (alta básica).
+                        codeDescription.vm.PropertyChanged -= vm_PropertyChanged;
+                        codeDescription.vm.PropertyChanged += vm_PropertyChanged;
                     }
                 }
             }
@@ -154,7 +157,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             {
                 Zalvovex.BrickControl.Silverlight.Busquedas.CodeDescriptionViewModel vmBusqueda = sender as Zalvovex.BrickControl.Silverlight.Busquedas.CodeDescriptionViewModel;
 
-                if (vmBusqueda != null && !vmBusqueda.getExistsCodeDescription() && !vmBusqueda.ErrorMessage.Equals(string.Empty))
+                if (vmBusqueda != null && !vmBusqueda.getExistsCodeDescription() && !string.IsNullOrWhiteSpace(vmBusqueda.ErrorMessage))
                 {
                     UcCRMCuentasDatosBasicos ucDatosBasicos = new UcCRMCuentasDatosBasicos("CRMCONTACTO", vm.objCrmContacto);
                     ucDatosBasicos.Aceptar += new EventHandler(UcDatosBasicos_Aceptar);

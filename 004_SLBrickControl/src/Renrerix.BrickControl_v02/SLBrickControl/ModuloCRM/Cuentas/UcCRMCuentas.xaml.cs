@@ -69,6 +69,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 ucCuentasEdit.ButtonCerrarClickEvent += new EventHandler(ucCuentasEdit_ButtonCerrarClickEvent);
                 ucCuentasEdit.ehCuentaEliminado += new EventHandler(ucCuentasEdit_ehCuentaEliminado);
                 ucCuentasEdit.ehCuentaGrabado += new EventHandler(ucCuentasEdit_ehCuentaGrabado);
+                ucCuentasEdit.CerrarVentana += new EventHandler(ucCuentasEdit_CerrarVentana);
                           
                 _transition = new ZalvovexTransitionControl(ScreenManager.Instance.AnimacionListaEdicionTipo,
                                                         ScreenManager.Instance.AnimacionListaEdicionTiempo,
@@ -135,6 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 ucCuentasEdit.ButtonCerrarClickEvent += new EventHandler(ucCuentasEdit_ButtonCerrarClickEvent);
                 ucCuentasEdit.ehCuentaEliminado += new EventHandler(ucCuentasEdit_ehCuentaEliminado);
                 ucCuentasEdit.ehCuentaGrabado += new EventHandler(ucCuentasEdit_ehCuentaGrabado);
+                ucCuentasEdit.CerrarVentana += new EventHandler(ucCuentasEdit_CerrarVentana);
 
                 if (_pantalla == (int)GlobalConstants.EntryScreenCRM.LIST)
                 {
