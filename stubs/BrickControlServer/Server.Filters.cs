@@ -37,8 +37,10 @@ namespace BrickControlServer
                     object from = hasValue(a) ? a : null, to = hasValue(args[other]) ? args[other] : null;
                     if (from == null && to == null)
                         continue;
+                    // if the stem names no field, the first field of that kind that the contract places (one with no Order is an extra)
                     PropertyInfo bound = fieldsNamed(o.GetType(), rangeStem(names[i]), types[i]).FirstOrDefault()
-                        ?? dataMembers(o.GetType()).FirstOrDefault(p => p.DeclaringType != typeof(BusinessObject) && sameKind(p.PropertyType, types[i]));
+                        ?? dataMembers(o.GetType()).Where(p => p.DeclaringType != typeof(BusinessObject) && sameKind(p.PropertyType, types[i]))
+                            .OrderBy(p => p.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>().Order < 0).FirstOrDefault();
                     if (bound != null && !within(valueOf(bound, o), from, to))
                         return false;
                     continue;
@@ -165,12 +167,13 @@ namespace BrickControlServer
             return at > 0 && (at + open.Length == name.Length || char.IsUpper(name[at + open.Length])) ? name.Substring(0, at) + close + name.Substring(at + open.Length) : null;
         }
 
-        // the field a range bounds, by the name of its opening end: filtroFechaD → Fecha, fechaDesdeUtc → fecha, fromDate → Date
+        // the field a range bounds, by the name of its opening end without the Utc of a date sent as UTC: filtroFechaD → Fecha,
+        // fechaDesdeUtc → fecha, fromDate → Date
         private static string rangeStem(string name)
         {
             foreach (string[] ends in ranges)
                 if (swapEnd(name, ends[0], ends[1]) != null)
-                    return char.IsLower(ends[0][0]) ? name.Substring(ends[0].Length) : Regex.Replace(name, ends[0] + "(?=[A-Z]|$)", string.Empty);
+                    return Regex.Replace(char.IsLower(ends[0][0]) ? name.Substring(ends[0].Length) : Regex.Replace(name, ends[0] + "(?=[A-Z]|$)", string.Empty), "Utc$", string.Empty);
             return name;
         }
 

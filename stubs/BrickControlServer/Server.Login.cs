@@ -71,6 +71,8 @@ namespace BrickControlServer
                     LicenciasAsignadas = LoginResult == LoginInfo.Result.Not_LicAssigned_Advise ? 0 : 1, PersistenceState = PersistenceStateEnum.Unchanged,
                 });
             info.LicenciasContratadas = suscripciones.Cast<WebSuscripciones>().First().LicenciasAsignadas;
+            // the registration the screens send back (UserInfo.RegID): the one the subscription is stored under
+            info.RegIdEncrypted = Convert.ToString(suscripciones.Cast<WebSuscripciones>().First().RegId);
             info.StringConexionEsquemaUsuario = storeKey;
             List<IdiomaGen> idiomas = stored(store, typeof(IdiomaGen)).Cast<IdiomaGen>().ToList();
             info.Idioma = idiomas.FirstOrDefault(i => string.Equals(i.Idioma, usuario.Idioma, StringComparison.OrdinalIgnoreCase)) ?? new IdiomaGen { Idioma = usuario.Idioma };

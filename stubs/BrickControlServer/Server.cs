@@ -212,6 +212,8 @@ namespace BrickControlServer
                 object done;
                 if (storeWork(store, operation, resultType, parameters, args, sent, entity, out done))
                     return done;
+                if (lookup(storeKey, store, operation, args, out done))
+                    return done;
                 if (rules.Contains(operation))
                     throw unsupported(operation);
                 if (operation.StartsWith("Exist", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool) && args.Length > 0)
@@ -233,7 +235,7 @@ namespace BrickControlServer
                 if (report.IsMatch(operation))
                     return reportFile(operation, resultType, entity == null ? namedBy(store, args, sent) : stored(store, entity));
                 if (sent.Count > 0 && (delete.IsMatch(operation) || write.IsMatch(operation)))
-                    return written(operation, resultType, confirm(store, sent, delete.IsMatch(operation)));
+                    return written(operation, resultType, confirm(store, sent, delete.IsMatch(operation), keyInOther.Contains(operation)));
                 if (entity == null)
                     throw unsupported(operation);
                 int begin, end, max;
@@ -348,9 +350,9 @@ namespace BrickControlServer
         /// Aplica el estado de persistencia de cada objeto: los nuevos y modificados se guardan (si son válidos),
         /// los marcados para borrar o borrados se quitan; los no válidos, y los nuevos con la clave de otro guardado
         /// (IsDuplicated), vuelven en un InvalidBusinessObjectFault y entonces no se guarda ninguno. Lo guardado no lleva
-        /// los hijos marcados para borrar y los demás quedan sin cambios.
+        /// los hijos marcados para borrar y los demás quedan sin cambios. Un código de texto sin dar solo se numera si se pide.
         /// </summary>
-        private BusinessContainer<BusinessObject> confirm(Dictionary<Type, List<BusinessObject>> store, List<BusinessObject> objects, bool deleteAll)
+        private BusinessContainer<BusinessObject> confirm(Dictionary<Type, List<BusinessObject>> store, List<BusinessObject> objects, bool deleteAll, bool numberCode = false)
         {
             BusinessContainer<BusinessObject> saved = new BusinessContainer<BusinessObject>();
             BusinessContainer<BusinessObject> invalid = new BusinessContainer<BusinessObject>();
@@ -370,7 +372,7 @@ namespace BrickControlServer
                     case PersistenceStateEnum.New:
                     case PersistenceStateEnum.Modified:
                         if (state == PersistenceStateEnum.New)
-                            numbered(kept, bo);
+                            numbered(kept, bo, numberCode);
                         bool valid = bo.IsValid();
                         if (state == PersistenceStateEnum.New && knownKey(bo.GetType()) && kept.Any(o => Equals(key(o), key(bo))))
                             bo.IsDuplicated = true;
@@ -437,16 +439,16 @@ namespace BrickControlServer
 
         /// <summary>
         /// Un objeto nuevo de clave numérica sin dar (0) recibe la siguiente libre, como la numera el servidor; uno cuya clave
-        /// entera es un texto sin dar (el CodEmpresa de una empresa nueva), el número siguiente al mayor de los guardados, con
-        /// su ancho; el número sin dar de una clave de varios campos (el NroFactura de una factura de una serie), el siguiente
-        /// de los guardados con el resto de su clave.
+        /// entera es un texto sin dar (el CodEmpresa de una empresa nueva), si se pide (code: las escrituras cuyas llamadas leen
+        /// la clave que da el servidor), el número siguiente al mayor de los guardados, con su ancho; el número sin dar de una
+        /// clave de varios campos (el NroFactura de una factura de una serie), el siguiente de los guardados con el resto de su clave.
         /// </summary>
-        private static void numbered(List<BusinessObject> list, BusinessObject bo)
+        private static void numbered(List<BusinessObject> list, BusinessObject bo, bool code)
         {
             PropertyInfo p = keyProperty(bo.GetType());
             if (p != null && p.CanWrite && (p.PropertyType == typeof(int) || p.PropertyType == typeof(long)) && Convert.ToInt64(p.GetValue(bo)) == 0)
                 p.SetValue(bo, Convert.ChangeType(list.Select(o => Convert.ToInt64(valueOf(p, o))).DefaultIfEmpty(0).Max() + 1, p.PropertyType));
-            else if (p != null && p.CanWrite && p.PropertyType == typeof(string) && keyProperties(bo.GetType()).SequenceEqual(new[] { p }) && string.IsNullOrWhiteSpace((string)p.GetValue(bo)))
+            else if (code && p != null && p.CanWrite && p.PropertyType == typeof(string) && keyProperties(bo.GetType()).SequenceEqual(new[] { p }) && string.IsNullOrWhiteSpace((string)p.GetValue(bo)))
             {
                 List<string> codes = list.Select(o => (string)valueOf(p, o)).Where(c => c != null && Regex.IsMatch(c, "^[0-9]{1,18}$")).ToList();
                 p.SetValue(bo, (codes.Select(long.Parse).DefaultIfEmpty(0).Max() + 1).ToString().PadLeft(codes.Select(c => c.Length).DefaultIfEmpty(0).Max(), '0'));

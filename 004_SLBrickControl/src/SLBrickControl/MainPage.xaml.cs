@@ -115,6 +115,7 @@ namespace SlBrickControl
                 //No hay servidor de BrickControl: responde el de la máquina (stand-in en proceso)
                 BrickControlServer.Server servidor = new BrickControlServer.Server();
                 ServiceAccess.SetChannelFactory(servidor.CreateChannel);
+                servidor.ServeUploads(Settings.UploadServiceUrl);
                 Zalvovex.EvleDor.WCFClient.ServiceAccess.SetChannelFactory(servidor.CreateChannel);
                 UserData.clientVersion = Settings.ClientVersionId;
 

@@ -1557,6 +1557,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
 		/// * Text
 		///</summary>
 		[EvilAttributes.ValidateMaxLength(1, "El largo no puede superar 1 caracter.")]
+		[System.Runtime.Serialization.DataMember]
 		public string Generico
 		{
 			get { return generico; }
