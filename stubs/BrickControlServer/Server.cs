@@ -94,10 +94,8 @@ namespace BrickControlServer
                 ParameterInfo[] parameters = method.GetParameters().Take(args.Length - 2).ToArray();
                 object[] values = args.Take(args.Length - 2).Select(wire).ToArray();
                 Type resultType = contract.GetMethod("End" + operation).ReturnType;
-                // Count… counts the objects of the type its Read… reads (CountCrmOportunidadVersiones: ReadCrmOportunidadVersiones)
-                Type read = !operation.StartsWith("Count", StringComparison.Ordinal) ? null : contract.GetMethods()
-                    .Where(m => m.Name.StartsWith("EndRead" + operation.Substring("Count".Length), StringComparison.Ordinal) && elementType(m.ReturnType) != null)
-                    .OrderBy(m => m.Name.Length).Select(m => elementType(m.ReturnType)).FirstOrDefault();
+                // Count… counts the objects of the Read… that pages it (CountCrmOportunidadVersiones: ReadCrmOportunidadVersiones)
+                Type read = countedType(contract, operation, parameters);
                 ThreadPool.QueueUserWorkItem(state =>
                 {
                     try
