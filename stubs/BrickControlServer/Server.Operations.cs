@@ -27,7 +27,8 @@ namespace BrickControlServer
         /// </summary>
         private bool storeWork(Dictionary<Type, List<BusinessObject>> store, string operation, Type resultType, ParameterInfo[] parameters, object[] args, List<BusinessObject> sent, Type entity, out object answer)
         {
-            answer = null;
+            if (obras(store, operation, resultType, args, sent, out answer))
+                return true;
             switch (operation)
             {
                 case "CreateNodoPresupuestoRaiz":
@@ -126,8 +127,7 @@ namespace BrickControlServer
         {
             if (string.IsNullOrEmpty(obra) && !string.IsNullOrEmpty(baseDatos))
                 return new NodoPresupuesto(TipoNodoPres.NivelPrecios) { Elemento = new NivelPrecios { IdBaseDatos = baseDatos, Codigo = string.Empty, Descripcion = string.Empty }, Padre = null };
-            Presupuesto cabecera = stored(store, typeof(Presupuesto)).Concat(stored(store, typeof(PresupuestoBCtl))).Cast<Presupuesto>()
-                .FirstOrDefault(p => p.ObrCod == obra && p.TPreCod == presupuesto);
+            Presupuesto cabecera = presupuestos(store, obra).FirstOrDefault(p => p.TPreCod == presupuesto);
             NodoPresupuesto raiz = new NodoPresupuesto(TipoNodoPres.Capitulo)
             {
                 Elemento = new Capitulo { Obra = obra, Presupuesto = presupuesto, Codigo = string.Empty, Descripcion = cabecera == null ? string.Empty : cabecera.TPreDes },

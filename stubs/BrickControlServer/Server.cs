@@ -100,7 +100,7 @@ namespace BrickControlServer
                 {
                     try
                     {
-                        call.Result = wire(server.Answer(store, address, operation, resultType, parameters, values, read));
+                        call.Result = wire(server.carried(store, server.Answer(store, address, operation, resultType, parameters, values, read)));
                     }
                     catch (Exception e)
                     {
@@ -245,11 +245,12 @@ namespace BrickControlServer
                     return found.Count;
                 List<BusinessObject> page = this.page(args, begin, end, max, found);
                 // a Get… (GetPrecioUltimaCompra) answers an empty object when none is stored: its callers read it; a GetUltima…
-                // (GetUltimaMedicionCertificacionCabecera) the last one stored
+                // (GetUltimaMedicionCertificacionCabecera) the last one stored, or null: its callers test for none
                 if (entity.IsAssignableFrom(resultType))
                 {
-                    BusinessObject one = operation.StartsWith("GetUltim", StringComparison.Ordinal) ? found.LastOrDefault() : found.FirstOrDefault();
-                    return one != null ? one.GetClone() : operation.StartsWith("Get", StringComparison.Ordinal) ? empty(resultType) : null;
+                    bool last = operation.StartsWith("GetUltim", StringComparison.Ordinal);
+                    BusinessObject one = last ? found.LastOrDefault() : found.FirstOrDefault();
+                    return one != null ? one.GetClone() : operation.StartsWith("Get", StringComparison.Ordinal) && !last ? empty(resultType) : null;
                 }
                 if (isGeneric(resultType, typeof(BusinessContainer<>)))
                     return container(resultType, page);

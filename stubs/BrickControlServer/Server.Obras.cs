@@ -1,0 +1,256 @@
+// Stand-in: the BrickControl server. The store work of the Obras screens that their arguments and the stored objects
+// define: a project's budgets, the budget types' cost and certification marks, a budget's nodes by parent, a line's
+// measurement lines, the cost budget, a production progress' date, the planning tree of a budget and its first version.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.PlanificacionObra.Gantt;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
+using Zalvovex.Renrerix.Utils;
+
+namespace BrickControlServer
+{
+    public partial class Server
+    {
+        /// <summary>
+        /// Si la operación es de las de Obras que hacen trabajo en el almacén, lo hace y deja su respuesta en
+        /// <paramref name="answer"/>; si no, responde false.
+        /// </summary>
+        private bool obras(Dictionary<Type, List<BusinessObject>> store, string operation, Type resultType, object[] args, List<BusinessObject> sent, out object answer)
+        {
+            answer = null;
+            switch (operation)
+            {
+                case "SaveTiposPresupuesto":
+                    // (tipos, tipo de control de costos, tipo de certificación): se guardan los tipos y cada uno queda marcado
+                    // como lo dicen los dos códigos; responde todos los guardados
+                    confirm(store, sent, false);
+                    foreach (TipoPresupuesto tipo in stored(store, typeof(TipoPresupuesto)))
+                    {
+                        tipo.ControlCosto = tipo.Codigo == (string)args[1];
+                        tipo.Certificacion = tipo.Codigo == (string)args[2];
+                        tipo.PersistenceState = PersistenceStateEnum.Unchanged;
+                    }
+                    answer = container(resultType, stored(store, typeof(TipoPresupuesto)));
+                    return true;
+                case "writeObraBCtl":
+                    // the number a new project is given is its budgets' project code
+                    ObraBCtl obra = (ObraBCtl)sent[0];
+                    numbered(stored(store, typeof(ObraBCtl)), obra);
+                    foreach (Presupuesto presupuesto in obra.Presupuestos ?? new BusinessContainer<Presupuesto>())
+                        presupuesto.ObrCod = obra.Codigo;
+                    answer = written(operation, resultType, confirm(store, sent, false));
+                    return true;
+                case "ReadNodosPresupuestoRaiz":
+                    answer = container(resultType, hijosDe(nodos(store, (string)args[0], (string)args[1]), string.Empty));
+                    return true;
+                case "ReadNodosPresupuesto":
+                    NodoPresupuesto nodo = (NodoPresupuesto)args[0];
+                    answer = container(resultType, hijosDeNodo(nodos(store, nodo.Obra, nodo.Presupuesto), nodo));
+                    return true;
+                case "ReemplazarLineasDeMedicion":
+                    answer = lineasDeMedicion(store, sent.Cast<Unidad>().ToList(), (int)args[1]);
+                    return true;
+                case "ReadLineasDeMedicion":
+                    // (obra, presupuesto, capítulo, contrato, unidad de obra): las líneas de medición guardadas de esa partida
+                    answer = container(resultType, stored(store, typeof(Unidad)).Cast<Unidad>().Where(l => l.ObrCod == (string)args[0] && l.TPreCod == (string)args[1]
+                        && l.CapCod == (string)args[2] && l.ParDesCon == (int)args[3] && l.ParDesCod == (string)args[4]).OrderBy(l => l.MedLNum));
+                    return true;
+                case "ReadPresupuestoCosto":
+                case "GetCodigoPresupuestoCosto":
+                    // (obra): el código de su presupuesto de control de costos guardado
+                    answer = presupuestos(store, (string)args[0]).Where(p => p.ObrTPreCos).Select(p => p.TPreCod).FirstOrDefault();
+                    return true;
+                case "EsValidaMedicionProduccion":
+                    // (obra, presupuesto, fecha): no lo es si hay guardado un avance de ese presupuesto de fecha posterior
+                    answer = !stored(store, typeof(MedicionProduccion)).Cast<MedicionProduccion>()
+                        .Any(m => m.Obra == (string)args[0] && m.Presupuesto == (string)args[1] && args[2] != null && m.Fecha > (DateTime)args[2]);
+                    return true;
+                case "EliminarMedicionesProduccion":
+                    answer = eliminar(store, operation, typeof(MedicionProduccion),
+                        o => ((MedicionProduccion)o).Obra == (string)args[0] && ((MedicionProduccion)o).Presupuesto == (string)args[1] && ((MedicionProduccion)o).Fecha == (DateTime)args[2]);
+                    return true;
+                case "EliminarMedicionesCertificacion":
+                    answer = eliminar(store, operation, typeof(MedicionCertificacion),
+                        o => ((MedicionCertificacion)o).Obra == (string)args[0] && ((MedicionCertificacion)o).Presupuesto == (string)args[1] && ((MedicionCertificacion)o).Codigo == (int)args[2]);
+                    return true;
+                case "ReadArbolPlanning":
+                    answer = arbolPlanning(store, (string)args[0], (string)args[1]);
+                    return true;
+                case "IsSincronizarPlanning":
+                    answer = sincronizar(store, (string)args[0], (string)args[1], (long)args[2]);
+                    return true;
+                case "WritePrimeraVersionPlanning":
+                    answer = primeraVersion(store, operation, resultType, (PlanningVersiones)sent[0]);
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Los presupuestos de un proyecto: los guardados con él (sus Presupuestos) y los guardados aparte con su código
+        /// (estos en lugar de los de igual código guardados con él).
+        /// </summary>
+        private static List<Presupuesto> presupuestos(Dictionary<Type, List<BusinessObject>> store, string obra)
+        {
+            List<Presupuesto> aparte = stored(store, typeof(Presupuesto)).Concat(stored(store, typeof(PresupuestoBCtl))).Cast<Presupuesto>().Where(p => p.ObrCod == obra).ToList();
+            return store.Values.SelectMany(l => l).OfType<Obra>().Where(o => o.Codigo == obra).SelectMany(o => o.Presupuestos ?? new BusinessContainer<Presupuesto>())
+                .Where(p => !aparte.Any(a => a.TPreCod == p.TPreCod)).Concat(aparte).ToList();
+        }
+
+        /// <summary>
+        /// Lo que lleva lo que se responde: cada proyecto (el respondido, los de una lista, el de un resultado) sus
+        /// presupuestos guardados, en PresupuestosBCtl.
+        /// </summary>
+        private object carried(string storeKey, object answer)
+        {
+            lock (sync)
+            {
+                Dictionary<Type, List<BusinessObject>> store;
+                if (answer == null || !stores.TryGetValue(storeKey, out store))
+                    return answer;
+                object[] parts = { answer, answer is BusinessResult ? ((BusinessResult)answer).Other : null, answer.GetType().GetProperty("Objects")?.GetValue(answer) };
+                foreach (ObraBCtl obra in businessObjects(parts).OfType<ObraBCtl>())
+                {
+                    obra.PresupuestosBCtl = new BusinessContainer<PresupuestoBCtl>();
+                    foreach (Presupuesto presupuesto in presupuestos(store, obra.Codigo))
+                    {
+                        PresupuestoBCtl copia = new PresupuestoBCtl();
+                        copia.Copy(presupuesto);
+                        copia.EmMonCod = presupuesto.EmMonCod;
+                        copia.Empresa = presupuesto.Empresa;
+                        copia.PersistenceState = PersistenceStateEnum.Unchanged;
+                        obra.PresupuestosBCtl.Add(copia);
+                    }
+                }
+                return answer;
+            }
+        }
+
+        // the nodes right under a node: those of a chapter (hijosDe), or the resources and sub-items of an item
+        private static List<NodoPresupuesto> hijosDeNodo(List<NodoPresupuesto> nodos, NodoPresupuesto padre)
+        {
+            if (!(padre.Elemento is Descompuesto))
+                return hijosDe(nodos, padre.Codigo ?? string.Empty);
+            return nodos.Where(n => n.Elemento is Unitario && ((Unitario)n.Elemento).DescompuestoPadre == padre.Codigo
+                || n.Elemento is Descompuesto && ((Descompuesto)n.Elemento).Tipo != "1" && ((Descompuesto)n.Elemento).CodigoPadreSubdescompuesto == padre.Codigo).ToList();
+        }
+
+        /// <summary>
+        /// ReemplazarLineasDeMedicion(líneas, decimales): las líneas de medición guardadas de la partida de las líneas
+        /// enviadas se sustituyen por estas; responde su total, la suma de la cantidad de cada línea (Unidad.Cantidad)
+        /// redondeada a esos decimales.
+        /// </summary>
+        private static decimal lineasDeMedicion(Dictionary<Type, List<BusinessObject>> store, List<Unidad> lineas, int decimales)
+        {
+            List<BusinessObject> guardadas = stored(store, typeof(Unidad));
+            guardadas.RemoveAll(o => lineas.Any(l => l.ObrCod == ((Unidad)o).ObrCod && l.TPreCod == ((Unidad)o).TPreCod && l.CapCod == ((Unidad)o).CapCod
+                && l.ParDesCon == ((Unidad)o).ParDesCon && l.ParDesCod == ((Unidad)o).ParDesCod));
+            foreach (Unidad linea in lineas)
+            {
+                BusinessObject copia = linea.GetClone();
+                copia.PersistenceState = PersistenceStateEnum.Unchanged;
+                guardadas.Add(copia);
+            }
+            return lineas.Sum(l => decimal.Round(l.Cantidad, decimales));
+        }
+
+        // Eliminar…(clave): the stored objects of the entity that the key names go; a fault if there are none
+        private static object eliminar(Dictionary<Type, List<BusinessObject>> store, string operation, Type entity, Predicate<BusinessObject> clave)
+        {
+            if (stored(store, entity).RemoveAll(clave) == 0)
+                throw new FaultException(operation + ": no stored " + entity.Name + " has that key");
+            return null;
+        }
+
+        /// <summary>
+        /// ReadArbolPlanning(obra, presupuesto): el presupuesto guardado como lo lee la planificación: sus capítulos en el
+        /// orden del árbol, cada uno con un código cuyo largo da su nivel (3, 5, 7, 9: el suyo con ceros delante), con sus
+        /// unidades de obra (código, contrato, descripción, unidades, medida, los decimales de cantidad del presupuesto) y los
+        /// recursos de cada una; la duración (en horas) y lo completado son los de su tarea en la versión activa guardada,
+        /// 0 si no la hay.
+        /// </summary>
+        private static List<GanttTree> arbolPlanning(Dictionary<Type, List<BusinessObject>> store, string obra, string presupuesto)
+        {
+            Presupuesto cabecera = presupuestos(store, obra).FirstOrDefault(p => p.TPreCod == presupuesto);
+            int decimales = cabecera == null ? 0 : cabecera.ObrCanDec;
+            List<NodoPresupuesto> todos = nodos(store, obra, presupuesto);
+            PlanningVersiones version = versionPlanning(store, obra, presupuesto, 0);
+            List<GanttTree> arbol = new List<GanttTree>();
+            Action<string, int> capitulos = null;
+            capitulos = (padre, nivel) =>
+            {
+                foreach (NodoPresupuesto capitulo in hijosDe(todos, padre).Where(n => n.Elemento is Capitulo).OrderBy(n => n.Codigo, StringComparer.Ordinal))
+                {
+                    GanttTree rama = new GanttTree { Codigo = capitulo.Codigo.PadLeft(2 * nivel + 1, '0'), Descripcion = capitulo.Descripcion, Decimales = decimales };
+                    foreach (NodoPresupuesto partida in hijosDe(todos, capitulo.Codigo).Where(n => n.Elemento is Descompuesto))
+                    {
+                        Descompuesto descompuesto = (Descompuesto)partida.Elemento;
+                        PlanningTareas tarea = version == null || version.Tareas == null ? null : version.Tareas
+                            .FirstOrDefault(t => t.TipoTarea == "UOB" && t.CapCod == rama.Codigo && t.ParDesCod == partida.Codigo && t.ParDesCon == descompuesto.Contrato);
+                        GanttTree linea = new GanttTree
+                        {
+                            Codigo = partida.Codigo, Contrato = descompuesto.Contrato, Descripcion = partida.Descripcion, Unidades = partida.Unidades,
+                            Medida = partida.UnidadMedida, Decimales = decimales,
+                            Duracion = tarea != null && tarea.DuracionTipo == "HOR" ? (long)tarea.Duracion : 0, Completado = tarea == null ? 0 : tarea.Completado,
+                        };
+                        foreach (NodoPresupuesto recurso in hijosDeNodo(todos, partida).Where(n => n.Elemento is Unitario))
+                            linea.Recursos.Add(new GanttTree { Codigo = recurso.Codigo, Descripcion = recurso.Descripcion, Unidades = recurso.Unidades, Medida = recurso.UnidadMedida, Decimales = decimales });
+                        rama.Hijos.Add(linea);
+                    }
+                    arbol.Add(rama);
+                    capitulos(capitulo.Codigo, nivel + 1);
+                }
+            };
+            capitulos(string.Empty, 1);
+            return arbol;
+        }
+
+        // a stored planning version of a budget: the one of that number, or the active one for 0
+        private static PlanningVersiones versionPlanning(Dictionary<Type, List<BusinessObject>> store, string obra, string presupuesto, long idVersion)
+        {
+            return stored(store, typeof(PlanningVersiones)).Cast<PlanningVersiones>()
+                .FirstOrDefault(v => v.ObrCod == obra && v.TPreCod == presupuesto && (idVersion == 0 ? v.Activa : v.IdVersion == idVersion));
+        }
+
+        /// <summary>
+        /// IsSincronizarPlanning(obra, presupuesto, versión): si las unidades de obra del presupuesto (su capítulo como lo
+        /// codifica el árbol, su código, su contrato y sus unidades a los decimales del presupuesto) no son las tareas de
+        /// unidad de obra de la versión guardada (la activa para 0).
+        /// </summary>
+        private static bool sincronizar(Dictionary<Type, List<BusinessObject>> store, string obra, string presupuesto, long idVersion)
+        {
+            PlanningVersiones version = versionPlanning(store, obra, presupuesto, idVersion);
+            HashSet<Tuple<string, string, long, decimal>> lineas = new HashSet<Tuple<string, string, long, decimal>>(arbolPlanning(store, obra, presupuesto)
+                .SelectMany(c => c.Hijos.Select(l => Tuple.Create(c.Codigo, l.Codigo, (long)l.Contrato, Math.Round(l.Unidades, l.Decimales)))));
+            IEnumerable<PlanningTareas> tareas = version == null || version.Tareas == null ? new PlanningTareas[0] : version.Tareas.Where(t => t.TipoTarea == "UOB");
+            return !lineas.SetEquals(tareas.Select(t => Tuple.Create(t.CapCod, t.ParDesCod, t.ParDesCon, t.Unidades)));
+        }
+
+        /// <summary>
+        /// WritePrimeraVersionPlanning(versión): se guarda como la versión siguiente del presupuesto (sus tareas con ella);
+        /// si queda activa, las demás dejan de estarlo. Responde lo guardado, con el número de versión como clave.
+        /// </summary>
+        private object primeraVersion(Dictionary<Type, List<BusinessObject>> store, string operation, Type resultType, PlanningVersiones version)
+        {
+            List<PlanningVersiones> versiones = stored(store, typeof(PlanningVersiones)).Cast<PlanningVersiones>()
+                .Where(v => v.ObrCod == version.ObrCod && v.TPreCod == version.TPreCod).ToList();
+            version.IdVersion = versiones.Select(v => v.IdVersion).DefaultIfEmpty(0).Max() + 1;
+            foreach (PlanningTareas tarea in version.Tareas ?? new BusinessContainer<PlanningTareas>())
+                tarea.IdVersion = version.IdVersion;
+            foreach (PlanningTareasPredecesoras predecesora in version.TareasPredecesoras ?? new BusinessContainer<PlanningTareasPredecesoras>())
+                predecesora.IdVersion = version.IdVersion;
+            BusinessResult result = (BusinessResult)written(operation, resultType, confirm(store, new List<BusinessObject> { version }, false));
+            if (version.Activa)
+                foreach (PlanningVersiones otra in versiones)
+                    otra.Activa = false;
+            result.PrimaryKey.Clear();
+            result.PrimaryKey.Add(new PrimaryKeyField { Name = "IdVersion", Value = Convert.ToString(version.IdVersion) });
+            return result;
+        }
+    }
+}
