@@ -94,15 +94,13 @@ namespace BrickControlServer
                 ParameterInfo[] parameters = method.GetParameters().Take(args.Length - 2).ToArray();
                 object[] values = args.Take(args.Length - 2).Select(wire).ToArray();
                 Type resultType = contract.GetMethod("End" + operation).ReturnType;
-                // Count… counts the objects of the type its Read… reads (CountCrmOportunidadVersiones: ReadCrmOportunidadVersiones)
-                Type read = !operation.StartsWith("Count", StringComparison.Ordinal) ? null : contract.GetMethods()
-                    .Where(m => m.Name.StartsWith("EndRead" + operation.Substring("Count".Length), StringComparison.Ordinal) && elementType(m.ReturnType) != null)
-                    .OrderBy(m => m.Name.Length).Select(m => elementType(m.ReturnType)).FirstOrDefault();
+                // Count… counts the objects of the Read… that pages it (CountCrmOportunidadVersiones: ReadCrmOportunidadVersiones)
+                Type read = countedType(contract, operation, parameters);
                 ThreadPool.QueueUserWorkItem(state =>
                 {
                     try
                     {
-                        call.Result = wire(server.Answer(store, address, operation, resultType, parameters, values, read));
+                        call.Result = wire(server.carried(store, server.Answer(store, address, operation, resultType, parameters, values, read)));
                     }
                     catch (Exception e)
                     {
@@ -249,11 +247,12 @@ namespace BrickControlServer
                     return found.Count;
                 List<BusinessObject> page = this.page(args, begin, end, max, found);
                 // a Get… (GetPrecioUltimaCompra) answers an empty object when none is stored: its callers read it; a GetUltima…
-                // (GetUltimaMedicionCertificacionCabecera) the last one stored
+                // (GetUltimaMedicionCertificacionCabecera) the last one stored, or null: its callers test for none
                 if (entity.IsAssignableFrom(resultType))
                 {
-                    BusinessObject one = operation.StartsWith("GetUltim", StringComparison.Ordinal) ? found.LastOrDefault() : found.FirstOrDefault();
-                    return one != null ? one.GetClone() : operation.StartsWith("Get", StringComparison.Ordinal) ? empty(resultType) : null;
+                    bool last = operation.StartsWith("GetUltim", StringComparison.Ordinal);
+                    BusinessObject one = last ? found.LastOrDefault() : found.FirstOrDefault();
+                    return one != null ? one.GetClone() : operation.StartsWith("Get", StringComparison.Ordinal) && !last ? empty(resultType) : null;
                 }
                 if (isGeneric(resultType, typeof(BusinessContainer<>)))
                     return container(resultType, page);
