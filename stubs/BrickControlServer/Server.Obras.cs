@@ -40,7 +40,7 @@ namespace BrickControlServer
                 case "writeObraBCtl":
                     // the number a new project is given is its budgets' project code
                     ObraBCtl obra = (ObraBCtl)sent[0];
-                    numbered(stored(store, typeof(ObraBCtl)), obra);
+                    numbered(stored(store, typeof(ObraBCtl)), obra, true);
                     foreach (Presupuesto presupuesto in obra.Presupuestos ?? new BusinessContainer<Presupuesto>())
                         presupuesto.ObrCod = obra.Codigo;
                     answer = written(operation, resultType, confirm(store, sent, false));
