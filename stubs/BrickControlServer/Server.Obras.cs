@@ -1,6 +1,7 @@
 // Stand-in: the BrickControl server. The store work of the Obras screens that their arguments and the stored objects
 // define: a project's budgets, the budget types' cost and certification marks, a budget's nodes by parent, a line's
-// measurement lines, the cost budget, a production progress' date, the planning tree of a budget and its first version.
+// measurement lines, the cost budget, a production progress' date, the planning tree of a budget, its first version,
+// its active version and a version's tasks as the tree its planning reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,6 +88,14 @@ namespace BrickControlServer
                 case "WritePrimeraVersionPlanning":
                     answer = primeraVersion(store, operation, resultType, (PlanningVersiones)sent[0]);
                     return true;
+                case "ReadPlanningVersionesActiva":
+                    // (obra, presupuesto): la versión activa guardada del presupuesto
+                    PlanningVersiones activa = versionPlanning(store, (string)args[0], (string)args[1], 0);
+                    BusinessReadResult<PlanningVersiones> leida = new BusinessReadResult<PlanningVersiones> { Count = activa == null ? 0 : 1 };
+                    if (activa != null)
+                        leida.Objects.Add((PlanningVersiones)activa.GetClone());
+                    answer = leida;
+                    return true;
             }
             return false;
         }
@@ -104,7 +113,8 @@ namespace BrickControlServer
 
         /// <summary>
         /// Lo que lleva lo que se responde: cada proyecto (el respondido, los de una lista, el de un resultado) sus
-        /// presupuestos guardados, en PresupuestosBCtl.
+        /// presupuestos guardados, en PresupuestosBCtl; cada versión de planificación sus tareas como árbol, en ArbolTareas,
+        /// y los decimales de cantidad de su presupuesto.
         /// </summary>
         private object carried(string storeKey, object answer)
         {
@@ -126,6 +136,11 @@ namespace BrickControlServer
                         copia.PersistenceState = PersistenceStateEnum.Unchanged;
                         obra.PresupuestosBCtl.Add(copia);
                     }
+                }
+                foreach (PlanningVersiones version in businessObjects(parts).OfType<PlanningVersiones>())
+                {
+                    version.ArbolTareas = arbolTareas(store, version);
+                    version.CantidadDecimales = presupuestos(store, version.ObrCod).Where(p => p.TPreCod == version.TPreCod).Select(p => p.ObrCanDec).FirstOrDefault();
                 }
                 return answer;
             }
@@ -215,6 +230,36 @@ namespace BrickControlServer
         {
             return stored(store, typeof(PlanningVersiones)).Cast<PlanningVersiones>()
                 .FirstOrDefault(v => v.ObrCod == obra && v.TPreCod == presupuesto && (idVersion == 0 ? v.Activa : v.IdVersion == idVersion));
+        }
+
+        /// <summary>
+        /// Las tareas de una versión guardada como el árbol que lee su planificación al abrirla: sus tareas de capítulo en el
+        /// orden en que se guardaron (el del árbol), cada una con su nombre (descripción [código]) y, en Hijos, sus tareas de
+        /// unidad de obra, cada una con su nombre (unidades medida | descripción [código|contrato]) y sus recursos, como los da
+        /// el árbol del presupuesto guardado; lo que daría el avance de obra (CompletadoAux, FechaInicioAux) queda sin dar (0 y
+        /// la fecha nula).
+        /// </summary>
+        private static List<PlanningTareas> arbolTareas(Dictionary<Type, List<BusinessObject>> store, PlanningVersiones version)
+        {
+            List<GanttTree> presupuesto = arbolPlanning(store, version.ObrCod, version.TPreCod);
+            List<PlanningTareas> arbol = new List<PlanningTareas>();
+            foreach (PlanningTareas tarea in (version.Tareas ?? new BusinessContainer<PlanningTareas>()).Where(t => t.TipoTarea == "CAP"))
+            {
+                GanttTree capitulo = presupuesto.FirstOrDefault(c => c.Codigo == tarea.CapCod) ?? new GanttTree();
+                PlanningTareas rama = tarea.Clone();
+                rama.NombreTarea = capitulo.Descripcion + " [" + tarea.CapCod + "]";
+                rama.Hijos = new List<PlanningTareas>();
+                foreach (PlanningTareas uob in version.Tareas.Where(t => t.TipoTarea == "UOB" && t.CapCod == tarea.CapCod))
+                {
+                    GanttTree linea = capitulo.Hijos.FirstOrDefault(l => l.Codigo == uob.ParDesCod && l.Contrato == uob.ParDesCon) ?? new GanttTree();
+                    PlanningTareas hoja = uob.Clone();
+                    hoja.NombreTarea = uob.Unidades.ToString("N" + capitulo.Decimales) + " " + linea.Medida + " | " + linea.Descripcion + " [" + uob.ParDesCod + "|" + uob.ParDesCon + "]";
+                    hoja.Recursos = linea.Recursos;
+                    rama.Hijos.Add(hoja);
+                }
+                arbol.Add(rama);
+            }
+            return arbol;
         }
 
         /// <summary>
