@@ -1,7 +1,7 @@
 // Stand-in: the BrickControl server. The store work of the Obras screens that their arguments and the stored objects
 // define: a project's budgets, the budget types' cost and certification marks, a budget's nodes by parent, a line's
 // measurement lines, the cost budget, a production progress' date, the planning tree of a budget, its first version,
-// its active version and a version's tasks as the tree its planning reads.
+// its active version, a version's tasks as the tree its planning reads and its budget's versions, a version saved again.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,6 +88,17 @@ namespace BrickControlServer
                 case "WritePrimeraVersionPlanning":
                     answer = primeraVersion(store, operation, resultType, (PlanningVersiones)sent[0]);
                     return true;
+                case "UpdatePlanningVersiones":
+                    // (versión): la que arma la planificación al guardar, nueva, sustituye a la guardada de su clave y a sus
+                    // tareas; si queda activa, las demás dejan de estarlo
+                    PlanningVersiones cambiada = (PlanningVersiones)sent[0];
+                    cambiada.PersistenceState = PersistenceStateEnum.Modified;
+                    answer = written(operation, resultType, confirm(store, sent, false));
+                    if (cambiada.Activa)
+                        foreach (PlanningVersiones otra in stored(store, typeof(PlanningVersiones)).Cast<PlanningVersiones>()
+                            .Where(v => v.ObrCod == cambiada.ObrCod && v.TPreCod == cambiada.TPreCod && v.IdVersion != cambiada.IdVersion))
+                            otra.Activa = false;
+                    return true;
                 case "ReadPlanningVersionesActiva":
                     // (obra, presupuesto): la versión activa guardada del presupuesto
                     PlanningVersiones activa = versionPlanning(store, (string)args[0], (string)args[1], 0);
@@ -114,7 +125,7 @@ namespace BrickControlServer
         /// <summary>
         /// Lo que lleva lo que se responde: cada proyecto (el respondido, los de una lista, el de un resultado) sus
         /// presupuestos guardados, en PresupuestosBCtl; cada versión de planificación sus tareas como árbol, en ArbolTareas,
-        /// y los decimales de cantidad de su presupuesto.
+        /// los decimales de cantidad de su presupuesto y, en Versiones, las versiones guardadas de su presupuesto.
         /// </summary>
         private object carried(string storeKey, object answer)
         {
@@ -140,6 +151,9 @@ namespace BrickControlServer
                 foreach (PlanningVersiones version in businessObjects(parts).OfType<PlanningVersiones>())
                 {
                     version.ArbolTareas = arbolTareas(store, version);
+                    version.Versiones = new BusinessContainer<PlanningVersiones>();
+                    foreach (PlanningVersiones guardada in stored(store, typeof(PlanningVersiones)).Cast<PlanningVersiones>().Where(v => v.ObrCod == version.ObrCod && v.TPreCod == version.TPreCod))
+                        version.Versiones.Add((PlanningVersiones)guardada.GetClone());
                     version.CantidadDecimales = presupuestos(store, version.ObrCod).Where(p => p.TPreCod == version.TPreCod).Select(p => p.ObrCanDec).FirstOrDefault();
                 }
                 return answer;
