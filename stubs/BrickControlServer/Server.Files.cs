@@ -228,9 +228,7 @@ namespace BrickControlServer
                 nombre = keptFile(entidad, adjunto);
                 contenido = File.ReadAllBytes(nombre);
             }
-            string path = Path.Combine(Path.GetTempPath(), operation + "-" + Guid.NewGuid().ToString("N") + Path.GetExtension(nombre));
-            File.WriteAllBytes(path, contenido);
-            return path;
+            return answeredFile(operation, Path.GetExtension(nombre), contenido);
         }
 
         // the stored object of an entity (CLIENTE, PROYECTO…) that has that code

@@ -497,8 +497,14 @@ namespace BrickControlServer
             csv.AppendLine(string.Join(";", columns.Select(p => p.Name)));
             foreach (BusinessObject row in rows)
                 csv.AppendLine(string.Join(";", columns.Select(p => Convert.ToString(valueOf(p, row)))));
-            string path = Path.Combine(Path.GetTempPath(), operation + "-" + Guid.NewGuid().ToString("N") + ".csv");
-            File.WriteAllText(path, csv.ToString());
+            return answeredFile(operation, ".csv", Encoding.UTF8.GetBytes(csv.ToString()));
+        }
+
+        // a file answered as its path (a report, an opened attachment): written to a file of its own, named by the operation
+        private static string answeredFile(string operation, string extension, byte[] content)
+        {
+            string path = Path.Combine(Path.GetTempPath(), operation + "-" + Guid.NewGuid().ToString("N") + extension);
+            File.WriteAllBytes(path, content);
             return path;
         }
 
