@@ -94,10 +94,7 @@ namespace BrickControlServer
                     PlanningVersiones cambiada = (PlanningVersiones)sent[0];
                     cambiada.PersistenceState = PersistenceStateEnum.Modified;
                     answer = written(operation, resultType, confirm(store, sent, false));
-                    if (cambiada.Activa)
-                        foreach (PlanningVersiones otra in stored(store, typeof(PlanningVersiones)).Cast<PlanningVersiones>()
-                            .Where(v => v.ObrCod == cambiada.ObrCod && v.TPreCod == cambiada.TPreCod && v.IdVersion != cambiada.IdVersion))
-                            otra.Activa = false;
+                    soloActiva(store, cambiada);
                     return true;
                 case "ReadPlanningVersionesActiva":
                     // (obra, presupuesto): la versión activa guardada del presupuesto
@@ -134,8 +131,9 @@ namespace BrickControlServer
                 Dictionary<Type, List<BusinessObject>> store;
                 if (answer == null || !stores.TryGetValue(storeKey, out store))
                     return answer;
-                object[] parts = { answer, answer is BusinessResult ? ((BusinessResult)answer).Other : null, answer.GetType().GetProperty("Objects")?.GetValue(answer) };
-                foreach (ObraBCtl obra in businessObjects(parts).OfType<ObraBCtl>())
+                List<BusinessObject> parts = businessObjects(new[] { answer, answer is BusinessResult ? ((BusinessResult)answer).Other : null,
+                    answer.GetType().GetProperty("Objects")?.GetValue(answer) }).ToList();
+                foreach (ObraBCtl obra in parts.OfType<ObraBCtl>())
                 {
                     obra.PresupuestosBCtl = new BusinessContainer<PresupuestoBCtl>();
                     foreach (Presupuesto presupuesto in presupuestos(store, obra.Codigo))
@@ -148,7 +146,7 @@ namespace BrickControlServer
                         obra.PresupuestosBCtl.Add(copia);
                     }
                 }
-                foreach (PlanningVersiones version in businessObjects(parts).OfType<PlanningVersiones>())
+                foreach (PlanningVersiones version in parts.OfType<PlanningVersiones>())
                 {
                     version.ArbolTareas = arbolTareas(store, version);
                     version.Versiones = new BusinessContainer<PlanningVersiones>();
@@ -239,6 +237,15 @@ namespace BrickControlServer
             return arbol;
         }
 
+        // a version saved as active: the budget's other stored versions stop being active
+        private static void soloActiva(Dictionary<Type, List<BusinessObject>> store, PlanningVersiones version)
+        {
+            if (version.Activa)
+                foreach (PlanningVersiones otra in stored(store, typeof(PlanningVersiones)).Cast<PlanningVersiones>()
+                    .Where(v => v.ObrCod == version.ObrCod && v.TPreCod == version.TPreCod && v.IdVersion != version.IdVersion))
+                    otra.Activa = false;
+        }
+
         // a stored planning version of a budget: the one of that number, or the active one for 0
         private static PlanningVersiones versionPlanning(Dictionary<Type, List<BusinessObject>> store, string obra, string presupuesto, long idVersion)
         {
@@ -304,9 +311,7 @@ namespace BrickControlServer
             foreach (PlanningTareasPredecesoras predecesora in version.TareasPredecesoras ?? new BusinessContainer<PlanningTareasPredecesoras>())
                 predecesora.IdVersion = version.IdVersion;
             BusinessResult result = (BusinessResult)written(operation, resultType, confirm(store, new List<BusinessObject> { version }, false));
-            if (version.Activa)
-                foreach (PlanningVersiones otra in versiones)
-                    otra.Activa = false;
+            soloActiva(store, version);
             result.PrimaryKey.Clear();
             result.PrimaryKey.Add(new PrimaryKeyField { Name = "IdVersion", Value = Convert.ToString(version.IdVersion) });
             return result;

@@ -200,7 +200,7 @@ namespace BrickControlServer
         /// <summary>
         /// CopiarVersionPlanning(versión): guarda como versión siguiente del presupuesto una copia de la versión guardada que
         /// nombra (con sus tareas), con las marcas y los datos de alta que trae; si queda activa, las demás dejan de estarlo.
-        /// Responde la copia, con todas las versiones del presupuesto, o el fallo si la versión no existe.
+        /// Responde la copia (con las versiones del presupuesto, que le pone carried), o el fallo si la versión no existe.
         /// </summary>
         private BusinessResult copiaVersion(Dictionary<Type, List<BusinessObject>> store, PlanningVersiones pedida)
         {
@@ -227,12 +227,7 @@ namespace BrickControlServer
             copia.FechaModificacion = pedida.FechaModificacion;
             copia.UsuarioModificacion = pedida.UsuarioModificacion;
             PlanningVersiones guardada = (PlanningVersiones)confirm(store, new List<BusinessObject> { copia }, false).First();
-            if (guardada.Activa)
-                foreach (PlanningVersiones otra in versiones)
-                    otra.Activa = false;
-            guardada.Versiones = new BusinessContainer<PlanningVersiones>();
-            foreach (PlanningVersiones version in versiones.Concat(new[] { guardada }))
-                guardada.Versiones.Add((PlanningVersiones)version.GetClone());
+            soloActiva(store, guardada);
             result.Count = 1;
             result.Other = guardada;
             result.Objects.Add(guardada);
