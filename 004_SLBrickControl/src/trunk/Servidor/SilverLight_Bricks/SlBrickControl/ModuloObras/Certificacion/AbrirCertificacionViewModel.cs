@@ -356,7 +356,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                     if (clientEventArgs.ReturnValue is Exception)
                         throw (FaultException)clientEventArgs.ReturnValue;
 
-                    // sin certificaciones el servidor responde una cabecera vacía
+                    // sin certificaciones no hay cabecera (ninguna, o una vacía)
                     MedicionCertificacion ultima = clientEventArgs.LoadResult<MedicionCertificacion>();
                     MedicionCerti = ultima != null && !string.IsNullOrEmpty(ultima.Obra) ? ultima : null;
                     BrickControlService.Begin("ValidarNuevaFechaCertificacion", validarNuevaFechaCertificacionCallback, null,
