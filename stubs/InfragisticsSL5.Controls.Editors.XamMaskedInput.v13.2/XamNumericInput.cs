@@ -1,5 +1,6 @@
 // Stand-in for Infragistics' XamNumericInput (outside code): edits a number whose mask "{double:-I.F}" (or
-// "{number:I.F}") gives the digits of its integer part (I; a minus sign allows negative numbers) and of its fraction (F).
+// "{number:I.F}") gives the digits of its integer part (I; a minus sign allows negative numbers) and of its fraction (F);
+// with no mask, the number keeps its decimals as typed.
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -21,7 +22,7 @@ namespace Infragistics.Controls.Editors
 			Match match = MaskPattern.Match(this.Mask ?? string.Empty);
 			allowNegative = !match.Success || match.Groups[1].Value == "-";
 			integerDigits = match.Success ? int.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture) : 15;
-			fractionDigits = match.Success && match.Groups[3].Success ? int.Parse(match.Groups[3].Value, CultureInfo.InvariantCulture) : 0;
+			fractionDigits = string.IsNullOrEmpty(this.Mask) ? -1 : match.Success && match.Groups[3].Success ? int.Parse(match.Groups[3].Value, CultureInfo.InvariantCulture) : 0;
 		}
 
 		protected override string FormatValue(object value)
@@ -34,7 +35,7 @@ namespace Infragistics.Controls.Editors
 			this.ResolveMask(out allowNegative, out integerDigits, out fractionDigits);
 
 			double number = Convert.ToDouble(value, CultureInfo.CurrentCulture);
-			return number.ToString("F" + fractionDigits, CultureInfo.CurrentCulture);
+			return number.ToString(fractionDigits < 0 ? "G" : "F" + fractionDigits, CultureInfo.CurrentCulture);
 		}
 
 		protected override bool TryParseText(string text, out object value)
@@ -56,7 +57,7 @@ namespace Infragistics.Controls.Editors
 			if (number < 0 && !allowNegative || Math.Abs(Math.Truncate(number)) >= Math.Pow(10, integerDigits))
 				return false;
 
-			value = Math.Round(number, fractionDigits);
+			value = fractionDigits < 0 ? number : Math.Round(number, fractionDigits);
 			return true;
 		}
 	}
