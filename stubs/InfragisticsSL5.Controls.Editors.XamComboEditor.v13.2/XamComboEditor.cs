@@ -1,5 +1,5 @@
 // Stand-in for Infragistics' XamComboEditor (outside code): a drop-down of the items of ItemsSource, with one or (with
-// AllowMultipleSelection) several selected items, kept in SelectedItems.
+// AllowMultipleSelection) several selected items, kept in SelectedItems; SelectedItem is the first of them.
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -24,7 +24,10 @@ namespace Infragistics.Controls.Editors
 
 		public static readonly DependencyProperty SelectionTextProperty = DependencyProperty.Register("SelectionText", typeof(string), typeof(XamComboEditor));
 
-		private bool syncing;
+		public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register("SelectedItem", typeof(object), typeof(XamComboEditor),
+			new PropertyMetadata(null, (d, e) => ((XamComboEditor)d).OnSelectedItemChanged(e.NewValue)));
+
+		private bool syncing, settingItem;
 		private Panel itemsPanel;
 
 		static XamComboEditor()
@@ -54,6 +57,13 @@ namespace Infragistics.Controls.Editors
 
 		/// <summary>Gets the selected data items.</summary>
 		public ObservableCollection<object> SelectedItems { get; private set; }
+
+		/// <summary>Gets or sets the selected data item (the first one, when several are selected).</summary>
+		public object SelectedItem
+		{
+			get { return GetValue(SelectedItemProperty); }
+			set { SetValue(SelectedItemProperty, value); }
+		}
 
 		public bool AllowMultipleSelection { get; set; }
 		public string DisplayMemberPath { get; set; }
@@ -156,9 +166,25 @@ namespace Infragistics.Controls.Editors
 			UpdateText();
 		}
 
+		private void OnSelectedItemChanged(object data)
+		{
+			if (settingItem || Equals(SelectedItems.FirstOrDefault(), data))
+				return;
+			settingItem = true;
+			try
+			{
+				SelectedItems.Clear();
+				if (data != null)
+					SelectedItems.Add(data);
+			}
+			finally { settingItem = false; }
+		}
+
 		private void UpdateText()
 		{
 			SelectionText = string.Join(", ", SelectedItems.Select(Text));
+			if (!settingItem)
+				SelectedItem = SelectedItems.FirstOrDefault();
 		}
 
 		private void OnIsDropDownOpenChanged()
