@@ -24,6 +24,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
         {
             InitializeComponent();
             vm = (CRMInformesActividadesViewModel)this.Resources["ViewModel"];
+            comboBoxTipoListado.SelectionChanged += comboBoxTipoListado_SelectionChanged;
+            cmbDet.SelectionChanged += cmbDet_SelectionChanged;
+            comboBoxTiposActividades.SelectionChanged += comboBoxTiposActividades_SelectionChanged;
+            comboBoxTipoListado_SelectionChanged(comboBoxTipoListado, null);
             loaded = false;
         }
 

@@ -62,6 +62,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             ScreenId = screenId;
             vm = (CRMActividadesListViewModel)this.Resources["ViewModel"];
             vm.init(Dispatcher, ScreenId);
+            comboBoxTipoListado.SelectionChanged += new SelectionChangedEventHandler(comboBoxTipoListado_SelectionChanged);
+            comboBoxTiposActividades.SelectionChanged += new SelectionChangedEventHandler(comboBoxTiposActividades_SelectionChanged);
+            comboBoxTipoListado_SelectionChanged(comboBoxTipoListado, null);
             loaded = false;
         }
 
