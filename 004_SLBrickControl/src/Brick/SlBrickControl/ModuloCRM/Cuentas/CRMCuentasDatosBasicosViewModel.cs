@@ -337,6 +337,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                                 cliente.IdOportunidad = oportunidad.IdOportunidad;
                                 cliente.IdOportunidadVersion = oportunidad.IdOportunidadVersion;
                                 cliente.IdCuenta = objCRMCuenta.Codigo;
+                                oportunidad.Clientes.Add(cliente);
                                 break;
                             case "CRMOPORTUNIDADESCOMPETIDORES":
                                 CrmOportunidades oportunidadC = Objeto as CrmOportunidades;
@@ -344,6 +345,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                                 competidor.IdOportunidad = oportunidadC.IdOportunidad;
                                 competidor.IdOportunidadVersion = oportunidadC.IdOportunidadVersion;
                                 competidor.IdCuenta = objCRMCuenta.Codigo;
+                                oportunidadC.Competidores.Add(competidor);
                                 break;
                             case "CRMOPORTUNIDADESSOCIOS":
                                 CrmOportunidades oportunidadS = Objeto as CrmOportunidades;
@@ -351,6 +353,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                                 socios.IdOportunidad = oportunidadS.IdOportunidad;
                                 socios.IdOportunidadVersion = oportunidadS.IdOportunidadVersion;
                                 socios.IdCuenta = objCRMCuenta.Codigo;
+                                oportunidadS.Socios.Add(socios);
                                 break;
                         }
                     } else {

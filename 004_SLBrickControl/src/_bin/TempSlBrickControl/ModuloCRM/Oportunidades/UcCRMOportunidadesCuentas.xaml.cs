@@ -131,6 +131,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     if (ucCodeDescription != null)
                     {
                         ucCodeDescription.OnSelect += new EventHandler(ucCodeDescription_OnSelectCuentaCliente);
+                        // Una cuenta que no existe se da de alta desde aquí (alta básica).
+                        ucCodeDescription.vm.PropertyChanged -= vm_PropertyChangedCuentaCliente;
+                        ucCodeDescription.vm.PropertyChanged += vm_PropertyChangedCuentaCliente;
                     }
                 }
             }
@@ -146,7 +149,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             if (cdvm.getExistsCodeDescription() == false && !cdvm.ErrorMessage.Equals(string.Empty))
             {
                 //Visualizamos la ventana de Alta Básica
-                UcCRMCuentasDatosBasicos _uDatosBasicos = new UcCRMCuentasDatosBasicos("CRMOPORTUNIDADESCLIENTES", vm.objCrmOportunidades.Contacto);
+                UcCRMCuentasDatosBasicos _uDatosBasicos = new UcCRMCuentasDatosBasicos("CRMOPORTUNIDADESCLIENTES", vm.objCrmOportunidades);
 
 
                 _uDatosBasicos.Aceptar += new EventHandler(UcDatosBasicos_Aceptar);
@@ -193,6 +196,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     if (ucCodeDescription != null)
                     {
                         ucCodeDescription.OnSelect += new EventHandler(ucCodeDescription_OnSelectCuentaSocio);
+                        // Una cuenta que no existe se da de alta desde aquí (alta básica).
+                        ucCodeDescription.vm.PropertyChanged -= vm_PropertyChangedCuentaSocio;
+                        ucCodeDescription.vm.PropertyChanged += vm_PropertyChangedCuentaSocio;
                     }
                 }
             }
@@ -208,7 +214,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             if (cdvm.getExistsCodeDescription() == false && !cdvm.ErrorMessage.Equals(string.Empty))
             {
                 //Visualizamos la ventana de Alta Básica
-                UcCRMCuentasDatosBasicos _uDatosBasicos = new UcCRMCuentasDatosBasicos("CRMOPORTUNIDADESSOCIOS", vm.objCrmOportunidades.Contacto);
+                UcCRMCuentasDatosBasicos _uDatosBasicos = new UcCRMCuentasDatosBasicos("CRMOPORTUNIDADESSOCIOS", vm.objCrmOportunidades);
 
 
                 _uDatosBasicos.Aceptar += new EventHandler(UcDatosBasicos_Aceptar);
@@ -275,6 +281,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     if (ucCodeDescription != null)
                     {
                         ucCodeDescription.OnSelect += new EventHandler(ucCodeDescription_OnSelectCuentaCompetidor);
+                        // Una cuenta que no existe se da de alta desde aquí (alta básica).
+                        ucCodeDescription.vm.PropertyChanged -= vm_PropertyChangedCuentaCompetidor;
+                        ucCodeDescription.vm.PropertyChanged += vm_PropertyChangedCuentaCompetidor;
                     }
                 }
             }
@@ -290,7 +299,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             if (cdvm.getExistsCodeDescription() == false && !cdvm.ErrorMessage.Equals(string.Empty))
             {
                 //Visualizamos la ventana de Alta Básica
-                UcCRMCuentasDatosBasicos _uDatosBasicos = new UcCRMCuentasDatosBasicos("CRMOPORTUNIDADESCOMPETIDORES", vm.objCrmOportunidades.Contacto);
+                UcCRMCuentasDatosBasicos _uDatosBasicos = new UcCRMCuentasDatosBasicos("CRMOPORTUNIDADESCOMPETIDORES", vm.objCrmOportunidades);
 
 
                 _uDatosBasicos.Aceptar += new EventHandler(UcDatosBasicos_Aceptar);
