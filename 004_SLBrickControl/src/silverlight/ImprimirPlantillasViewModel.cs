@@ -230,9 +230,11 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
         private void setCombos()
         {
             _itemsComboTipos = getItemsTiposPlantillas();
+            OnPropertyChanged("ItemsComboTipos");
             SelectionComboTipos = ItemsComboTipos[0];
 
             _itemsComboIdiomas = new ObservableCollection<KeyValuePair<string, string>>();
+            OnPropertyChanged("ItemsComboIdiomas");
             loadIdiomas();
        }
 
