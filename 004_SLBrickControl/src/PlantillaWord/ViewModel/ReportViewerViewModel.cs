@@ -205,6 +205,7 @@ namespace SlBrickControl.UserControls
                                 Translator.Translate("Estilo Libro")
                             )
                 );
+            OnPropertyChanged("ItemsComboVisualizacion");
 
             SelectionComboVisualizacion = ItemsComboVisualizacion[0];
 
