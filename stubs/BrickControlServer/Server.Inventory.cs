@@ -1,4 +1,5 @@
-// Stand-in: the BrickControl server. The inventory it makes of a warehouse from the stock it holds (GenerarInventario).
+// Stand-in: the BrickControl server. The inventory it makes of a warehouse from the stock it holds (GenerarInventario), and how
+// far a counted line differs from its stored adjustments (GetAjusteDiferencia).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,6 +48,18 @@ namespace BrickControlServer
             foreach (KeyValuePair<string, object> field in new Dictionary<string, object> { { "CodEmpresa", empresa }, { "TipoAlmacen", tipo }, { "IdAlmacen", almacen }, { "Fecha", fecha }, { "IdInventario", inventario.IdInventario } })
                 result.PrimaryKey.Add(new PrimaryKeyField { Name = field.Key, Value = Convert.ToString(field.Value) });
             return result;
+        }
+
+        /// <summary>
+        /// GetAjusteDiferencia(línea del inventario): lo que el stock contado difiere del calculado (su ajuste) menos la suma de los
+        /// ajustes detallados guardados de esa línea (su empresa, tipo de almacén, almacén, fecha, inventario y artículo); 0 si no
+        /// tiene ninguno, pues entonces su ajuste es el de la línea.
+        /// </summary>
+        private static decimal ajusteDiferencia(Dictionary<Type, List<BusinessObject>> store, InventarioArticulo linea)
+        {
+            List<InventarioArticuloAjuste> ajustes = guardados<InventarioArticuloAjuste>(store).Where(a => a.CodEmpresa == linea.CodEmpresa && a.TipoAlmacen == linea.TipoAlmacen
+                && a.IdAlmacen == linea.IdAlmacen && a.Fecha == linea.Fecha && a.IdInventario == linea.IdInventario && a.IdArticulo == linea.IdArticulo).ToList();
+            return ajustes.Count == 0 ? 0 : linea.AjusteInventario - ajustes.Sum(a => a.Cantidad);
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in: the BrickControl server. The store work of the Obras screens that their arguments and the stored objects
 // define: a project's budgets, the budget types' cost and certification marks, a budget's nodes by parent, a line's
 // measurement lines, the cost budget, a production progress' date, the planning tree of a budget, its first version,
-// its active version, a version's tasks as the tree its planning reads and its budget's versions, a version saved again.
+// its active version, a version's tasks as the tree its planning reads and its budget's versions, a version saved again,
+// a version synchronised with its budget.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
 using Zalvovex.Renrerix.Core.PlanificacionObra.Gantt;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
@@ -18,8 +20,8 @@ namespace BrickControlServer
     public partial class Server
     {
         /// <summary>
-        /// Si la operación es de las de Obras que hacen trabajo en el almacén, lo hace y deja su respuesta en
-        /// <paramref name="answer"/>; si no, responde false.
+        /// Si la operación es de las de Obras (o la de la diferencia del recuento de un inventario) que hacen trabajo en el
+        /// almacén, lo hace y deja su respuesta en <paramref name="answer"/>; si no, responde false.
         /// </summary>
         private bool obras(Dictionary<Type, List<BusinessObject>> store, string operation, Type resultType, object[] args, List<BusinessObject> sent, out object answer)
         {
@@ -58,8 +60,7 @@ namespace BrickControlServer
                     return true;
                 case "ReadLineasDeMedicion":
                     // (obra, presupuesto, capítulo, contrato, unidad de obra): las líneas de medición guardadas de esa partida
-                    answer = container(resultType, stored(store, typeof(Unidad)).Cast<Unidad>().Where(l => l.ObrCod == (string)args[0] && l.TPreCod == (string)args[1]
-                        && l.CapCod == (string)args[2] && l.ParDesCon == (int)args[3] && l.ParDesCod == (string)args[4]).OrderBy(l => l.MedLNum));
+                    answer = container(resultType, lineasDe(store, (string)args[0], (string)args[1], (string)args[2], (int)args[3], (string)args[4]).OrderBy(l => l.MedLNum));
                     return true;
                 case "ReadPresupuestoCosto":
                 case "GetCodigoPresupuestoCosto":
@@ -89,12 +90,28 @@ namespace BrickControlServer
                     answer = primeraVersion(store, operation, resultType, (PlanningVersiones)sent[0]);
                     return true;
                 case "UpdatePlanningVersiones":
-                    // (versión): la que arma la planificación al guardar, nueva, sustituye a la guardada de su clave y a sus
-                    // tareas; si queda activa, las demás dejan de estarlo
-                    PlanningVersiones cambiada = (PlanningVersiones)sent[0];
-                    cambiada.PersistenceState = PersistenceStateEnum.Modified;
-                    answer = written(operation, resultType, confirm(store, sent, false));
-                    soloActiva(store, cambiada);
+                    answer = guardarVersion(store, operation, resultType, (PlanningVersiones)sent[0]);
+                    return true;
+                case "CopiarNodosPresupuesto":
+                case "CopiarNodosPresupuestoSinDescomposicion":
+                    bool sinDescomposicion = operation.EndsWith("SinDescomposicion", StringComparison.Ordinal);
+                    answer = copiarNodos(store, operation, (NodoPresupuesto)args[0], (List<NodoPresupuesto>)args[1], new[] { (int)args[2], (int)args[3], (int)args[4] },
+                        sinDescomposicion ? null : (string)args[5], !sinDescomposicion, !sinDescomposicion || (bool)args[5], (bool)args[6]);
+                    return true;
+                case "PegarCapituloConParametros":
+                    pegarCapitulo(store, (NodoPresupuesto)args[0], (string)args[1], (string)args[2], (int)args[3], (int)args[4], (int)args[5], (string)args[6], (int)args[7], (bool)args[8]);
+                    return true;
+                case "SePuedeCambiarTarea":
+                    answer = sePuedeCambiarTarea(store, (NodoPresupuesto)args[0]);
+                    return true;
+                case "CambiarTarea":
+                    answer = cambiarTarea(store, operation, (NodoPresupuesto)args[0], (BusinessObject)args[1]);
+                    return true;
+                case "GetAjusteDiferencia":
+                    answer = ajusteDiferencia(store, (InventarioArticulo)args[0]);
+                    return true;
+                case "SincronizarPlanning":
+                    answer = sincronizarPlanning(store, operation, resultType, (string)args[0], (string)args[1], (long)args[2]);
                     return true;
                 case "ReadPlanningVersionesActiva":
                     // (obra, presupuesto): la versión activa guardada del presupuesto
@@ -184,6 +201,12 @@ namespace BrickControlServer
                 guardadas.Add(copia);
             }
             return lineas.Sum(l => decimal.Round(l.Cantidad, decimales));
+        }
+
+        // the stored measurement lines of a budget line (project, budget, chapter, contract, item)
+        private static List<Unidad> lineasDe(Dictionary<Type, List<BusinessObject>> store, string obra, string presupuesto, string capitulo, int contrato, string codigo)
+        {
+            return stored(store, typeof(Unidad)).Cast<Unidad>().Where(l => l.ObrCod == obra && l.TPreCod == presupuesto && l.CapCod == capitulo && l.ParDesCon == contrato && l.ParDesCod == codigo).ToList();
         }
 
         // Eliminar…(clave): the stored objects of the entity that the key names go; a fault if there are none
@@ -295,6 +318,72 @@ namespace BrickControlServer
                 .SelectMany(c => c.Hijos.Select(l => Tuple.Create(c.Codigo, l.Codigo, (long)l.Contrato, Math.Round(l.Unidades, l.Decimales)))));
             IEnumerable<PlanningTareas> tareas = version == null || version.Tareas == null ? new PlanningTareas[0] : version.Tareas.Where(t => t.TipoTarea == "UOB");
             return !lineas.SetEquals(tareas.Select(t => Tuple.Create(t.CapCod, t.ParDesCod, t.ParDesCon, t.Unidades)));
+        }
+
+        // UpdatePlanningVersiones(versión): la que arma la planificación al guardar, nueva, sustituye a la guardada de su clave y
+        // a sus tareas; si queda activa, las demás dejan de estarlo
+        private object guardarVersion(Dictionary<Type, List<BusinessObject>> store, string operation, Type resultType, PlanningVersiones version)
+        {
+            version.PersistenceState = PersistenceStateEnum.Modified;
+            object answer = written(operation, resultType, confirm(store, new List<BusinessObject> { version }, false));
+            soloActiva(store, version);
+            return answer;
+        }
+
+        /// <summary>
+        /// SincronizarPlanning(obra, presupuesto, versión): las tareas de la versión guardada (la activa para 0) pasan a ser las del
+        /// árbol del presupuesto guardado (el de ReadArbolPlanning): la del proyecto y las de los capítulos y unidades de obra que
+        /// siguen en él quedan con su duración, sus fechas y lo completado (cada unidad de obra con sus unidades de ahora), las de
+        /// los nuevos entran en su capítulo y las de los que ya no están se van con sus vínculos. Se numeran en el orden del árbol,
+        /// como numera sus tareas la planificación, y los vínculos con ellas; se guarda como UpdatePlanningVersiones y responde lo
+        /// guardado, o el fallo si la versión no existe.
+        /// </summary>
+        private object sincronizarPlanning(Dictionary<Type, List<BusinessObject>> store, string operation, Type resultType, string obra, string presupuesto, long idVersion)
+        {
+            PlanningVersiones guardada = versionPlanning(store, obra, presupuesto, idVersion);
+            if (guardada == null)
+            {
+                BusinessResult falta = new BusinessResult { IsSuccess = false };
+                falta.Errors.Add(operation + ": the project " + obra + ", budget " + presupuesto + " has no planning version " + idVersion);
+                return falta;
+            }
+            PlanningVersiones version = (PlanningVersiones)guardada.GetClone();
+            List<PlanningTareas> antes = (guardada.Tareas ?? new BusinessContainer<PlanningTareas>()).ToList();
+            Dictionary<long, long> numeros = new Dictionary<long, long>();
+            version.Tareas = new BusinessContainer<PlanningTareas>();
+            Action<string, string, string, long, decimal> tarea = (tipo, capitulo, codigo, contrato, unidades) =>
+            {
+                PlanningTareas vieja = antes.FirstOrDefault(t => t.TipoTarea == tipo && (tipo == "PRO" || t.CapCod == capitulo && (tipo == "CAP" || t.ParDesCod == codigo && t.ParDesCon == contrato)));
+                PlanningTareas nueva = vieja != null ? vieja.Clone() : new PlanningTareas
+                {
+                    ObrCod = obra, TPreCod = presupuesto, IdVersion = version.IdVersion, TipoTarea = tipo, CapCod = capitulo ?? string.Empty, ParDesCod = codigo ?? string.Empty,
+                    ParDesCon = contrato, IdCalendario = version.IdCalendario, FechaInicio = version.FechaInicio, FechaFin = version.FechaInicio, DuracionTipo = "HOR",
+                    Estimada = true, Activa = true, CodigoEdt = string.Join("|", new[] { obra, presupuesto, capitulo, codigo, codigo == null ? null : contrato.ToString() }.Where(c => c != null)),
+                };
+                if (vieja != null)
+                    numeros[vieja.IdTarea] = version.Tareas.Count + 1;
+                nueva.IdTarea = version.Tareas.Count + 1;
+                if (tipo == "UOB")
+                    nueva.Unidades = unidades;
+                version.Tareas.Add(nueva);
+            };
+            tarea("PRO", null, null, 0, 0);
+            foreach (GanttTree capitulo in arbolPlanning(store, obra, presupuesto))
+            {
+                tarea("CAP", capitulo.Codigo, null, 0, 0);
+                foreach (GanttTree linea in capitulo.Hijos)
+                    tarea("UOB", capitulo.Codigo, linea.Codigo, linea.Contrato, Math.Round(linea.Unidades, linea.Decimales));
+            }
+            version.TareasPredecesoras = new BusinessContainer<PlanningTareasPredecesoras>();
+            foreach (PlanningTareasPredecesoras vinculo in (guardada.TareasPredecesoras ?? new BusinessContainer<PlanningTareasPredecesoras>())
+                .Where(v => numeros.ContainsKey(v.IdTarea) && numeros.ContainsKey(v.IdTareaPredecesora)))
+            {
+                PlanningTareasPredecesoras nuevo = vinculo.Clone();
+                nuevo.IdTarea = numeros[vinculo.IdTarea];
+                nuevo.IdTareaPredecesora = numeros[vinculo.IdTareaPredecesora];
+                version.TareasPredecesoras.Add(nuevo);
+            }
+            return guardarVersion(store, operation, resultType, version);
         }
 
         /// <summary>

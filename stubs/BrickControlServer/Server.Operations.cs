@@ -75,7 +75,7 @@ namespace BrickControlServer
 
         /// <summary>
         /// Lo que el servidor hace con sus propias reglas de negocio (importar el contenido de un archivo, calcular stocks,
-        /// precios, impuestos o mediciones, sincronizar una planificación…): el stand-in no lo hace, y lo dice.
+        /// precios, impuestos o mediciones…): el stand-in no lo hace, y lo dice.
         /// </summary>
         private static FaultException unsupported(string operation)
         {

@@ -1,0 +1,209 @@
+// Stand-in: the BrickControl server. The budget work of the budget screen that its arguments and the stored nodes define:
+// copying and pasting nodes (with or without their breakdown, a chapter pasted several times) and changing a line's item.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.Almacenes;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
+
+namespace BrickControlServer
+{
+    public partial class Server
+    {
+        /// <summary>
+        /// CopiarNodosPresupuesto(destino, nodos, decimales de cantidad, de precio de coste y de venta, código nuevo, con líneas de
+        /// medición) y CopiarNodosPresupuestoSinDescomposicion(…, con precios, con líneas de medición): cada nodo guardado copiado
+        /// pasa, con lo que tiene debajo, bajo el destino (un capítulo o una unidad de obra de un presupuesto), con el código dado o
+        /// el suyo; un capítulo, con el siguiente de los que hay bajo el destino, y sus subcapítulos con él delante. Una unidad de obra
+        /// lleva su descomposición si el presupuesto destino no la tiene ya (sin descomposición queda como partida, sin precios si
+        /// así se pide) y, si se piden, sus líneas de medición. Los totales de los capítulos se suman de nuevo. Responde los nodos
+        /// copiados, o el error de un nodo que no puede ir bajo el destino.
+        /// </summary>
+        private static ResultadoCopia copiarNodos(Dictionary<Type, List<BusinessObject>> store, string operation, NodoPresupuesto destino, List<NodoPresupuesto> copiados, int[] digitos,
+            string codigoNuevo, bool descomposicion, bool precios, bool mediciones)
+        {
+            if (!destino.IsPresupuesto)
+                throw unsupported(operation + " into a price base");
+            ResultadoCopia resultado = new ResultadoCopia();
+            foreach (NodoPresupuesto copiado in copiados)
+            {
+                bool capitulo = copiado.Elemento is Capitulo, bajoCapitulo = capitulo || copiado.Elemento is Descompuesto && ((Descompuesto)copiado.Elemento).Tipo == "1";
+                if (bajoCapitulo ? !(destino.Elemento is Capitulo) : !(destino.Elemento is Descompuesto))
+                {
+                    resultado.Error = copiado.Descripcion + " [" + copiado.Codigo + "] can't go under " + destino.Descripcion + " [" + destino.Codigo + "]";
+                    return resultado;
+                }
+                string codigo = !string.IsNullOrEmpty(codigoNuevo) ? codigoNuevo : capitulo ? siguienteCapitulo(nodos(store, destino.Obra, destino.Presupuesto), destino.Codigo) : copiado.Codigo;
+                resultado.NodosCopiados.Add(copiarNodo(store, nodos(store, copiado.Obra, copiado.Presupuesto), copiado, destino, codigo, digitos, descomposicion, precios, mediciones));
+            }
+            totales(store, destino.Obra, destino.Presupuesto);
+            return resultado;
+        }
+
+        // the code after the highest of the chapters under a chapter, of its width; the chapter's own followed by 01 if it has none
+        private static string siguienteCapitulo(List<NodoPresupuesto> todos, string padre)
+        {
+            string maximo = hijosDe(todos, padre).Where(n => n.Elemento is Capitulo).Select(n => n.Codigo).OrderBy(c => c.Length).ThenBy(c => c, StringComparer.Ordinal).LastOrDefault();
+            return maximo == null ? padre + "01" : (long.Parse(maximo) + 1).ToString().PadLeft(maximo.Length, '0');
+        }
+
+        // a stored node copied under a parent with that code, and what it has under it (from the nodes of its own budget)
+        private static NodoPresupuesto copiarNodo(Dictionary<Type, List<BusinessObject>> store, List<NodoPresupuesto> fuente, NodoPresupuesto origen, NodoPresupuesto padre, string codigo, int[] digitos,
+            bool descomposicion, bool precios, bool mediciones)
+        {
+            NodoPresupuesto copia = (NodoPresupuesto)wire(origen);
+            copia.Padre = padre;
+            copia.DigitosCantidad = digitos[0];
+            copia.DigitosPCosto = digitos[1];
+            copia.DigitosPVenta = digitos[2];
+            copia.PersistenceState = PersistenceStateEnum.Unchanged;
+            string obra = padre.Obra, presupuesto = padre.Presupuesto;
+            List<NodoPresupuesto> destino = nodos(store, obra, presupuesto);
+            stored(store, typeof(NodoPresupuesto)).Add(copia);
+            if (copia.Elemento is Capitulo)
+            {
+                Capitulo capitulo = (Capitulo)copia.Elemento;
+                capitulo.Obra = obra;
+                capitulo.Presupuesto = presupuesto;
+                capitulo.Codigo = capitulo.CodigoReal = codigo;
+                foreach (NodoPresupuesto hijo in hijosDe(fuente, origen.Codigo))
+                    copiarNodo(store, fuente, hijo, copia, hijo.Elemento is Capitulo ? codigo + hijo.Codigo.Substring(origen.Codigo.Length) : hijo.Codigo, digitos, descomposicion, precios, mediciones);
+                return copia;
+            }
+            if (copia.Elemento is Unitario)
+            {
+                Unitario recurso = (Unitario)copia.Elemento;
+                recurso.Obra = obra;
+                recurso.Presupuesto = presupuesto;
+                recurso.DescompuestoPadre = padre.Codigo;
+                recurso.Codigo = codigo;
+                return copia;
+            }
+            Descompuesto descompuesto = (Descompuesto)copia.Elemento, original = (Descompuesto)origen.Elemento;
+            descompuesto.Obra = obra;
+            descompuesto.Presupuesto = presupuesto;
+            if (descompuesto.Tipo == "1")
+            {
+                descompuesto.Capitulo = padre.Codigo;
+                descompuesto.CodigoUnidadObra = codigo;
+                List<int> contratos = destino.Select(n => n.Elemento).OfType<Descompuesto>().Where(d => d.Tipo == "1" && d.Capitulo == padre.Codigo && d.CodigoUnidadObra == codigo).Select(d => d.Contrato).ToList();
+                if (contratos.Contains(descompuesto.Contrato))
+                    descompuesto.Contrato = contratos.Max() + 1;
+            }
+            else
+            {
+                descompuesto.CodigoPadreSubdescompuesto = padre.Codigo;
+                descompuesto.CodigoSubdescompuesto = codigo;
+            }
+            if (!descomposicion)
+            {
+                descompuesto.EsPartida = 1;
+                if (!precios)
+                    descompuesto.PrecioCostoReal = descompuesto.PrecioCostoPartida = descompuesto.PrecioVentaManual = descompuesto.PrecioVentaPartida = 0;
+            }
+            else if (hijosDeNodo(destino, copia).Count == 0)
+                foreach (NodoPresupuesto hijo in hijosDeNodo(fuente, origen))
+                    copiarNodo(store, fuente, hijo, copia, hijo.Codigo, digitos, descomposicion, precios, mediciones);
+            if (mediciones && descompuesto.Tipo == "1")
+                foreach (Unidad linea in lineasDe(store, original.Obra, original.Presupuesto, original.Capitulo, original.Contrato, original.CodigoUnidadObra))
+                {
+                    Unidad nueva = (Unidad)wire(linea);
+                    nueva.ObrCod = obra;
+                    nueva.TPreCod = presupuesto;
+                    nueva.CapCod = descompuesto.Capitulo;
+                    nueva.ParDesCon = descompuesto.Contrato;
+                    nueva.ParDesCod = codigo;
+                    stored(store, typeof(Unidad)).Add(nueva);
+                }
+            return copia;
+        }
+
+        /// <summary>
+        /// PegarCapituloConParametros(capítulo copiado, código del primero, prefijo, repeticiones, largo del sufijo, cálculo de la
+        /// descripción, parte fija, valor inicial, con líneas de medición): el capítulo guardado se pega junto a él tantas veces como
+        /// se pide, cada vez con el código que sigue (el prefijo y el número del primero más la repetición, a ese largo) y la
+        /// descripción que se pide (1: la parte fija y el número de repetición; 2: la parte fija y la secuencia desde el valor
+        /// inicial; 3: la del copiado); los totales de los capítulos se suman de nuevo.
+        /// </summary>
+        private static void pegarCapitulo(Dictionary<Type, List<BusinessObject>> store, NodoPresupuesto origen, string primero, string prefijo, int repeticiones, int largo,
+            int descripcion, string parteFija, int valorInicial, bool mediciones)
+        {
+            Capitulo capitulo = (Capitulo)origen.Elemento;
+            NodoPresupuesto padre = origen.Padre != null && origen.Padre != origen ? origen.Padre
+                : new NodoPresupuesto { Elemento = new Capitulo { Obra = capitulo.Obra, Presupuesto = capitulo.Presupuesto, Codigo = string.Empty } };
+            prefijo = prefijo ?? string.Empty;
+            for (int i = 0; i < repeticiones; i++)
+            {
+                string codigo = prefijo + (long.Parse(primero.Substring(prefijo.Length)) + i).ToString().PadLeft(largo, '0');
+                NodoPresupuesto copia = copiarNodo(store, nodos(store, capitulo.Obra, capitulo.Presupuesto), origen, padre, codigo,
+                    new[] { origen.DigitosCantidad, origen.DigitosPCosto, origen.DigitosPVenta }, true, true, mediciones);
+                if (descripcion != 3)
+                    ((Capitulo)copia.Elemento).Descripcion = parteFija + " " + (descripcion == 1 ? i + 1 : valorInicial + i);
+            }
+            totales(store, capitulo.Obra, capitulo.Presupuesto);
+        }
+
+        /// <summary>
+        /// SePuedeCambiarTarea(nodo): si ningún avance de obra, certificación o línea de pedido de compra guardados se refiere a esa
+        /// unidad de obra (su proyecto, presupuesto, capítulo, contrato y código).
+        /// </summary>
+        private static bool sePuedeCambiarTarea(Dictionary<Type, List<BusinessObject>> store, NodoPresupuesto nodo)
+        {
+            Descompuesto d = (Descompuesto)nodo.Elemento;
+            return !guardados<MedicionProduccion>(store).Any(m => m.Obra == d.Obra && m.Presupuesto == d.Presupuesto && m.Capitulo == d.Capitulo && m.Contrato == d.Contrato && m.Descompuesto == d.CodigoUnidadObra)
+                && !guardados<MedicionCertificacion>(store).Any(m => m.Obra == d.Obra && m.Presupuesto == d.Presupuesto && m.Capitulo == d.Capitulo && m.Contrato == d.Contrato && m.Descompuesto == d.CodigoUnidadObra)
+                && !guardados<PedidoDeCompraLin>(store).Any(l => l.CodProyecto == d.Obra && l.CodPresupuesto == d.Presupuesto && l.CodCapitulo == d.Capitulo && l.CodContrato == d.Contrato && l.CodDescompuesto == d.CodigoUnidadObra);
+        }
+
+        // the stored objects of a type, on their own or held by others
+        private static IEnumerable<T> guardados<T>(Dictionary<Type, List<BusinessObject>> store)
+        {
+            return stored(store, typeof(T)).Concat(nestedIn(store, typeof(T))).Cast<T>();
+        }
+
+        /// <summary>
+        /// CambiarTarea(nodo, tarea elegida): si se puede cambiar (SePuedeCambiarTarea), la unidad de obra guardada toma el código, la
+        /// descripción, la unidad de medida y los precios de la elegida (una unidad de obra guardada o una de una base de precios),
+        /// con su descomposición si su presupuesto no la tiene ya, y conserva su capítulo, su contrato, su cantidad y sus líneas de
+        /// medición; los totales de los capítulos se suman de nuevo. Responde si se cambió.
+        /// </summary>
+        private static bool cambiarTarea(Dictionary<Type, List<BusinessObject>> store, string operation, NodoPresupuesto nodo, BusinessObject elegida)
+        {
+            if (!sePuedeCambiarTarea(store, nodo))
+                return false;
+            Descompuesto d = (Descompuesto)nodo.Elemento;
+            List<NodoPresupuesto> todos = nodos(store, d.Obra, d.Presupuesto);
+            NodoPresupuesto linea = todos.FirstOrDefault(n => n.Elemento is Descompuesto && ((Descompuesto)n.Elemento).Tipo == "1" && ((Descompuesto)n.Elemento).Capitulo == d.Capitulo
+                && ((Descompuesto)n.Elemento).Contrato == d.Contrato && n.Codigo == d.CodigoUnidadObra);
+            if (linea == null)
+                throw new FaultException(operation + ": no stored line " + d.CodigoUnidadObra + " in chapter " + d.Capitulo + " of the budget " + d.Presupuesto);
+            NodoPresupuesto tarea = new NodoPresupuesto { Elemento = elegida };
+            Descompuesto cambiada = (Descompuesto)linea.Elemento;
+            string anterior = cambiada.CodigoUnidadObra;
+            cambiada.CodigoUnidadObra = tarea.Codigo;
+            cambiada.Descripcion = tarea.Descripcion;
+            cambiada.TipoDescompuesto = tarea.UnidadMedida;
+            cambiada.PrecioCostoReal = cambiada.PrecioCostoPartida = tarea.PrecioCosto;
+            cambiada.PrecioVentaManual = cambiada.PrecioVentaPartida = tarea.PrecioVenta;
+            foreach (Unidad medicion in lineasDe(store, d.Obra, d.Presupuesto, d.Capitulo, d.Contrato, anterior))
+                medicion.ParDesCod = tarea.Codigo;
+            int[] digitos = { linea.DigitosCantidad, linea.DigitosPCosto, linea.DigitosPVenta };
+            if (hijosDeNodo(todos, linea).Count == 0 && elegida is Descompuesto)
+            {
+                List<NodoPresupuesto> suyos = nodos(store, ((Descompuesto)elegida).Obra, ((Descompuesto)elegida).Presupuesto);
+                foreach (NodoPresupuesto hijo in hijosDeNodo(suyos, tarea))
+                    copiarNodo(store, suyos, hijo, linea, hijo.Codigo, digitos, true, true, false);
+            }
+            else if (hijosDeNodo(todos, linea).Count == 0 && elegida is DescompuestoPrecios)
+                foreach (UnitarioPrecios precio in guardados<UnitarioPrecios>(store).Where(u => u.IdBaseDatos == ((DescompuestoPrecios)elegida).IdBaseDatos && u.IdDescompuesto == ((DescompuestoPrecios)elegida).IdDescompuesto))
+                    copiarNodo(store, new List<NodoPresupuesto>(), new NodoPresupuesto { Elemento = new Unitario { Descripcion = precio.Descripcion, Unidades = precio.Unidades, PrecioCompra = precio.PrecioCompra,
+                        PrecioVenta = precio.PrecioVenta, Naturaleza = precio.Naturaleza, UnidadMedida = precio.UnidadMedida } }, linea, precio.Codigo, digitos, true, true, false);
+            totales(store, d.Obra, d.Presupuesto);
+            return true;
+        }
+    }
+}
