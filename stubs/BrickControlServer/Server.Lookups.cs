@@ -51,6 +51,11 @@ namespace BrickControlServer
                     // the screen id → video address map of the registration's products: the store keeps none
                     answer = new Dictionary<string, string>();
                     return true;
+                case "ReadPlantillasBC":
+                    // the print dialog's template search sends the language as its key and name ("ES-Español"): its key narrows
+                    if (args[2] is string)
+                        args[2] = ((string)args[2]).Split('-')[0];
+                    break;
                 case "IsValidImputacionDeCosto":
                     answer = imputacionValida(store, (string)args[0], (string)args[1]);
                     return true;

@@ -233,7 +233,13 @@ namespace BrickControlServer
                 if (report.IsMatch(operation))
                     return reportFile(operation, resultType, entity == null ? namedBy(store, args, sent) : stored(store, entity));
                 if (sent.Count > 0 && (delete.IsMatch(operation) || write.IsMatch(operation)))
+                {
+                    // an Update… of a new object that holds a stored key (a screen that builds it anew) updates the stored one
+                    if (operation.StartsWith("Update", StringComparison.Ordinal))
+                        foreach (BusinessObject bo in sent.Where(o => o.PersistenceState == PersistenceStateEnum.New && knownKey(o.GetType()) && stored(store, o.GetType()).Any(s => Equals(key(s), key(o)))))
+                            bo.PersistenceState = PersistenceStateEnum.Modified;
                     return written(operation, resultType, confirm(store, sent, delete.IsMatch(operation), keyInOther.Contains(operation)));
+                }
                 if (entity == null)
                     throw unsupported(operation);
                 int begin, end, max;
@@ -261,6 +267,12 @@ namespace BrickControlServer
                     object result = Activator.CreateInstance(resultType);
                     resultType.GetProperty("Objects").SetValue(result, container(resultType.GetProperty("Objects").PropertyType, page));
                     resultType.GetProperty("Count").SetValue(result, found.Count);
+                    // Read<entidad>(clave…) reads that one record: none stored is no success (its callers then say it isn't found)
+                    if (found.Count == 0 && operation == "Read" + entity.Name)
+                    {
+                        resultType.GetProperty("IsSuccess").SetValue(result, false);
+                        ((List<string>)resultType.GetProperty("Errors").GetValue(result)).Add("No existe");
+                    }
                     return result;
                 }
                 throw unsupported(operation);
