@@ -688,10 +688,12 @@ namespace BrickControlServer
             return depth;
         }
 
+        // the data members of a type, told by their mark first: a property of a type the runtime can't load (the Image of an
+        // invoice attachment, on the plain runtime of the tests) is no data member and isn't looked into
         private static PropertyInfo[] dataMembers(Type type)
         {
             return type.GetProperties()
-                .Where(p => p.GetIndexParameters().Length == 0 && p.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>() != null)
+                .Where(p => p.IsDefined(typeof(System.Runtime.Serialization.DataMemberAttribute), true) && p.GetIndexParameters().Length == 0)
                 .OrderBy(p => p.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>().Order)
                 .ToArray();
         }
