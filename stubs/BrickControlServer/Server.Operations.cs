@@ -27,7 +27,7 @@ namespace BrickControlServer
         /// </summary>
         private bool storeWork(Dictionary<Type, List<BusinessObject>> store, string operation, Type resultType, ParameterInfo[] parameters, object[] args, List<BusinessObject> sent, Type entity, out object answer)
         {
-            if (obras(store, operation, resultType, args, sent, out answer))
+            if (obras(store, operation, resultType, args, sent, out answer) || compras(store, operation, args, sent, out answer))
                 return true;
             switch (operation)
             {
