@@ -1,7 +1,7 @@
 // Stand-in: the BrickControl server. The lookups whose names don't tell how to answer them from the store: the exchange
-// rates of a day (one row for each other stored currency), whether a stored customer is the generic one, the integration
-// account's texts, the rows of a registration's stored subscriptions, the video map of a registration (none is stored) and
-// whether a project's company currency is the company's; and, in Server.Files.cs, the files it keeps.
+// rates of a day (one row for each other stored currency) and that of one pair, whether a stored customer is the generic
+// one, the integration account's texts, the rows of a registration's stored subscriptions, the video map of a registration
+// (none is stored) and whether a project's company currency is the company's; and, in Server.Files.cs, the files it keeps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +29,13 @@ namespace BrickControlServer
             {
                 case "ReadTipoCambioBCtl":
                     answer = tiposDeCambio(store, (string)args[0], (DateTime)args[1]);
+                    return true;
+                case "GetTipoDeCambio":
+                    // (moneda, moneda legal, fecha): el tipo guardado de ese par en esa fecha, como lo halla ReadTipoCambioBCtl; si no
+                    // lo hay, uno sin valor (sus llamadas dicen que no hay tipo de cambio válido), o 1 de una moneda a sí misma
+                    DateTime fecha = (DateTime?)args[2] ?? DateTime.MinValue;
+                    answer = tiposDeCambio(store, (string)args[1], fecha).FirstOrDefault(t => sameValue(t.CodMonedaO, args[0]))
+                        ?? new TipoCambio { CodMonedaO = (string)args[0], CodMonedaD = (string)args[1], FechaCotizacion = fecha.Date, Valor = sameValue(args[0], args[1]) ? 1 : 0 };
                     return true;
                 case "ExistsClienteGenerico":
                     answer = store.Values.SelectMany(l => l).OfType<ClienteTerceros>().Any(c => c.Generico == "S");

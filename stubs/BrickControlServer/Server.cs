@@ -637,7 +637,8 @@ namespace BrickControlServer
 
         private static bool marksKey(Type type, PropertyInfo p)
         {
-            object probe = p.PropertyType == typeof(string) ? "k" : p.PropertyType == typeof(DateTime) ? (object)DateTime.Today
+            // a date no constructor starts with (an exchange rate's quote date starts as today)
+            object probe = p.PropertyType == typeof(string) ? "k" : p.PropertyType == typeof(DateTime) ? (object)DateTime.Today.AddDays(-1)
                 : p.PropertyType.IsPrimitive || p.PropertyType == typeof(decimal) ? Convert.ChangeType(1, p.PropertyType) : null;
             if (probe == null || !p.CanWrite || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
                 return false;
