@@ -244,7 +244,7 @@ namespace BrickControlServer
                     throw unsupported(operation);
                 int begin, end, max;
                 List<int> counts = countArguments(operation, parameters, out begin, out end, out max);
-                string[] names = parameters.Select(p => p.Name).ToArray();
+                string[] names = camposLeidos.ContainsKey(operation) ? camposLeidos[operation] : parameters.Select(p => p.Name).ToArray();
                 Type[] types = parameters.Select(p => p.ParameterType).ToArray();
                 List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, names, types, args, resultType == entity, counts)).ToList();
                 if (operation.StartsWith("Exists", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool))
@@ -649,7 +649,8 @@ namespace BrickControlServer
 
         private static bool marksKey(Type type, PropertyInfo p)
         {
-            object probe = p.PropertyType == typeof(string) ? "k" : p.PropertyType == typeof(DateTime) ? (object)DateTime.Today
+            // a date no constructor starts with (an exchange rate's quote date starts as today)
+            object probe = p.PropertyType == typeof(string) ? "k" : p.PropertyType == typeof(DateTime) ? (object)DateTime.Today.AddDays(-1)
                 : p.PropertyType.IsPrimitive || p.PropertyType == typeof(decimal) ? Convert.ChangeType(1, p.PropertyType) : null;
             if (probe == null || !p.CanWrite || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
                 return false;
@@ -700,10 +701,12 @@ namespace BrickControlServer
             return depth;
         }
 
+        // the data members of a type, told by their mark first: a property of a type the runtime can't load (the Image of an
+        // invoice attachment, on the plain runtime of the tests) is no data member and isn't looked into
         private static PropertyInfo[] dataMembers(Type type)
         {
             return type.GetProperties()
-                .Where(p => p.GetIndexParameters().Length == 0 && p.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>() != null)
+                .Where(p => p.IsDefined(typeof(System.Runtime.Serialization.DataMemberAttribute), true) && p.GetIndexParameters().Length == 0)
                 .OrderBy(p => p.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>().Order)
                 .ToArray();
         }
