@@ -17,28 +17,31 @@ namespace BrickControlServer
         /// <summary>
         /// CopiarNodosPresupuesto(destino, nodos, decimales de cantidad, de precio de coste y de venta, código nuevo, con líneas de
         /// medición) y CopiarNodosPresupuestoSinDescomposicion(…, con precios, con líneas de medición): cada nodo guardado copiado
-        /// pasa, con lo que tiene debajo, bajo el destino (un capítulo o una unidad de obra de un presupuesto), con el código dado o
-        /// el suyo; un capítulo, con el siguiente de los que hay bajo el destino, y sus subcapítulos con él delante. Una unidad de obra
-        /// lleva su descomposición si el presupuesto destino no la tiene ya (sin descomposición queda como partida, sin precios si
-        /// así se pide) y, si se piden, sus líneas de medición. Los totales de los capítulos se suman de nuevo. Responde los nodos
-        /// copiados, o el error de un nodo que no puede ir bajo el destino.
+        /// pasa, con lo que tiene debajo, bajo el destino (un capítulo o una unidad de obra de un presupuesto, o un nivel o un
+        /// descompuesto de una base de precios), con el código dado o el suyo; un capítulo de presupuesto, con el siguiente de los que
+        /// hay bajo el destino, y sus subcapítulos con él delante. En una base de precios un capítulo o nivel queda como nivel, una
+        /// unidad de obra como descompuesto y un recurso como unitario de esa base. Una unidad de obra lleva su descomposición si el
+        /// destino no la tiene ya (sin descomposición queda como partida, sin precios si así se pide) y, si se piden, sus líneas de
+        /// medición (en un presupuesto). Los totales de los capítulos se suman de nuevo. Responde los nodos copiados, o el error de un
+        /// nodo que no puede ir bajo el destino.
         /// </summary>
         private static ResultadoCopia copiarNodos(Dictionary<Type, List<BusinessObject>> store, string operation, NodoPresupuesto destino, List<NodoPresupuesto> copiados, int[] digitos,
             string codigoNuevo, bool descomposicion, bool precios, bool mediciones)
         {
-            if (!destino.IsPresupuesto)
-                throw unsupported(operation + " into a price base");
+            if (destino.IsPresupuesto && copiados.Any(c => !c.IsPresupuesto))
+                throw unsupported(operation + " of price-base nodes into a budget");
             ResultadoCopia resultado = new ResultadoCopia();
             foreach (NodoPresupuesto copiado in copiados)
             {
-                bool capitulo = copiado.Elemento is Capitulo, bajoCapitulo = capitulo || copiado.Elemento is Descompuesto && ((Descompuesto)copiado.Elemento).Tipo == "1";
-                if (bajoCapitulo ? !(destino.Elemento is Capitulo) : !(destino.Elemento is Descompuesto))
+                bool capitulo = copiado.Elemento is Capitulo || copiado.Elemento is NivelPrecios, bajoCapitulo = capitulo || copiado.Elemento is Descompuesto && ((Descompuesto)copiado.Elemento).Tipo == "1"
+                    || copiado.Elemento is DescompuestoPrecios && ((DescompuestoPrecios)copiado.Elemento).Tipo == "1";
+                if (bajoCapitulo ? !(destino.Elemento is Capitulo || destino.Elemento is NivelPrecios) : !(destino.Elemento is Descompuesto || destino.Elemento is DescompuestoPrecios))
                 {
                     resultado.Error = copiado.Descripcion + " [" + copiado.Codigo + "] can't go under " + destino.Descripcion + " [" + destino.Codigo + "]";
                     return resultado;
                 }
-                string codigo = !string.IsNullOrEmpty(codigoNuevo) ? codigoNuevo : capitulo ? siguienteCapitulo(nodos(store, destino.Obra, destino.Presupuesto), destino.Codigo) : copiado.Codigo;
-                resultado.NodosCopiados.Add(copiarNodo(store, nodos(store, copiado.Obra, copiado.Presupuesto), copiado, destino, codigo, digitos, descomposicion, precios, mediciones));
+                string codigo = !string.IsNullOrEmpty(codigoNuevo) ? codigoNuevo : capitulo && destino.IsPresupuesto ? siguienteCapitulo(nodos(store, destino.Obra, destino.Presupuesto), destino.Codigo) : copiado.Codigo;
+                resultado.NodosCopiados.Add(copiarNodo(store, nodos(store, copiado.Obra, copiado.Presupuesto, copiado.IdBaseDatos), copiado, destino, codigo, digitos, descomposicion, precios, mediciones));
             }
             totales(store, destino.Obra, destino.Presupuesto);
             return resultado;
@@ -55,23 +58,33 @@ namespace BrickControlServer
         private static NodoPresupuesto copiarNodo(Dictionary<Type, List<BusinessObject>> store, List<NodoPresupuesto> fuente, NodoPresupuesto origen, NodoPresupuesto padre, string codigo, int[] digitos,
             bool descomposicion, bool precios, bool mediciones)
         {
-            NodoPresupuesto copia = (NodoPresupuesto)wire(origen);
+            NodoPresupuesto copia = padre.IsPresupuesto ? (NodoPresupuesto)wire(origen) : enBase(origen, padre, codigo, descomposicion, precios);
             copia.Padre = padre;
             copia.DigitosCantidad = digitos[0];
             copia.DigitosPCosto = digitos[1];
             copia.DigitosPVenta = digitos[2];
             copia.PersistenceState = PersistenceStateEnum.Unchanged;
             string obra = padre.Obra, presupuesto = padre.Presupuesto;
-            List<NodoPresupuesto> destino = nodos(store, obra, presupuesto);
+            List<NodoPresupuesto> destino = nodos(store, obra, presupuesto, padre.IdBaseDatos);
             stored(store, typeof(NodoPresupuesto)).Add(copia);
-            if (copia.Elemento is Capitulo)
+            if (copia.Elemento is Capitulo || copia.Elemento is NivelPrecios)
             {
-                Capitulo capitulo = (Capitulo)copia.Elemento;
-                capitulo.Obra = obra;
-                capitulo.Presupuesto = presupuesto;
-                capitulo.Codigo = capitulo.CodigoReal = codigo;
+                Capitulo capitulo = copia.Elemento as Capitulo;
+                if (capitulo != null)
+                {
+                    capitulo.Obra = obra;
+                    capitulo.Presupuesto = presupuesto;
+                    capitulo.Codigo = capitulo.CodigoReal = codigo;
+                }
                 foreach (NodoPresupuesto hijo in hijosDe(fuente, origen.Codigo))
                     copiarNodo(store, fuente, hijo, copia, hijo.Elemento is Capitulo ? codigo + hijo.Codigo.Substring(origen.Codigo.Length) : hijo.Codigo, digitos, descomposicion, precios, mediciones);
+                return copia;
+            }
+            if (!padre.IsPresupuesto)
+            {
+                if (copia.Elemento is DescompuestoPrecios && descomposicion && hijosDeNodo(destino, copia).Count == 0)
+                    foreach (NodoPresupuesto hijo in hijosDeNodo(fuente, origen))
+                        copiarNodo(store, fuente, hijo, copia, hijo.Codigo, digitos, descomposicion, precios, mediciones);
                 return copia;
             }
             if (copia.Elemento is Unitario)
@@ -119,6 +132,32 @@ namespace BrickControlServer
                     nueva.ParDesCod = codigo;
                     stored(store, typeof(Unidad)).Add(nueva);
                 }
+            return copia;
+        }
+
+        // a node copied into a price base: a chapter or level becomes a level of it, an item one of its items (a sub-item under an
+        // item), a resource one of its resources, with the code given and the origin's description, unit, quantity and prices (without
+        // breakdown it is a lump item, with no prices if so asked)
+        private static NodoPresupuesto enBase(NodoPresupuesto origen, NodoPresupuesto padre, string codigo, bool descomposicion, bool precios)
+        {
+            NivelPrecios nivel = padre.Elemento as NivelPrecios;
+            DescompuestoPrecios superior = padre.Elemento as DescompuestoPrecios;
+            NodoPresupuesto copia = new NodoPresupuesto
+            {
+                Elemento = origen.Elemento is Capitulo || origen.Elemento is NivelPrecios ? new NivelPrecios { IdBaseDatos = padre.IdBaseDatos, IdNivelPadre = nivel.IdNivel }
+                    : origen.Elemento is Unitario || origen.Elemento is UnitarioPrecios ? (BusinessObject)new UnitarioPrecios { IdBaseDatos = padre.IdBaseDatos, IdNivel = nivel != null ? nivel.IdNivel : superior.IdNivel,
+                        IdDescompuesto = nivel != null ? -1 : superior.IdDescompuesto, Naturaleza = origen.Elemento is Unitario ? ((Unitario)origen.Elemento).Naturaleza : ((UnitarioPrecios)origen.Elemento).Naturaleza }
+                    : new DescompuestoPrecios { IdBaseDatos = padre.IdBaseDatos, Tipo = nivel != null ? "1" : "2", IdNivel = nivel != null ? nivel.IdNivel : superior.IdNivel,
+                        IdDescompuestoPadre = nivel != null ? 0 : superior.IdDescompuesto, Partida = descomposicion && !origen.IsPartida ? 0 : 1 },
+            };
+            copia.Codigo = codigo;
+            copia.Descripcion = origen.Descripcion;
+            copia.DescripcionLarga = origen.DescripcionLarga;
+            copia.UnidadMedida = origen.UnidadMedida;
+            copia.Unidades = origen.Unidades;
+            copia.ProdDiaria = origen.ProdDiaria;
+            copia.PrecioCosto = descomposicion || precios ? origen.PrecioCosto : 0;
+            copia.PrecioVenta = descomposicion || precios ? origen.PrecioVenta : 0;
             return copia;
         }
 

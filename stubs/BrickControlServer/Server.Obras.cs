@@ -12,6 +12,7 @@ using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
 using Zalvovex.Renrerix.Core.PlanificacionObra.Gantt;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
 using Zalvovex.Renrerix.Utils;
 
@@ -51,9 +52,12 @@ namespace BrickControlServer
                 case "ReadNodosPresupuestoRaiz":
                     answer = container(resultType, hijosDe(nodos(store, (string)args[0], (string)args[1]), string.Empty));
                     return true;
+                case "ReadNodosPresupuestoRaizBDPrecios":
+                    answer = container(resultType, hijosDe(nodos(store, string.Empty, string.Empty, (string)args[0]), string.Empty));
+                    return true;
                 case "ReadNodosPresupuesto":
                     NodoPresupuesto nodo = (NodoPresupuesto)args[0];
-                    answer = container(resultType, hijosDeNodo(nodos(store, nodo.Obra, nodo.Presupuesto), nodo));
+                    answer = container(resultType, hijosDeNodo(nodos(store, nodo.Obra, nodo.Presupuesto, nodo.IdBaseDatos), nodo));
                     return true;
                 case "ReemplazarLineasDeMedicion":
                     answer = lineasDeMedicion(store, sent.Cast<Unidad>().ToList(), (int)args[1]);
@@ -175,13 +179,14 @@ namespace BrickControlServer
             }
         }
 
-        // the nodes right under a node: those of a chapter (hijosDe), or the resources and sub-items of an item
+        // the nodes right under a node: those of a chapter or a level (hijosDe), or the resources and sub-items of an item
         private static List<NodoPresupuesto> hijosDeNodo(List<NodoPresupuesto> nodos, NodoPresupuesto padre)
         {
-            if (!(padre.Elemento is Descompuesto))
+            if (!(padre.Elemento is Descompuesto || padre.Elemento is DescompuestoPrecios))
                 return hijosDe(nodos, padre.Codigo ?? string.Empty);
             return nodos.Where(n => n.Elemento is Unitario && ((Unitario)n.Elemento).DescompuestoPadre == padre.Codigo
-                || n.Elemento is Descompuesto && ((Descompuesto)n.Elemento).Tipo != "1" && ((Descompuesto)n.Elemento).CodigoPadreSubdescompuesto == padre.Codigo).ToList();
+                || n.Elemento is Descompuesto && ((Descompuesto)n.Elemento).Tipo != "1" && ((Descompuesto)n.Elemento).CodigoPadreSubdescompuesto == padre.Codigo
+                || !n.IsPresupuesto && n.Padre != null && n.Padre.Elemento is DescompuestoPrecios && n.Padre.Codigo == padre.Codigo).ToList();
         }
 
         /// <summary>

@@ -110,12 +110,13 @@ namespace BrickControlServer
             return resultType == typeof(void) ? null : Convert.ChangeType(removed, resultType);
         }
 
-        // the stored budget nodes (or the chapters, items and resources stored on their own) of a project's budget
-        private static List<NodoPresupuesto> nodos(Dictionary<Type, List<BusinessObject>> store, string obra, string presupuesto)
+        // the stored budget nodes (or the chapters, items and resources stored on their own) of a project's budget, or the
+        // stored nodes of a price base (its levels, items and resources)
+        private static List<NodoPresupuesto> nodos(Dictionary<Type, List<BusinessObject>> store, string obra, string presupuesto, string baseDatos = "")
         {
             return store.Values.SelectMany(l => l)
                 .Select(o => o as NodoPresupuesto ?? (o is Capitulo || o is Descompuesto || o is Unitario ? new NodoPresupuesto { Elemento = o } : null))
-                .Where(n => n != null && n.Elemento != null && n.IsPresupuesto && n.Obra == obra && n.Presupuesto == presupuesto).ToList();
+                .Where(n => n != null && n.Elemento != null && n.IdBaseDatos == baseDatos && n.Obra == obra && n.Presupuesto == presupuesto).ToList();
         }
 
         /// <summary>
@@ -147,10 +148,12 @@ namespace BrickControlServer
             return raiz;
         }
 
-        // the nodes right under a chapter: the chapters whose parent it is, and the items of that chapter
+        // the nodes right under a chapter: the chapters whose parent it is, and the items of that chapter; or right under a level of
+        // a price base: the levels, items and resources whose parent it is
         private static List<NodoPresupuesto> hijosDe(List<NodoPresupuesto> nodos, string capitulo)
         {
-            return nodos.Where(n => n.Elemento is Capitulo && n.Codigo != capitulo && (n.Padre == null || n.Padre == n ? capitulo == string.Empty : n.Padre.Codigo == capitulo)
+            return nodos.Where(n => (n.Elemento is Capitulo && n.Codigo != capitulo || !n.IsPresupuesto && !(n.Padre != null && n.Padre.Elemento is DescompuestoPrecios))
+                && (n.Padre == null || n.Padre == n ? capitulo == string.Empty : n.Padre.Codigo == capitulo)
                 || n.Elemento is Descompuesto && ((Descompuesto)n.Elemento).Capitulo == capitulo && (n.Padre == null || n.Padre == n || n.Padre.Elemento is Capitulo)).ToList();
         }
 
