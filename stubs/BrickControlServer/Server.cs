@@ -382,7 +382,9 @@ namespace BrickControlServer
                         break;
                     case PersistenceStateEnum.New:
                     case PersistenceStateEnum.Modified:
-                        if (state == PersistenceStateEnum.New)
+                        // a new one, or one sent as changed that isn't stored and lacks its number (a CRM account's quick entry), is numbered
+                        PropertyInfo own = keyProperty(bo.GetType());
+                        if (state == PersistenceStateEnum.New || own != null && isNumber(own.PropertyType) && !hasValue(valueOf(own, bo)) && !kept.Any(o => Equals(key(o), key(bo))))
                             numbered(kept, bo, numberCode);
                         bool valid = bo.IsValid();
                         if (state == PersistenceStateEnum.New && knownKey(bo.GetType()) && kept.Any(o => Equals(key(o), key(bo))))
@@ -458,7 +460,11 @@ namespace BrickControlServer
         {
             PropertyInfo p = keyProperty(bo.GetType());
             if (p != null && p.CanWrite && (p.PropertyType == typeof(int) || p.PropertyType == typeof(long)) && Convert.ToInt64(p.GetValue(bo)) == 0)
+            {
+                // its own number keys it: no other of its numbers is given one
                 p.SetValue(bo, Convert.ChangeType(list.Select(o => Convert.ToInt64(valueOf(p, o))).DefaultIfEmpty(0).Max() + 1, p.PropertyType));
+                return;
+            }
             else if (code && p != null && p.CanWrite && p.PropertyType == typeof(string) && keyProperties(bo.GetType()).SequenceEqual(new[] { p }) && string.IsNullOrWhiteSpace((string)p.GetValue(bo)))
             {
                 List<string> codes = list.Select(o => (string)valueOf(p, o)).Where(c => c != null && Regex.IsMatch(c, "^[0-9]{1,18}$")).ToList();
