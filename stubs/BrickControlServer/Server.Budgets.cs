@@ -231,13 +231,14 @@ namespace BrickControlServer
             foreach (Unidad medicion in lineasDe(store, d.Obra, d.Presupuesto, d.Capitulo, d.Contrato, anterior))
                 medicion.ParDesCod = tarea.Codigo;
             int[] digitos = { linea.DigitosCantidad, linea.DigitosPCosto, linea.DigitosPVenta };
-            if (hijosDeNodo(todos, linea).Count == 0 && elegida is Descompuesto)
+            bool sinDescomposicion = hijosDeNodo(todos, linea).Count == 0;
+            if (sinDescomposicion && elegida is Descompuesto)
             {
                 List<NodoPresupuesto> suyos = nodos(store, ((Descompuesto)elegida).Obra, ((Descompuesto)elegida).Presupuesto);
                 foreach (NodoPresupuesto hijo in hijosDeNodo(suyos, tarea))
                     copiarNodo(store, suyos, hijo, linea, hijo.Codigo, digitos, true, true, false);
             }
-            else if (hijosDeNodo(todos, linea).Count == 0 && elegida is DescompuestoPrecios)
+            else if (sinDescomposicion && elegida is DescompuestoPrecios)
                 foreach (UnitarioPrecios precio in guardados<UnitarioPrecios>(store).Where(u => u.IdBaseDatos == ((DescompuestoPrecios)elegida).IdBaseDatos && u.IdDescompuesto == ((DescompuestoPrecios)elegida).IdDescompuesto))
                     copiarNodo(store, new List<NodoPresupuesto>(), new NodoPresupuesto { Elemento = new Unitario { Descripcion = precio.Descripcion, Unidades = precio.Unidades, PrecioCompra = precio.PrecioCompra,
                         PrecioVenta = precio.PrecioVenta, Naturaleza = precio.Naturaleza, UnidadMedida = precio.UnidadMedida } }, linea, precio.Codigo, digitos, true, true, false);

@@ -233,13 +233,8 @@ namespace BrickControlServer
                 if (report.IsMatch(operation))
                     return reportFile(operation, resultType, entity == null ? namedBy(store, args, sent) : stored(store, entity));
                 if (sent.Count > 0 && (delete.IsMatch(operation) || write.IsMatch(operation)))
-                {
-                    // an Update… of a new object that holds a stored key (a screen that builds it anew) updates the stored one
-                    if (operation.StartsWith("Update", StringComparison.Ordinal))
-                        foreach (BusinessObject bo in sent.Where(o => o.PersistenceState == PersistenceStateEnum.New && knownKey(o.GetType()) && stored(store, o.GetType()).Any(s => Equals(key(s), key(o)))))
-                            bo.PersistenceState = PersistenceStateEnum.Modified;
-                    return written(operation, resultType, confirm(store, sent, delete.IsMatch(operation), keyInOther.Contains(operation)));
-                }
+                    return written(operation, resultType, confirm(store, sent, delete.IsMatch(operation), keyInOther.Contains(operation),
+                        operation.StartsWith("Update", StringComparison.Ordinal)));
                 if (entity == null)
                     throw unsupported(operation);
                 int begin, end, max;
@@ -361,9 +356,10 @@ namespace BrickControlServer
         /// Aplica el estado de persistencia de cada objeto: los nuevos y modificados se guardan (si son válidos),
         /// los marcados para borrar o borrados se quitan; los no válidos, y los nuevos con la clave de otro guardado
         /// (IsDuplicated), vuelven en un InvalidBusinessObjectFault y entonces no se guarda ninguno. Lo guardado no lleva
-        /// los hijos marcados para borrar y los demás quedan sin cambios. Un código de texto sin dar solo se numera si se pide.
+        /// los hijos marcados para borrar y los demás quedan sin cambios. Un código de texto sin dar solo se numera si se pide;
+        /// en una actualización (update), un nuevo con la clave de otro guardado lo sustituye.
         /// </summary>
-        private BusinessContainer<BusinessObject> confirm(Dictionary<Type, List<BusinessObject>> store, List<BusinessObject> objects, bool deleteAll, bool numberCode = false)
+        private BusinessContainer<BusinessObject> confirm(Dictionary<Type, List<BusinessObject>> store, List<BusinessObject> objects, bool deleteAll, bool numberCode = false, bool update = false)
         {
             BusinessContainer<BusinessObject> saved = new BusinessContainer<BusinessObject>();
             BusinessContainer<BusinessObject> invalid = new BusinessContainer<BusinessObject>();
@@ -384,11 +380,18 @@ namespace BrickControlServer
                     case PersistenceStateEnum.Modified:
                         // a new one, or one sent as changed that isn't stored and lacks its number (a CRM account's quick entry), is numbered
                         PropertyInfo own = keyProperty(bo.GetType());
-                        if (state == PersistenceStateEnum.New || own != null && isNumber(own.PropertyType) && !hasValue(valueOf(own, bo)) && !kept.Any(o => Equals(key(o), key(bo))))
+                        Func<bool> held = () => kept.Any(o => Equals(key(o), key(bo)));
+                        if (state == PersistenceStateEnum.New || own != null && isNumber(own.PropertyType) && !hasValue(valueOf(own, bo)) && !held())
                             numbered(kept, bo, numberCode);
                         bool valid = bo.IsValid();
-                        if (state == PersistenceStateEnum.New && knownKey(bo.GetType()) && kept.Any(o => Equals(key(o), key(bo))))
-                            bo.IsDuplicated = true;
+                        // a new one with the key of a stored one is a duplicate, or, in an Update… (a screen that builds it anew), its update
+                        if (state == PersistenceStateEnum.New && knownKey(bo.GetType()) && held())
+                        {
+                            if (update)
+                                state = PersistenceStateEnum.Modified;
+                            else
+                                bo.IsDuplicated = true;
+                        }
                         if (!valid || bo.IsDuplicated)
                         {
                             invalid.Add(bo);
