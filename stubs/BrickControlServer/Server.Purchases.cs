@@ -15,11 +15,12 @@ namespace BrickControlServer
 {
     public partial class Server
     {
-        // reads whose parameters name no field of what they read, and the fields they narrow, in the order of their arguments:
+        // parameters of reads that name no field of what they read ("Operación.parámetro"), and the field each narrows:
         // ReadEstadoPCompraLinea(empresa, tipo, número de pedido, línea) reads the invoice and reception lines of that order line
-        private static readonly Dictionary<string, string[]> camposLeidos = new Dictionary<string, string[]>
+        private static readonly Dictionary<string, string> camposLeidos = new Dictionary<string, string>
         {
-            { "ReadEstadoPCompraLinea", new[] { "PCompraEmp", "PCompraTipo", "PCompraId", "PCompraLinea" } },
+            { "ReadEstadoPCompraLinea.codEmpresa", "PCompraEmp" }, { "ReadEstadoPCompraLinea.tipoPedido", "PCompraTipo" },
+            { "ReadEstadoPCompraLinea.idPedido", "PCompraId" }, { "ReadEstadoPCompraLinea.nroLinea", "PCompraLinea" },
         };
 
         /// <summary>

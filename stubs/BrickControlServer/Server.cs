@@ -239,7 +239,7 @@ namespace BrickControlServer
                     throw unsupported(operation);
                 int begin, end, max;
                 List<int> counts = countArguments(operation, parameters, out begin, out end, out max);
-                string[] names = camposLeidos.ContainsKey(operation) ? camposLeidos[operation] : parameters.Select(p => p.Name).ToArray();
+                string[] names = parameters.Select(p => camposLeidos.TryGetValue(operation + "." + p.Name, out string field) ? field : p.Name).ToArray();
                 Type[] types = parameters.Select(p => p.ParameterType).ToArray();
                 List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, names, types, args, resultType == entity, counts)).ToList();
                 if (operation.StartsWith("Exists", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool))
