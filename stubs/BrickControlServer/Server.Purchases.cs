@@ -19,8 +19,10 @@ namespace BrickControlServer
         // ReadEstadoPCompraLinea(empresa, tipo, número de pedido, línea) reads the invoice and reception lines of that order line
         private static readonly Dictionary<string, string> camposLeidos = new Dictionary<string, string>
         {
+            // keys of the record read and of its parents
             { "ReadEstadoPCompraLinea.codEmpresa", "PCompraEmp" }, { "ReadEstadoPCompraLinea.tipoPedido", "PCompraTipo" },
             { "ReadEstadoPCompraLinea.idPedido", "PCompraId" }, { "ReadEstadoPCompraLinea.nroLinea", "PCompraLinea" },
+            // optional filters of searches and reports
         };
 
         /// <summary>
