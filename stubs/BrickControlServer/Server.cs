@@ -326,14 +326,15 @@ namespace BrickControlServer
         }
 
         /// <summary>
-        /// Los objetos de la entidad guardados dentro de otros (las líneas de una cabecera, los permisos de un rol):
-        /// los que llevan las colecciones de datos de los objetos guardados.
+        /// Los objetos de la entidad guardados dentro de otros (las líneas de una cabecera, los permisos de un rol, el capítulo,
+        /// la unidad de obra, el recurso, el nivel o el descompuesto de un nodo de presupuesto o de base de precios): los que llevan
+        /// las colecciones de datos de los objetos guardados y su dato de cualquier tipo de negocio (un BusinessObject).
         /// </summary>
         private static IEnumerable<BusinessObject> nestedIn(Dictionary<Type, List<BusinessObject>> store, Type entity)
         {
             foreach (BusinessObject parent in store.Where(e => e.Key != entity).SelectMany(e => e.Value))
-                foreach (PropertyInfo p in dataMembers(parent.GetType()).Where(m => typeof(IEnumerable).IsAssignableFrom(m.PropertyType) && m.PropertyType != typeof(string)))
-                    foreach (object child in (IEnumerable)valueOf(p, parent) ?? new object[0])
+                foreach (PropertyInfo p in dataMembers(parent.GetType()).Where(m => typeof(IEnumerable).IsAssignableFrom(m.PropertyType) && m.PropertyType != typeof(string) || m.PropertyType == typeof(BusinessObject)))
+                    foreach (object child in valueOf(p, parent) as IEnumerable ?? new[] { valueOf(p, parent) })
                         if (entity.IsInstanceOfType(child))
                             yield return (BusinessObject)child;
         }
