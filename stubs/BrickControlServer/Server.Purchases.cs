@@ -1,7 +1,7 @@
 // Stand-in: the BrickControl server. The store work of the purchase screens that their arguments and the stored orders,
 // invoices and receptions define: the invoice and reception lines of an order line, undoing a reception, the orders and
-// the advances granted that an advance can go with, and the subcontract-control check of an order and its project's
-// production progress dates.
+// the advances granted that an advance can go with, whether an advance is already deducted, the extensions of an order,
+// and the subcontract-control check of an order and its project's production progress dates.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,6 +60,17 @@ namespace BrickControlServer
                         string.IsNullOrWhiteSpace(concedido.AnticipoObra) ? "PED" : "PRO", concedido.AnticipoObra, Convert.ToString(concedido.AnticipoPCompraId),
                         vinculado == null ? string.Empty : vinculado.Numero, concedido.CodIva,
                     };
+                    return true;
+                case "ListPedidoDeCompraAmpliaciones":
+                    // (empresa, tipo, número de pedido): los números de las ampliaciones del pedido guardado
+                    answer = guardados(store, PEDIDOS, args).Cast<PedidoDeCompra>().SelectMany(p => p.Ampliaciones ?? new BusinessContainer<PedidoDeCompraAmp>())
+                        .Select(a => a.NroAmpliacion).ToList();
+                    return true;
+                case "AnticipoConDeduccionesYaAplicadas":
+                    // (empresa, proveedor, anticipo): si alguna línea de factura guardada de ese proveedor en esa empresa deduce (tipo D)
+                    // ese anticipo
+                    answer = guardados<FacturaDeCompraLinea>(store).Any(l => sameValue(l.Empresa, args[0]) && l.CodProveedor == (int)args[1]
+                        && l.AnticipoTipo == "D" && l.AnticipoCodigo == (string)args[2]);
                     return true;
                 case "ValidacionPedidoControlDeSubcontratas":
                     answer = controlDeSubcontratas(store, args);
