@@ -1,7 +1,10 @@
 // Stand-in for Infragistics' XamMaskedInput (outside code): a text box whose text is parsed to its Value, by its mask,
 // when it loses the focus, and formatted from it when the Value changes.
+using System;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 
 namespace Infragistics.Controls.Editors
@@ -39,6 +42,17 @@ namespace Infragistics.Controls.Editors
 
 		public InvalidValueBehavior InvalidValueBehavior { get; set; } = InvalidValueBehavior.DisplayErrorMessage;
 
+		/// <summary>The type of the value edited: the bound source property's, or else the current value's (null when neither tells).</summary>
+		protected Type EditedValueType
+		{
+			get
+			{
+				BindingExpression binding = this.GetBindingExpression(ValueProperty);
+				PropertyInfo property = binding != null && binding.ResolvedSource != null ? binding.ResolvedSource.GetType().GetProperty(binding.ResolvedSourcePropertyName) : null;
+				return property != null && property.PropertyType != typeof(object) ? property.PropertyType : this.Value != null ? this.Value.GetType() : null;
+			}
+		}
+
 		/// <summary>Formats the value as the text shown.</summary>
 		protected abstract string FormatValue(object value);
 
@@ -70,7 +84,8 @@ namespace Infragistics.Controls.Editors
 
 				try
 				{
-					this.Value = value;
+					// as a control sets its own value: a one-way binding stays, a two-way one passes the value to its source
+					this.SetCurrentValue(ValueProperty, value);
 				}
 				finally
 				{

@@ -49,15 +49,32 @@ namespace Infragistics.Controls.Editors
 			int integerDigits, fractionDigits;
 			this.ResolveMask(out allowNegative, out integerDigits, out fractionDigits);
 
-			double number;
+			decimal number;
 
-			if (!double.TryParse(text.Replace(this.PromptChar.ToString(), string.Empty).Trim(), NumberStyles.Number, CultureInfo.CurrentCulture, out number))
+			if (!decimal.TryParse(text.Replace(this.PromptChar.ToString(), string.Empty).Trim(), NumberStyles.Number, CultureInfo.CurrentCulture, out number))
 				return false;
 
-			if (number < 0 && !allowNegative || Math.Abs(Math.Truncate(number)) >= Math.Pow(10, integerDigits))
+			if (number < 0 && !allowNegative || (double)Math.Abs(Math.Truncate(number)) >= Math.Pow(10, integerDigits))
 				return false;
 
-			value = fractionDigits < 0 ? number : Math.Round(number, fractionDigits);
+			// the number in the type of the value edited (decimal, int, long, or nullable of these), otherwise a double
+			Type type = this.EditedValueType ?? typeof(double);
+			type = Nullable.GetUnderlyingType(type) ?? type;
+			bool integral = type == typeof(int) || type == typeof(long);
+
+			if (fractionDigits >= 0 || integral)
+				number = Math.Round(number, integral ? 0 : fractionDigits, MidpointRounding.AwayFromZero);
+
+			try
+			{
+				value = integral || type == typeof(decimal) ? Convert.ChangeType(number, type, CultureInfo.InvariantCulture) : (double)number;
+			}
+			catch (OverflowException)
+			{
+				// out of the range of the type edited
+				return false;
+			}
+
 			return true;
 		}
 	}
