@@ -45,7 +45,7 @@ namespace BrickControlServer
                         return false;
                     continue;
                 }
-                if (!hasValue(a))
+                if (!hasValue(a) || !hasValue(a = asStored(o.GetType(), names[i], a)))
                     continue;
                 PropertyInfo[] named = fieldsNamed(o.GetType(), names[i], a.GetType());
                 if (named.Length > 0)
@@ -57,6 +57,24 @@ namespace BrickControlServer
                     return false;
             }
             return true;
+        }
+
+        // a filter's value as the field that the table of read parameters (camposLeidos) names it by holds it (the table
+        // spells a field as the field is spelled, not as a parameter): a combo's key for all (T, TD, TT, 0, Todos, TODAS,
+        // almacen_todos…) filters nothing; a yes/no one (S/N, A/I, Activos/Inactivos) is a yes/no; a number is a text code
+        // and a text code a number
+        private static object asStored(Type type, string name, object a)
+        {
+            PropertyInfo field = dataMembers(type).FirstOrDefault(p => p.Name == name);
+            Type kind = field == null ? null : Nullable.GetUnderlyingType(field.PropertyType) ?? field.PropertyType;
+            string text = Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture);
+            if (kind == null || a is bool || a is DateTime)
+                return a;
+            if (Regex.IsMatch(text, "^(T|TD|TT|0|(.*_)?tod[oa]s)$", RegexOptions.IgnoreCase))
+                return null;
+            if (kind == typeof(bool))
+                return Regex.IsMatch(text, "^(S|A|Activos)$", RegexOptions.IgnoreCase) ? true : Regex.IsMatch(text, "^(N|I|Inactivos)$", RegexOptions.IgnoreCase) ? false : (object)null;
+            return kind == typeof(string) ? text : isNumber(kind) && decimal.TryParse(text, out decimal number) ? number : a;
         }
 
         private static bool holdsText(BusinessObject o, string filter, bool exact)
