@@ -1,5 +1,6 @@
 // Stand-in: the BrickControl server. The budget work of the budget screen that its arguments and the stored nodes define:
-// copying and pasting nodes (with or without their breakdown, a chapter pasted several times) and changing a line's item.
+// copying and pasting nodes (with or without their breakdown, a chapter pasted several times), changing a line's item, a
+// line's cost price from its breakdown and the level of the chapters answered.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,18 +19,18 @@ namespace BrickControlServer
         /// CopiarNodosPresupuesto(destino, nodos, decimales de cantidad, de precio de coste y de venta, código nuevo, con líneas de
         /// medición) y CopiarNodosPresupuestoSinDescomposicion(…, con precios, con líneas de medición): cada nodo guardado copiado
         /// pasa, con lo que tiene debajo, bajo el destino (un capítulo o una unidad de obra de un presupuesto, o un nivel o un
-        /// descompuesto de una base de precios), con el código dado o el suyo; un capítulo de presupuesto, con el siguiente de los que
-        /// hay bajo el destino, y sus subcapítulos con él delante. En una base de precios un capítulo o nivel queda como nivel, una
-        /// unidad de obra como descompuesto y un recurso como unitario de esa base. Una unidad de obra lleva su descomposición si el
+        /// descompuesto de una base de precios), con el código dado o el suyo; un capítulo o nivel en un presupuesto, con el siguiente
+        /// de los que hay bajo el destino, y sus subcapítulos con él delante (sus subniveles, con los siguientes). En una base de precios
+        /// un capítulo o nivel queda como nivel, una unidad de obra como descompuesto y un recurso como unitario de esa base, cada uno
+        /// con su número; en un presupuesto, un nivel como capítulo, un descompuesto como unidad de obra (o subdescompuesto) y un
+        /// unitario como recurso de la unidad de obra destino. Una unidad de obra lleva su descomposición si el
         /// destino no la tiene ya (sin descomposición queda como partida, sin precios si así se pide) y, si se piden, sus líneas de
         /// medición (en un presupuesto). Los totales de los capítulos se suman de nuevo. Responde los nodos copiados, o el error de un
         /// nodo que no puede ir bajo el destino.
         /// </summary>
-        private static ResultadoCopia copiarNodos(Dictionary<Type, List<BusinessObject>> store, string operation, NodoPresupuesto destino, List<NodoPresupuesto> copiados, int[] digitos,
+        private static ResultadoCopia copiarNodos(Dictionary<Type, List<BusinessObject>> store, NodoPresupuesto destino, List<NodoPresupuesto> copiados, int[] digitos,
             string codigoNuevo, bool descomposicion, bool precios, bool mediciones)
         {
-            if (destino.IsPresupuesto && copiados.Any(c => !c.IsPresupuesto))
-                throw unsupported(operation + " of price-base nodes into a budget");
             ResultadoCopia resultado = new ResultadoCopia();
             foreach (NodoPresupuesto copiado in copiados)
             {
@@ -58,7 +59,7 @@ namespace BrickControlServer
         private static NodoPresupuesto copiarNodo(Dictionary<Type, List<BusinessObject>> store, List<NodoPresupuesto> fuente, NodoPresupuesto origen, NodoPresupuesto padre, string codigo, int[] digitos,
             bool descomposicion, bool precios, bool mediciones)
         {
-            NodoPresupuesto copia = padre.IsPresupuesto ? (NodoPresupuesto)wire(origen) : enBase(origen, padre, codigo, descomposicion, precios);
+            NodoPresupuesto copia = padre.IsPresupuesto && origen.IsPresupuesto ? (NodoPresupuesto)wire(origen) : enBase(store, origen, padre, codigo, descomposicion, precios);
             copia.Padre = padre;
             copia.DigitosCantidad = digitos[0];
             copia.DigitosPCosto = digitos[1];
@@ -76,8 +77,10 @@ namespace BrickControlServer
                     capitulo.Presupuesto = presupuesto;
                     capitulo.Codigo = capitulo.CodigoReal = codigo;
                 }
-                foreach (NodoPresupuesto hijo in hijosDe(fuente, origen.Codigo))
-                    copiarNodo(store, fuente, hijo, copia, hijo.Elemento is Capitulo ? codigo + hijo.Codigo.Substring(origen.Codigo.Length) : hijo.Codigo, digitos, descomposicion, precios, mediciones);
+                // a level's resources have no place in a chapter
+                foreach (NodoPresupuesto hijo in hijosDe(fuente, origen.Codigo).Where(h => capitulo == null || !(h.Elemento is UnitarioPrecios)))
+                    copiarNodo(store, fuente, hijo, copia, hijo.Elemento is Capitulo ? codigo + hijo.Codigo.Substring(origen.Codigo.Length)
+                        : hijo.Elemento is NivelPrecios && capitulo != null ? siguienteCapitulo(nodos(store, obra, presupuesto), codigo) : hijo.Codigo, digitos, descomposicion, precios, mediciones);
                 return copia;
             }
             if (!padre.IsPresupuesto)
@@ -96,7 +99,7 @@ namespace BrickControlServer
                 recurso.Codigo = codigo;
                 return copia;
             }
-            Descompuesto descompuesto = (Descompuesto)copia.Elemento, original = (Descompuesto)origen.Elemento;
+            Descompuesto descompuesto = (Descompuesto)copia.Elemento, original = origen.Elemento as Descompuesto;
             descompuesto.Obra = obra;
             descompuesto.Presupuesto = presupuesto;
             if (descompuesto.Tipo == "1")
@@ -121,7 +124,7 @@ namespace BrickControlServer
             else if (hijosDeNodo(destino, copia).Count == 0)
                 foreach (NodoPresupuesto hijo in hijosDeNodo(fuente, origen))
                     copiarNodo(store, fuente, hijo, copia, hijo.Codigo, digitos, descomposicion, precios, mediciones);
-            if (mediciones && descompuesto.Tipo == "1")
+            if (mediciones && descompuesto.Tipo == "1" && original != null)
                 foreach (Unidad linea in lineasDe(store, original.Obra, original.Presupuesto, original.Capitulo, original.Contrato, original.CodigoUnidadObra))
                 {
                     Unidad nueva = (Unidad)wire(linea);
@@ -136,19 +139,28 @@ namespace BrickControlServer
         }
 
         // a node copied into a price base: a chapter or level becomes a level of it, an item one of its items (a sub-item under an
-        // item), a resource one of its resources, with the code given and the origin's description, unit, quantity and prices (without
-        // breakdown it is a lump item, with no prices if so asked)
-        private static NodoPresupuesto enBase(NodoPresupuesto origen, NodoPresupuesto padre, string codigo, bool descomposicion, bool precios)
+        // item), a resource one of its resources, each with the number after those of its kind stored in that base; or a price-base
+        // node copied into a budget: a level becomes a chapter, an item a line (a sub-item under a line), a resource a resource; with
+        // the code given and the origin's description, unit, quantity and prices (without breakdown it is a lump item, with no prices
+        // if so asked)
+        private static NodoPresupuesto enBase(Dictionary<Type, List<BusinessObject>> store, NodoPresupuesto origen, NodoPresupuesto padre, string codigo, bool descomposicion, bool precios)
         {
             NivelPrecios nivel = padre.Elemento as NivelPrecios;
             DescompuestoPrecios superior = padre.Elemento as DescompuestoPrecios;
+            List<BusinessObject> enLaBase = nodos(store, string.Empty, string.Empty, padre.IdBaseDatos).Select(n => n.Elemento).ToList();
+            string naturaleza = origen.Elemento is Unitario ? ((Unitario)origen.Elemento).Naturaleza : origen.Elemento is UnitarioPrecios ? ((UnitarioPrecios)origen.Elemento).Naturaleza : null;
             NodoPresupuesto copia = new NodoPresupuesto
             {
-                Elemento = origen.Elemento is Capitulo || origen.Elemento is NivelPrecios ? new NivelPrecios { IdBaseDatos = padre.IdBaseDatos, IdNivelPadre = nivel.IdNivel }
+                Elemento = padre.IsPresupuesto ? (origen.Elemento is NivelPrecios ? new Capitulo() : origen.Elemento is UnitarioPrecios ? new Unitario { Naturaleza = naturaleza }
+                        : (BusinessObject)new Descompuesto { Tipo = padre.Elemento is Capitulo ? "1" : "2", Capitulo = padre.Elemento is Capitulo ? padre.Codigo : ((Descompuesto)padre.Elemento).Capitulo,
+                            EsPartida = descomposicion && !origen.IsPartida ? 0 : 1 })
+                    : origen.Elemento is Capitulo || origen.Elemento is NivelPrecios ? new NivelPrecios { IdBaseDatos = padre.IdBaseDatos, IdNivelPadre = nivel.IdNivel,
+                        IdNivel = siguiente(enLaBase.OfType<NivelPrecios>().Select(n => n.IdNivel)) }
                     : origen.Elemento is Unitario || origen.Elemento is UnitarioPrecios ? (BusinessObject)new UnitarioPrecios { IdBaseDatos = padre.IdBaseDatos, IdNivel = nivel != null ? nivel.IdNivel : superior.IdNivel,
-                        IdDescompuesto = nivel != null ? -1 : superior.IdDescompuesto, Naturaleza = origen.Elemento is Unitario ? ((Unitario)origen.Elemento).Naturaleza : ((UnitarioPrecios)origen.Elemento).Naturaleza }
+                        IdDescompuesto = nivel != null ? -1 : superior.IdDescompuesto, Naturaleza = naturaleza, IdUnitario = siguiente(enLaBase.OfType<UnitarioPrecios>().Select(u => u.IdUnitario)) }
                     : new DescompuestoPrecios { IdBaseDatos = padre.IdBaseDatos, Tipo = nivel != null ? "1" : "2", IdNivel = nivel != null ? nivel.IdNivel : superior.IdNivel,
-                        IdDescompuestoPadre = nivel != null ? 0 : superior.IdDescompuesto, Partida = descomposicion && !origen.IsPartida ? 0 : 1 },
+                        IdDescompuestoPadre = nivel != null ? 0 : superior.IdDescompuesto, Partida = descomposicion && !origen.IsPartida ? 0 : 1,
+                        IdDescompuesto = siguiente(enLaBase.OfType<DescompuestoPrecios>().Select(d => d.IdDescompuesto)) },
             };
             copia.Codigo = codigo;
             copia.Descripcion = origen.Descripcion;
@@ -159,6 +171,12 @@ namespace BrickControlServer
             copia.PrecioCosto = descomposicion || precios ? origen.PrecioCosto : 0;
             copia.PrecioVenta = descomposicion || precios ? origen.PrecioVenta : 0;
             return copia;
+        }
+
+        // the number after the highest of those given, and after the root's 0
+        private static long siguiente(IEnumerable<long> numeros)
+        {
+            return numeros.Concat(new[] { 0L }).Max() + 1;
         }
 
         /// <summary>
@@ -231,19 +249,43 @@ namespace BrickControlServer
             foreach (Unidad medicion in lineasDe(store, d.Obra, d.Presupuesto, d.Capitulo, d.Contrato, anterior))
                 medicion.ParDesCod = tarea.Codigo;
             int[] digitos = { linea.DigitosCantidad, linea.DigitosPCosto, linea.DigitosPVenta };
-            bool sinDescomposicion = hijosDeNodo(todos, linea).Count == 0;
-            if (sinDescomposicion && elegida is Descompuesto)
+            if (hijosDeNodo(todos, linea).Count == 0)
             {
-                List<NodoPresupuesto> suyos = nodos(store, ((Descompuesto)elegida).Obra, ((Descompuesto)elegida).Presupuesto);
+                // its breakdown: the nodes stored under it in its budget or its price base
+                List<NodoPresupuesto> suyos = nodos(store, tarea.Obra, tarea.Presupuesto, tarea.IdBaseDatos);
                 foreach (NodoPresupuesto hijo in hijosDeNodo(suyos, tarea))
                     copiarNodo(store, suyos, hijo, linea, hijo.Codigo, digitos, true, true, false);
             }
-            else if (sinDescomposicion && elegida is DescompuestoPrecios)
-                foreach (UnitarioPrecios precio in guardados<UnitarioPrecios>(store).Where(u => u.IdBaseDatos == ((DescompuestoPrecios)elegida).IdBaseDatos && u.IdDescompuesto == ((DescompuestoPrecios)elegida).IdDescompuesto))
-                    copiarNodo(store, new List<NodoPresupuesto>(), new NodoPresupuesto { Elemento = new Unitario { Descripcion = precio.Descripcion, Unidades = precio.Unidades, PrecioCompra = precio.PrecioCompra,
-                        PrecioVenta = precio.PrecioVenta, Naturaleza = precio.Naturaleza, UnidadMedida = precio.UnidadMedida } }, linea, precio.Codigo, digitos, true, true, false);
             totales(store, d.Obra, d.Presupuesto);
             return true;
+        }
+
+        /// <summary>
+        /// GetPrecioCosto(nodo): el precio de coste de una unidad de obra (o de un descompuesto de una base de precios) según su
+        /// descomposición guardada: la suma de los totales de coste (cantidad por precio) de sus recursos y subdescompuestos, como
+        /// se suman los totales de los capítulos.
+        /// </summary>
+        private static decimal precioCosto(Dictionary<Type, List<BusinessObject>> store, NodoPresupuesto nodo)
+        {
+            return hijosDeNodo(nodos(store, nodo.Obra, nodo.Presupuesto, nodo.IdBaseDatos), nodo).Sum(n => n.TotalCosto);
+        }
+
+        // the chapters among the nodes answered, with their level and the code length of each level of their budget (the lengths
+        // of its stored chapter codes), as the paste-with-parameters dialog reads them (Nivel, Niveles)
+        private static List<NodoPresupuesto> conNiveles(List<NodoPresupuesto> todos, List<NodoPresupuesto> respondidos)
+        {
+            int[] largos = niveles(todos);
+            foreach (Capitulo capitulo in respondidos.Select(n => n.Elemento).OfType<Capitulo>())
+            {
+                capitulo.Niveles = largos;
+                capitulo.Nivel = Array.IndexOf(largos, (capitulo.Codigo ?? string.Empty).Length);
+            }
+            return respondidos;
+        }
+
+        private static int[] niveles(List<NodoPresupuesto> todos)
+        {
+            return todos.Where(n => n.Elemento is Capitulo && !string.IsNullOrEmpty(n.Codigo)).Select(n => n.Codigo.Length).Distinct().OrderBy(l => l).ToArray();
         }
     }
 }

@@ -50,14 +50,16 @@ namespace BrickControlServer
                     answer = written(operation, resultType, confirm(store, sent, false));
                     return true;
                 case "ReadNodosPresupuestoRaiz":
-                    answer = container(resultType, hijosDe(nodos(store, (string)args[0], (string)args[1]), string.Empty));
+                    List<NodoPresupuesto> delPresupuesto = nodos(store, (string)args[0], (string)args[1]);
+                    answer = container(resultType, conNiveles(delPresupuesto, hijosDe(delPresupuesto, string.Empty)));
                     return true;
                 case "ReadNodosPresupuestoRaizBDPrecios":
                     answer = container(resultType, hijosDe(nodos(store, string.Empty, string.Empty, (string)args[0]), string.Empty));
                     return true;
                 case "ReadNodosPresupuesto":
                     NodoPresupuesto nodo = (NodoPresupuesto)args[0];
-                    answer = container(resultType, hijosDeNodo(nodos(store, nodo.Obra, nodo.Presupuesto, nodo.IdBaseDatos), nodo));
+                    List<NodoPresupuesto> todos = nodos(store, nodo.Obra, nodo.Presupuesto, nodo.IdBaseDatos);
+                    answer = container(resultType, conNiveles(todos, hijosDeNodo(todos, nodo)));
                     return true;
                 case "ReemplazarLineasDeMedicion":
                     answer = lineasDeMedicion(store, sent.Cast<Unidad>().ToList(), (int)args[1]);
@@ -99,7 +101,7 @@ namespace BrickControlServer
                 case "CopiarNodosPresupuesto":
                 case "CopiarNodosPresupuestoSinDescomposicion":
                     bool sinDescomposicion = operation.EndsWith("SinDescomposicion", StringComparison.Ordinal);
-                    answer = copiarNodos(store, operation, (NodoPresupuesto)args[0], (List<NodoPresupuesto>)args[1], new[] { (int)args[2], (int)args[3], (int)args[4] },
+                    answer = copiarNodos(store, (NodoPresupuesto)args[0], (List<NodoPresupuesto>)args[1], new[] { (int)args[2], (int)args[3], (int)args[4] },
                         sinDescomposicion ? null : (string)args[5], !sinDescomposicion, !sinDescomposicion || (bool)args[5], (bool)args[6]);
                     return true;
                 case "PegarCapituloConParametros":
@@ -110,6 +112,9 @@ namespace BrickControlServer
                     return true;
                 case "CambiarTarea":
                     answer = cambiarTarea(store, operation, (NodoPresupuesto)args[0], (BusinessObject)args[1]);
+                    return true;
+                case "GetPrecioCosto":
+                    answer = precioCosto(store, (NodoPresupuesto)args[0]);
                     return true;
                 case "GetAjusteDiferencia":
                     answer = ajusteDiferencia(store, (InventarioArticulo)args[0]);

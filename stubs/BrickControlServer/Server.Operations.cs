@@ -188,16 +188,21 @@ namespace BrickControlServer
         }
 
         /// <summary>
-        /// GetCodigoCapituloNivelActualMaximo(capítulo): el mayor código de los capítulos guardados que están justo debajo
-        /// de él en su presupuesto (los de código que empieza por el suyo, del nivel siguiente); ninguno si no tiene.
+        /// GetCodigoCapituloNivelActualMaximo(capítulo): el mayor código de los capítulos guardados de su mismo nivel junto a él
+        /// en su presupuesto (los de su largo que empiezan por el código de su nivel anterior); ninguno si su código no es del
+        /// largo de ningún nivel guardado.
         /// </summary>
         private static string codigoMaximo(Dictionary<Type, List<BusinessObject>> store, Capitulo origen)
         {
             string codigo = origen.Codigo ?? string.Empty;
-            List<string> debajo = nodos(store, origen.Obra, origen.Presupuesto).Where(n => n.Elemento is Capitulo).Select(n => n.Codigo)
-                .Where(c => c != null && c.Length > codigo.Length && c.StartsWith(codigo, StringComparison.Ordinal)).ToList();
-            int nivel = debajo.Select(c => c.Length).DefaultIfEmpty(0).Min();
-            return debajo.Where(c => c.Length == nivel).OrderBy(c => c, StringComparer.Ordinal).LastOrDefault();
+            List<NodoPresupuesto> todos = nodos(store, origen.Obra, origen.Presupuesto);
+            int[] largos = niveles(todos);
+            int nivel = Array.IndexOf(largos, codigo.Length);
+            if (nivel < 0)
+                return null;
+            string padre = codigo.Substring(0, nivel > 0 ? largos[nivel - 1] : 0);
+            return todos.Where(n => n.Elemento is Capitulo).Select(n => n.Codigo)
+                .Where(c => c != null && c.Length == codigo.Length && c.StartsWith(padre, StringComparison.Ordinal)).OrderBy(c => c, StringComparer.Ordinal).LastOrDefault();
         }
 
         /// <summary>
