@@ -1128,7 +1128,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                 var capitulo = new Capitulo { Obra = Datos.CodigoObra, Presupuesto = Datos.CodigoPresupuesto };
                 NuevoNodo = nuevoNodoHijo(TipoNodoPres.Capitulo, capitulo);
                 Datos.GridManagerNodosPresupuesto.Add(NuevoNodo);
-                BrickControlService.Begin("GetCodigoCapituloNivelActualMaximo", codigoCapituloCallback, NuevoNodo, (Capitulo)Datos.NodoSelected.Elemento);
+                // el mayor código del nivel del nuevo lo da un capítulo de ese nivel junto a él; el nuevo, sin código, ninguno
+                BrickControlService.Begin("GetCodigoCapituloNivelActualMaximo", codigoCapituloCallback, NuevoNodo,
+                    (Capitulo)(Datos.ListaNodosPresupuesto.FirstOrDefault(n => n.Elemento is Capitulo && !string.IsNullOrEmpty(n.Codigo)) ?? NuevoNodo).Elemento);
             }
             catch (Exception)
             {
