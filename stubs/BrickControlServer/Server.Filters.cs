@@ -15,6 +15,8 @@ namespace BrickControlServer
         // a text the screen's search box sends: it may be in any text field of the object (an unnamed argument, only
         // when it is the first text of the call)
         private static readonly Regex freeText = new Regex("^(filtro|filter|textBoxSearchText|searchText|texto)$", RegexOptions.IgnoreCase);
+        // the operations whose unnamed text (argN) is what the user searches for: the counts and the reads by filter or description
+        private static readonly Regex search = new Regex("^Count|ByFilter|ByDesc$");
         // the two ends of a range: fechaDesde/fechaHasta, filtroFechaD/filtroFechaH, fromDate/toDate, startDate/endDate, fechaIni/fechaFin
         private static readonly string[][] ranges = { new[] { "Desde", "Hasta" }, new[] { "D", "H" }, new[] { "Ini", "Fin" }, new[] { "from", "to" }, new[] { "start", "end" } };
 
@@ -22,7 +24,8 @@ namespace BrickControlServer
         /// Si el objeto guardado cumple cada argumento de filtro que trae valor (un texto no vacío, un número no cero, una
         /// fecha dada, un sí/no): el campo que nombra su parámetro lo tiene (igual, sin distinguir mayúsculas ni espacios);
         /// un par desde/hasta deja el campo entre los dos; un texto libre está en alguno de sus textos (es uno de ellos si
-        /// se lee un solo objeto). Un argumento que no nombra ningún campo (el usuario, la cultura…) no filtra.
+        /// se lee un solo objeto); un objeto, por los campos de su clave que el guardado tiene; un enumerado, por el campo de
+        /// su tipo. Un argumento que no nombra ningún campo (el usuario, la cultura…) no filtra.
         /// </summary>
         private static bool matches(BusinessObject o, string[] names, Type[] types, object[] args, bool exact, ICollection<int> skipped)
         {
@@ -45,6 +48,11 @@ namespace BrickControlServer
                         return false;
                     continue;
                 }
+                // an object sent (the invoice whose lines are read) by the fields of its key that the stored object has; an
+                // enumerated value (a node's type) by the field of its kind
+                if (a is BusinessObject && keyProperties(a.GetType()).Any(k => hasValue(valueOf(k, a)) && dataMembers(o.GetType()).Any(p => p.Name == k.Name && !sameValue(valueOf(p, o), valueOf(k, a))))
+                    || a != null && a.GetType().IsEnum && dataMembers(o.GetType()).Any(p => p.PropertyType == a.GetType() && !Equals(valueOf(p, o), a)))
+                    return false;
                 if (!hasValue(a))
                     continue;
                 PropertyInfo[] named = fieldsNamed(o.GetType(), names[i], a.GetType());
@@ -89,16 +97,28 @@ namespace BrickControlServer
         /// Pais; code: Codigo; capituloCod en un Capitulo, selectedObra en una ObraBCtl: Codigo) o, si no hay, los del mismo nombre sin sus afijos de
         /// código (codEmpresa: Empresa; filtroCategoria: CodCategoria) o, si no, los que lo abrevian o él abrevia (filtroProv:
         /// Provincia; obra: ObrCod; presuCod: Presupuesto), no los que solo empiezan por la misma palabra (fecha: FechaAlta).
-        /// Los del usuario que llama (userName, usuario…) solo por su nombre exacto.
+        /// Los del usuario que llama (userName, usuario…) solo por su nombre exacto. Su propio código (code, cod, el nombre de
+        /// la entidad) sin campo Codigo es el último campo de su clave; la clase de una subclase (parentID, clase), el primero.
         /// </summary>
         private static PropertyInfo[] fieldsNamed(Type type, string parameter, Type valueType)
         {
             string name = Regex.Replace(parameter, "^(filtro|filter|selected)(?=[A-Z])", string.Empty);
-            if (Regex.IsMatch(name, "^code$", RegexOptions.IgnoreCase) || bareName(name) == Regex.Replace(type.Name, "(BCtl|Info)$", string.Empty).ToLowerInvariant())
+            bool own = Regex.IsMatch(name, "^(code|cod)$", RegexOptions.IgnoreCase) || bareName(name) == Regex.Replace(type.Name, "^Crm|(BCtl|Info)$", string.Empty).ToLowerInvariant();
+            if (own)
                 name = "Codigo";
             name = Regex.Replace(name, "^description$", "Descripcion", RegexOptions.IgnoreCase);
             PropertyInfo[] members = dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject) && sameKind(p.PropertyType, valueType)).ToArray();
-            PropertyInfo[] exact = members.Where(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToArray();
+            // a code sent as text may be that of a numeric field
+            PropertyInfo[] exact = dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject) && (sameKind(p.PropertyType, valueType) || valueType == typeof(string) && isNumber(p.PropertyType))
+                && string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToArray();
+            // its own code with no Codigo: the last field of its key (that of a subclass after its class's), a number before a text
+            PropertyInfo[] key = keyProperties(type).Reverse().Where(p => isNumber(p.PropertyType) && (isNumber(valueType) || valueType == typeof(string)))
+                .Concat(keyProperties(type).Reverse().Where(p => p.PropertyType == valueType)).ToArray();
+            if (own && exact.Length == 0)
+                return key.Take(1).ToArray();
+            // the class of a subclass (parentID, clase, clase1): the first field of its key
+            if (exact.Length == 0 && Regex.IsMatch(name, "^(parentID|clase1?)$") && type.Name.EndsWith("Sub", StringComparison.Ordinal))
+                return keyProperties(type).Take(1).ToArray();
             string bare = bareName(name);
             if (exact.Length > 0 || bare.Length < 3 || Regex.IsMatch(name, "^(user|usuario)", RegexOptions.IgnoreCase))
                 return exact;
@@ -114,11 +134,11 @@ namespace BrickControlServer
         }
 
         // a name without its code affixes, in lower case: codEmpresa, CodigoEmpresa, EmpresaCodigo, ObrCod → empresa, obr;
-        // a budget's code (TPreCod) is its presupuesto
+        // a budget's code (TPreCod) is its presupuesto, a price base's (codigoBD, bdprecios) its basedatos
         private static string bareName(string name)
         {
             string bare = Regex.Replace(name, "^([Cc]odigo|[Cc]od|[Ii]d)(?=[A-Z])|(Cod|Codigo)$", string.Empty).ToLowerInvariant();
-            return bare == "tpre" ? "presupuesto" : bare;
+            return bare == "tpre" ? "presupuesto" : Regex.IsMatch(bare, "^bd(precios)?$") ? "basedatos" : bare;
         }
 
         // whether a bare name is the first whole words of a name (fecha of FechaAlta, almacen of almacenEmpresa), not a

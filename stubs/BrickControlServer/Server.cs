@@ -241,6 +241,9 @@ namespace BrickControlServer
                 List<int> counts = countArguments(operation, parameters, out begin, out end, out max);
                 string[] names = parameters.Select(p => camposLeidos.TryGetValue(operation + "." + p.Name, out string field) ? field : p.Name).ToArray();
                 Type[] types = parameters.Select(p => p.ParameterType).ToArray();
+                // a text argN that the table names no field of is search text only in a search (a count, a read by filter)
+                if (!search.IsMatch(operation))
+                    counts.AddRange(Enumerable.Range(0, names.Length).Where(i => types[i] == typeof(string) && Regex.IsMatch(names[i], "^arg[0-9]+$")));
                 List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, names, types, args, resultType == entity, counts)).ToList();
                 if (operation.StartsWith("Exists", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool))
                     return found.Count > 0;
