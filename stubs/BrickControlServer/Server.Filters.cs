@@ -1,5 +1,6 @@
 // Stand-in: the BrickControl server. How a read or a count narrows the stored objects by the filter arguments of the
-// call (each by the stored field its parameter names, a from/to pair bounding a field, a free text in any text field)
+// call (each by the stored field its parameter names, a from/to pair bounding a field, a free text in any text field, a
+// field of a stored record of another kind by that record referring to the object)
 // and how many it answers (its begin/end pair or its trailing max… count).
 using System;
 using System.Collections.Generic;
@@ -65,6 +66,38 @@ namespace BrickControlServer
                     return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Si el objeto cumple los argumentos que la tabla de parámetros leídos (camposLeidos) da como campos de un guardado de otra
+        /// clase ("Clase.Campo"): alguno de esa clase que se refiere a él los cumple todos a la vez (el stock del artículo en ese
+        /// almacén, el pedido de la línea pendiente de ese proveedor); con "!Clase.Campo", ninguno (los artículos fuera de un
+        /// inventario). Los argumentos sin valor no filtran.
+        /// </summary>
+        private static bool heldBy(Dictionary<Type, List<BusinessObject>> store, string operation, BusinessObject o, string[] names, Type[] types, object[] args)
+        {
+            foreach (IGrouping<string, int> kind in Enumerable.Range(0, names.Length).Where(i => names[i].Contains('.') && hasValue(args[i])).GroupBy(i => names[i].Split('.')[0]))
+            {
+                Type type = loadableTypes(typeof(BusinessObject).Assembly).First(t => t.Name == kind.Key.TrimStart('!') && typeof(BusinessObject).IsAssignableFrom(t));
+                string[] fields = names.Select(n => n.Substring(n.IndexOf('.') + 1)).ToArray();
+                bool any = store.Where(e => type.IsAssignableFrom(e.Key)).SelectMany(e => e.Value).Concat(nestedIn(store, type))
+                    .Any(r => refersTo(r, o, operation) && matches(r, fields, types, args, false, Enumerable.Range(0, names.Length).Except(kind).ToList()));
+                if (any == kind.Key.StartsWith("!", StringComparison.Ordinal))
+                    return false;
+            }
+            return true;
+        }
+
+        // a stored record refers to the object read when the fields of either's key that both hold are alike (for a field of the
+        // object's key, the record's field that the table gives as "Operación.Campo", if any): the stock row and its article
+        // (IdArticulo), the pending line and its order (CodEmpresa, NroCorrelativo), a budget and its currency (ObrMonPC: Codigo)
+        private static bool refersTo(BusinessObject r, BusinessObject o, string operation)
+        {
+            PropertyInfo[] ours = keyProperties(o.GetType()), theirs = keyProperties(r.GetType());
+            var pairs = dataMembers(o.GetType()).Where(p => p.DeclaringType != typeof(BusinessObject))
+                .Select(p => new { p, q = dataMembers(r.GetType()).FirstOrDefault(q => q.Name == (camposLeidos.TryGetValue(operation + "." + p.Name, out string f) ? f : p.Name)) })
+                .Where(x => x.q != null && (ours.Contains(x.p) || theirs.Contains(x.q))).ToList();
+            return pairs.Count > 0 && pairs.All(x => sameValue(valueOf(x.q, r), valueOf(x.p, o)));
         }
 
         // a filter's value as the field that the table of read parameters (camposLeidos) names it by holds it (the table

@@ -57,6 +57,25 @@ namespace BrickControlServer
             { "countAcopiodeNecesidades.capituloCod", "AnCapCod" }, { "countAcopiodeNecesidades.descompuestoCod", "AnDesCod" }, { "countAcopiodeNecesidades.contratoCod", "AnDesCon" },
             { "readAcopNecePagination.cOb", "ObrCod" }, { "readAcopNecePagination.codComp", "Presupuesto" }, { "readAcopNecePagination.codRepTrab", "AnCapCod" },
             { "readAcopNecePagination.codRepMaq", "AnDesCod" }, { "readAcopNecePagination.incTrans", "AnDesCon" },
+            // held by a stored record of another kind ("Clase.Campo", heldBy; "!": by none): the articles with stock in a warehouse
+            // (tipo, almacén, empresa), with an entry in a cost centre (tipo OB/GP, código), out of an inventory; the contacts of
+            // the accounts of an opportunity; the currency of a budget; the supplier and currency of a pending line's order
+            { "ReadAlmArticuloByAlmacenStock.codempresa", "ArticuloStockInfo.TipoAlmacen" }, { "ReadAlmArticuloByAlmacenStock.codalmacen", "ArticuloStockInfo.CodAlmacen" },
+            { "ReadAlmArticuloByAlmacenStock.codubicacion", "ArticuloStockInfo.CodEmpresa" }, { "CountAlmArticuloByAlmacenStock.nAlmacenIdAlmacenOrigen", "ArticuloStockInfo.TipoAlmacen" },
+            { "CountAlmArticuloByAlmacenStock.nAlmacenCodigoAlmacenOrigen", "ArticuloStockInfo.CodAlmacen" }, { "CountAlmArticuloByAlmacenStock.almacenEmpresa", "ArticuloStockInfo.CodEmpresa" },
+            { "ReadAlmArticuloByCentroCosto.codempresa", "FacturaDeCompraLinea.CentroCosto" }, { "ReadAlmArticuloByCentroCosto.codobra", "FacturaDeCompraLinea.Obra" },
+            { "CountAlmArticuloByCentroCosto.pNombreArticuloCodigo", "FacturaDeCompraLinea.CentroCosto" }, { "CountAlmArticuloByCentroCosto.pNombreCentroCosteCodigo", "FacturaDeCompraLinea.Obra" },
+            { "ReadAlmArticuloFueraDeInventario.codEmpresa", "!InventarioArticulo.CodEmpresa" }, { "ReadAlmArticuloFueraDeInventario.tipoAlmacen", "!InventarioArticulo.TipoAlmacen" },
+            { "ReadAlmArticuloFueraDeInventario.idAlmacen", "!InventarioArticulo.IdAlmacen" }, { "ReadAlmArticuloFueraDeInventario.fecha", "!InventarioArticulo.Fecha" },
+            { "ReadAlmArticuloFueraDeInventario.idInventario", "!InventarioArticulo.IdInventario" },
+            { "ReadCrmCuentasContactosByOportunidad.idOportunidad", "CrmOportunidadesClientes.IdOportunidad" },
+            { "ReadCrmCuentasContactosByOportunidad.idOportunidadVersion", "CrmOportunidadesClientes.IdOportunidadVersion" },
+            { "CountCrmCuentasContactosByOportunidad.idOportunidad", "CrmOportunidadesClientes.IdOportunidad" },
+            { "CountCrmCuentasContactosByOportunidad.idOportunidadVersion", "CrmOportunidadesClientes.IdOportunidadVersion" },
+            { "ReadMonedaByObraPres.obra", "Presupuesto.ObrCod" }, { "ReadMonedaByObraPres.presupuesto", "Presupuesto.TPreCod" }, { "ReadMonedaByObraPres.Codigo", "ObrMonPC" },
+            { "ReadPedidoDeCompraPendiente.codProveedor", "PedidoDeCompra.CodProveedor" }, { "ReadPedidoDeCompraPendiente.codMoneda", "PedidoDeCompra.CodMoneda" },
+            { "GetCapitulosCertificacion.obra", "MedicionCertificacion.Obra" }, { "GetCapitulosCertificacion.presupuesto", "MedicionCertificacion.Presupuesto" },
+            { "GetCapitulosCertificacion.numCertif", "MedicionCertificacion.Codigo" }, { "GetCapitulosCertificacion.Codigo", "Capitulo" },
             // optional filters of searches and reports
             { "CountActividadesMotivosCompletadoByFiltroAndAlcanceAndEstado.estado", "Activo" },
             { "CountActividadesTiposByFiltroAndAlcanceAndEstado.estado", "Activo" },
@@ -140,6 +159,25 @@ namespace BrickControlServer
             { "ReadCrmOportunidadesEstadosByCodeDesc.description", "Nombre" }, { "ReadCrmOrigenDatosByCodeDesc.description", "Nombre" },
             { "ReadIdiomaByCodDesc.description", "Nombre" }, { "ReadEmpresaByCodeDesc.description", "Denominacion" },
             { "ReadRolBCtlByCodeDesc.description", "Denominacion" },
+            // held by a stored record of another kind: the article's classes on stock rows, inventory lines and transfers; the project
+            // of a purchase invoice's lines; the customer, currency and payment method of the sales invoice of a due date
+            { "CountAlmacenStockByFilter.familia", "AlmArticulo.IdArticuloFamilia" }, { "CountAlmacenStockByFilter.familiaSub", "AlmArticulo.IdArticuloFamiliaSub" },
+            { "CountAlmacenStockByFilter.claseGeneral", "AlmArticulo.IdClaseGeneral" }, { "CountAlmacenStockByFilter.claseGeneralSub", "AlmArticulo.IdClaseGeneralSub" },
+            { "CountAlmacenStockByFilter.clasificacion", "AlmArticulo.IdArticuloClase1" }, { "CountAlmacenStockByFilter.clasificacionSub", "AlmArticulo.IdArticuloClase1Sub" },
+            { "ReadAlmacenStockByFilter.familia", "AlmArticulo.IdArticuloFamilia" }, { "ReadAlmacenStockByFilter.familiaSub", "AlmArticulo.IdArticuloFamiliaSub" },
+            { "ReadAlmacenStockByFilter.claseGeneral", "AlmArticulo.IdClaseGeneral" }, { "ReadAlmacenStockByFilter.claseGeneralSub", "AlmArticulo.IdClaseGeneralSub" },
+            { "ReadAlmacenStockByFilter.clasificacion", "AlmArticulo.IdArticuloClase1" }, { "ReadAlmacenStockByFilter.clasificacionSub", "AlmArticulo.IdArticuloClase1Sub" },
+            { "CountInventarioArticuloByFilters.familia", "AlmArticulo.IdArticuloFamilia" }, { "CountInventarioArticuloByFilters.familiaSub", "AlmArticulo.IdArticuloFamiliaSub" },
+            { "CountInventarioArticuloByFilters.claseGeneral", "AlmArticulo.IdClaseGeneral" }, { "CountInventarioArticuloByFilters.claseGeneralSub", "AlmArticulo.IdClaseGeneralSub" },
+            { "CountInventarioArticuloByFilters.clasificacion", "AlmArticulo.IdArticuloClase1" }, { "CountInventarioArticuloByFilters.clasificacionSub", "AlmArticulo.IdArticuloClase1Sub" },
+            { "ReadInventarioArticuloByFilters.familia", "AlmArticulo.IdArticuloFamilia" }, { "ReadInventarioArticuloByFilters.familiaSub", "AlmArticulo.IdArticuloFamiliaSub" },
+            { "ReadInventarioArticuloByFilters.claseGeneral", "AlmArticulo.IdClaseGeneral" }, { "ReadInventarioArticuloByFilters.claseGeneralSub", "AlmArticulo.IdClaseGeneralSub" },
+            { "ReadInventarioArticuloByFilters.clasificacion", "AlmArticulo.IdArticuloClase1" }, { "ReadInventarioArticuloByFilters.clasificacionSub", "AlmArticulo.IdArticuloClase1Sub" },
+            { "CountTraspasoDeMaterialByFilter.arg1", "AlmArticulo.IdArticuloFamilia" }, { "CountTraspasoDeMaterialByFilter.arg2", "AlmArticulo.IdArticuloFamiliaSub" },
+            { "ReadTraspasoDeMaterialByFilter.arg1", "AlmArticulo.IdArticuloFamilia" }, { "ReadTraspasoDeMaterialByFilter.arg2", "AlmArticulo.IdArticuloFamiliaSub" },
+            { "ReadFacturasDeCompraCabPagination.obra", "FacturaDeCompraLinea.Obra" },
+            { "CountInfFacturaDeVentaVencimientos.codCliente", "FacturaDeVenta.Cliente" }, { "CountInfFacturaDeVentaVencimientos.filtroMoneda", "FacturaDeVenta.MonedaOrigen" }, { "CountInfFacturaDeVentaVencimientos.filtroFPago", "FacturaDeVenta.FormaPago" },
+            { "ReadInfFacturaDeVentaVencimientos.codCliente", "FacturaDeVenta.Cliente" }, { "ReadInfFacturaDeVentaVencimientos.filtroMoneda", "FacturaDeVenta.MonedaOrigen" }, { "ReadInfFacturaDeVentaVencimientos.filtroFPago", "FacturaDeVenta.FormaPago" },
         };
 
         /// <summary>

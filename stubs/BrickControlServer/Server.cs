@@ -244,7 +244,10 @@ namespace BrickControlServer
                 // a text argN that the table names no field of is search text only in a search (a count, a read by filter)
                 if (!search.IsMatch(operation))
                     counts.AddRange(Enumerable.Range(0, names.Length).Where(i => types[i] == typeof(string) && Regex.IsMatch(names[i], "^arg[0-9]+$")));
-                List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity)).Where(o => matches(o, names, types, args, resultType == entity, counts)).ToList();
+                // one the table names as a field of another kind ("Clase.Campo") narrows by the stored records of that kind (heldBy)
+                List<int> held = counts.Concat(Enumerable.Range(0, names.Length).Where(i => names[i].Contains('.'))).ToList();
+                List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity))
+                    .Where(o => matches(o, names, types, args, resultType == entity, held) && heldBy(store, operation, o, names, types, args)).ToList();
                 if (operation.StartsWith("Exists", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool))
                     return found.Count > 0;
                 if (operation.StartsWith("Count", StringComparison.OrdinalIgnoreCase) && resultType == typeof(int))
