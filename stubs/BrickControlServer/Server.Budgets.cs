@@ -147,7 +147,8 @@ namespace BrickControlServer
         {
             NivelPrecios nivel = padre.Elemento as NivelPrecios;
             DescompuestoPrecios superior = padre.Elemento as DescompuestoPrecios;
-            List<BusinessObject> enLaBase = nodos(store, string.Empty, string.Empty, padre.IdBaseDatos).Select(n => n.Elemento).ToList();
+            // what that price base holds, which numbers what is pasted into it
+            List<BusinessObject> enLaBase = padre.IsPresupuesto ? null : nodos(store, string.Empty, string.Empty, padre.IdBaseDatos).Select(n => n.Elemento).ToList();
             string naturaleza = origen.Elemento is Unitario ? ((Unitario)origen.Elemento).Naturaleza : origen.Elemento is UnitarioPrecios ? ((UnitarioPrecios)origen.Elemento).Naturaleza : null;
             NodoPresupuesto copia = new NodoPresupuesto
             {

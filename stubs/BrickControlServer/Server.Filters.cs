@@ -69,23 +69,26 @@ namespace BrickControlServer
         }
 
         /// <summary>
-        /// Si el objeto cumple los argumentos que la tabla de parámetros leídos (camposLeidos) da como campos de un guardado de otra
-        /// clase ("Clase.Campo"): alguno de esa clase que se refiere a él los cumple todos a la vez (el stock del artículo en ese
-        /// almacén, el pedido de la línea pendiente de ese proveedor); con "!Clase.Campo", ninguno (los artículos fuera de un
-        /// inventario). Los argumentos sin valor no filtran.
+        /// Cuáles de los objetos leídos cumplen los argumentos que la tabla de parámetros leídos (camposLeidos) da como campos de un
+        /// guardado de otra clase ("Clase.Campo"): aquellos a los que alguno de esa clase que se refiere a ellos los cumple todos a la
+        /// vez (el stock del artículo en ese almacén, el pedido de la línea pendiente de ese proveedor); con "!Clase.Campo", a los que
+        /// ninguno (los artículos fuera de un inventario). Los argumentos sin valor no filtran.
         /// </summary>
-        private static bool heldBy(Dictionary<Type, List<BusinessObject>> store, string operation, BusinessObject o, string[] names, Type[] types, object[] args)
+        private Func<BusinessObject, bool> heldBy(Dictionary<Type, List<BusinessObject>> store, string operation, string[] names, Type[] types, object[] args)
         {
-            foreach (IGrouping<string, int> kind in Enumerable.Range(0, names.Length).Where(i => names[i].Contains('.') && hasValue(args[i])).GroupBy(i => names[i].Split('.')[0]))
+            string[] fields = names.Select(n => n.Substring(n.IndexOf('.') + 1)).ToArray();
+            // each kind named, with the arguments it doesn't hold and its stored records, found once for the whole read
+            var kinds = Enumerable.Range(0, names.Length).Where(i => names[i].Contains('.') && hasValue(args[i])).GroupBy(i => names[i].Split('.')[0]).Select(kind =>
             {
-                Type type = loadableTypes(typeof(BusinessObject).Assembly).First(t => t.Name == kind.Key.TrimStart('!') && typeof(BusinessObject).IsAssignableFrom(t));
-                string[] fields = names.Select(n => n.Substring(n.IndexOf('.') + 1)).ToArray();
-                bool any = store.Where(e => type.IsAssignableFrom(e.Key)).SelectMany(e => e.Value).Concat(nestedIn(store, type))
-                    .Any(r => refersTo(r, o, operation) && matches(r, fields, types, args, false, Enumerable.Range(0, names.Length).Except(kind).ToList()));
-                if (any == kind.Key.StartsWith("!", StringComparison.Ordinal))
-                    return false;
-            }
-            return true;
+                Type type = allBusinessTypes().First(t => t.Name == kind.Key.TrimStart('!'));
+                return new
+                {
+                    none = kind.Key.StartsWith("!", StringComparison.Ordinal),
+                    others = Enumerable.Range(0, names.Length).Except(kind).ToList(),
+                    records = store.Where(e => type.IsAssignableFrom(e.Key)).SelectMany(e => e.Value).Concat(nestedIn(store, type)).ToList(),
+                };
+            }).ToList();
+            return o => kinds.All(k => k.records.Any(r => refersTo(r, o, operation) && matches(r, fields, types, args, false, k.others)) != k.none);
         }
 
         // a stored record refers to the object read when the fields of either's key that both hold are alike (for a field of the
@@ -93,9 +96,9 @@ namespace BrickControlServer
         // (IdArticulo), the pending line and its order (CodEmpresa, NroCorrelativo), a budget and its currency (ObrMonPC: Codigo)
         private static bool refersTo(BusinessObject r, BusinessObject o, string operation)
         {
-            PropertyInfo[] ours = keyProperties(o.GetType()), theirs = keyProperties(r.GetType());
+            PropertyInfo[] ours = keyProperties(o.GetType()), theirs = keyProperties(r.GetType()), fields = dataMembers(r.GetType());
             var pairs = dataMembers(o.GetType()).Where(p => p.DeclaringType != typeof(BusinessObject))
-                .Select(p => new { p, q = dataMembers(r.GetType()).FirstOrDefault(q => q.Name == (camposLeidos.TryGetValue(operation + "." + p.Name, out string f) ? f : p.Name)) })
+                .Select(p => new { p, q = fields.FirstOrDefault(q => q.Name == (camposLeidos.TryGetValue(operation + "." + p.Name, out string f) ? f : p.Name)) })
                 .Where(x => x.q != null && (ours.Contains(x.p) || theirs.Contains(x.q))).ToList();
             return pairs.Count > 0 && pairs.All(x => sameValue(valueOf(x.q, r), valueOf(x.p, o)));
         }
@@ -158,15 +161,15 @@ namespace BrickControlServer
             if (own)
                 name = "Codigo";
             name = Regex.Replace(name, "^description$", "Descripcion", RegexOptions.IgnoreCase);
-            PropertyInfo[] members = dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject) && sameKind(p.PropertyType, valueType)).ToArray();
+            PropertyInfo[] fields = dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject)).ToArray();
+            PropertyInfo[] members = fields.Where(p => sameKind(p.PropertyType, valueType)).ToArray();
             // a code sent as text may be that of a numeric field
-            PropertyInfo[] exact = dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject) && (sameKind(p.PropertyType, valueType) || valueType == typeof(string) && isNumber(p.PropertyType))
+            PropertyInfo[] exact = fields.Where(p => (sameKind(p.PropertyType, valueType) || valueType == typeof(string) && isNumber(p.PropertyType))
                 && string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToArray();
             // its own code with no Codigo: the last field of its key (that of a subclass after its class's), a number before a text
-            PropertyInfo[] key = keyProperties(type).Reverse().Where(p => isNumber(p.PropertyType) && (isNumber(valueType) || valueType == typeof(string)))
-                .Concat(keyProperties(type).Reverse().Where(p => p.PropertyType == valueType)).ToArray();
             if (own && exact.Length == 0)
-                return key.Take(1).ToArray();
+                return keyProperties(type).Reverse().Where(p => isNumber(p.PropertyType) && (isNumber(valueType) || valueType == typeof(string)))
+                    .Concat(keyProperties(type).Reverse().Where(p => p.PropertyType == valueType)).Take(1).ToArray();
             // the class of a subclass (parentID, clase, clase1): the first field of its key
             if (exact.Length == 0 && Regex.IsMatch(name, "^(parentID|clase1?)$") && type.Name.EndsWith("Sub", StringComparison.Ordinal))
                 return keyProperties(type).Take(1).ToArray();

@@ -246,8 +246,9 @@ namespace BrickControlServer
                     counts.AddRange(Enumerable.Range(0, names.Length).Where(i => types[i] == typeof(string) && Regex.IsMatch(names[i], "^arg[0-9]+$")));
                 // one the table names as a field of another kind ("Clase.Campo") narrows by the stored records of that kind (heldBy)
                 List<int> held = counts.Concat(Enumerable.Range(0, names.Length).Where(i => names[i].Contains('.'))).ToList();
+                Func<BusinessObject, bool> isHeld = heldBy(store, operation, names, types, args);
                 List<BusinessObject> found = stored(store, entity).Concat(nestedIn(store, entity))
-                    .Where(o => matches(o, names, types, args, resultType == entity, held) && heldBy(store, operation, o, names, types, args)).ToList();
+                    .Where(o => matches(o, names, types, args, resultType == entity, held) && isHeld(o)).ToList();
                 if (operation.StartsWith("Exists", StringComparison.OrdinalIgnoreCase) && resultType == typeof(bool))
                     return found.Count > 0;
                 if (operation.StartsWith("Count", StringComparison.OrdinalIgnoreCase) && resultType == typeof(int))
@@ -560,13 +561,19 @@ namespace BrickControlServer
                 return declared;
             if (sent.Count > 0)
                 return sent[0].GetType();
+            // as a word of the name (Unidad is no entity of CountOportunidades…), the CRM ones also without their Crm
+            return allBusinessTypes().Where(t => operation.IndexOf(t.Name, StringComparison.Ordinal) >= 0
+                    || t.Name.StartsWith("Crm", StringComparison.OrdinalIgnoreCase) && operation.IndexOf(t.Name.Substring(3), StringComparison.Ordinal) >= 0)
+                .OrderByDescending(t => t.Name.Length).FirstOrDefault();
+        }
+
+        // the business types of the contracts (the concrete ones), found once
+        private List<Type> allBusinessTypes()
+        {
             if (businessTypes == null)
                 businessTypes = loadableTypes(typeof(BusinessObject).Assembly).Concat(loadableTypes(typeof(LoginInfo).Assembly))
                     .Where(t => typeof(BusinessObject).IsAssignableFrom(t) && !t.IsAbstract).ToList();
-            // as a word of the name (Unidad is no entity of CountOportunidades…), the CRM ones also without their Crm
-            return businessTypes.Where(t => operation.IndexOf(t.Name, StringComparison.Ordinal) >= 0
-                    || t.Name.StartsWith("Crm", StringComparison.OrdinalIgnoreCase) && operation.IndexOf(t.Name.Substring(3), StringComparison.Ordinal) >= 0)
-                .OrderByDescending(t => t.Name.Length).FirstOrDefault();
+            return businessTypes;
         }
 
         private static IEnumerable<Type> loadableTypes(Assembly assembly)
