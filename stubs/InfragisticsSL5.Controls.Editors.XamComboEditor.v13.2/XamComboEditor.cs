@@ -183,8 +183,9 @@ namespace Infragistics.Controls.Editors
 		private void UpdateText()
 		{
 			SelectionText = string.Join(", ", SelectedItems.Select(Text));
+			// as the numeric input sets its value: a control's own value, so a binding on it stays
 			if (!settingItem)
-				SelectedItem = SelectedItems.FirstOrDefault();
+				SetCurrentValue(SelectedItemProperty, SelectedItems.FirstOrDefault());
 		}
 
 		private void OnIsDropDownOpenChanged()
