@@ -10,8 +10,8 @@ namespace BrickControlServer
     public partial class Server
     {
         /// <summary>
-        /// El tipo que cuenta un Count… que no lo dice en su respuesta: el de la lectura de su nombre
-        /// (CountCrmOportunidadVersiones: ReadCrmOportunidadVersiones) o, si no la hay, el de la lectura que recibe todos sus
+        /// El tipo que cuenta un Count… que no lo dice en su respuesta: el de la lectura de su nombre, la que pagina si la hay
+        /// (CountCrmOportunidadVersiones: ReadCrmOportunidadVersiones; CountIdioma: ReadIdiomaPagination) o, si no la hay, el de la lectura que recibe todos sus
         /// argumentos (por nombre y tipo; un texto libre por otro, un argN por otro de su tipo) y comparte más palabras de lo que
         /// nombra (CountFacturasVentaGlobales: ReadCabezalFacturaDeVentaPagination, por Venta). Ninguno si no es un Count… o no
         /// hay tal lectura.
@@ -22,7 +22,7 @@ namespace BrickControlServer
                 return null;
             MethodInfo[] reads = contract.GetMethods().Where(m => m.Name.StartsWith("EndRead", StringComparison.OrdinalIgnoreCase) && elementType(m.ReturnType) != null).ToArray();
             MethodInfo read = reads.Where(m => m.Name.Substring("EndRead".Length).StartsWith(operation.Substring("Count".Length), StringComparison.Ordinal))
-                .OrderBy(m => m.Name.Length).FirstOrDefault();
+                .OrderBy(m => m.Name.IndexOf("Pagination", StringComparison.Ordinal) < 0).ThenBy(m => m.Name.Length).FirstOrDefault();
             if (read == null && parameters.Length > 0)
                 read = reads.Where(m => subject(m.Name).Intersect(subject(operation)).Any())
                     .Where(m => contract.GetMethods().Any(b => b.Name == "Begin" + m.Name.Substring("End".Length) && parameters.All(p => takes(b.GetParameters(), p))))

@@ -104,9 +104,9 @@ namespace BrickControlServer
         }
 
         // a filter's value as the field that the table of read parameters (camposLeidos) names it by holds it (the table
-        // spells a field as the field is spelled, not as a parameter): a combo's key for all (T, TD, TT, 0, Todos, TODAS,
-        // almacen_todos…) filters nothing; a yes/no one (S/N, A/I, Activos/Inactivos) is a yes/no; a number is a text code
-        // and a text code a number
+        // spells a field as the field is spelled, not as a parameter): a combo's key for all (T, TD, TT, TOT, 0, Todos, TODAS,
+        // almacen_todos…; not a value the class names as its own, Inventario.TIPO_TOTAL) filters nothing; a yes/no one (S/N,
+        // A/I, Activos/Inactivos) is a yes/no; a number is a text code and a text code a number
         private static object asStored(Type type, string name, object a)
         {
             PropertyInfo field = dataMembers(type).FirstOrDefault(p => p.Name == name);
@@ -114,7 +114,8 @@ namespace BrickControlServer
             string text = Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture);
             if (kind == null || a is bool || a is DateTime)
                 return a;
-            if (Regex.IsMatch(text, "^(T|TD|TT|0|(.*_)?tod[oa]s)$", RegexOptions.IgnoreCase))
+            if (Regex.IsMatch(text, "^(T|TD|TT|TOT|0|(.*_)?tod[oa]s)$", RegexOptions.IgnoreCase)
+                && !type.GetFields().Any(f => f.IsLiteral && text.Equals(f.GetRawConstantValue()) && !Regex.IsMatch(f.Name, "TOD[OA]S")))
                 return null;
             if (kind == typeof(bool))
                 return Regex.IsMatch(text, "^(S|A|Activos)$", RegexOptions.IgnoreCase) ? true : Regex.IsMatch(text, "^(N|I|Inactivos)$", RegexOptions.IgnoreCase) ? false : (object)null;
@@ -268,8 +269,9 @@ namespace BrickControlServer
         /// </summary>
         private static List<int> countArguments(string operation, ParameterInfo[] parameters, out int begin, out int end, out int max)
         {
-            begin = Array.FindIndex(parameters, p => p.Name.StartsWith("begin", StringComparison.OrdinalIgnoreCase) && isNumber(p.ParameterType));
-            end = Array.FindIndex(parameters, p => Regex.IsMatch(p.Name, "^(end|max)", RegexOptions.IgnoreCase) && isNumber(p.ParameterType));
+            // the first and last row positions that a count answered (fila/fila2, fromRow/toRow, nIndexInicial/nIndexFinal) page too
+            begin = Array.FindIndex(parameters, p => Regex.IsMatch(p.Name, "^(begin|fila$|fromRow|nIndexInicial)", RegexOptions.IgnoreCase) && isNumber(p.ParameterType));
+            end = Array.FindIndex(parameters, p => Regex.IsMatch(p.Name, "^(end|max|fila2|toRow|nIndexFinal)", RegexOptions.IgnoreCase) && isNumber(p.ParameterType));
             max = -1;
             if ((begin < 0 || end < 0) && operation.IndexOf("Pagin", StringComparison.OrdinalIgnoreCase) >= 0)
             {

@@ -269,6 +269,9 @@ namespace BrickControlServer
                     object result = Activator.CreateInstance(resultType);
                     resultType.GetProperty("Objects").SetValue(result, container(resultType.GetProperty("Objects").PropertyType, page));
                     resultType.GetProperty("Count").SetValue(result, found.Count);
+                    // a count answers the row positions its read pages by ("1|2|3"): one per record
+                    if (operation.StartsWith("Count", StringComparison.OrdinalIgnoreCase))
+                        resultType.GetProperty("Other").SetValue(result, string.Join("|", Enumerable.Range(1, found.Count)));
                     // Read<entidad>(clave…) reads that one record: none stored is no success (its callers then say it isn't found)
                     if (found.Count == 0 && operation == "Read" + entity.Name)
                     {
@@ -655,9 +658,13 @@ namespace BrickControlServer
 
         private static readonly Dictionary<Type, PropertyInfo[]> keysByType = new Dictionary<Type, PropertyInfo[]>();
 
+        // the rest of the key of a type whose setters mark only part of it, as its own Equals compares it: a tag value is one
+        // of its entity's tag type
+        private static readonly Dictionary<Type, string[]> unmarkedKeys = new Dictionary<Type, string[]> { { typeof(TagTipoValor), new[] { "IdTagTipo", "IdTagValor" } } };
+
         /// <summary>
         /// Los campos de la clave de un tipo, como los señalan los propios objetos: los que, al cambiar, ponen IsKeyChanged
-        /// (una cabecera y su número de línea, por ejemplo). Ninguno si el tipo no lo hace.
+        /// (una cabecera y su número de línea, por ejemplo), y los que da unmarkedKeys. Ninguno si el tipo no lo hace.
         /// </summary>
         private static PropertyInfo[] keyProperties(Type type)
         {
@@ -665,7 +672,8 @@ namespace BrickControlServer
             {
                 PropertyInfo[] keys;
                 if (!keysByType.TryGetValue(type, out keys))
-                    keysByType[type] = keys = dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject) && marksKey(type, p)).ToArray();
+                    keysByType[type] = keys = dataMembers(type).Where(p => p.DeclaringType != typeof(BusinessObject)
+                        && (marksKey(type, p) || unmarkedKeys.TryGetValue(type, out string[] more) && more.Contains(p.Name))).ToArray();
                 return keys;
             }
         }

@@ -501,7 +501,7 @@ namespace WCFBrickControlServices
 
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginCountTagsTiposValoresByEntidadTipo(string textBoxSearchText, string entidad, long idTagTipo, AsyncCallback callback, object asyncState);
-        BusinessContainer<TagTipoValor> EndCountTagsTiposValoresByEntidadTipo(IAsyncResult result);
+        int EndCountTagsTiposValoresByEntidadTipo(IAsyncResult result);
 
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BegincountTipoArchivoByFilter(string textBoxSearchText, AsyncCallback callback, object asyncState);
