@@ -95,7 +95,7 @@ namespace Infragistics.Controls.Maps
                 {
                     return (value as MapPolylineCollection).ToString();
                 }
-                return base.ConvertTo(value, destinationType);
+                return base.ConvertTo(context, culture, value, destinationType);
             }
 
             /// <summary>
