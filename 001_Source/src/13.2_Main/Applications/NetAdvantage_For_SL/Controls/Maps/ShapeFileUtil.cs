@@ -216,6 +216,11 @@ namespace Infragistics.Controls.Maps
                             }
                             break;
 
+                        case XBaseDataType.Logical:
+                        case XBaseDataType.Integer:
+                        case XBaseDataType.Memo:
+                            break;
+
                         default:
                             throw new Exception(SR.GetString("Exception_UnrecognizedFieldType"));
                     }
