@@ -48,7 +48,7 @@ namespace Infragistics.Controls.Maps
 
         private void DataSource_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (e.OldItems != null)
+            if (e.OldItems != null || e.Action == NotifyCollectionChangedAction.Reset)
             {
                 MapElementCollection copy = GetMapElementsFromDataSource(this.DataSource);
                 if (copy != null)
@@ -56,7 +56,7 @@ namespace Infragistics.Controls.Maps
                     Layer.Elements = copy;
                 }
             }
-            if (e.NewItems != null)
+            else if (e.NewItems != null)
             {
                 MapElementCollection copy = GetMapElementsFromDataSource(e.NewItems);
                 if (copy != null)
