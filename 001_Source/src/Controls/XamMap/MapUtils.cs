@@ -17,7 +17,7 @@ namespace Infragistics.Controls.Maps
             projections[ProjectionType.Mercator] = new Mercator();
             projections[ProjectionType.ObliqueMercator] = new ObliqueMercator();
             //	standardParallel - The geodetic latitude of the standard parallels(s) on which this projection is based.
-            projections[ProjectionType.Lambert] = new CylindricalEqualArea() { StandardParallel = 30, LongitudeOrigin = 0 };
+            projections[ProjectionType.Lambert] = new CylindricalEqualArea() { StandardParallel = 0, LongitudeOrigin = 0 };
             projections[ProjectionType.Behrmann] = new CylindricalEqualArea() { StandardParallel = 30, LongitudeOrigin = 0 };
             projections[ProjectionType.TristanEdwards] = new CylindricalEqualArea() { StandardParallel = 37.383, LongitudeOrigin = 0 };
             projections[ProjectionType.Peters] = new CylindricalEqualArea() { StandardParallel = 44.138, LongitudeOrigin = 0 };
