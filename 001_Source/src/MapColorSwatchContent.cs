@@ -293,7 +293,7 @@ namespace Infragistics.Controls.Maps
                     Rect outlineRect = new Rect(
                         innerRect.Left + left * innerRect.Width + 2.0,
                         innerRect.Top,
-                        (right - left) * innerRect.Width - 4.0,
+                        Math.Max((right - left) * innerRect.Width - 4.0, 0.0),
                         innerRect.Height);
                     Brush brush = ColorSwatchPane.Layer.GetScaledBrush(0.5 * (valueStops[j] + valueStops[j + 1]));
                     outlineRect = outlineRect.GetInflated(
