@@ -262,7 +262,7 @@ namespace Infragistics.Controls.Maps
 
 		private static void OnDragCursorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			(d as MapThumbnailPane).previewPath.Style = (Style)e.NewValue;
+			(d as MapThumbnailPane).windowPath.Cursor = (Cursor)e.NewValue;
 		}
 
 		private Point WindowCenter { get; set; }
