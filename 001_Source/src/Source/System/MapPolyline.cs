@@ -76,7 +76,8 @@ namespace Infragistics.Controls.Maps
 				}
 				else if (value != null && typeof(ICollection<Point>).IsAssignableFrom(destinationType))
 				{
-					var list = destinationType.GetConstructor(System.Type.EmptyTypes).Invoke(null) as ICollection<Point>;
+					var ctor = destinationType.GetConstructor(System.Type.EmptyTypes);
+					var list = (ctor != null ? ctor.Invoke(null) : destinationType.IsAssignableFrom(typeof(List<Point>)) ? new List<Point>() : null) as ICollection<Point>;
 					if (list != null)
 					{
 						foreach (var point in value as MapPolyline)
@@ -88,7 +89,7 @@ namespace Infragistics.Controls.Maps
 					}
 				}
 
-				return base.ConvertTo(value, destinationType);
+				return base.ConvertTo(context, culture, value, destinationType);
 			}
 
 			/// <summary>
