@@ -114,6 +114,11 @@ namespace Infragistics.Controls.Maps
 			if (e.OldItems != null)
 				foreach (MapElement element in e.OldItems)
 					this.Detach(element);
+			if (e.Action == NotifyCollectionChangedAction.Reset)
+			{
+				this.ShapeCanvas.Children.Clear();
+				this.TextCanvas.Children.Clear();
+			}
 			if (e.NewItems != null)
 				foreach (MapElement element in e.NewItems)
 					element.Layer = this;
