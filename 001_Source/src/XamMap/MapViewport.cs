@@ -339,15 +339,15 @@ namespace Infragistics.Controls.Maps
 					Map.ZoomRectChanged -= new MapRectChangedEventHandler(Map_ZoomRectChanged);
 					Map.DragRectChanged -= new MapRectChangedEventHandler(Map_DragRectChanged);
 
-					this.MouseLeftButtonDown -= (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseLeftButtonDown, Map, e);
-					this.MouseMove -= (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseMove, Map, e);
-					this.MouseLeftButtonUp -= (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseLeftButtonUp, Map, e);
-					this.MouseLeave -= (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseLeave, Map, e);
-					this.MouseEnter -= (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseEnter, Map, e);
-					this.MouseWheel -= (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseWheel, Map, e);
+					this.MouseLeftButtonDown -= Viewport_MouseLeftButtonDown;
+					this.MouseMove -= Viewport_MouseMove;
+					this.MouseLeftButtonUp -= Viewport_MouseLeftButtonUp;
+					this.MouseLeave -= Viewport_MouseLeave;
+					this.MouseEnter -= Viewport_MouseEnter;
+					this.MouseWheel -= Viewport_MouseWheel;
 
-					this.KeyDown -= (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.KeyDown, Map, e);
-					this.KeyUp -= (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.KeyUp, Map, e);
+					this.KeyDown -= Viewport_KeyDown;
+					this.KeyUp -= Viewport_KeyUp;
 
 					if (RootCanvas != null && Map.Layers != null)
 					{
@@ -385,15 +385,15 @@ namespace Infragistics.Controls.Maps
 						}
 					}
 
-					this.MouseLeftButtonDown += (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseLeftButtonDown, Map, e);
-					this.MouseMove += (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseMove, Map, e);
-					this.MouseLeftButtonUp += (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseLeftButtonUp, Map, e);
-					this.MouseLeave += (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseLeave, Map, e);
-					this.MouseEnter += (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseEnter, Map, e);
-					this.MouseWheel += (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.MouseWheel, Map, e);
+					this.MouseLeftButtonDown += Viewport_MouseLeftButtonDown;
+					this.MouseMove += Viewport_MouseMove;
+					this.MouseLeftButtonUp += Viewport_MouseLeftButtonUp;
+					this.MouseLeave += Viewport_MouseLeave;
+					this.MouseEnter += Viewport_MouseEnter;
+					this.MouseWheel += Viewport_MouseWheel;
 
-					this.KeyDown += (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.KeyDown, Map, e);
-					this.KeyUp += (o, e) => Map.StateMachine.Dispatch(MapStateTrigger.KeyUp, Map, e);
+					this.KeyDown += Viewport_KeyDown;
+					this.KeyUp += Viewport_KeyUp;
 
 
 				}
@@ -401,6 +401,46 @@ namespace Infragistics.Controls.Maps
 		}
 
 		private ILogicalObject logicalParent;
+
+		private void Viewport_MouseLeftButtonDown(object o, System.Windows.Input.MouseButtonEventArgs e)
+		{
+			Map.StateMachine.Dispatch(MapStateTrigger.MouseLeftButtonDown, Map, e);
+		}
+
+		private void Viewport_MouseMove(object o, System.Windows.Input.MouseEventArgs e)
+		{
+			Map.StateMachine.Dispatch(MapStateTrigger.MouseMove, Map, e);
+		}
+
+		private void Viewport_MouseLeftButtonUp(object o, System.Windows.Input.MouseButtonEventArgs e)
+		{
+			Map.StateMachine.Dispatch(MapStateTrigger.MouseLeftButtonUp, Map, e);
+		}
+
+		private void Viewport_MouseLeave(object o, System.Windows.Input.MouseEventArgs e)
+		{
+			Map.StateMachine.Dispatch(MapStateTrigger.MouseLeave, Map, e);
+		}
+
+		private void Viewport_MouseEnter(object o, System.Windows.Input.MouseEventArgs e)
+		{
+			Map.StateMachine.Dispatch(MapStateTrigger.MouseEnter, Map, e);
+		}
+
+		private void Viewport_MouseWheel(object o, System.Windows.Input.MouseWheelEventArgs e)
+		{
+			Map.StateMachine.Dispatch(MapStateTrigger.MouseWheel, Map, e);
+		}
+
+		private void Viewport_KeyDown(object o, System.Windows.Input.KeyEventArgs e)
+		{
+			Map.StateMachine.Dispatch(MapStateTrigger.KeyDown, Map, e);
+		}
+
+		private void Viewport_KeyUp(object o, System.Windows.Input.KeyEventArgs e)
+		{
+			Map.StateMachine.Dispatch(MapStateTrigger.KeyUp, Map, e);
+		}
 
 		#endregion
 
