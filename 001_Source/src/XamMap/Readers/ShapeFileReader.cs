@@ -46,6 +46,8 @@ namespace Infragistics.Controls.Maps
 			// reset the readers
 			shpReader = null;
 			dbfReader = null;
+			isSHPReadCompleted = false;
+			isDBFReadCompleted = false;
 
 			if (Layer == null)
 				return;
@@ -80,7 +82,7 @@ namespace Infragistics.Controls.Maps
 			{
 				dbfClient = new WebClient();
 				dbfClient.OpenReadCompleted += OpenReadDbfCompleted;
-				dbfClient.OpenReadAsync(new System.Uri(Uri + ".dbf", UriKind.Absolute));
+				dbfClient.OpenReadAsync(new System.Uri(Uri + ".dbf", UriKind.RelativeOrAbsolute));
 			}
 
 			if (shpReader == null)
