@@ -126,7 +126,7 @@ namespace Infragistics.AutomationPeers
 		{
 			get
 			{
-				return ProviderFromPeer(this);
+				return ProviderFromPeer(FrameworkElementAutomationPeer.CreatePeerForElement(this.OwningTreeItem.XamTree));
 			}
 		}
 
