@@ -84,7 +84,7 @@ namespace Infragistics.Controls.Timelines
         {
             get
             {
-                return (string)this.GetValue(TimelineSeries.TitleProperty);
+                return this.GetValue(TimelineSeries.TitleProperty);
             }
             set
             {
@@ -98,7 +98,7 @@ namespace Infragistics.Controls.Timelines
         }
         void OnTitlePropertyChanged(DependencyPropertyChangedEventArgs e)
         {
-            if (this.Timeline == null || !this.Timeline.Initialized || this.SuspendPropertyUpdates)
+            if (this.Timeline == null || !this.Timeline.Initialized || this.SuspendPropertyUpdates || this.Timeline.Legend == null)
             {
                 return;
             }
@@ -514,10 +514,7 @@ namespace Infragistics.Controls.Timelines
                     }
                     this._bindProperties[i] = temp[0].Trim();
                     this._bindColumns[i] = temp[1].Trim();
-                    if (!this._bindParams.ContainsKey(this._bindProperties[i]))
-                    {
-                        this._bindParams.Add(this._bindProperties[i], this._bindColumns[i]);
-                    }
+                    this._bindParams[this._bindProperties[i]] = this._bindColumns[i];
                     i++;
                 }
             }
@@ -649,7 +646,7 @@ namespace Infragistics.Controls.Timelines
                         time += this.FastDurationColumn[e.Position];
                     }
                     this._fastSourceMaxValue = Math.Max(this._fastSourceMaxValue, time);
-                    this._fastSourceMinValue = Math.Min(this._fastSourceMinValue, time);
+                    this._fastSourceMinValue = Math.Min(this._fastSourceMinValue, this.FastTimeColumn != null ? this.FastTimeColumn[e.Position] : 0);
                     break;
 
                 case Infragistics.FastItemsSourceEventAction.Remove:
