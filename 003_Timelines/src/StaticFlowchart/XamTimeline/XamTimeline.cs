@@ -141,7 +141,8 @@ namespace Infragistics.Controls.Timelines
 					// the zoombar events are ignored while its range is being set
 					Initialized = false;
 
-					Zoombar.Range.FromScaleScroll(newAxis.ScrollScale, newAxis.ScrollPosition);
+					if (Zoombar != null)
+						Zoombar.Range.FromScaleScroll(newAxis.ScrollScale, newAxis.ScrollPosition);
 
 					Initialized = true;
 				}
@@ -971,7 +972,8 @@ namespace Infragistics.Controls.Timelines
 
 			this.SeriesChanged();
 
-            this.Legend.ArrangeElements();            
+            if (this.Legend != null)
+                this.Legend.ArrangeElements();
 		}
 		#endregion //ArrangeElements
 
