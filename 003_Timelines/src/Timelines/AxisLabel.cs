@@ -337,9 +337,10 @@ namespace Infragistics.Controls.Timelines
             }
             else
             {
-                SetBinding(FormattedTextProperty, new Binding()
+                SetBinding(p, new Binding()
                 {
                     Converter = new StringFormatConverter(),
+                    Source = source,
                     ConverterParameter = StringFormat
                 });
             }
