@@ -221,7 +221,7 @@ namespace Infragistics.Controls.Timelines
 				else
 				{
 					string strTitle = title as string;
-					if (string.IsNullOrEmpty(strTitle))
+					if (strTitle != null && strTitle.Length == 0)
 					{
 						title = SR.GetString("Series") + i;
 					}
