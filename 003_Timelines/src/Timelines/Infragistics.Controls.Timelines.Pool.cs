@@ -192,7 +192,11 @@ namespace Infragistics.Controls.Timelines
 
 			foreach (TimelineSeries series in this.UsedSeriesItems.Keys)
 			{
-				Dictionary<object, EventEntry> dict = new Dictionary<object,EventEntry>(this.ActiveEntries[series]);
+				Dictionary<object, EventEntry> dict = new Dictionary<object,EventEntry>();
+				foreach (object entry in this.UsedSeriesItems[series])
+				{
+					dict.Add(entry, this.ActiveEntries[series][entry]);
+				}
 				usedEntries.Add(series, dict);
 			}
 
@@ -201,10 +205,8 @@ namespace Infragistics.Controls.Timelines
 				Dictionary<object, EventEntry> dictAxis = this.ActiveEntries[series];
 				if (!usedEntries.ContainsKey(series))
 				{
-					Dictionary<object, EventEntry> dict = new Dictionary<object, EventEntry>(dictAxis);
-					usedEntries.Add(series, dict);
+					usedEntries.Add(series, new Dictionary<object, EventEntry>());
 				}
-				else
 				{
 					Dictionary<object, EventEntry> dict = usedEntries[series];
 					foreach (object entry in this.UsedPreviewAxisItems[series])
@@ -216,6 +218,8 @@ namespace Infragistics.Controls.Timelines
 					}
 				}
 			}
+
+			this.ActiveEntries = usedEntries;
 		}
 
 		public void ClearActiveEntries(TimelineSeries series)
