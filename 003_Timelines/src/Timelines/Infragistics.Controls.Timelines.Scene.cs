@@ -427,21 +427,24 @@ namespace Infragistics.Controls.Timelines
 			List<EventTitle> topTitles = new List<EventTitle>();
 			List<EventTitle> bottomTitles = new List<EventTitle>();
 
-			foreach(EventEntry entry in this.Timeline.Series.TopTitles)
+			if (this.Timeline.Series != null)
 			{
-				EventTitle title = AddEventTitle(entry);
-				if (title != null)
+				foreach(EventEntry entry in this.Timeline.Series.TopTitles)
 				{
-					topTitles.Add(title);
+					EventTitle title = AddEventTitle(entry);
+					if (title != null)
+					{
+						topTitles.Add(title);
+					}
 				}
-			}
 
-			foreach (EventEntry entry in this.Timeline.Series.BottomTitles)
-			{
-				EventTitle title = AddEventTitle(entry);
-				if (title != null)
+				foreach (EventEntry entry in this.Timeline.Series.BottomTitles)
 				{
-					bottomTitles.Add(title);
+					EventTitle title = AddEventTitle(entry);
+					if (title != null)
+					{
+						bottomTitles.Add(title);
+					}
 				}
 			}
 
