@@ -105,6 +105,19 @@ namespace Infragistics.Controls.Timelines
 			}
 		}
 
+		/// <summary>
+		/// Stops the running tool when the control loses the mouse.
+		/// </summary>
+		protected override void OnLostMouseCapture(MouseEventArgs e)
+		{
+			base.OnLostMouseCapture(e);
+
+			if (this._currentTool != null && e.OriginalSource == this)
+			{
+				this.StopTool(this._currentTool);
+			}
+		}
+
 		internal void StopTool(Tool tool)
 		{
 			if (this._currentTool != tool)
