@@ -452,7 +452,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         {
             if (formaPago != null)
             {
-                this.formaPagoDesc = formaPago.NombreCompuesto;
+                FormaPagoDesc = formaPago.NombreCompuesto;
             }
         }
 
@@ -953,7 +953,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 ProveedorCodigo = proveedorBCtl.Codigo;
                 if (proveedorBCtl.NombreCompleto.Length > 50)
                 {
-                    ProveedorNombre = proveedorBCtl.NombreCompleto.Trim().Substring(0, 50);
+                    ProveedorNombre = proveedorBCtl.NombreCompleto.Trim().Substring(0, Math.Min(50, proveedorBCtl.NombreCompleto.Trim().Length));
                 }
                 else
                 {
