@@ -488,7 +488,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                                               else
                                               {
                                                   this.IsBusy = false;
-                                                  throw clientEventArgs.ReturnValue as Exception;
+                                                  InformException = clientEventArgs.ReturnValue as Exception;
                                               }
                                           });
         }
@@ -611,7 +611,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                                                           else throw new Exception(Translator.Translate("Error en la generación de vencimientos de pago."));
                                                       }
                                                       else
+                                                      {
+                                                          this.IsBusy = false;
                                                           MsgException = Translator.Translate(facturaDeCompra.GetError("Vencimientos"));
+                                                      }
                                                   }
                                                   else throw clientEventArgs.ReturnValue as Exception;
                                               }
