@@ -486,6 +486,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                     this.cargarTareasEnProjectInicial(arbol);
                     this.cargarCalendarioActual();
                     this.cargarTareasEnPlanningVersiones();
+                    if (this.PlanificacionInicial == null)
+                    {
+                        this.IsBusy = false;
+                        return;
+                    }
 
                     BrickControlService.Begin("WritePrimeraVersionPlanning", confirmPrimeraVersionPlanningCallback, null, PlanificacionInicial);
                 }
@@ -733,12 +738,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                 string[] result = value.ToString().Split(' ');
                 primerTask.Duracion = decimal.Parse(result[0], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 primerTask.DuracionTipo = this.getDuracionTipo(value.Format);
+                this.tareas = new BusinessContainer<PlanningTareas>();
                 this.tareas.Add(primerTask);
                 this.convertProjectTaskToPlanningTareas((ZalvovexProjectTask)this.BcProject.RootTask.Tasks[0]);
                 this.PlanificacionInicial.Tareas = tareas;
             }
             catch (Exception ex)
             {
+                this.PlanificacionInicial = null;
                 this.InformException = ex;
             }
         }
@@ -844,6 +851,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 
         public bool isValid()
         {
+            this.fechaChanged = true;
             return string.IsNullOrEmpty(this.ValidateFecha());
         }
 
