@@ -1224,7 +1224,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                             return;
                         }
 
-                        vm.FormaDePagoSeleccionada = formaDePago.Codigo;
+                        vm.FormaDePagoSeleccionada = formaDePago != null ? formaDePago.Codigo : null;
                         this.generarVencimientosDePago();
                     }
                 }
