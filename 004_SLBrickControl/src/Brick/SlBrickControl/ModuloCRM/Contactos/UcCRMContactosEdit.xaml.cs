@@ -446,7 +446,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
         }
 
         public bool HasDataChanged() {
-            if (vm.HasDataChanged() || ucContactosImagenes.HasDataChanged() || ucContactosArchivos.HasDataChanged() || ucContactosNotas.HasDataChanged()) {
+            if (vm.HasDataChanged() || ucContactosImagenes.HasDataChanged() || ucContactosArchivos.HasDataChanged() || ucContactosNotas.HasDataChanged() || ucContactoCuentas.HasDataChanged()) {
                 return true;
             }
             return false;
