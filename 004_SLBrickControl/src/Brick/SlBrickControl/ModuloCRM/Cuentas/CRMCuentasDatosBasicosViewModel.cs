@@ -19,6 +19,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
         private CrmCuentas objCRMCuenta;
         private BusinessObject _objeto;
         private string entidad;
+        private EventHandler aceptarPendiente;
 
         #region Properties
 
@@ -290,8 +291,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
         public void aceptar
             (EventHandler Aceptar) {
             if (Aceptar != null) {
+                aceptarPendiente = Aceptar;
                 GrabarCuenta();
-                Aceptar(null, new EventArgs());
             }
         }
 
@@ -315,6 +316,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
             UiThread.BeginInvoke(() => {
                 try {
                     IsBusy = false;
+                    EventHandler handler = aceptarPendiente;
+                    aceptarPendiente = null;
                     if (!(clientEventArgs.ReturnValue is Exception)) {
                         objCRMCuenta = clientEventArgs.LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>().Other as CrmCuentas;
                         switch (Entidad)
@@ -355,6 +358,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                                 socios.IdCuenta = objCRMCuenta.Codigo;
                                 oportunidadS.Socios.Add(socios);
                                 break;
+                        }
+                        if (handler != null) {
+                            handler(null, new EventArgs());
                         }
                     } else {
                         throw clientEventArgs.ReturnValue as FaultException;
