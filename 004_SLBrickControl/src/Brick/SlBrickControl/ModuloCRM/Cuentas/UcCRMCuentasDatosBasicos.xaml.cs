@@ -90,7 +90,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
 		}
 
 		private void buttonAceptar_Click(object sender, RoutedEventArgs e) {
-			if (!vm.ExistenDatosErroneos()) {
+			if (!ExistenDatosErroneos()) {
                 vm.aceptar(Aceptar);
 				((ChildWindow)this.Parent).DialogResult = true;
 			}
