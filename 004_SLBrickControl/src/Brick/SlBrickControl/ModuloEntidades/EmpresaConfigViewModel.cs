@@ -243,10 +243,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
         /// </summary>
         public bool MostrarColumnaLineaPedidoParcial
         {
-            get { return this.empresaBCtl.MostrarColumnaLineaPedidoParcial; }
+            get { return this.empresaBCtl != null && this.empresaBCtl.MostrarColumnaLineaPedidoParcial; }
             set
             {
-                this.empresaBCtl.MostrarColumnaLineaPedidoParcial = value;
+                if (this.empresaBCtl != null) this.empresaBCtl.MostrarColumnaLineaPedidoParcial = value;
                 this.OnPropertyChanged("MostrarColumnaLineaPedidoParcial");
             }
         }
@@ -271,10 +271,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
         /// </summary>
         public bool MostrarColumnaLineaIncoterm
         {
-            get { return this.empresaBCtl.MostrarColumnaLineaPedidoIncoterm; }
+            get { return this.empresaBCtl != null && this.empresaBCtl.MostrarColumnaLineaPedidoIncoterm; }
             set
             {
-                this.empresaBCtl.MostrarColumnaLineaPedidoIncoterm = value;
+                if (this.empresaBCtl != null) this.empresaBCtl.MostrarColumnaLineaPedidoIncoterm = value;
                 this.OnPropertyChanged("MostrarColumnaLineaIncoterm");
             }
         }
@@ -284,10 +284,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
         /// </summary>
         public bool MostrarColumnaLineaCompraLote
         {
-            get { return this.empresaBCtl.MostrarColumnaLineaCompraLote; }
+            get { return this.empresaBCtl != null && this.empresaBCtl.MostrarColumnaLineaCompraLote; }
             set
             {
-                this.empresaBCtl.MostrarColumnaLineaCompraLote = value;
+                if (this.empresaBCtl != null) this.empresaBCtl.MostrarColumnaLineaCompraLote = value;
                 this.OnPropertyChanged("MostrarColumnaLineaCompraLote");
             }
         }
@@ -297,10 +297,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
         /// </summary>
         public bool MostrarColumnaLineaCompraUbicacion
         {
-            get { return this.empresaBCtl.MostrarColumnaLineaCompraUbicacion; }
+            get { return this.empresaBCtl != null && this.empresaBCtl.MostrarColumnaLineaCompraUbicacion; }
             set
             {
-                this.empresaBCtl.MostrarColumnaLineaCompraUbicacion = value;
+                if (this.empresaBCtl != null) this.empresaBCtl.MostrarColumnaLineaCompraUbicacion = value;
                 this.OnPropertyChanged("MostrarColumnaLineaCompraUbicacion");
             }
         }
@@ -310,10 +310,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
         /// </summary>
         public bool MostrarColumnaLineaCompraReferencia1
         {
-            get { return this.empresaBCtl.MostrarColumnaLineaCompraReferencia1; }
+            get { return this.empresaBCtl != null && this.empresaBCtl.MostrarColumnaLineaCompraReferencia1; }
             set
             {
-                this.empresaBCtl.MostrarColumnaLineaCompraReferencia1 = value;
+                if (this.empresaBCtl != null) this.empresaBCtl.MostrarColumnaLineaCompraReferencia1 = value;
                 this.OnPropertyChanged("MostrarColumnaLineaCompraReferencia1");
             }
         }
