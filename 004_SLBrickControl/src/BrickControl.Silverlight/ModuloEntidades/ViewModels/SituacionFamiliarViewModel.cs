@@ -95,7 +95,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 else
                 {
                     IsBusy = false;
-                    var exception = (System.ServiceModel.FaultException)e.ReturnValue;
+                    var exception = (Exception)e.ReturnValue;
                     var message = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), exception.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok);
                     message.Show();
                 }
@@ -118,7 +118,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 }
                 else
                 {
-                    var exception = (System.ServiceModel.FaultException)e.ReturnValue;
+                    var exception = (Exception)e.ReturnValue;
                     var message = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), exception.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok);
                     message.Show();
                 }
