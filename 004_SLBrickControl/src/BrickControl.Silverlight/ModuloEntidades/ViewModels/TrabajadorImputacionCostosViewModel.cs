@@ -255,13 +255,17 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 }
             }
             lstHistorialEmpresa = new BusinessContainer<ImputacionCostos.Ficheros.HistorialEmpresa>();
+            List<int> indicesFilas = new List<int>();
+            int indiceFila = 0;
             foreach (object bo in GrdMgr.DataSource)
             {
                 ImputacionCostos.Ficheros.HistorialEmpresa objE = (ImputacionCostos.Ficheros.HistorialEmpresa)(BusinessObject)bo;
                 if (objE.PersistenceState != PersistenceStateEnum.Unchanged && objE.PersistenceState != PersistenceStateEnum.Deleted)
                 {
                     lstHistorialEmpresa.Add(objE);
+                    indicesFilas.Add(indiceFila);
                 }
+                indiceFila++;
             }
             i = lstHistorialEmpresa.Count - 1;
             fechaUltimoIngreso = new DateTime();
@@ -282,7 +286,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 {
                     if (lstHistorialEmpresa[j].FechaBaja == DateTime.MinValue)
                     {
-                        GrdMgr.SetRowError(GrdMgr.Grid.Rows[j], Utility.Translator.Translate("La fecha de baja es obligatoria"));
+                        GrdMgr.SetRowError(GrdMgr.Grid.Rows[indicesFilas[j]], Utility.Translator.Translate("La fecha de baja es obligatoria"));
                         correcto = false;
                     }
                 }
@@ -294,7 +298,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                     if (lstHistorialEmpresa[j].FechaBaja != DateTime.MinValue && DateTime.Compare(lstHistorialEmpresa[j].FechaAlta, lstHistorialEmpresa[j].FechaBaja) > 0)
                     {
                         {
-                            GrdMgr.SetRowError(GrdMgr.Grid.Rows[j], Utility.Translator.Translate("La fecha de baja debe ser posterior a la fecha de alta"));
+                            GrdMgr.SetRowError(GrdMgr.Grid.Rows[indicesFilas[j]], Utility.Translator.Translate("La fecha de baja debe ser posterior a la fecha de alta"));
                             correcto = false;
                         }
                     }
