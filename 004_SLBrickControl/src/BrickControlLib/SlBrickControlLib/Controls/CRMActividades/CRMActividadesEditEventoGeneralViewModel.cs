@@ -539,7 +539,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Actividades
             {
                 foreach (Zalvovex.Renrerix.Core.CRM.CRMActividadContacto actividadContacto in (GrdMgrParticipantes.DataSource as Orathor.Core.BusinessContainer<Orathor.Core.CRM.CRMActividadContacto>))
                 {
-                    if (actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Unchanged && actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Deleted) 
+                    if (actividadContacto.PersistenceState != Orathor.Core.PersistenceStateEnum.Deleted) 
                     {
                         cantidad++;
                     }
