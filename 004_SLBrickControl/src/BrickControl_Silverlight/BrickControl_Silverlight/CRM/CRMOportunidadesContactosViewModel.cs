@@ -222,7 +222,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 if (objCrmOportunidades != null && objCrmOportunidades.Contactos != null)
                     GrdMgr.SetSource(typeof(CrmOportunidadesContactos), objCrmOportunidades.Contactos);
                 else
-                    GrdMgr.SetSource(typeof(CrmOportunidadesContactos), new BusinessContainer<CrmOportunidadesContactos>());
+                {
+                    var nuevosContactos = new BusinessContainer<CrmOportunidadesContactos>();
+                    if (objCrmOportunidades != null)
+                        objCrmOportunidades.Contactos = nuevosContactos;
+                    GrdMgr.SetSource(typeof(CrmOportunidadesContactos), nuevosContactos);
+                }
                 GrdMgr.Refresh();
                 
             }
