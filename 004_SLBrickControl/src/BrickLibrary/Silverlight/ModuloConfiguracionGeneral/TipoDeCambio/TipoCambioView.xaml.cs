@@ -309,6 +309,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.TipoDeCam
                         if (!vm.GrdMgr.HasDataError)
                         {
                             vm.confirmar();
+                            search();
                         }
                         else
                             return;
