@@ -265,7 +265,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 {
                     BitmapImage bitmapImage = new BitmapImage();
                     MemoryStream stream = new MemoryStream(objObraBCtl.ImagenPorDefecto);
-                    bitmapImage.BeginInit(); bitmapImage.StreamSource = stream; bitmapImage.EndInit();
+                    bitmapImage.SetSource(stream);
                     ImagenPorDefecto.Source = bitmapImage;
                 }
                 catch
