@@ -143,6 +143,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                 asignandoCostos = false;
 
             } catch(Exception ex) {
+                asignandoCostos = false;
                 this.vm.InformException = ex;
             }
         }
