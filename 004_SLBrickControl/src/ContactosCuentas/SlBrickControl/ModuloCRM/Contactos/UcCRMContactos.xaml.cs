@@ -143,6 +143,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 ucContactosEdit.ButtonCerrarClickEvent += new EventHandler(ucContactosEdit_ButtonCerrarClickEvent);
                 ucContactosEdit.ehContactoEliminado += new EventHandler(ucContactosEdit_ehContactoEliminado);
                 ucContactosEdit.ehContactoGrabado += new EventHandler(ucContactosEdit_ehContactoGrabado);
+                ucContactosEdit.CerrarVentana += new EventHandler(ucContactosEdit_CerrarVentana);
                 //Pantalla 0: Listado es el principal, pantalla 1: Edición es el principal.
                 if (_pantalla == 0)
                 {
