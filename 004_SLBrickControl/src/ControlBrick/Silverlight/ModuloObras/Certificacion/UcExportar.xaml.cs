@@ -108,7 +108,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
         {
             if (this.vm.Formato.Key == FormatoArchivo.BC3)
             {
-                ea = new ExportarEventArgs();
+                if (ea == null)
+                    ea = new ExportarEventArgs();
                 ea.Formato = this.vm.Formato.Key;
                 stateButtonExportar = true;
             }
