@@ -154,6 +154,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.ImportarE
         private void button_exportar_Click(object sender, RoutedEventArgs e)
         {
             if ((_entidad.Equals("BdP") && (!string.IsNullOrEmpty(vm.IdBaseDatosPrecios))) ||
+                _entidad.Equals("Pre") ||
                 (!_entidad.Equals("Pre") && (!_entidad.Equals("BdP"))))
             {
                 ea = new ExportarEventArgs();
