@@ -18,7 +18,7 @@ namespace Zalvovex.BrickControl.Silverlight.Auxiliares.ControlesPersonalizados
         /// <returns>the tooltp with the messages</returns>
         public static System.Windows.Controls.ToolTip GetErrorProvider( System.Windows.DependencyObject dependencyObject )
         {
-            return (System.Windows.Controls.ToolTip)dependencyObject.GetValue( ErrorProviderProperty );
+            return ToolTipService.GetToolTip( dependencyObject ) as System.Windows.Controls.ToolTip;
         }
 
         /// <summary>
