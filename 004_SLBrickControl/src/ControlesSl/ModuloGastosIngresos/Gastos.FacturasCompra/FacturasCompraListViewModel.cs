@@ -559,7 +559,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                             facturaCompraCont.ImporteLegal = facturaDeCompra.ImporteLegal;
                             facturaCompraCont.ExisteVencimientoPago = facturaDeCompra.ExisteVencimientoPago;
 
-                            facturaCompraCont.PersistenceState = PersistenceStateEnum.Deleted;
+                            this.GrdMgr.Refresh();
 
                             nueva = false;
                             break;
