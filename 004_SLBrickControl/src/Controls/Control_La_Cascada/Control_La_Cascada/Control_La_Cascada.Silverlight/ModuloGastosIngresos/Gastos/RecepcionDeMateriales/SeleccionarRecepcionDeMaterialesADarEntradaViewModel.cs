@@ -438,6 +438,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                     empresaOriCodigo = value;
                     OnPropertyChanged("EmpresaOriCodigo");
                     DelegacionOriCodigo = 0;
+                    RecepcionDeMaterialesSeleccionada = null;
                 }
             }
         }
@@ -1383,7 +1384,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                 }
                 else
                 {
-                    FaultException faultEx = (FaultException)clientEventArgs.ReturnValue;
+                    Exception faultEx = (Exception)clientEventArgs.ReturnValue;
                     InformException = faultEx;
                 }
                 IsBusy = false;
