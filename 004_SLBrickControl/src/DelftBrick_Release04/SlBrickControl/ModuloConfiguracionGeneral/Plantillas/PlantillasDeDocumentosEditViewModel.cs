@@ -139,7 +139,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantilla
                     }
                     else
                     {
-                        FaultException fe = (FaultException)clientEventArgs.ReturnValue;
+                        Exception fe = (Exception)clientEventArgs.ReturnValue;
                         InformException = fe;
 
                     }
