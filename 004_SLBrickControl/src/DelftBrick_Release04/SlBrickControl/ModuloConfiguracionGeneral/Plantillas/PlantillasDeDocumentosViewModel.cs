@@ -160,7 +160,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantilla
                     }
                     else
                     {
-                        FaultException e = clientEventArgs.ReturnValue as FaultException;
+                        Exception e = clientEventArgs.ReturnValue as Exception;
 
                         ChWinZalvovexMessageBox errorFile = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"),
                             e.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.OK);
