@@ -483,12 +483,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
                     }
                     else
                     {
-                        FaultException detail = ea.ReturnValue as FaultException;
+                        Exception detail = ea.ReturnValue as Exception;
                         InformException = detail;
                     }
                     HasDataChanged = false;
                     IsBusy = false;
-                    if (OnLoadFinish != null)
+                    if (ea.ReturnValue is Exception && OnLoadFinish != null)
                         OnLoadFinish(null, new EventArgs());
                 }
                 );
@@ -513,12 +513,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
                     }
                     else
                     {
-                        FaultException detail = ea.ReturnValue as FaultException;
+                        Exception detail = ea.ReturnValue as Exception;
                         InformException = detail;
                     }
 
                     IsBusy = false;
-                    if (OnLoadFinish != null)
+                    if (ea.ReturnValue is Exception && OnLoadFinish != null)
                         OnLoadFinish(null, new EventArgs());
                 }
                 );
@@ -591,7 +591,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
                 else
                 {
                     IsBusy = false;
-                    FaultException detail = clientEventArgs.ReturnValue as FaultException;
+                    Exception detail = clientEventArgs.ReturnValue as Exception;
                     InformException = detail;
                 }
             }
