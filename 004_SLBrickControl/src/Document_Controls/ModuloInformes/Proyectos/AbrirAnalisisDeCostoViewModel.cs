@@ -283,7 +283,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos {
         private void ReadEmpresaBCtlCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs) {
             UiThread.BeginInvoke(delegate() {
                 if (clientEventArgs.ReturnValue is Exception) {
-                    FaultException e = (FaultException)clientEventArgs.ReturnValue;
+                    Exception e = (Exception)clientEventArgs.ReturnValue;
                     InformException = e;
                     IsBusy = false;
                 } else {
@@ -298,7 +298,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos {
         private void ReadEmpresasBCtlCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs) {
             UiThread.BeginInvoke(delegate() {
                 if (clientEventArgs.ReturnValue is Exception) {
-                    FaultException e = (FaultException)clientEventArgs.ReturnValue;
+                    Exception e = (Exception)clientEventArgs.ReturnValue;
                     InformException = e;
                     IsBusy = false;
                 } else {
@@ -311,7 +311,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos {
         private void ReadObraBCtlByCallback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs) {
             UiThread.BeginInvoke(delegate() {
                 if (clientEventArgs.ReturnValue is Exception) {
-                    FaultException e = (FaultException)clientEventArgs.ReturnValue;
+                    Exception e = (Exception)clientEventArgs.ReturnValue;
                     InformException = e;
                     IsBusy = false;
                 } else {
