@@ -220,8 +220,18 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
 
                     String pres = clientEventArgs.LoadResult<String>();
 
-                    if (pres != null)
+                    if (pres != null && pres != this.Presupuesto)
                         this.Presupuesto = pres;
+                    else if (pres != null)
+                    {
+                        _buscaFechaxPres = true;
+                        BrickControlService.Begin("GetUltimaMedicionProduccion", getUltimaMedicionProduccionCallback, null, _obra, _presupuesto);
+                    }
+                    else
+                    {
+                        this.IsBusy = false;
+                        this.BloqueoPantalla = false;
+                    }
 
                 }
                 catch (Exception ex)
