@@ -881,7 +881,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                 if (string.IsNullOrWhiteSpace(ucRecepcionEditCab.ucCodeDescriptionEmpresas.AutoCompleteBoxControl.Text))
                 {
                     ucRecepcionEditLin.setEmpresa(null);
-                    ucRecepcionEditLin.setDelegacionOrigen(ucRecepcionEditCab.vm.EmpresaDelegacion.Codigo);
+                    if (ucRecepcionEditCab.vm.EmpresaDelegacion != null)
+                    {
+                        ucRecepcionEditLin.setDelegacionOrigen(ucRecepcionEditCab.vm.EmpresaDelegacion.Codigo);
+                    }
                     setGenerarLineasInfo();
                 }
                 else
