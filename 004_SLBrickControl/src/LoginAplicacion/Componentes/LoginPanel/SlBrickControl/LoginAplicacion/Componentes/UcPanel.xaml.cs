@@ -554,6 +554,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
         {
             _isClosingSession = false;
             // WebBrowser para realizar el login de Google, previa autorización por parte del usuario (por eso está oculto)
+            this.wb.LoadCompleted -= new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
             this.wb.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
 
             // Realizamos la llamada a "accounts.google" de manera que permitamos elegir la cuenta y a continuación se obtenga el access_token
@@ -606,6 +607,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
             // algún problema entrar en este evento sin realizar login previo
             if (Application.Current.IsRunningOutOfBrowser)
             {
+                wb.LoadCompleted -= new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
                 wb.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
                 // Realizamos la petición de cierre de sesión y en caso de devolver un código correcto las cookies se habrán eliminado también
                 Uri uri = new Uri(googleSignOutUrl + brickcontrolRedirectUrl);
@@ -635,6 +637,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
                     this.ViewModel.ExternalProviderData.TryGetValue("MicrosoftSignOutUrl", out microsoftSignOutUrl);
 
                     // WebBrowser para realizar el login de Microsoft, previa autorización por parte del usuario (por eso está oculto)
+                    this.wb.LoadCompleted -= new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
                     this.wb.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
 
                     // Realizamos la llamada a "accounts.microsoft" de manera que permitamos elegir la cuenta y a continuación se obtenga el access_token
@@ -667,6 +670,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
             // algún problema entrar en este evento sin realizar login previo
             if (Application.Current.IsRunningOutOfBrowser)
             {
+                this.wb.LoadCompleted -= new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
                 this.wb.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
                 // Realizamos la petición de cierre de sesión y en caso de devolver un código correcto las cookies se habrán eliminado también
                 Uri uri = new Uri(microsoftSignOutUrl + "post_logout_redirect_uri=" + brickcontrolRedirectUrl + "&client-request-id=" + clientRequestId);
