@@ -1097,7 +1097,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                 if (proveedorBCtl.NombreCompleto.Length <= 50)
                     ProveedorNombre = proveedorBCtl.NombreCompleto;
                 else
-                    ProveedorNombre = proveedorBCtl.NombreCompleto.Trim().Substring(0, 50);  
+                    ProveedorNombre = proveedorBCtl.NombreCompleto.Trim().Substring(0, Math.Min(50, proveedorBCtl.NombreCompleto.Trim().Length));  
                 ProveedorCif = proveedorBCtl.Dni;
                 ProveedorDireccion = proveedorBCtl.Direccion;
                 ProveedorCPostal = proveedorBCtl.CodPostal;
@@ -1657,6 +1657,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                 try
                 {
                     this.IsBusy = false;
+                    if (clientEventArgs.ReturnValue is Exception)
+                        throw clientEventArgs.ReturnValue as Exception;
+                    this.FacturaEstaBloqueada = true;
 
                 }
                 catch (Exception x)
@@ -1693,6 +1696,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                 try
                 {
                     this.IsBusy = false;
+                    if (clientEventArgs.ReturnValue is Exception)
+                        throw clientEventArgs.ReturnValue as Exception;
+                    this.FacturaEstaBloqueada = false;
 
                 }
                 catch (Exception x)
