@@ -223,10 +223,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 {
                     IsBusy = false;
 
+                    Exception fe = (Exception)clientEventArgs.ReturnValue;
+                    new ChWinZalvovexMessageBox(Translator.Translate("Error"), fe.Message, InformMessageType.Error, InformMessageButton.OK).Show();
                 });
-
-                FaultException fe = clientEventArgs.ReturnValue as FaultException;
-                new ChWinZalvovexMessageBox(Translator.Translate("Error"), fe.Message, InformMessageType.Error, InformMessageButton.OK).Show();
 
             }
         }
