@@ -296,6 +296,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.FormasPag
                 GrdMgr.AllowSumary = true;
                 GrdMgr.AllowSorting = true;
                 GrdMgr.AllowGroupBy = true;
+                GrdMgr.AllowPagination = true;
                 GrdMgr.UseAddRowFeature = true;
                 GrdMgr.AllowDelete = true;
                 GrdMgr.PageSize = UserInfo.CurrentUser.NumeroRegistrosGrid;
