@@ -84,7 +84,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
         {
             try
             {
-                if (almArticulo != null && almArticulo.Notas != null)
+                if (almArticulo != null && almArticulo.Empresas != null)
                 {
                     almArticuloEmpresaContainer = almArticulo.Empresas;
                     grdMgr.SetSource(typeof(AlmArticuloEmpresa), almArticuloEmpresaContainer);
