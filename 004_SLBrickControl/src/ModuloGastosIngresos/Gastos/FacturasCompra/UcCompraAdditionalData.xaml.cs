@@ -189,7 +189,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
 
         public void habilitarCampos(bool habilitar)
         {
-			vm.DatosAdicionalesEnabled = !habilitar;
+			vm.DatosAdicionalesEnabled = habilitar;
         }
         #endregion
 
