@@ -379,8 +379,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
                 this.UiThread.BeginInvoke(delegate
                 {
                     this.IsBusy = false;
+                    this.InformException = clientEventArgs.ReturnValue as Exception;
                 });
-                throw clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
             }
         }
         private void readNodosPartesTrabajadorCallback(Object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
