@@ -225,7 +225,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                     Image imgPorDefecto = new Image();
                     BitmapImage bm1 = new BitmapImage();
                     MemoryStream ms1 = new MemoryStream(recepcionDeMateriales.ImagenPorDefecto);
-                    bm1.BeginInit(); bm1.StreamSource = ms1; bm1.EndInit();
+                    bm1.SetSource(ms1);
                     ImagenPorDefecto.Source = bm1;
                 }
                 catch
