@@ -158,6 +158,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                             }
                             else
                             {
+                                IsBusy = false;
                                 MsgException = Translator.Translate("Ya existe una factura con igual empresa, proveedor, número y fecha.");
                             }
                         }
@@ -319,6 +320,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                         }
                         else
                         {
+                            IsBusy = false;
                             MsgException = Translator.Translate(facturaDeVentaVencimientos.GetError("Vencimientos"));
                         }
                     }
@@ -354,6 +356,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
         {
             UiThread.BeginInvoke(new Action(() =>
             {
+              try
+              {
                 if (!(clientEventArgs.ReturnValue is Exception))
                 {
                     bool existenVencimientosPagoFVentaBorrar = (bool)clientEventArgs.ReturnValue;
@@ -381,6 +385,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                     IsBusy = false;
                     throw clientEventArgs.ReturnValue as Exception;
                 }
+              }
+              catch (Exception ex)
+              {
+                  IsBusy = false;
+                  InformException = ex;
+              }
             }));
         }
 
