@@ -180,7 +180,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Gastos
                 switch (value)
                 {
                     case 0:
-                        _tipoUnidad = string.Empty;
                         _tipoHora = string.Empty;
                         break;
                     case 1:
