@@ -452,7 +452,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
                 }
                 else
                 {
-                    FaultException fex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fex = clientEventArgs.ReturnValue as Exception;
                     InformException = fex;
                 }
             }
@@ -512,7 +512,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
                         }
                         else
                         {
-                            FaultException fex = clientEventArgs.ReturnValue as FaultException;
+                            Exception fex = clientEventArgs.ReturnValue as Exception;
                             throw fex;
                         }
                     }
