@@ -209,6 +209,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
 
         private void endloadGrid(ViewModelEventArgs args)
         {
+            this.IsBusy = false;
             if (OnNotifyCompleta != null)
             {
                 OnNotifyCompleta(this, args);
