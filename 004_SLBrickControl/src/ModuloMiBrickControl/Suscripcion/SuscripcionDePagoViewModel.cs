@@ -950,6 +950,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloMiBrickControl
                     }
                     catch (Exception ex)
                     {
+                        IsBusy = false;
                         InformException = ex;
                     }
                 });
@@ -1070,7 +1071,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloMiBrickControl
                 MedioPagoNueva = webSuscripcionActual.SusMedioPago;
                 FechaInicioNueva = FechaProxCobroActual;
                 FechaProxCobroNueva = FechaProxCobroActual;
-                TipoModificacion = "En el siguiente cobro";
+                TipoModificacion = Translator.Translate("En el siguiente cobro");
                 TipoModificacionEnabled = false;
                 if (!webSuscripcionActual.SusMedioPago.ToLower().Equals("paypal"))
                 {
