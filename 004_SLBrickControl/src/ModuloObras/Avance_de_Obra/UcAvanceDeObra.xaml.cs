@@ -406,6 +406,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
 
                 if (e.Row.Index == 0)
                 {
+                    oldIndex = -1;
                     e.Row.IsSelected = true;
                     e.Row.Cells[0].IsActive = true;
 
@@ -531,7 +532,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
 
                             BusinessContainer<LineaMedicionProduccion> lineasMedicionProduccion = UcLineasDeProduccion.LineasMedicion;
 
-                            if (nuevoValorIntroducidoLineaMedicion != OldMedicionProducidaValue && lineasMedicionProduccion != null && lineasMedicionProduccion.Count > 1 || (lineasMedicionProduccion.Count == 1 && lineasMedicionProduccion[0].tieneDimensiones()))
+                            if (nuevoValorIntroducidoLineaMedicion != OldMedicionProducidaValue && lineasMedicionProduccion != null && (lineasMedicionProduccion.Count > 1 || (lineasMedicionProduccion.Count == 1 && lineasMedicionProduccion[0].tieneDimensiones())))
                             {
                                 var msgBoxSustituirLineasMedicion = new ChWinZalvovexMessageBox(Translator.Translate("Información"), Translator.Translate("La cantidad introducida no coincide\ncon la almacenada.\n¿Desea confirmar el cambio?"), InformMessageType.Question,
                                 InformMessageButton.YesNo);
