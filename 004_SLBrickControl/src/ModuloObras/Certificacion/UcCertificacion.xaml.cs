@@ -473,6 +473,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 				nmc.Imagen = vm.getSourceImagenNodo(nmc.ElementoPresupuesto);
 				if (e.Row.Index == 0)
 				{
+					oldIndex = -1;
 					e.Row.IsSelected = true;
 					e.Row.Cells[0].IsActive = true;
 					if (vm.UseAuxPanes)
@@ -567,6 +568,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 								case "Imagen":
 								case "MedidasCertificadasAnterior":
 								case "MedidasPorEjecutar":
+									e.Cancel = true;
+									break;
 								case "MedidasPorcentaje":
 									OldUnidadesNodo = e.Cell.Row.Data as NodoMedicionCertificacion;
 									OldMedicionPorcentajeValue = OldUnidadesNodo.MedidasPorcentaje;
@@ -683,6 +686,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 					{
 						NodoMedicionCertificacion activo = vm.DatosLocales.GridManagerCertificacion.GetSelectedObject() as NodoMedicionCertificacion;
 						vm.NodoActivo = activo;
+						oldIndex = -1;
 
 						EditDescripcionLarga(vm.NodoActivo);
 						EditLineasDeMedicion(vm.NodoActivo);
