@@ -149,6 +149,20 @@ namespace BrickControl.Tests.ObrasPresupuestos
         }
 
         [Fact]
+        public void PercentageYieldsByCodeSkipANewResourceRowWithNoCodeYet()
+        {
+            var vm = new PresupuestosViewModel();
+            var unidadObra = new NodoPresupuesto { Elemento = new Descompuesto { Codigo = "E01", Tipo = "1" } };
+            recurso(vm, unidadObra, "01001", "MAO", 1, 2m, 10.5m);    // 21
+            recurso(vm, unidadObra, null, "MAT", 2, 1m, 100m);        // added, its code not typed yet
+            var porCodigo = recurso(vm, unidadObra, "01%", "MAO", 3, 0m, 1m);
+
+            vm.actualizarRendimientos(false);
+
+            Assert.Equal(0.21m, porCodigo.Rendimiento);
+        }
+
+        [Fact]
         public void BudgetTreeTakesChaptersUnitsOfWorkAndResourcesWhereTheyFit()
         {
             var vm = new PresupuestosViewModel();

@@ -1506,7 +1506,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                 .ForEach(n =>
                 {
                     var recurso = (Unitario)n.Elemento;
-                    var cod = recurso.IsPorcentual && recurso.Codigo.Contains("#") ? Regex.Replace(recurso.Codigo, ".*#", string.Empty) : recurso.Codigo;
+                    var cod = recurso.IsPorcentual && (recurso.Codigo ?? string.Empty).Contains("#") ? Regex.Replace(recurso.Codigo, ".*#", string.Empty) : recurso.Codigo ?? string.Empty;
                     bool sumaCodigo = string.IsNullOrWhiteSpace(codigo) || cod.StartsWith(codigo);
                     bool sumaNaturaleza = string.IsNullOrWhiteSpace(naturaleza) || recurso.isNaturalezaEq(naturaleza);
                     if (recurso.IsPorcentual && !string.IsNullOrWhiteSpace(codigo))
