@@ -314,6 +314,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
         public void ActualizarActividades()
         {
+            if (objCrmCuenta == null)
+            {
+                return;
+            }
             this.IsBusy = true;
             BrickControlService.Begin("ReadCRMActividadByCuenta", readActividadesCallback, null, objCrmCuenta.Codigo);
         }
