@@ -365,7 +365,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Ingres
 				if (businessObject is FacturaDeVenta)
 				{
 					IsBusy = true;
-					BrickControlService.Begin("ReadFacturaDeVentaLineas", ExpandLevel1Callback, null, FacturaVentaActiva);
+					var factura = (FacturaDeVenta)businessObject;
+					BrickControlService.Begin("ReadFacturaDeVentaLineas", (s, e) => ExpandLevel1Callback(s, e, factura), null, factura);
 				}
 			}
 
@@ -376,14 +377,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Ingres
 			}
 		}
 
-		private void ExpandLevel1Callback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs)
+		private void ExpandLevel1Callback(object sender, ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs clientEventArgs, FacturaDeVenta factura)
 		{
 			UiThread.BeginInvoke(delegate
 			{
 				if (!(clientEventArgs.ReturnValue is Exception))
 				{
 					IsBusy = false;
-					FacturaVentaActiva.Lineas = (BusinessContainer<FacturaDeVentaLinea>)clientEventArgs.LoadResult<BusinessContainer<FacturaDeVentaLinea>>();
+					factura.Lineas = (BusinessContainer<FacturaDeVentaLinea>)clientEventArgs.LoadResult<BusinessContainer<FacturaDeVentaLinea>>();
 					if (EndNiveles != null)
 					{
 						EndNiveles(GrdMgr.Grid.ActiveCell, new EventArgs());
@@ -392,7 +393,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Ingres
 				}
                 else
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
 
                     InformException = ex;
 					IsBusy = false;
