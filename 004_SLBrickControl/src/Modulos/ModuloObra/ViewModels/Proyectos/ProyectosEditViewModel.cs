@@ -244,6 +244,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                             ContinuarProcesoGrabado();
                         }
                     }
+                    else
+                    {
+                        this.IsBusy = false;
+                        ChWinZalvovexMessageBox msgbox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), Utility.Translator.Translate("Error al grabar proyecto"), InformMessageType.Error, InformMessageButton.Ok);
+                        msgbox.Show();
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -310,7 +316,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 }
                 else
                 {
-                    FaultException ps = clientEventArgs.ReturnValue as FaultException;
+                    Exception ps = clientEventArgs.ReturnValue as Exception;
                     ChWinZalvovexMessageBox msgbox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ps.Message, InformMessageType.Error, InformMessageButton.Ok);
                     msgbox.Show();
                 }
@@ -358,7 +364,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 }
                 else
                 {
-                    FaultException ps = clientEventArgs.ReturnValue as FaultException;
+                    Exception ps = clientEventArgs.ReturnValue as Exception;
                     ChWinZalvovexMessageBox msgbox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ps.Message, InformMessageType.Error, InformMessageButton.Ok);
                     msgbox.Show();
                 }
@@ -396,7 +402,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 }
                 else
                 {
-                    FaultException ps = clientEventArgs.ReturnValue as FaultException;
+                    Exception ps = clientEventArgs.ReturnValue as Exception;
                     ChWinZalvovexMessageBox msgbox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ps.Message, InformMessageType.Error, InformMessageButton.Ok);
                     msgbox.Show();
                 }
@@ -501,7 +507,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                     }
                     else
                     {
-                        throw clientEventArgs.ReturnValue as FaultException;
+                        this.MsgException = Utility.Translator.Translate("Error en la carga de presupuestos por defecto");
                     }
                 });
 
