@@ -115,7 +115,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
                 }
                 else
                 {
-                    var ex = (FaultException)(clientEventArgs.ReturnValue);
+                    var ex = (Exception)(clientEventArgs.ReturnValue);
                     InformException = ex;
                     IsBusy = false;
                 }
