@@ -292,7 +292,7 @@ namespace SlBrickControl.UserControls
                                                         else
                                                         {
                                                             IsBusy = false;
-                                                            var ex = (FaultException) clientEventArgs.ReturnValue;
+                                                            var ex = (Exception) clientEventArgs.ReturnValue;
                                                             InformException = ex;
                                                         }
                                                     }
@@ -311,7 +311,7 @@ namespace SlBrickControl.UserControls
                 SaveDocument(fs);
             }
             else
-                EjecutarPlantillaPresupuestoConPrecios();
+                EjecutarPlantillaPresupuestoConPrecios(ConvertFileFormat.PDF, ActionOnReturnReport.SaveFile, fs, true);
         }
 
         private void SaveDocument(FileStream fs)
