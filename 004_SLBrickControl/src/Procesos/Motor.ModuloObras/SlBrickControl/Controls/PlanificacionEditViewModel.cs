@@ -270,6 +270,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
 
         private BusinessContainer<PlanningTareas> tareas;
         private BusinessContainer<PlanningTareasPredecesoras> tareasPredecesoras;
+        private bool errorCargaTareas;
         #endregion
 
         private ObservableCollection<ScheduleDayInfo> days;
@@ -992,6 +993,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
             }
             catch (Exception _e)
             {
+                errorCargaTareas = true;
                 InformException = _e;
             }
         }
@@ -1482,10 +1484,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                 ZalvovexProjectTask rootDescompuesto;
                 foreach (PlanningTareas desComp in ListDescompuestosExistente)
                 {
-                    string[] valor = desComp.NombreTarea.Split('|');
-                    codContrato = valor[1] + "|" + valor[2];
+                    string[] valor = desComp.NombreTarea.Split(new char[] { '|' }, 2);
+                    codContrato = valor[1];
 
-                    string temporal = valor[0].Trim().Split(' ')[1];
+                    string[] partesMedida = valor[0].Trim().Split(' ');
+                    string temporal = partesMedida.Length > 1 ? partesMedida[1] : string.Empty;
 
                     strDescompuesto = desComp.Unidades.ToString("N" + Decimales) + " " + temporal + " | " + codContrato;
 
@@ -1644,10 +1647,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                 ZalvovexProjectTask rootDescompuesto;
                 foreach (PlanningTareas desComp in ListDescompuestosExistente)
                 {
-                    string[] valor = desComp.NombreTarea.Split('|');
-                    codContrato = valor[1] + "|" + valor[2];
+                    string[] valor = desComp.NombreTarea.Split(new char[] { '|' }, 2);
+                    codContrato = valor[1];
 
-                    string temporal = valor[0].Trim().Split(' ')[1];
+                    string[] partesMedida = valor[0].Trim().Split(' ');
+                    string temporal = partesMedida.Length > 1 ? partesMedida[1] : string.Empty;
 
                     strDescompuesto = desComp.Unidades.ToString("N" + Decimales) + " " + temporal + " | " + codContrato;
 
@@ -1926,7 +1930,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
         public void savePlanificacion()
         {
             IsBusy = true;
+            errorCargaTareas = false;
             cargarTareasEnPlanningVersiones();
+
+            if (errorCargaTareas)
+            {
+                IsBusy = false;
+                return;
+            }
 
             BrickControlService.Begin("UpdatePlanningVersiones", updatePlanningVersionesCallback, null, Planificacion);
         }
@@ -2219,6 +2230,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
             }
             catch (Exception _e)
             {
+                errorCargaTareas = true;
                 InformException = _e;
             }
 
