@@ -72,7 +72,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 
         private void GrdMgr_PaginationGridManager(object sender, int PageIndex)
         {
-            this.vm.buscar(this.textBoxFiltro.Text);
+            this.doSearch();
         }
 
         private void GrdMgr_GridDoubleClickRow(object sender, GridManager.DoubleClickRowEventArgs e)
