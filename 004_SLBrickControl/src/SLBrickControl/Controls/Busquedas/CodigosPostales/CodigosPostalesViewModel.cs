@@ -116,7 +116,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 				{
 					if (this.OnGetServerError != null)
 					{
-						this.OnGetServerError((FaultException)clientEventArgs.ReturnValue);
+						this.OnGetServerError(clientEventArgs.ReturnValue as FaultException ?? new FaultException(((Exception)clientEventArgs.ReturnValue).Message));
 					}
 				}
 			});
