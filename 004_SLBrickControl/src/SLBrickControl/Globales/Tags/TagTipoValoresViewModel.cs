@@ -157,7 +157,7 @@ namespace Zalvovex.BrickControl.Silverlight.Globales.Tags
                                             }
                                             else
                                             {
-                                                var exc = (System.ServiceModel.FaultException)clientArgsPgn.ReturnValue;
+                                                var exc = (Exception)clientArgsPgn.ReturnValue;
                                                 var msgBox = new ChWinZalvovexMessageBox("Error".Translate(),
                                                                                     exc.Message,
                                                                                     InformMessageType.Error,
@@ -178,7 +178,7 @@ namespace Zalvovex.BrickControl.Silverlight.Globales.Tags
                             else
                             {
                                 IsBusy = false;
-                                var exc = (System.ServiceModel.FaultException)clientArgs.ReturnValue;
+                                var exc = (Exception)clientArgs.ReturnValue;
                                 var msgBox = new ChWinZalvovexMessageBox("Error".Translate(),
                                                                     exc.Message,
                                                                     InformMessageType.Error,
