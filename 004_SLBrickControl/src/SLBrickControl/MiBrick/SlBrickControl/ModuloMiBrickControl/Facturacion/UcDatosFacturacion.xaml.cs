@@ -365,6 +365,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloMiBrickControl.Facturacion
                     var fault = clientEventArgs.LoadResult<FaultException>();
 
                     InformException = fault;
+                    IsBusy = false;
                 }
                 else
                 {
@@ -386,6 +387,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloMiBrickControl.Facturacion
 
                     var msg = new ChWinZalvovexMessageBox(Translator.Translate("Error"), fault.Message, InformMessageType.Error, InformMessageButton.Ok);
                     msg.Show();
+                    IsBusy = false;
                 }
                 else
                 {
