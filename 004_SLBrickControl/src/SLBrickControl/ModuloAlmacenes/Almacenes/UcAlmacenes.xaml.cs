@@ -350,14 +350,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
         {
             if (e.Key == Key.Enter)
             {
-                vm.FiltroStock = textBoxFiltroStock.Text;
-                ucAlmacenMovimientos.loadMovimientosDeArticulo(vm.FiltroStock);
+                vm.FiltroMovimientos = textBoxFiltroMovimientos.Text;
+                ucAlmacenMovimientos.loadMovimientosDeArticulo(vm.FiltroMovimientos);
             }
         }
 
         private void buttonFiltroMovimientos_Click(object sender, RoutedEventArgs e)
         {
-            ucAlmacenMovimientos.loadMovimientosDeArticulo(vm.FiltroStock);
+            ucAlmacenMovimientos.loadMovimientosDeArticulo(vm.FiltroMovimientos);
         }
         #endregion Movimientos
 
