@@ -43,7 +43,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
             {
                 MemoryStream ms = new MemoryStream(imagen);
                 BitmapImage bmp = new BitmapImage();
-                bmp.BeginInit(); bmp.StreamSource = ms; bmp.EndInit();
+                bmp.SetSource(ms);
                 ImagenPorDefecto.Source = bmp;
             }
             catch
