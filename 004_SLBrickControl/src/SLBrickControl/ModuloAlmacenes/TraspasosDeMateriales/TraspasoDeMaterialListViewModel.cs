@@ -542,7 +542,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                             tr.ProyectoUnidadObraOrigen = traspasoDeMaterial.ProyectoUnidadObraOrigen;
                             tr.ProyectoContratoOrigen = traspasoDeMaterial.ProyectoContratoOrigen;
                             tr.ProyectoUnitarioOrigen = traspasoDeMaterial.ProyectoUnitarioOrigen;
-                            tr.TipoAsignacionOrigen = traspasoDeMaterial.Origen.Key == "personal" ? "GP" : string.Empty;
+                            tr.TipoAsignacionOrigen = traspasoDeMaterial.Origen.Key == "personal" ? "GP" : tr.TipoAsignacionOrigen;
                             tr.TrabajadorOrigen = traspasoDeMaterial.TrabajadorOrigen;
                             tr.OrigenDesc = traspasoDeMaterial.OrigenDesc;
 
@@ -556,7 +556,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                             tr.ProyectoUnidadObraDestino = traspasoDeMaterial.ProyectoUnidadObraDestino;
                             tr.ProyectoContratoDestino = traspasoDeMaterial.ProyectoContratoDestino;
                             tr.ProyectoUnitarioDestino = traspasoDeMaterial.ProyectoUnitarioDestino;
-                            tr.TipoAsignacionDestino = traspasoDeMaterial.Destino.Key == "personal" ? "GP" : string.Empty;
+                            tr.TipoAsignacionDestino = traspasoDeMaterial.Destino.Key == "personal" ? "GP" : tr.TipoAsignacionDestino;
                             tr.TrabajadorDestino = traspasoDeMaterial.TrabajadorDestino;
                             tr.DestinoDesc = traspasoDeMaterial.DestinoDesc;
 
