@@ -771,8 +771,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             // Rellenar grid de cuentas Oportunidades
             ucCuentasOportunidades.ResetGridOportunidades(vm.objCRMCuenta);
 
-            // Rellenar grid de cuentas Imágenes
-            ucCuentasImagenes.ResetGrid(vm.objCRMCuenta);
+            // Rellenar grid de cuentas Actividades
+            ucCuentasActividades.LoadGridActividades(vm.objCRMCuenta);
 
             // Rellenar grid de cuentas Cuentas Asociadas
             ucCuentasAsociadas.ResetGrid(vm.objCRMCuenta);
