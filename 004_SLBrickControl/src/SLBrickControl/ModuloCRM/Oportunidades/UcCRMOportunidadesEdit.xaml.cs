@@ -727,7 +727,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     GrabarOportunidad();
                 }
                 else if (zalvovexMessageBox.Result == MessageBoxResult.No)
+                {
+                    ProcesoDespuesDeGrabar = "Cargar";
                     vm.CrearVersion(this.ehOportunidadGrabada);
+                }
             }
             catch (Exception ex)
             {
