@@ -147,9 +147,17 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.FormasPag
                 if (tipoDc != null)
                 {
                     var list = GrdMgr.DataSource;
+                    long maxId = 0;
+                    foreach (var tipoTemp in _container)
+                    {
+                        if (tipoTemp != tipoDc && tipoTemp.Id > maxId)
+                        {
+                            maxId = tipoTemp.Id;
+                        }
+                    }
                     if (list.Count > 0)
                     {
-                        tipoDc.Id = list.Count + 1;
+                        tipoDc.Id = maxId + 1;
                     }
                     else
                     {
@@ -268,7 +276,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.FormasPag
                         }
                         else
                         {
-                            FaultException FExcep = (FaultException)clientEventArgs.ReturnValue;
+                            Exception FExcep = (Exception)clientEventArgs.ReturnValue;
                             InformException = FExcep;
                             return;
                         }
