@@ -302,7 +302,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Monedas
             try
             {
 				BrickControlService.Begin("CountMonedaConfiguracion",
-				                          countMonedaConfiguracionCallbak, null, MonedaActiva.Codigo, string.Empty);
+				                          countMonedaConfiguracionCallbak, null, MonedaActiva.Codigo, Filtro);
 				IsBusy = true;
             }
 		    catch (Exception)
