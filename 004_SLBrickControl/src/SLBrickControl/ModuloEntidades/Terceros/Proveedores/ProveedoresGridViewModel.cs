@@ -329,7 +329,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
                 }
                 else
                 {
-                    FaultException fex = clientEventArgs.ReturnValue as FaultException;
+                    Exception fex = clientEventArgs.ReturnValue as Exception;
                     new Zalvovex.BrickControl.Presentation.Controls.ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), fex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                 }
             });
