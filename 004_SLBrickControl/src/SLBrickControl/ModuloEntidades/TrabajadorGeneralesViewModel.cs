@@ -642,9 +642,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             else
             {
-                FaultException ex = clientEventArgs.ReturnValue as FaultException;
-                var msgBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok);
-                msgBox.Show();
+                Exception ex = clientEventArgs.ReturnValue as Exception;
+                this.UiThread.BeginInvoke((Action)delegate()
+                {
+                    var msgBox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), ex.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok);
+                    msgBox.Show();
+                });
             }
         }
 
