@@ -290,6 +290,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
             {
                 vm.loadAnalisisCostosDetalle();
             }
+            else
+            {
+                vm.IsBusy = false;
+            }
 
 
         }
