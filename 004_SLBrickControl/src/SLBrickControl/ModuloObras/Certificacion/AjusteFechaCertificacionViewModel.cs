@@ -185,7 +185,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             set
             {
                 isOK = value;
-                OnPropertyChanged("isOK");
+                OnPropertyChanged("IsOK");
             }
         }
 
@@ -281,7 +281,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             }
             else
             {
-                isOK = true;
+                IsOK = true;
             }
         }
 
