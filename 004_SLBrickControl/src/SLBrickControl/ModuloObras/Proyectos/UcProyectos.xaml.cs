@@ -147,6 +147,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 ucProyectosEdit.ButtonCerrarClickEvent += new EventHandler(ucProyectosEdit_ButtonCerrarClickEvent);
                 ucProyectosEdit.ehProyectoEliminado += new EventHandler(ucProyectosEdit_ehProyectoEliminado);
                 ucProyectosEdit.ehProyectoGrabado += new EventHandler(ucProyectosEdit_ehProyectoGrabado);
+                ucProyectosEdit.CerrarVentana += new EventHandler(ucProyectosEdit_CerrarVentana);
                 _transition.setItemAt(1, ucProyectosEdit);
             }
             catch (Exception err)
