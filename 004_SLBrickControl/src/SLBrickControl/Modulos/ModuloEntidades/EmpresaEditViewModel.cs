@@ -222,7 +222,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 else
                 {
                     IsBusy = false;
-                    FaultException serviceEx = clientEventArgs.ReturnValue as FaultException;
+                    Exception serviceEx = clientEventArgs.ReturnValue as Exception;
                     this.InformException = serviceEx;
                 }
             });
@@ -266,7 +266,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 else
                 {
                     IsBusy = false;
-                    FaultException serviceEx = clientEventArgs.ReturnValue as FaultException;
+                    Exception serviceEx = clientEventArgs.ReturnValue as Exception;
                     this.InformException = serviceEx;
                 }
             });
@@ -328,7 +328,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                     }
                     else
                     {
-                        this.InformException = clientEventArgs.ReturnValue as FaultException;
+                        this.InformException = clientEventArgs.ReturnValue as Exception;
                     }
                 }
             });
@@ -352,7 +352,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                     }
                     else
                     {
-                        this.InformException = clientEventArgs.ReturnValue as FaultException;
+                        this.InformException = clientEventArgs.ReturnValue as Exception;
                     }
                 }
             });
@@ -440,9 +440,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                     BrickControlService.Begin("DeleteEmpresaBCtl",
                         new EventHandler<ServiceClient<IBrickControlServices>.ClientEventArgs>(
                         deleteEmpresaBCtlCallback), null, empresaBCtl);
+                    IsBusy = true;
                 }
-
-                IsBusy = true;
             }
             catch (Exception ex)
             {
