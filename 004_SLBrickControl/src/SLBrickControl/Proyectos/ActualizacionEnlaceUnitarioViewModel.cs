@@ -310,6 +310,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
           if (!(clientEventArgs.ReturnValue is Exception))
           {
             NodoAnalisisGlobal nodo = (NodoAnalisisGlobal)clientEventArgs.LoadResult<NodoAnalisisGlobal>();
+            IsBusy = false;
             if (OnNotifyComplete != null)
             {
               OnNotifyComplete(nodo, new EventArgs());
