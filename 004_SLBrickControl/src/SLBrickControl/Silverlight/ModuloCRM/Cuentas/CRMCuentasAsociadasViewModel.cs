@@ -225,8 +225,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 item.CleanBrokenrules();
                 item.CleanExternalErrors();
                 item.CleanInternalError();
-                if (item.PersistenceState != PersistenceStateEnum.Deleted &&
-                    item.PersistenceState != PersistenceStateEnum.New)
+                if (item.PersistenceState != PersistenceStateEnum.Deleted)
                     colTemp.Add(item);
             }
             for (int i = 0; i < colTemp.Count; i++)
