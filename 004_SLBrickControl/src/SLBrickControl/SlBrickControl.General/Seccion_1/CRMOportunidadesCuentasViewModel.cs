@@ -237,7 +237,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM {
                 obj.CleanBrokenrules();
                 obj.CleanExternalErrors();
                 obj.CleanInternalError();
-                if (obj.PersistenceState != PersistenceStateEnum.Unchanged && obj.PersistenceState != PersistenceStateEnum.Deleted) {
+                if (obj.PersistenceState != PersistenceStateEnum.Deleted) {
                     container.Add(obj);
                 }
             }
