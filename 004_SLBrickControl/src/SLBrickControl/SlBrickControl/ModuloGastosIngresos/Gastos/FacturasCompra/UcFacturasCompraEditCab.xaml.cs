@@ -324,7 +324,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                     BitmapImage bi = new BitmapImage();
                     MemoryStream ms = new MemoryStream(facturaDeCompra.ImagenPorDefecto);
 
-                    bi.BeginInit(); bi.StreamSource = ms; bi.EndInit();
+                    bi.SetSource(ms);
                     ImagenPorDefecto.Source = bi;
                 }
                 catch
