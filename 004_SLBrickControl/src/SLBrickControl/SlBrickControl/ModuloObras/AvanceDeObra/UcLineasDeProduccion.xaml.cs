@@ -260,6 +260,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
 
             if (this.GridMedProd != null)
             {
+                (((XamMenuItem)xamWebContextMenu.Items[8])).IsEnabled = true;
+                (((XamMenuItem)xamWebContextMenu.Items[9])).IsEnabled = true;
                 // subir linea
                 if (this.GridMedProd.Rows.Count > 0 && (this.GridMedProd.Rows[0]).IsSelected)
                 {
@@ -352,7 +354,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
             if (e.Cell != null)
             if (e.Cell.Row != null)
             {
-                string texto = e.Cell.Row.Cells["Descripcion"].Value.ToString();
+                string texto = Convert.ToString(e.Cell.Row.Cells["Descripcion"].Value);
                 if (texto == "#++" || texto == "#+")
                 {
                     e.Cancel = true;
