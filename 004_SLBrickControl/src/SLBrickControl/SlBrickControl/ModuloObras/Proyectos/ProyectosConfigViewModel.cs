@@ -111,6 +111,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
             if (this.obraBCtl != null)
             {
                 OnPropertyChanged("CuentaIngresos");
+                OnPropertyChanged("CertificacionPorAcumulacion");
+                OnPropertyChanged("DistintoPresupuestoCostoVenta");
             }
         }
         #endregion
