@@ -212,7 +212,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
                     {
                         Exception e = new Exception(Utility.Translator.Translate("El usuario debe ser guardado para editar sus asociaciones."));
                         InformException = e;
+                        IsBusy = false;
                     }
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             }
             catch (Exception ex)
@@ -496,7 +501,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
                     InformException = ex;
                 }
                 else
@@ -529,7 +534,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
                     InformException = ex;
                 }
                 else
@@ -549,7 +554,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
                     InformException = ex;
                 }
                 else
@@ -566,7 +571,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
                     InformException = ex;
                 }
                 else
@@ -586,7 +591,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
                     InformException = ex;
                 }
             });
@@ -620,7 +625,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
                     InformException = ex;
                 }
                 else
@@ -661,7 +666,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
                     InformException = ex;
                 }
                 else
@@ -702,7 +707,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Usuarios
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException ex = (FaultException)clientEventArgs.ReturnValue;
+                    Exception ex = (Exception)clientEventArgs.ReturnValue;
                     InformException = ex;
                 }
                 else
