@@ -170,7 +170,8 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
         {
             if (e.Key.Equals(Key.C) && (previusKey.Equals(Key.LeftCtrl) || previusKey.Equals(Key.RightCtrl)))
             {
-                Clipboard.SetText(vm.GrdMgr.Grid.ActiveCell.Value.ToString());
+                if (vm.GrdMgr.Grid.ActiveCell != null && vm.GrdMgr.Grid.ActiveCell.Value != null)
+                    Clipboard.SetText(vm.GrdMgr.Grid.ActiveCell.Value.ToString());
             }
             else
             {
