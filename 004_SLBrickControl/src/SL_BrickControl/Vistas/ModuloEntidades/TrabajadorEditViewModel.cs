@@ -193,7 +193,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             else
             {
                IsBusy = false;
-               FaultException error = clientEventArgs.ReturnValue as FaultException;
+               Exception error = clientEventArgs.ReturnValue as Exception;
                new ChWinZalvovexMessageBox(Translator.Translate("Error"), error.Message,
                                       InformMessageType.Error,
                                       InformMessageButton.Ok).Show();
@@ -228,7 +228,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             else
             {
                IsBusy = false;
-               FaultException error = clientEventArgs.ReturnValue as FaultException;
+               Exception error = clientEventArgs.ReturnValue as Exception;
                new ChWinZalvovexMessageBox(Translator.Translate("Error"), error.Message,
                                       InformMessageType.Error,
                                       InformMessageButton.Ok).Show();
@@ -275,7 +275,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             else
             {
-               FaultException error = clientEventArgs.ReturnValue as FaultException;
+               Exception error = clientEventArgs.ReturnValue as Exception;
                new ChWinZalvovexMessageBox(Translator.Translate("Error"), error.Message,
                                       InformMessageType.Error,
                                       InformMessageButton.Ok).Show();
@@ -296,7 +296,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             else
             {
-               FaultException error = clientEventArgs.ReturnValue as FaultException;
+               Exception error = clientEventArgs.ReturnValue as Exception;
                new ChWinZalvovexMessageBox(Translator.Translate("Error"), error.Message,
                                       InformMessageType.Error,
                                       InformMessageButton.Ok).Show();
