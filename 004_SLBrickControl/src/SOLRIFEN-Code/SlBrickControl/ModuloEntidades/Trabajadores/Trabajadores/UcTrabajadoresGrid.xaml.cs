@@ -87,7 +87,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades {
         #region ComboBox
 
         private void cmbEstado_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            LoadTrabajadores();
+            loadTrabajadores();
         }
 
         #endregion ComboBox
