@@ -118,6 +118,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.MiUsuario
                 {
                     throw new ArgumentException(Zalvovex.BrickControl.Presentation.Mensajes.Mensajes.get("B101"));
                 }
+                if (State == state.editPass)
+                {
+                    _hayNuevaPassWord = value == _passwRepNew;
+                }
                 _passwNew = value;
                 OnPropertyChanged("PasswNew");
             }
@@ -359,7 +363,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.MiUsuario
                 }
                 else
                 {
-                    System.ServiceModel.FaultException ex = ea.ReturnValue as System.ServiceModel.FaultException;
+                    Exception ex = ea.ReturnValue as Exception;
                     this.InformException = ex;
                 }
             });
@@ -395,7 +399,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.MiUsuario
                     else
                     {
                         this.IsBusy = false;
-                        System.ServiceModel.FaultException ex = ea.ReturnValue as System.ServiceModel.FaultException;
+                        Exception ex = ea.ReturnValue as Exception;
                         this.InformException = ex;
                     }
                 }
@@ -482,7 +486,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.MiUsuario
                 }
                 else
                 {
-                    System.ServiceModel.FaultException ex = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                    Exception ex = clientEventArgs.ReturnValue as Exception;
                     this.InformException = ex;
                 }
             });
