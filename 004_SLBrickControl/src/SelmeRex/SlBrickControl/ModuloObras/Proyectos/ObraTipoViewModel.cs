@@ -133,7 +133,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
                 else
                 {
                     this.IsBusy = false;
-                    FaultException faultAuth = (FaultException)clientEventArgs.ReturnValue;
+                    Exception faultAuth = (Exception)clientEventArgs.ReturnValue;
                     new Zalvovex.BrickControl.Presentation.Controls.ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), faultAuth.Message, Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error, Zalvovex.BrickControl.Util.Constantes.InformMessageButton.OK).Show();
                 }
             });
@@ -157,7 +157,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras
                 }
                 else
                 {
-                    FaultException faultAuth = (FaultException)clientEventArgs.ReturnValue;
+                    Exception faultAuth = (Exception)clientEventArgs.ReturnValue;
                     new Zalvovex.BrickControl.Presentation.Controls.ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), faultAuth.Message, Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error, Zalvovex.BrickControl.Util.Constantes.InformMessageButton.OK).Show();
                 }
             });
