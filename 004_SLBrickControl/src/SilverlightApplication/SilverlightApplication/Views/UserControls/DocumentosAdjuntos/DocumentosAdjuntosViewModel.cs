@@ -336,7 +336,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 }
                 else
                 {
-                    FaultException e = clientEventArgs.ReturnValue as FaultException;
+                    Exception e = clientEventArgs.ReturnValue as Exception;
                     new ChWinZalvovexMessageBox(Translator.Translate("Error"), e.Message, InformMessageType.Error).Show();
                 }
             });
@@ -487,7 +487,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 }
                 else
                 {
-                    FaultException e = clientEventArgs.ReturnValue as FaultException;
+                    Exception e = clientEventArgs.ReturnValue as Exception;
                     new ChWinZalvovexMessageBox(Translator.Translate("Error"), e.Message, InformMessageType.Error).Show();
                     TerminarAnimacionEspera(null, null);
                 }
@@ -515,7 +515,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 }
                 else
                 {
-                    FaultException e = clientEventArgs.ReturnValue as FaultException;
+                    Exception e = clientEventArgs.ReturnValue as Exception;
                     new ChWinZalvovexMessageBox(Translator.Translate("Error"), e.Message, InformMessageType.Error).Show();
                     TerminarAnimacionEspera(null, null);
                 }
@@ -558,7 +558,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 }
                 else
                 {
-                    FaultException e = clientEventArgs.ReturnValue as FaultException;
+                    Exception e = clientEventArgs.ReturnValue as Exception;
                     new ChWinZalvovexMessageBox(Translator.Translate("Error"), e.Message, InformMessageType.Error).Show();
                 }
             });
