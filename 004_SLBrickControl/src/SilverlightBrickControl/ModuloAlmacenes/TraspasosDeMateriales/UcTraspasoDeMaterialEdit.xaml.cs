@@ -924,7 +924,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
 
 		private void ViewModel_OnRefreshPrice(object sender, EventArgs e)
 		{
-			vm.guardarTraspasoDeMaterial(ucTraspasoDeMaterialEditCab.screenToObject(vm.TraspasoDeMaterialIni, vm.IsNuevoTraspaso));
+			guardarTraspasoDeMaterial(EditState.Normal);
 		}
 		#endregion Métodos de IUserControlManager
 	}
