@@ -150,8 +150,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
             try {
                 switch (result) {
                     case MessageBoxResult.Yes:
-                        if (!this.vm.HasDataError() && this.bCloseUC) {
+                        if (!this.vm.HasDataError()) {
                             vm.confirmar();
+                            if (!this.bCloseUC) {
+                                this.vm.showCategorias();
+                            }
                         }
                         break;
                     case MessageBoxResult.No:
