@@ -1,5 +1,9 @@
 using System;
+using System.Threading;
 using Xunit;
+using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos;
+using Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion;
+using Zalvovex.BrickControl.WCFClient;
 using Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.FacturasCompra;
 using Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.FacturasVenta;
@@ -85,6 +89,32 @@ namespace BrickControl.Tests.GastosAlmacenes
             Assert.Same(factura, avisado);
             Assert.Empty(factura.Vencimientos);
             Assert.False(vm.IsBusy);
+        }
+
+        // Billing a certification made on a base certification opens that certification, with the base beside it.
+        [Fact]
+        public void CertificationBillingOpensItsOwnNumberBesideItsBase()
+        {
+            var vm = new FacturacionCertificacionViewModel
+            {
+                DatosLocales = new DatosLocalesCertificacion(),
+                ResultadoAbrirCertificacion = new ResultadoAbrirCertificacion(null, "OB1", "OB1", string.Empty, "VENTA", string.Empty,
+                    "5", string.Empty, string.Empty, string.Empty, "3", "EUR", string.Empty, false, false, false, false, "4")
+            };
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            ServiceAccess.SetChannelFactory((contract, address) => { throw new TimeoutException(); });   // the root node's read fails at once
+            try
+            {
+                vm.abrirFacturacionCertificacion();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+
+            Assert.Equal(5, vm.DatosLocales.Certificacion);
+            Assert.Equal(3, vm.DatosLocales.CertificacionBase);
         }
 
         // B120104: the delivery state of an order line shows as its image and text (the states as the order line names them).

@@ -324,7 +324,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                             if (ResultadoAbrirCertificacion.SeleccionMedicionProduccion)
                             {
                                 BrickControlService.Begin("WriteMedicionesCertificacionByProduccion", writeMedicionesCertificacionByProduccionCallback, null,
-                                    new object[] { strObra, strPresup, iNewMedCertif, datMedProduc, datMedProduc });
+                                    new object[] { strObra, strPresup, iNewMedCertif, datMedProduc, datMedPresp });
                             }
                             else
                             {
@@ -523,6 +523,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                 }
                 catch (Exception)
                 {
+                    IsBusy = false;
                     MsgException = Translator.Translate("Error en la lectura en la  Medición de Certificacion");
                 }
             });
@@ -1045,7 +1046,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                 }
                 if (!string.IsNullOrEmpty(ResultadoAbrirCertificacion.MedicionCertificacionBase))
                 {
-                    iNewMedCertif = Int32.Parse(ResultadoAbrirCertificacion.MedicionCertificacionBase);
+                    iBaseMedCertif = Int32.Parse(ResultadoAbrirCertificacion.MedicionCertificacionBase);
                 }
 
                 DatosLocales.Obra = strObra;
@@ -1272,7 +1273,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
                 }
                 else
                 {
-                    FaultException fe = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fe = (Exception)clientEventArgs.ReturnValue;
                     InformException = fe;
                     IsBusy = false;
                     return;
