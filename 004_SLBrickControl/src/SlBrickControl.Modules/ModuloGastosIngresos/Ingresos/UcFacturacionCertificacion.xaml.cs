@@ -423,7 +423,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos
 
         void Grid_CellClicked(object sender, CellClickedEventArgs e)
         {
-            if (e.Cell != null && oldIndex != e.Cell.Row.Index)
+            if (e.Cell != null)
                 if (e.Cell.Row.Data != null)
                 {
                     oldIndex = e.Cell.Row.Index;
