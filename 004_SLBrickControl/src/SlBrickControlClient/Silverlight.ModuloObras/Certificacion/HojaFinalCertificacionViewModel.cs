@@ -615,7 +615,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
 
             this.GrdMgrVencimientos.Start();
 
-            this.LineasFacturaDeVentaVenc = new BusinessContainer<FacturaDeVentaVencimiento>();
+            this.LineasFacturaDeVentaVenc = this.LineasFacturaDeVentaVenc ?? new BusinessContainer<FacturaDeVentaVencimiento>();
             this.GrdMgrVencimientos.SetSource(typeof(FacturaDeVentaVencimiento), LineasFacturaDeVentaVenc);
 
             GrdMgrVencimientos.Refresh();
@@ -1407,7 +1407,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                     }
                     else
                     {
-                        System.ServiceModel.FaultException srvExs = (System.ServiceModel.FaultException)clientEventArgs.ReturnValue;
+                        Exception srvExs = (Exception)clientEventArgs.ReturnValue;
                         this.InformException = srvExs;
                     }
                 }
@@ -1747,6 +1747,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                 try
                 {
                     IsBusy = false;
+
+                    if (clientEventArgs.ReturnValue is Exception)
+                    {
+                        throw (clientEventArgs.ReturnValue as Exception);
+                    }
+
+                    FacturaEstaBloqueada = true;
                 }
                 catch (Exception exp)
                 {
@@ -1780,6 +1787,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                 try
                 {
                     IsBusy = false;
+
+                    if (clientEventArgs.ReturnValue is Exception)
+                    {
+                        throw (clientEventArgs.ReturnValue as Exception);
+                    }
+
+                    FacturaEstaBloqueada = false;
                 }
                 catch (Exception exp)
                 {
