@@ -31,6 +31,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
         public FacturasCompraEditLinArtViewModel vm;
         private bool loaded;
         private bool asignandoCostos;
+        private FacturaDeCompraLinea lineaPrecioSinIVA;
+        private decimal precioSinIVA;
+        private string codIvaPrecioSinIVA;
         public GridManager GrdMgrLineas
         {
             get { return vm.GrdMgr; }
@@ -356,10 +359,18 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                             {
                                 if (vm.PrecioOrigenAnterior != linea.PrecioMonedaOrigen || vm.TipoIVAAnterior != linea.CodIva)
                                 {
-                                    linea.PrecioMonedaOrigen = MathExt.Round(linea.PrecioMonedaOrigen / ((vm.devolverTipoIVA(linea.CodIva) / 100) + 1), 6, MidpointRounding.AwayFromZero);
+                                    decimal precioConIVA = linea.PrecioMonedaOrigen;
+                                    if (ReferenceEquals(lineaPrecioSinIVA, linea) && precioSinIVA == linea.PrecioMonedaOrigen && !String.IsNullOrWhiteSpace(codIvaPrecioSinIVA))
+                                    {
+                                        precioConIVA = linea.PrecioMonedaOrigen * ((vm.devolverTipoIVA(codIvaPrecioSinIVA) / 100) + 1);
+                                    }
+                                    linea.PrecioMonedaOrigen = MathExt.Round(precioConIVA / ((vm.devolverTipoIVA(linea.CodIva) / 100) + 1), 6, MidpointRounding.AwayFromZero);
                                     linea.BaseImpOrigen = MathExt.Round(linea.Unidades * linea.PrecioMonedaOrigen * (1 - (linea.Descuento / 100)), 2, MidpointRounding.AwayFromZero);
                                     vm.PrecioOrigenAnterior = linea.PrecioMonedaOrigen;
                                     vm.TipoIVAAnterior = linea.CodIva;
+                                    lineaPrecioSinIVA = linea;
+                                    precioSinIVA = linea.PrecioMonedaOrigen;
+                                    codIvaPrecioSinIVA = linea.CodIva;
                                 }
                             }
                         }
