@@ -135,6 +135,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
             _transition.setTransition(ScreenManager.Instance.AnimacionListaEdicionTipo,
                      ScreenManager.Instance.AnimacionListaEdicionTiempo,
                      ScreenManager.Instance.AnimacionesHabilitadas);
+            _mode = MODE.edicion;
             _transition.mostrar(1);
         }
         private void mostrarListadoRoles()
