@@ -143,7 +143,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
 
                     }
                     else
-                        throw clientEventArgs.ReturnValue as FaultException;
+                    {
+                        MsgException = Translator.Translate("Error al crear proveedor");
+                    }
                 });
             }
             catch
@@ -251,7 +253,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
                 else
                 {
                     IsBusy = false;
-                    FaultException pagException = clientEventArgs.ReturnValue as FaultException;
+                    Exception pagException = clientEventArgs.ReturnValue as Exception;
                     ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Translator.Translate("Error"), pagException.Message, InformMessageType.Error, InformMessageButton.Ok);
                     messageBox.Show();
                 }
@@ -275,7 +277,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
                 }
                 else
                 {
-                    FaultException pagException = clientEventArgs.ReturnValue as FaultException;
+                    Exception pagException = clientEventArgs.ReturnValue as Exception;
                     ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Translator.Translate("Error"), pagException.Message, InformMessageType.Error, InformMessageButton.Ok);
                     messageBox.Show();
                 }
@@ -324,7 +326,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
                 }
                 else
                 {
-                    FaultException pagException = clientEventArgs.ReturnValue as FaultException;
+                    Exception pagException = clientEventArgs.ReturnValue as Exception;
                     ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Translator.Translate("Error"), pagException.Message, InformMessageType.Error, InformMessageButton.Ok);
                     messageBox.Show();
                 }
@@ -364,7 +366,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
                 }
                 else
                 {
-                    FaultException pagException = clientEventArgs.ReturnValue as FaultException;
+                    Exception pagException = clientEventArgs.ReturnValue as Exception;
                     ChWinZalvovexMessageBox messageBox = new ChWinZalvovexMessageBox(Translator.Translate("Error"), pagException.Message, InformMessageType.Error, InformMessageButton.Ok);
                     messageBox.Show();
                 }
