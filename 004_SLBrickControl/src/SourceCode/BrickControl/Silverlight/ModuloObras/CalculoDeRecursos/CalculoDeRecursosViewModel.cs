@@ -625,7 +625,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException fe = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fe = (Exception)clientEventArgs.ReturnValue;
                     InformException = fe;
                     IsBusy = false;
                 }
@@ -643,7 +643,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException fe = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fe = (Exception)clientEventArgs.ReturnValue;
                     InformException = fe;
                     IsBusy = false;
                 }
@@ -687,7 +687,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
                 }
                 else
                 {
-                    FaultException fe = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fe = (Exception)clientEventArgs.ReturnValue;
                     InformException = fe;
                     IsBusy = false;
                 }
@@ -701,7 +701,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException fe = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fe = (Exception)clientEventArgs.ReturnValue;
                     InformException = fe;
                     IsBusy = false;
                 }
@@ -724,7 +724,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
             {
                 if (clientEventArgs.ReturnValue is Exception)
                 {
-                    FaultException fe = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fe = (Exception)clientEventArgs.ReturnValue;
                     InformException = fe;
                     IsBusy = false;
                 }
