@@ -376,7 +376,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                 {
                     BitmapImage bitmapImage = new BitmapImage();
                     MemoryStream stream = new MemoryStream(pedidoDeCompra.ImagenPorDefecto);
-                    bitmapImage.BeginInit(); bitmapImage.StreamSource = stream; bitmapImage.EndInit();
+                    bitmapImage.SetSource(stream);
                     ImagenPorDefecto.Source = bitmapImage;
                 }
                 catch 
