@@ -152,6 +152,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                 ucTrabajadorEdit.ButtonCerrarClickEvent += new EventHandler(ucTrabajadorEdit_ButtonCerrarClickEvent);
                 ucTrabajadorEdit.ehTrabajadorEliminado += new EventHandler(ucTrabajadorEdit_ehTrabajadorEliminado);
                 ucTrabajadorEdit.ehTrabajadorGrabado += new EventHandler(ucTrabajadorEdit_ehTrabajadorGrabado);
+                ucTrabajadorEdit.CerrarVentana += new EventHandler(ucTrabajadorEdit_CerrarVentana);
 
                 this._transition.setItemAt(1, this.ucTrabajadorEdit);
                 this._transition.setTransition(ScreenManager.Instance.AnimacionListaEdicionTipo,
