@@ -253,7 +253,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                         }
                     }
                     else
-                        throw clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        throw clientEventArgs.ReturnValue as Exception;
                 }
                 catch (Exception err)
                 {
@@ -343,7 +343,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 }
                 else
                 {
-                    NotifyErrorsHelper.NotifyException(clientEventArgs.ReturnValue as System.ServiceModel.FaultException);
+                    NotifyErrorsHelper.NotifyException(clientEventArgs.ReturnValue as Exception);
                 }
             });
         }
@@ -914,7 +914,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
                    
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                     
@@ -946,7 +946,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
                    
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                     
@@ -978,7 +978,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
                     
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                    
@@ -1010,7 +1010,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
                     
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                     
@@ -1042,7 +1042,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
 
                     IsBusy = false;
-                    System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                    Exception f = clientEventArgs.ReturnValue as Exception;
 
                     new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
 
@@ -1074,7 +1074,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
 
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
 
@@ -1106,7 +1106,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
                    
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                     
@@ -1138,7 +1138,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
                    
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                    
@@ -1170,7 +1170,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
                     
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                    
@@ -1202,7 +1202,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
                     
                         IsBusy = false;
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                    
@@ -1234,7 +1234,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
 
                     IsBusy = false;
-                    System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                    Exception f = clientEventArgs.ReturnValue as Exception;
 
                     new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
 
@@ -1266,7 +1266,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 {
 
                     IsBusy = false;
-                    System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                    Exception f = clientEventArgs.ReturnValue as Exception;
 
                     new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
 
@@ -1298,7 +1298,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 else
                 {
                     
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                     
@@ -1364,7 +1364,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 else
                 {
                   
-                        System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                        Exception f = clientEventArgs.ReturnValue as Exception;
 
                         new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                    
@@ -1458,7 +1458,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 }
                 else
                 {
-                    System.ServiceModel.FaultException f = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                    Exception f = clientEventArgs.ReturnValue as Exception;
 
                     new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), f.Message, Constantes.InformMessageType.Error, Constantes.InformMessageButton.Ok).Show();
                 }
@@ -1489,7 +1489,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
                 else
                 {
 
-                    System.ServiceModel.FaultException ex = clientEventArgs.ReturnValue as System.ServiceModel.FaultException;
+                    Exception ex = clientEventArgs.ReturnValue as Exception;
 
                     InformException = ex;
                 }
