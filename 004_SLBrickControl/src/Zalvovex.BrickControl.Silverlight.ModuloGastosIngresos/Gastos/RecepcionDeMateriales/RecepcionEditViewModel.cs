@@ -101,6 +101,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                 }
                 catch (Exception e)
                 {
+                    this.IsBusy = false;
                     InformException = e;
                 }
             }));
