@@ -348,9 +348,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                         == string.Empty 
                         ) 
                         && EmpresaDelegacion.Codigo <= 0 
-                        && ( ProyectoOriCodigo == null 
-                        || ProyectoOriCodigo.Trim() 
-                        == string.Empty 
+                        && ( ProyectoOriCodigo != null 
+                        && ProyectoOriCodigo.Trim() 
+                        != string.Empty 
                         ) 
                         )
                     {
