@@ -173,6 +173,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
 				{
 					clienteDelegacion = clienteDelegaciones[clienteDelegaciones.Count - 1];
 				}
+				else
+				{
+					clienteDelegacion = null;
+				}
 
 		  	    OnPropertyChanged("ClienteDelegacion");
 
@@ -986,6 +990,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                 try
                 {
                     IsBusy = false;
+                    if (clientEventArgs.ReturnValue is Exception)
+                    {
+                        throw clientEventArgs.ReturnValue as Exception;
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -1016,6 +1024,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                 try
                 {
                     IsBusy = false;
+                    if (clientEventArgs.ReturnValue is Exception)
+                    {
+                        throw clientEventArgs.ReturnValue as Exception;
+                    }
                 }
                 catch (Exception ex)
                 {
