@@ -874,7 +874,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                             {
                                 case "proyecto":
                                     facturaLinea.CentroCosto = "OB";
-                                    facturaLinea.Obra = EmpresaDestCodigo;
+                                    facturaLinea.Obra = ObraDestCodigo;
                                     facturaLinea.Capitulo = CapituloDestCodigo;
                                     facturaLinea.Descompuesto = UnidadObraDestCodigo;
                                     facturaLinea.Contrato = ContratoDestCodigo;
@@ -882,7 +882,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                                     facturaLinea.GPTrabajador = 0;
                                     facturaLinea.Almacen = string.Empty;
 
-                                    facturaLinea.DescCCosto = EmpresaDestCodigo + " " + ObraOriSeleccionada.PresupCod + " " + CapituloDestCodigo + " " + UnidadObraDestCodigo + " " + ContratoDestCodigo + " " + UnitarioDestCodigo;
+                                    facturaLinea.DescCCosto = ObraDestCodigo + " " + ObraDestSeleccionada.PresupCod + " " + CapituloDestCodigo + " " + UnidadObraDestCodigo + " " + ContratoDestCodigo + " " + UnitarioDestCodigo;
                                     break;
                                 case "personal":
                                     facturaLinea.CentroCosto = string.Empty;
@@ -1677,7 +1677,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                 }
                 else
                 {
-                    System.ServiceModel.FaultException fe = (System.ServiceModel.FaultException)clientEventArgs.ReturnValue;
+                    Exception fe = (Exception)clientEventArgs.ReturnValue;
                     base.InformException = fe;
                 }
                 base.IsBusy = false;
