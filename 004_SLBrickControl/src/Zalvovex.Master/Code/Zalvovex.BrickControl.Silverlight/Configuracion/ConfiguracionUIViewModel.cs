@@ -512,7 +512,7 @@ namespace Zalvovex.BrickControl.Silverlight.Configuracion
 
                 PaletasItemsSource = estiloseleccionado.Paletas;
                 paletaseleccionada = estiloseleccionado.Paletas[0];
-                if (UserInfo.CurrentUser.Paleta == "Aleatorio" && estiloseleccionado.Tag != "Basico" && estiloseleccionado.Tag != "Estilo00" && estiloseleccionado.Tag != "Básico")
+                if (UserInfo.CurrentUser.Paleta == "Random" && estiloseleccionado.Tag != "Basico" && estiloseleccionado.Tag != "Estilo00" && estiloseleccionado.Tag != "Básico")
                 {
                     paletaseleccionada = estiloseleccionado.Paletas[estiloseleccionado.Paletas.Count - 1];
                     paletaseleccionada.IsRandom = true;
@@ -558,7 +558,6 @@ namespace Zalvovex.BrickControl.Silverlight.Configuracion
                 {
                     int cual = (System.DateTime.Now.Millisecond) % (ScreenManager.Instance.AppEstiloActivo.Paletas.Count - 1);
                     selected = ScreenManager.Instance.AppEstiloActivo.Paletas[cual];
-                    selected.IsRandom = true;
                 }
                 ScreenManager.Instance.AppPaletaActiva = selected;
                 haycambios = true;
@@ -669,7 +668,7 @@ namespace Zalvovex.BrickControl.Silverlight.Configuracion
                 seltransition.IsRandom = UserInfo.CurrentUser.AnimacionListaEdicionTipo == "Random";
                 seltransition.Name = seltransition.IsRandom ? "Random" : seltransition.Name;
                 AnimacionListaEdicionTiempoItemsSource = ttransitiontimes;
-                AnimacionListaEdicionTiempoSelectedIndex = loadIndexGuardado(AnimacionListaEdicionTiempoItemsSource, Convert.ToString(UserInfo.CurrentUser.AnimacionListaEdicionTiempo));
+                AnimacionListaEdicionTiempoSelectedIndex = UserInfo.CurrentUser.AnimacionListaEdicionTiempo == -1 ? ttransitiontimes.Count - 1 : loadIndexGuardado(AnimacionListaEdicionTiempoItemsSource, Convert.ToString(UserInfo.CurrentUser.AnimacionListaEdicionTiempo));
                 AnimacionListaEdicionTiempoSelectedItem = ttransitiontimes[AnimacionListaEdicionTiempoSelectedIndex];
                 animacionListaEdicionTiempoChanged(AnimacionListaEdicionTiempoSelectedItem as TransitionTimes);
                 #endregion
@@ -682,7 +681,7 @@ namespace Zalvovex.BrickControl.Silverlight.Configuracion
                 seltransition.IsRandom = UserInfo.CurrentUser.AnimacionEdicionTabsTipo == "Random";
                 seltransition.Name = seltransition.IsRandom ? "Random" : seltransition.Name;
                 AnimacionEdicionTabsTiempoItemsSource = ttransitiontimes;
-                AnimacionEdicionTabsTiempoSelectedIndex = loadIndexGuardado(AnimacionEdicionTabsTiempoItemsSource, Convert.ToString(UserInfo.CurrentUser.AnimacionEdicionTabsTiempo));
+                AnimacionEdicionTabsTiempoSelectedIndex = UserInfo.CurrentUser.AnimacionEdicionTabsTiempo == -1 ? ttransitiontimes.Count - 1 : loadIndexGuardado(AnimacionEdicionTabsTiempoItemsSource, Convert.ToString(UserInfo.CurrentUser.AnimacionEdicionTabsTiempo));
                 AnimacionEdicionTabsTiempoSelectedItem = ttransitiontimes[AnimacionEdicionTabsTiempoSelectedIndex];
                 animacionEdicionTabsTiempoChanged(AnimacionEdicionTabsTiempoSelectedItem as TransitionTimes);
 
