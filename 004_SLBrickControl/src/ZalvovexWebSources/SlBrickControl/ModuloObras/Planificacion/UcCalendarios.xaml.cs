@@ -36,6 +36,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Planificacion
                                                                 ScreenManager.Instance.AnimacionEdicionTabsTiempo,
                                                                 ScreenManager.Instance.AnimacionesHabilitadas);
 
+            ucCalendariosDiasLaborales = new UcCalendariosDiasLaborales();
+            ucCalendariosExcepciones = new UcCalendariosExcepciones();
+
             ucTabTransitionControl.addTab(Utility.Translator.Translate("Dias Laborales"), "datosGenerales.png", ucCalendariosDiasLaborales);
             ucTabTransitionControl.addTab(Utility.Translator.Translate("Excepciones"), "imputacionDeCostos.png", ucCalendariosExcepciones);
 
