@@ -514,7 +514,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                             // Dependiendo de la seleccion de medicion de producción
                             if (this.ResultadoAbrirCertificacion.SeleccionMedicionProduccion)
                                 BrickControlService.Begin("WriteMedicionesCertificacionByProduccion", writeMedicionesCertificacionByProduccionCallback, null,
-                                    sObra, sPresupuesto, iMedicionCertificacion, dtProduccionFecha, dtProduccionFecha);
+                                    sObra, sPresupuesto, iMedicionCertificacion, dtProduccionFecha, dtCertificacionFecha);
                             else
                                 BrickControlService.Begin("WriteNewMedicionesCertificacion", writeNewMedicionesCertificacionCallback, null,
                                     sObra, sPresupuesto, iMedicionCertificacion, dtCertificacionFecha);
@@ -1676,7 +1676,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                 }
                 else
                 {
-                    FaultException exFault = (FaultException)clientEventArgs.ReturnValue;
+                    Exception exFault = (Exception)clientEventArgs.ReturnValue;
                     InformException = exFault;
                     IsBusy = false;
                 }
@@ -1786,7 +1786,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                     }
                     else
                     {
-                        FaultException exFault = (FaultException)clientEventArgs.ReturnValue;
+                        Exception exFault = (Exception)clientEventArgs.ReturnValue;
                         InformException = exFault;
                     }
                 }
