@@ -1017,7 +1017,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
                                     this.lineaSeleccionadaCopia.AnticipoPCompraTipo = string.Empty;
                                     this.lineaSeleccionadaCopia.AnticipoPCompraId = 0;
 
-                                    this.PedidosDeCompra.Clear();
+                                    this.PedidosDeCompra?.Clear();
                                 }
 
                                 if (res[0] == "PED")
