@@ -115,7 +115,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo
                     else
                     {
                         this.IsBusy = false;
-                        var error = clientEventArgs.ReturnValue as FaultException;
+                        var error = clientEventArgs.ReturnValue as Exception;
                         ChWinZalvovexMessageBox msgbox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), error.Message, Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error, Zalvovex.BrickControl.Util.Constantes.InformMessageButton.OK);
                         msgbox.Show();
                     }
@@ -136,7 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo
                     }
                     else
                     {
-                        var error = clientEventArgs.ReturnValue as FaultException;
+                        var error = clientEventArgs.ReturnValue as Exception;
                         ChWinZalvovexMessageBox msgbox = new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), error.Message, Zalvovex.BrickControl.Util.Constantes.InformMessageType.Error, Zalvovex.BrickControl.Util.Constantes.InformMessageButton.OK);
                         msgbox.Show();
                     }
