@@ -102,7 +102,7 @@ namespace Zalvovex.BrickControl.Auxiliares
             int cuantosEnteros = 0;
             //Formato separador de decimales .
             string formato = ".";
-            formato = formato.PadRight(decimales, '9');
+            formato = formato.PadRight(decimales + 1, '9');
             do
             {
                for (int dd = 0; dd <= 3; dd++)
