@@ -70,7 +70,8 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
             }
             catch (Exception e)
             {
-                ;
+                IsBusy = false;
+                new ChWinZalvovexMessageBox(Utility.Translator.Translate("Error"), e.Message, Constantes.InformMessageType.ERROR, Constantes.InformMessageButton.OK).Show();
             }
         }
 
