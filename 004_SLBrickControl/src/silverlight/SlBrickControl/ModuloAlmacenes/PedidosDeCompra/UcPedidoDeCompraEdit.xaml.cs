@@ -1168,6 +1168,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                         Orathor.Core.PresupuestosObra.Obras.ObraBCtl selectedObra = (Orathor.Core.PresupuestosObra.Obras.ObraBCtl)codeDescription.SelectedObject;
 
                         this.vm.ProyectoUsr = selectedObra.ObrCodM;
+                        this.vm.Presupuesto = string.Empty;
                         foreach (var presupuesto in selectedObra.Presupuestos)
                         {
                             if (presupuesto.ObrTPreCos == true)
