@@ -117,6 +117,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
         {
             var prop = sender as ComboEditorItem;
 
+            if (e.PropertyName != "IsSelected")
+                return;
+
             if (prop.IsSelected)
             {
                 Action ejecutar = () =>
