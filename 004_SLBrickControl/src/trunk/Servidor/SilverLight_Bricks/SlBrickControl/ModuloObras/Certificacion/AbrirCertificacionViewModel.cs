@@ -303,6 +303,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                             Presupuesto = obra.PresupuestoVenta.TPreCod;
                             PresupuestoDescripcion = obra.PresupuestoVenta.TPreDes;
                         }
+                        else
+                        {
+                            Presupuesto = string.Empty;
+                            PresupuestoDescripcion = string.Empty;
+                        }
                     }
 
                     if (OnPresupuestoCertificacionObtenido != null)
