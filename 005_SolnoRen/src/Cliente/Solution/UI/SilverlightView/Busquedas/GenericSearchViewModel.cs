@@ -295,7 +295,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                             var pNombreArticuloCodigo = paramTag[0] as string;
                             var pNombreCentroCosteCodigo = paramTag[1] as string;
 
-                            ServiceAccess.BrickControlService.Begin("CountAlmArticuloByCentroCosto", getCodeDescriptionMatchesCallback, null,
+                            ServiceAccess.BrickControlService.Begin("CountAlmArticuloByCentroCosto", countCodeDescriptionMatchesCallback, null,
                                                                      Filtro, pNombreArticuloCodigo, pNombreCentroCosteCodigo);
                         }
 
@@ -454,6 +454,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 
                                 break;
                             case "AlmArticulo_ConEntradaEnOrigen":
+                                _grdMgr.TotalCount = clientEventArgs.LoadResult<BusinessReadResult<AlmArticulo>>().Count;
                                 var paramTag = Tag as Object[];
                                 if (paramTag != null && paramTag.Length == 2)
                                 {
@@ -538,7 +539,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Forma de Pago":
                                 var formaDePagoContainer = clientEventArgs.LoadResult<BusinessContainer<FormaDePago>>();
-                                GrdMgr.SetSource(typeof(ClienteTercerosBCtl), formaDePagoContainer);
+                                GrdMgr.SetSource(typeof(FormaDePago), formaDePagoContainer);
                                 GrdMgr.Refresh();
                                 break;
                             case "TipoIva":
@@ -643,7 +644,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                             case "AlmArticulo_ConEntradaEnOrigen":
                                 var almArticuloContainer = clientEventArgs.LoadResult<BusinessReadResult<AlmArticulo>>();
 
-                                if (almArticuloContainer.IsSuccess && almArticuloContainer.Count > 0)
+                                if (almArticuloContainer.IsSuccess)
                                 {
                                     _grdMgr.SetSource(typeof(AlmArticulo), almArticuloContainer.Objects);
 
@@ -731,6 +732,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                     }
                     break;
                 case "Trabajador":
+                case "TrabajadorNormal":
                     var trabajdor = GrdMgr.GetSelectedObject() as TrabajadorBCtl;
                     if (trabajdor != null)
                     {
