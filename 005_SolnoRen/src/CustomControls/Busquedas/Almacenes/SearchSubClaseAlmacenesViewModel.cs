@@ -488,6 +488,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                 }
                 catch (Exception ex)
                 {
+                    IsBusy = false;
                     InformException = ex;
                 }
             });
