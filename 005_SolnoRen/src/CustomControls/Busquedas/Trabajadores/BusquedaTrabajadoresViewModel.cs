@@ -160,9 +160,8 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                 UiThread.BeginInvoke(delegate()
                 {
                     IsBusy = false;
+                    this.InformException = clientEventArgs.ReturnValue as Exception;
                 });
-
-                throw clientEventArgs.ReturnValue as FaultException;
             }
         }
 
