@@ -19,7 +19,7 @@ namespace Zalvovex.BrickControl.Presentation.Converters
         /// <param name="culture">localización</param>
         public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return new SolidColorBrush(hexToColor(value.ToString()));
+            return new SolidColorBrush(hexToColor(System.Convert.ToString(value)));
         }
 
         /// <summary>
