@@ -227,7 +227,7 @@ namespace Zalvovex.BrickControl.Presentation.Converters
                 CultureInfo cultureInfo = CultureInfo.CurrentCulture;
                 if (value != null)
                 {
-                    DateTime valor = (DateTime)value;
+                    DateTime valor = value is DateTime ? (DateTime)value : DateTime.Parse(value.ToString(), culture);
                     if (valor.Year == 1 && valor.Month == 1 && valor.Day == 1)
                         result = string.Concat("<", CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, ">");
                     else result = valor.ToShortDateString();
@@ -382,9 +382,13 @@ namespace Zalvovex.BrickControl.Presentation.Converters
         {
             try
             {
-                if (targetType == typeof(decimal) || targetType == typeof(double))
+                if (targetType == typeof(decimal))
                 {
-                    return value == null ? 0 : double.Parse(value.ToString());
+                    return value == null ? 0m : decimal.Parse(value.ToString(), culture);
+                }
+                if (targetType == typeof(double))
+                {
+                    return value == null ? 0 : double.Parse(value.ToString(), culture);
                 }
 
                 return value == null ? string.Empty : double.Parse(value.ToString()).ToString("0." + new string('0', System.Convert.ToInt32(parameter)), culture);
