@@ -17,7 +17,7 @@ namespace Zalvovex.BrickControl.Presentation.Util
 
                 if (depth > 0)
                     foreach (DependencyObject childOfChild in
-                                          Descendents(child, --depth))
+                                          Descendents(child, depth - 1))
                         yield return childOfChild;
             }
         }
