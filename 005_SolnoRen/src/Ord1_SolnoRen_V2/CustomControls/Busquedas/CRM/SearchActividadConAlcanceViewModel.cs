@@ -217,7 +217,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM{
                     if(entity != null){
                         var ListCol = GrdMgr.DataSource;
                         if(ListCol.Count > 0){
-                            entity.Codigo = ListCol.Count + 1;
+                            initClases(entity);
                         }else{
                             entity.Codigo = 1;
                         }
@@ -229,7 +229,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM{
                     if (entity != null){
                         var ListCol = GrdMgr.DataSource;
                         if (ListCol.Count > 0){
-                            entity.Codigo = ListCol.Count + 1;
+                            initClases(entity);
                         }else{
                             entity.Codigo = 1;
                         }
@@ -243,7 +243,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM{
             /// </summary>
             /// <param name="cellData">Objeto seteado en el evento de Infragistics</param>
             public void initClases(object cellData){
-                long CodMax = 0;
+                long CodMax = GrdMgr.TotalCount;
                 if(cellData is CRMActividadTipo){
                     CRMActividadTipo entity = cellData as CRMActividadTipo;
                     foreach(CRMActividadTipo CurrCrmActivadadTipo in _actividadesTipos){
