@@ -172,7 +172,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                     IList datasource = GrdMgr.DataSource;
                     if (datasource.Count > 0)
                     {
-                        tipo.IdIdioma = datasource.Count + 1;
+                        initClases(tipo);
                     }
                     else 
                     {
@@ -227,7 +227,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
         //Inicializa el Id del nuevo Idioma
         public void initClases(object cellData)
         {
-            long ultimoId = 0;
+            long ultimoId = GrdMgr.TotalCount;
             if (cellData is Idiomas)
             {
                 Idiomas iAux = cellData as Idiomas;
