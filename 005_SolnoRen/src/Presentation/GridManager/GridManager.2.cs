@@ -74,7 +74,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager {
                             (datasource as IBusinessContainer).CheckDuplicatedKeys = true;
                             if (AfterReordering != null) AfterReordering(Grid, new AfterReorderingEventArgs(Grid.Rows[indexTo], indexTo));
                         }
-                        else {
+                        else if (indexFrom > indexTo) {
                             gridItemSource.RemoveAt(indexFrom);
                             gridItemSource.Insert(indexTo + 1, boFrom);
 
