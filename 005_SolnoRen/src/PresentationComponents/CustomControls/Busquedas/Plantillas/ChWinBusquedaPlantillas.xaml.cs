@@ -74,7 +74,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 
                 loaded = true;
 
-                if (this._origen.Equals("BC"))
+                if ("BC".Equals(this._origen))
                     this.Title = getDescripcionTipo(this._tipo) + " [BrickControl - " + this._idiomaDesc + "]";
                 else
                     this.Title = getDescripcionTipo(this._tipo) + " [" + Utility.Translator.Translate("Personalizada") + " - " + this._idiomaDesc + "]";
