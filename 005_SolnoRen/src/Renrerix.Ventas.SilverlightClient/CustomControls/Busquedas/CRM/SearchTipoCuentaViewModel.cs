@@ -169,11 +169,11 @@
                         System.Collections.IList dataSource = GrdMgr.DataSource;
 
                         //Si el total es mayor a 0, significa que el Grid tiene datos, por lo tanto
-                        //le sumo uno y lo asigno como identificador, de lo contrario solo lo
+                        //al mayor identificador le sumo uno y lo asigno como identificador, de lo contrario solo lo
                         //inicializo en uno, ya que no existen registros en grid y es el primero
                         if (dataSource.Count > 0)
                         {
-                            cTipos.IdCuentaTipo = dataSource.Count + 1;
+                            initClases(cTipos);
                         }
                         else
                         {
@@ -187,7 +187,7 @@
             public void initClases(object cellData)
             {
                 //Se valida que objeto es el que se esta recibiendo
-                long pCustomID = 0;
+                long pCustomID = GrdMgr.TotalCount;
                 if (cellData is CrmCuentasTipos)
                 {
                     CrmCuentasTipos cTipo = cellData as CrmCuentasTipos;
