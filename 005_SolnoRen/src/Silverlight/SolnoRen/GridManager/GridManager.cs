@@ -535,7 +535,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                                 string key = e.Row.Cells[i].Column.Key;
                                 if (!string.IsNullOrWhiteSpace((e.Row.Data as BusinessObject).GetError(key)))
                                 {
-                                    if ((e.Row.Cells[i].Control as System.Windows.Controls.ContentControl).Content is Zalvovex.BrickControl.Silverlight.Busquedas.UcCodeDescription)
+                                    if (e.Row.Cells[i].Control is System.Windows.Controls.ContentControl && (e.Row.Cells[i].Control as System.Windows.Controls.ContentControl).Content is Zalvovex.BrickControl.Silverlight.Busquedas.UcCodeDescription)
                                     {
                                         ((e.Row.Cells[i].Control as System.Windows.Controls.ContentControl).Content as Zalvovex.BrickControl.Silverlight.Busquedas.UcCodeDescription).setCustomError(newObject.GetListBrokenRules(key));
                                     }
@@ -572,7 +572,10 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
         {
             try
             {
-                Grid.ActiveCell.Row.Tag = false;
+                if (Grid.ActiveCell != null && Grid.ActiveCell.Row != null)
+                {
+                    Grid.ActiveCell.Row.Tag = false;
+                }
                 if (e.Row != null)
                 {
                     processRow(e.Row);
