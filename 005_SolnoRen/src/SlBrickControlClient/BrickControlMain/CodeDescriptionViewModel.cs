@@ -138,7 +138,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
 
                 lock (_codeDescriptionCache)
                 {
-                    if (typeObject != null && _codeDescriptionCache.ContainsKey(typeObject) && _codeDescriptionCache[typeObject].ContainsKey(code) && OnGetCodeDescription != null)
+                    if (typeObject != null && !isParentDependentType() && _codeDescriptionCache.ContainsKey(typeObject) && _codeDescriptionCache[typeObject].ContainsKey(code) && OnGetCodeDescription != null)
                     {
                         OnGetCodeDescription(_codeDescriptionCache[typeObject][code]);
                         return;
@@ -3139,6 +3139,34 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
         public static void clearCache()
         {
             _codeDescriptionCache.Clear();
+        }
+
+        private bool isParentDependentType()
+        {
+            switch (this.typeObject)
+            {
+                case "EmpDelegacion":
+                case "Capitulo":
+                case "Descompuesto":
+                case "AcopiodeNecesidades":
+                case "Serie":
+                case "PlantillaWord":
+                case "CrmContactoSubClase":
+                case "CrmCuentaSubClase1":
+                case "CrmCuentaSubClase2":
+                case "CRMOPORTUNIDADSUBCLASE1":
+                case "CRMOPORTUNIDADSUBCLASE2":
+                case "CRMOPORTUNIDADSUBCLASE3":
+                case "CRMOPORTUNIDADSUBCLASE4":
+                case "CRMOPORTUNIDADSUBCLASE5":
+                case "AlmArticuloFamiliaSub":
+                case "AlmArticuloClase1Sub":
+                case "AlmClaseGeneralSub":
+                case "ObraTipoSub":
+                    return true;
+                default:
+                    return false;
+            }
         }
 
         internal void Validate()
