@@ -80,7 +80,17 @@ namespace SlBrickControl.GridManager.ColumnSearch
             }
         }
 
-        public static readonly DependencyProperty TypeControlProperty = DependencyProperty.Register("TypeControl", typeof(string), typeof(UcCodeDescription), new PropertyMetadata(string.Empty));
+        public static readonly DependencyProperty TypeControlProperty = DependencyProperty.Register("TypeControl", typeof(string), typeof(UcCodeDescription), new PropertyMetadata(string.Empty, OnTypeControlPropertyChanged));
+        private static void OnTypeControlPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
+        {
+            UcCodeDescription uc = sender as UcCodeDescription;
+            string value = e.NewValue as string;
+            if (uc != null && value != null)
+            {
+                uc.TextBlock.Visibility = value.Equals("B") ? Visibility.Visible : Visibility.Collapsed;
+                uc.Control.Visibility = value.Equals("B") ? Visibility.Collapsed : Visibility.Visible;
+            }
+        }
         public string TypeControl
         {
             set
