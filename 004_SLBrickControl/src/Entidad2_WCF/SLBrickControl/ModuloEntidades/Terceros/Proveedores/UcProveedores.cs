@@ -153,6 +153,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
                 this.ucProveedoresEdit.ButtonCerrarClickEvent += new EventHandler(this.ucProveedoresEdit_ButtonCerrarClickEvent);
                 this.ucProveedoresEdit.ehProveedorEliminado += new EventHandler(this.ucProveedoresEdit_ehProveedorEliminado);
                 this.ucProveedoresEdit.ehProveedorGrabado += new EventHandler(this.ucProveedoresEdit_ehProveedorGrabado);
+                this.ucProveedoresEdit.CerrarVentana += new EventHandler(this.ucProveedoresEdit_CerrarVentana);
                 this._transition.setItemAt(1, this.ucProveedoresEdit);
                 this._transition.setTransition(ScreenManager.Instance.AnimacionListaEdicionTipo, ScreenManager.Instance.AnimacionListaEdicionTiempo, ScreenManager.Instance.AnimacionesHabilitadas);
                 this._transition.mostrarAnterior();
