@@ -228,6 +228,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
             }
             catch (Exception ex)
             {
+                this.asignandoCostos = false;
                 new ChWinZalvovexMessageBox(Translator.Translate("Error"), ex.Message, InformMessageType.Error, InformMessageButton.Ok).Show();
             }
         }
