@@ -189,6 +189,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
             }
             catch (Exception ex)
             {
+                asignandoCostos = false;
                 vm.InformException = ex;
             }
         }
