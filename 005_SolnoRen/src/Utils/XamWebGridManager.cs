@@ -2604,7 +2604,7 @@ namespace Zalvovex.Windows.Utils
             #endregion
 
             #region Textblock
-            sb.Append("   <TextBlock HorizontalAlignment ='Left' Text='" + objColumnInfo.ColumnCaption + "'  Grid.Column='1'  /> ");
+            sb.Append("   <TextBlock HorizontalAlignment ='Left' Text='" + System.Security.SecurityElement.Escape(objColumnInfo.ColumnCaption) + "'  Grid.Column='1'  /> ");
             #endregion
 
             sb.Append(" </Grid> ");
@@ -2727,9 +2727,9 @@ namespace Zalvovex.Windows.Utils
             sb.Append("       <ColumnDefinition Width='*'/> ");
             sb.Append("   </Grid.ColumnDefinitions> ");
             if (string.IsNullOrEmpty(objColumnInfo.CaptionButton))
-            { sb.Append("   <presentControls:ZalvovexButton x:Name='BtnSearch' Content='" + objColumnInfo.ColumnCaption + "'  HorizontalAlignment = 'Stretch'  VerticalAlignment='Stretch' Tag='" + objColumnInfo.ColumnName + "' >"); }
+            { sb.Append("   <presentControls:ZalvovexButton x:Name='BtnSearch' Content='" + System.Security.SecurityElement.Escape(objColumnInfo.ColumnCaption) + "'  HorizontalAlignment = 'Stretch'  VerticalAlignment='Stretch' Tag='" + objColumnInfo.ColumnName + "' >"); }
             else
-            { sb.Append("   <presentControls:ZalvovexButton x:Name='BtnSearch' Content='" + objColumnInfo.CaptionButton + "'  HorizontalAlignment = 'Stretch'  VerticalAlignment='Stretch' Tag='" + objColumnInfo.ColumnName + "' >"); }
+            { sb.Append("   <presentControls:ZalvovexButton x:Name='BtnSearch' Content='" + System.Security.SecurityElement.Escape(objColumnInfo.CaptionButton) + "'  HorizontalAlignment = 'Stretch'  VerticalAlignment='Stretch' Tag='" + objColumnInfo.ColumnName + "' >"); }
             sb.Append("   </presentControls:ZalvovexButton> ");
             sb.Append(" </Grid> ");
             sb.Append(" </DataTemplate> ");
