@@ -621,7 +621,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Ingresos.Factur
                             return;
                         }
 
-                        this.vm.FormaDePagoSeleccionada = seleccionada.Codigo;
+                        this.vm.FormaDePagoSeleccionada = seleccionada != null ? seleccionada.Codigo : null;
                         this.generarVencimientosDePago();
                     }
                 }
