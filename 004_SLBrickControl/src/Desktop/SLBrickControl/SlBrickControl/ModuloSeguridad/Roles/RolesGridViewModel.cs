@@ -255,7 +255,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
                 else
                 {
                     IsBusy = false;
-                    FaultException detail = clientEventArgs.ReturnValue as FaultException;
+                    Exception detail = clientEventArgs.ReturnValue as Exception;
                     InformException = detail;
                 }
             }
@@ -279,7 +279,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
 
                 }
                 );
-                FaultException detail = clientEventArgs.ReturnValue as FaultException;
+                Exception detail = clientEventArgs.ReturnValue as Exception;
                 InformException = detail;
             }
         }
@@ -324,7 +324,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
                 else
                 {
                     IsBusy = false;
-                    FaultException detail = clientEventArgs.ReturnValue as FaultException;
+                    Exception detail = clientEventArgs.ReturnValue as Exception;
                     InformException = detail;
                 }
 
