@@ -453,7 +453,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
                     }
                     else
                     {
-                        var ex = (FaultException)clientEventArgs.ReturnValue;
+                        var ex = (Exception)clientEventArgs.ReturnValue;
                         InformException = ex;                               
                     }
                 }
