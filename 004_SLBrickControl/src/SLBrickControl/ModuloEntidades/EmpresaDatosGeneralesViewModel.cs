@@ -593,7 +593,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             }
             else
             {
-                FaultException fe = clientEventArgs.ReturnValue as FaultException;
+                Exception fe = clientEventArgs.ReturnValue as Exception;
                 InformException = fe;
             }
         }
