@@ -306,7 +306,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
                 else
                 {
                     IsBusy = false;
-                    FaultException fault = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fault = (Exception)clientEventArgs.ReturnValue;
                     System.Console.WriteLine("Fault en CallBack de readCategoriaTrabajador: " + fault.Message);
                     throw fault;
                 }
@@ -354,7 +354,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
                 }
                 else
                 {
-                    FaultException fault = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fault = (Exception)clientEventArgs.ReturnValue;
                     System.Console.WriteLine("Fault en CallBack de readCategoriaTrabajador: " + fault.Message);
                     throw fault;
                 }
@@ -384,7 +384,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
                 }
                 else
                 {
-                    FaultException fault = (FaultException)clientEventArgs.ReturnValue;
+                    Exception fault = (Exception)clientEventArgs.ReturnValue;
                     System.Console.WriteLine("Fault en CallBack de readCategoriaTrabajador: " + fault.Message);
                     throw fault;
                 }
