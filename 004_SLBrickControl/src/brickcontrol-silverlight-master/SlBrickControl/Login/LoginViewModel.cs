@@ -780,7 +780,7 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion
                         }
                     }
                     else
-                        InformException = clientEventArgs.ReturnValue as FaultException;
+                        InformException = clientEventArgs.ReturnValue as Exception;
                 }
                 catch (Exception e) { InformException = e; }
             });
