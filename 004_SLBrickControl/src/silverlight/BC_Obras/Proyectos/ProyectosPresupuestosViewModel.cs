@@ -190,7 +190,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 }
                 else
                 {
-                    NotifyErrorsHelper.NotifyException((FaultException)(clientEventArgs.ReturnValue as FaultException));
+                    NotifyErrorsHelper.NotifyException(clientEventArgs.ReturnValue as Exception);
                 }
             });
         }
@@ -243,7 +243,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                 }
                 else
                 {
-                    NotifyErrorsHelper.NotifyException((FaultException)(clientEventArgs.ReturnValue as FaultException));
+                    NotifyErrorsHelper.NotifyException(clientEventArgs.ReturnValue as Exception);
                 }
             });
         }
