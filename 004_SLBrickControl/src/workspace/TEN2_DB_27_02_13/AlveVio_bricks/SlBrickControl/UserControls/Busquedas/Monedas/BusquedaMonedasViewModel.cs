@@ -160,7 +160,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
             }
             else
             {
-                var ex = (FaultException)clientEventArgs.ReturnValue;
+                var ex = (Exception)clientEventArgs.ReturnValue;
 
                 System.Console.WriteLine("Fault en CallBack de readCallback: " + ex.Message);
                 throw ex;
