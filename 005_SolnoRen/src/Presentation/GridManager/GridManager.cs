@@ -113,14 +113,6 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
             }
             return "";
         }
-        private static string escapeXml(string value)
-        {
-            if (value == null)
-            {
-                return value;
-            }
-            return value.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("'", "&apos;").Replace("\"", "&quot;");
-        }
         private bool isKeyColumn(Cell cell)
         {
             bool result = false;
@@ -143,7 +135,7 @@ private DataTemplate DataTemplateHeader(ColumnDefinition columnInfo)
     columnHeaderTemplate.AppendLine("\t\t\t<ColumnDefinition Width='*' />");
     columnHeaderTemplate.AppendLine("\t\t</Grid.ColumnDefinitions>");
     columnHeaderTemplate.AppendLine("\t\t<CheckBox Grid.Column='0' />");
-    columnHeaderTemplate.AppendLine("\t\t<TextBlock HorizontalAlignment ='Left' Text='" + escapeXml(columnInfo.ColumnCaption) + "'  Grid.Column='1' />");
+    columnHeaderTemplate.AppendLine("\t\t<TextBlock HorizontalAlignment ='Left' Text='" + System.Security.SecurityElement.Escape(columnInfo.ColumnCaption) + "'  Grid.Column='1' />");
     columnHeaderTemplate.AppendLine("</Grid>");
 
 columnHeaderTemplate.AppendLine("</DataTemplate>");
@@ -261,11 +253,11 @@ private DataTemplate DataTemplateButton(ColumnDefinition columnInfo)
     btnBuscTemplate.AppendLine("\t\t</Grid.ColumnDefinitions> ");
     if (string.IsNullOrEmpty(columnInfo.CaptionButton))
     {
-        btnBuscTemplate.AppendLine("\t\t<presentControls:ZalvovexButton x:Name='BtnSearch' Content='" + escapeXml(columnInfo.ColumnCaption) + "'  HorizontalAlignment = 'Stretch'  VerticalAlignment='Stretch' Tag='" + columnInfo.Name + "' />");
+        btnBuscTemplate.AppendLine("\t\t<presentControls:ZalvovexButton x:Name='BtnSearch' Content='" + System.Security.SecurityElement.Escape(columnInfo.ColumnCaption) + "'  HorizontalAlignment = 'Stretch'  VerticalAlignment='Stretch' Tag='" + columnInfo.Name + "' />");
     }
     else
     {
-        btnBuscTemplate.AppendLine("\t\t<presentControls:ZalvovexButton x:Name='BtnSearch' Content='" + escapeXml(columnInfo.CaptionButton) + "'  HorizontalAlignment = 'Stretch'  VerticalAlignment='Stretch' Tag='" + columnInfo.Name + "' />");
+        btnBuscTemplate.AppendLine("\t\t<presentControls:ZalvovexButton x:Name='BtnSearch' Content='" + System.Security.SecurityElement.Escape(columnInfo.CaptionButton) + "'  HorizontalAlignment = 'Stretch'  VerticalAlignment='Stretch' Tag='" + columnInfo.Name + "' />");
     }
     btnBuscTemplate.AppendLine("\t</Grid> ");
     btnBuscTemplate.AppendLine("</DataTemplate> ");
