@@ -180,7 +180,8 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                     var list = this.datasource as IList;
                     
                     int idx = list.IndexOf(b);
-                    if (idx < list.Count - 1)
+                    var b2 = idx < list.Count - 1 ? list[idx + 1] as Zalvovex.Renrerix.Core.BusinessObject : null;
+                    if ((b2 != null) && (b2.isMovable()))
                     {
 
                         (this.datasource as Zalvovex.Renrerix.Core.IBusinessContainer).CheckDuplicatedKeys = false;
