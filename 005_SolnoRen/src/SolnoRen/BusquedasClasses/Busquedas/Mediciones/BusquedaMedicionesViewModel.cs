@@ -178,8 +178,11 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
             }
             else
             {
-                UiThread.BeginInvoke(new Action(() => { IsBusy = false; }));
-                throw clientEventArgs.ReturnValue as FaultException;
+                UiThread.BeginInvoke(new Action(() =>
+                {
+                    IsBusy = false;
+                    InformException = (Exception)clientEventArgs.ReturnValue;
+                }));
             }
         }
 
@@ -199,7 +202,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                 }
                 else
                 {
-                    FaultException fe = clientEventArgs.LoadResult<FaultException>();
+                    Exception fe = clientEventArgs.LoadResult<Exception>();
                     InformException = fe;
                 }
             }));
