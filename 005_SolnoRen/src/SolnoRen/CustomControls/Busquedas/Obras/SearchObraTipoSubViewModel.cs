@@ -301,7 +301,16 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
                     System.Collections.IList source = this.GrdMgr.DataSource;
                     if (source.Count > 0)
                     {
-                        obj.IdTipoSub = source.Count + 1;
+                        int maxId = 0;
+                        foreach (object item in source)
+                        {
+                            ObraTipoSub other = item as ObraTipoSub;
+                            if (other != null && other != obj && other.IdTipoSub > maxId)
+                            {
+                                maxId = other.IdTipoSub;
+                            }
+                        }
+                        obj.IdTipoSub = maxId + 1;
                     }
                     else
                     {
