@@ -295,7 +295,16 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
                     System.Collections.IList source = this.GrdMgr.DataSource;
                     if (source.Count > 0)
                     {
-                        obj.Id = source.Count + 1;
+                        int maxId = 0;
+                        foreach (object item in source)
+                        {
+                            ObraTipo ot = item as ObraTipo;
+                            if (ot != null && ot != obj && ot.Id > maxId)
+                            {
+                                maxId = ot.Id;
+                            }
+                        }
+                        obj.Id = maxId + 1;
                     }
                     else
                     {
