@@ -943,6 +943,8 @@ namespace Zalvovex.BrickControl.Silverlight.ControlesPersonalizados.Etiquetas
 
                         string[] sArray = { obra[(int)eCamposObras.domicilio], obra[(int)eCamposObras.pais] };
                         str = buildStr(sArray, 0, 1);
+                        this.Direccion = str;
+                        this.IsDirVisible = str.Length > 0;
                         
                         sArray = new String[] { obra[(int)eCamposObras.empresa], obra[(int)eCamposObras.encargado] };
                         str = buildStr(sArray, 0, 1);
