@@ -154,6 +154,11 @@ namespace Zalvovex.BrickControl.Presentation.Controls
                 {
                     if (key == Key.Subtract || (key == KeyInterop.KeyFromVirtualKey(platformKeyCode) && platformKeyCode == 189))
                     {
+                        if (textBox.Text == "0")
+                        {
+                            textBox.SelectAll();
+                            return true;
+                        }
                         return textBox.Text.Length == 0;
                     }
                 }
