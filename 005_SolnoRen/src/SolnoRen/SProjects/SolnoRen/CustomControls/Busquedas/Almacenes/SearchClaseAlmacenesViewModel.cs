@@ -1,5 +1,6 @@
 #region using
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Controls;
@@ -213,7 +214,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var lista = GrdMgr.DataSource;
                     if(lista.Count > 0)
                     {
-                        artfamilia.IdArticuloFamilia = lista.Count + 1;
+                        artfamilia.IdArticuloFamilia = lista.OfType<AlmArticuloFamilia>().Select(c => c.IdArticuloFamilia).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
@@ -230,7 +231,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var lista = GrdMgr.DataSource;
                     if (lista.Count > 0)
                     {
-                        art1.IdArticuloClase1 = lista.Count + 1;
+                        art1.IdArticuloClase1 = lista.OfType<AlmArticuloClase1>().Select(c => c.IdArticuloClase1).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
@@ -247,7 +248,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var lista = GrdMgr.DataSource;
                     if (lista.Count > 0)
                     {
-                        gen.IdClaseGeneral = lista.Count + 1;
+                        gen.IdClaseGeneral = lista.OfType<AlmClaseGeneral>().Select(c => c.IdClaseGeneral).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
@@ -264,7 +265,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var lista = GrdMgr.DataSource;
                     if (lista.Count > 0)
                     {
-                        gen.IdAjusteClase = lista.Count + 1;
+                        gen.IdAjusteClase = lista.OfType<InventarioAjusteClasificacion>().Select(c => c.IdAjusteClase).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
@@ -523,6 +524,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     }
                     catch (System.Exception e)
                     {
+                        IsBusy = false;
                         InformException = e;
                     }
                 });
