@@ -57,7 +57,8 @@ namespace Zalvovex.BrickControl.Presentation.Util
             {
                 try
                 {
-                    if (_lastkey == key)
+                    ZalvovexContentPane lastContent = MainDocking.FindPane(getGuidFromKey(key)) as ZalvovexContentPane;
+                    if (_lastkey == key && lastContent != null && lastContent.IsActivePane)
                     {
                         return;
                     }
