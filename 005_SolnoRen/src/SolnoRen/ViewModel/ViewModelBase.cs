@@ -173,7 +173,7 @@ namespace Zalvovex.BrickControl.ViewModel
 
         public IEnumerable GetErrors(string propertyName)
         {
-            return (!_errors.ContainsKey(propertyName) ? _errors.Values : (IEnumerable)_errors[propertyName]);
+            return (!_errors.ContainsKey(propertyName) ? Enumerable.Empty<ValidationErrorInfo>() : (IEnumerable)_errors[propertyName]);
         }
         #endregion // INotifyPropertyChanged Members
 
