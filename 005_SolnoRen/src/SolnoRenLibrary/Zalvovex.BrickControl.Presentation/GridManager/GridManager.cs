@@ -316,6 +316,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                 Grid.CellExitedEditMode += new EventHandler<CellExitedEditingEventArgs>(Grid_CellExitedEditMode);
                 Grid.MouseLeftButtonUp += new MouseButtonEventHandler(Grid_MouseLeftButtonUp);
                 Grid.RowAdded += new EventHandler<RowEventArgs>(Grid_RowAdded);
+                Grid.RowEnteredEditMode += new EventHandler<EditingRowEventArgs>(Grid_RowEnteredEditMode);
                 Grid.CellControlAttached += new EventHandler<CellControlAttachedEventArgs>(Grid_CellControlAttached);
 
                 Grid.AddHandler(XamGrid.MouseLeftButtonDownEvent, new MouseButtonEventHandler(Grid_MouseLeftButtonDown), true);
@@ -341,10 +342,10 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                 Grid.CellExitedEditMode -= new EventHandler<CellExitedEditingEventArgs>(Grid_CellExitedEditMode);
                 Grid.MouseLeftButtonUp -= new MouseButtonEventHandler(Grid_MouseLeftButtonUp);
                 Grid.RowAdded -= new EventHandler<RowEventArgs>(Grid_RowAdded);
-                Grid.ColumnResizing += new EventHandler<CancellableColumnResizingEventArgs>(Grid_ColumnResizing);
-                Grid.ColumnResized += new EventHandler<ColumnResizedEventArgs>(Grid_ColumnResized);
-                Grid.RowEnteredEditMode += new EventHandler<EditingRowEventArgs>(Grid_RowEnteredEditMode);
-                Grid.RowEnteringEditMode += new EventHandler<BeginEditingRowEventArgs>(Grid_RowEnteringEditMode);
+                Grid.ColumnResizing -= new EventHandler<CancellableColumnResizingEventArgs>(Grid_ColumnResizing);
+                Grid.ColumnResized -= new EventHandler<ColumnResizedEventArgs>(Grid_ColumnResized);
+                Grid.RowEnteredEditMode -= new EventHandler<EditingRowEventArgs>(Grid_RowEnteredEditMode);
+                Grid.RowEnteringEditMode -= new EventHandler<BeginEditingRowEventArgs>(Grid_RowEnteringEditMode);
                 Grid.CellControlAttached -= new EventHandler<CellControlAttachedEventArgs>(Grid_CellControlAttached);
 
                 Grid.RemoveHandler(XamGrid.MouseLeftButtonDownEvent, new MouseButtonEventHandler(Grid_MouseLeftButtonDown));
