@@ -226,7 +226,7 @@ namespace Zalvovex.BrickControl.Util.Constantes
         public const string ESTADO_ACTIVO = "A";
         public const string ESTADO_INACTIVO = "I";
         public const string SI = "S";
-        public const string NO = "S";
+        public const string NO = "N";
 
         public const string NOMBRE_UCMODIF_USER = "Modificar mi Usuario";
         public const string TAG_PRESUPUESTO = "tilePane_presupuesto";
