@@ -1935,7 +1935,7 @@ namespace Zalvovex.Windows.Utils
         /// Retorna el indice al control combobox donde se encuntre el valor enviado
         private int SeletedIndex(ComboBox comboBox, object value)
         {
-            if (comboBox.Items.Count > 1)
+            if (comboBox.Items.Count > 0)
             {
                 int i = 0;
 
@@ -2127,6 +2127,8 @@ namespace Zalvovex.Windows.Utils
                                         TaskBusyIndicator.IsBusy = true;
                                         ServiceAccess.GenericService.Begin("DeleteObjects", DeleteObjectsCallback, null, data);
                                     }
+                                    else
+                                    { ServiceAccess.GenericService.Begin("DeleteObjects", DeleteObjectsCallback, null, data); }
                                 }
                                 else
                                 { ServiceAccess.GenericService.Begin("DeleteObjects", DeleteObjectsCallback, null, data); }
@@ -2238,7 +2240,7 @@ namespace Zalvovex.Windows.Utils
                         FaultException<InvalidBusinessObjectFault> exFault = null;
                         if (ea.ReturnValue is Exception)
                         {
-                            exFault = ea.LoadResult<FaultException<InvalidBusinessObjectFault>>();
+                            exFault = ea.ReturnValue as FaultException<InvalidBusinessObjectFault>;
                             if (exFault != null)
                             {
                                 foreach (BusinessObject item in exFault.Detail.InvalidObjects)
@@ -2259,6 +2261,22 @@ namespace Zalvovex.Windows.Utils
                                 ChangeDataGrid();
                                 if (!invalidObjsFound)// Si no se encontró nada o el error no pertecio a ninguna entidad de la grilla
                                 { ShowMessage(Utility.Translator.Translate("Mensaje"), exFault.Message, InformMessageType.Information, InformMessageButton.Ok); }
+                            }
+                            else
+                            {
+                                if (rowCollectionDelete != null)
+                                {
+                                    foreach (Row row in rowCollectionDelete)
+                                    {
+                                        BusinessObject objTemp = (BusinessObject)row.Data;
+                                        if (objTemp.PersistenceState == PersistenceStateEnum.Deleted)
+                                        {
+                                            objTemp.setUnchanged();
+                                            row.Height = new RowHeight(25);
+                                        }
+                                    }
+                                }
+                                ShowMessage(Utility.Translator.Translate("Mensaje"), ((Exception)ea.ReturnValue).Message, InformMessageType.Information, InformMessageButton.Ok);
                             }
                         }
                     }
