@@ -77,6 +77,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                 }
                 ucCodeDescriptionDelegacion.SelectedCode = string.Empty;
                 ucCodeDescriptionDelegacion.AutoCompleteBox.Text = string.Empty;
+                delegacion = null;
 
 
             }
