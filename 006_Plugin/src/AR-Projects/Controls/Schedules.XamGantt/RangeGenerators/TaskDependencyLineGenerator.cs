@@ -393,6 +393,9 @@ namespace Infragistics.Controls.Schedules.Primitives
 								for (int j = 0; j < 2; j++)
 								{
 									ProjectTaskDependencyCollection deps = task.GetDependenciesIfAllocated(0 == j);
+									if (null == deps)
+										continue;
+
 									foreach (ProjectTaskDependency deque in deps)
 									{
 										if (dequeMap.Add(deque))
