@@ -595,7 +595,7 @@ namespace Infragistics.Controls.Schedules.Primitives
             if (null == gantt)
                 return;
 
-            if (ScrollInfoTouchAction.Scroll == action)
+            if (ScrollInfoTouchAction.Scroll != action)
             {
                 gantt.SelectRow(this.Task, InvokeAction.MouseClick);
             }
