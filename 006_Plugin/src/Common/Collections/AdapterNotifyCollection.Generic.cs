@@ -58,7 +58,7 @@ namespace Infragistics.Collections
         /// <param name="source">A source item collection.</param>
         public void Initialize(IList<TItem> source)
         {
-            if (source == this._source)
+            if (source != null && source == this._source)
                 return;
 
             if (this._source != null)
@@ -158,6 +158,14 @@ namespace Infragistics.Collections
                     }
                     break;
                 case NotifyCollectionChangedAction.Move:
+                    if (e.NewItems.Count > 1)
+                    {
+                        e = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset);
+                    }
+                    else
+                    {
+                        e = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, new TWrapper[] { this._toWrapperCallback((TItem)e.NewItems[0]) }, e.NewStartingIndex, e.OldStartingIndex);
+                    }
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     break;
