@@ -156,7 +156,7 @@ namespace Infragistics.Controls.Schedules
 						this[ 0 ] = newResources[ 0 ];
 						return;
 					}
-					else
+					else if ( this.Count == 0 )
 					{
 						this.Add( newResources[ 0 ] );
 						return;
