@@ -478,6 +478,7 @@ namespace Infragistics.Controls.Schedules
 				switch (prop)
 				{
 					case (TaskIdsProp):
+						this._childTaskIds.Remove(task);
 						this.PopulateChildTasks(task);
 						break;
 					case (ResourceIdsProp):
@@ -684,6 +685,7 @@ namespace Infragistics.Controls.Schedules
 			try
 			{
 				this.ClearTasks(this._root);
+				this._childTaskIds.Clear();
 
 				if (!this._isRootFromDataSource && null != this._root)
 					this._root.RemoveListener(this);
