@@ -94,6 +94,15 @@ namespace BrickControl.Tests.Gantt
         }
 
         [Fact]
+        public void AWeekendDayMarkedWorkedWithoutHoursGetsTheDefaultHours()
+        {
+            DayCalendarWorkingTimeCache cache = StandardCache(c => c.DaysOfWeek.Saturday =
+                new ScheduleDayOfWeek { DayOfWeek = DayOfWeek.Saturday, DaySettings = new DaySettings { IsWorkday = true } });
+
+            Assert.Equal(cache.GetWorkingTimes(Friday), cache.GetWorkingTimes(Friday.AddDays(1)));
+        }
+
+        [Fact]
         public void WorkingHoursMergeWhenTheyOverlap()
         {
             WorkingHoursCollection hours = new WorkingHoursCollection();

@@ -171,7 +171,7 @@ namespace Infragistics.Controls.Schedules.Primitives
             if ( isWorkday == null )
                 return null;
             
-            return GetFallbackWorkingHours( dayOfWeek );
+            return ProjectCalendar.DefaultWorkingTimeRanges;
         }
             #endregion // GetWorkWeekWorkingHours
 
