@@ -67,7 +67,7 @@ namespace Infragistics.Controls.Primitives
                         : eFinish
                     ;
 
-                _sb.Append(' ');
+                _sb.Append(" L ");
                 _sb.Append(eFinalPoint.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                 _currentPoint = eFinish;
