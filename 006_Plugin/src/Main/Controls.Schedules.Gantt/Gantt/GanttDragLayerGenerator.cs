@@ -266,7 +266,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 					DateRange? barRange = GanttTaskBarGeneratorBase.GetPrimaryBarRange( task, dragInfo.LocalTimeZoneToken, gantt );
 					
 					// adjust the end of the primary bar to be the place on which the mouse was dropped
-					if ( dragManager.TargetDateTime != null )
+					if ( barRange != null && dragManager.TargetDateTime != null )
 					{
 						barRange = new DateRange( barRange.Value.Start, dragManager.TargetDateTime.Value );
 					}
