@@ -41,7 +41,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 				if (value is string)
 				{
 					var val = value as string;
-					return decimal.Parse(val, NumberStyles.Any, culture);					
+					return decimal.Parse(val, NumberStyles.Any, culture) / _toStringFactor;
 				}
 			}
 			return DependencyProperty.UnsetValue;
