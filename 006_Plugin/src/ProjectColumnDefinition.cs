@@ -397,13 +397,13 @@ namespace Infragistics.Controls.Schedules
 
 		internal void InitializeValueConverter(IValueConverter converter, bool displayConverter, bool editConverter)
 		{
-			if (converter != _valueConverter)
+			if (displayConverter && converter != _valueConverter)
 			{
 				_valueConverter = converter;
 				this.OnPropertyChanged("ValueConverter");
 			}
 
-			if (converter != _editorValueConverter)
+			if (editConverter && converter != _editorValueConverter)
 			{
 				_editorValueConverter = converter;
 				this.OnPropertyChanged("EditorValueConverter");
