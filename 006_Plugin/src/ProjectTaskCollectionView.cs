@@ -834,6 +834,8 @@ namespace Infragistics.Controls.Schedules
 		{
 			if (this.UseSourceCollection)
 			{
+				_indexes = null;
+
 				if (this.IsRefreshDeferred)
 				{
 					this.SetFlag(InternalFlags.RefreshPending, true);
@@ -1585,7 +1587,7 @@ namespace Infragistics.Controls.Schedules
 		bool ICollectionView.MoveCurrentToNext()
 		{
 			var index = _currentItemIndex + 1;
-			return index >= -1 && this.MoveCurrentToPosition(index);
+			return index <= this.Count && this.MoveCurrentToPosition(index);
 		}
 		#endregion //MoveCurrentToNext
 
@@ -1675,7 +1677,7 @@ namespace Infragistics.Controls.Schedules
 		#region CanRemove
 		bool IEditableCollectionView.CanRemove
 		{
-			get { return _currentEditItem != null; }
+			get { return _currentEditItem == null; }
 		}
 		#endregion //CanRemove
 
