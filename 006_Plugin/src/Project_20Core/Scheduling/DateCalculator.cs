@@ -187,6 +187,10 @@ namespace Infragistics.Controls.Schedules
 					TimeSpan partialDay = ProjectUtilities.Min(remaining, dateTime - ProjectUtilities.Max(previousFinishTime, dateTime.Date));
 					dateTime -= partialDay;
 					remaining -= partialDay;
+					if (remaining == TimeSpan.Zero)
+					{
+						break;
+					}
 				}
 				DateTime previousStartTime = DateCalculator.GetPreviousStartTime(previousFinishTime, workingTimeCache, forcedWorkingDay, null);
 				TimeSpan segment = previousFinishTime - previousStartTime;
