@@ -29,7 +29,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 		protected sealed override Size ArrangeOverride(Size finalSize)
 		{
 			IDateTimeCoordinateProvider coordinateProvider = this._coordinateProvider;
-			bool isVertical = (coordinateProvider != null) && (coordinateProvider.Orientation == Orientation.Horizontal);
+			bool isVertical = (coordinateProvider != null) && (coordinateProvider.Orientation == Orientation.Vertical);
 			Rect aggregateRect = new Rect(0.0, 0.0, finalSize.Width, finalSize.Height);
 			Rect preArrangedIntervalBounds = aggregateRect;
 			Rect arrangeRect = aggregateRect;
@@ -81,7 +81,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 		{
 			Size itemsDesiredSize = default(Size);
 			IDateTimeCoordinateProvider coordinateProvider = this._coordinateProvider;
-			bool isVertical = coordinateProvider != null && coordinateProvider.Orientation == Orientation.Horizontal;
+			bool isVertical = coordinateProvider != null && coordinateProvider.Orientation == Orientation.Vertical;
 
 			if (coordinateProvider == null)
 			{
