@@ -474,8 +474,8 @@ namespace Infragistics.Controls.Schedules.Primitives
 
                     double extraHeight = Math.Max(Math.Max(middleHeight, middleExtent) - barRect.Height, 0d);
 
-                    margin.Top += topHeight + (extraHeight / 2d);
-                    margin.Bottom += bottomHeight + ((extraHeight) - (extraHeight / 2d));
+                    margin.Top += (extraHeight / 2d);
+                    margin.Bottom += ((extraHeight) - (extraHeight / 2d));
 
                     parent.VisibleRowsManager.SetRelativePrimaryBarPosition(task, new BarPositionInfo(secondaryRect, middleRect, primaryRect, margin));
                 }
