@@ -550,6 +550,9 @@ namespace Infragistics.Controls.Schedules.Primitives
             if (this._calendar == null)
                 return;
 
+            if (date.HasValue && this.ConvertValueToLocal)
+                date = this.LocalTimeZoneToken != null ? this.LocalTimeZoneToken.ConvertFromUtc(date.Value) : date.Value.ToLocalTime();
+
             bool verify = this._initializingSelectedDate;
 
             try
@@ -609,6 +612,12 @@ namespace Infragistics.Controls.Schedules.Primitives
                     // we already know that the DateTime? isn't null so we have a value
                     DateTime dt2 = value.Value.Value;
 
+                    if (this.ConvertValueToLocal)
+                    {
+                        TimeZoneToken localToken = this.LocalTimeZoneToken;
+                        dt2 = localToken != null ? localToken.ConvertFromUtc(dt2) : dt2.ToLocalTime();
+                    }
+
                     // only preserve the portion that is time of day from the existing value. we will pull the date portion from the 
                     // one that was selected. (the date portion of the DateTime may be for the week before or after the current).
                     dt = dt.Add(dt2.TimeOfDay);
@@ -617,6 +626,12 @@ namespace Infragistics.Controls.Schedules.Primitives
                 {
                     TimeSpan? timeOfDay = this.DefaultTimeOfDay;
                     dt = dt.Add(timeOfDay != null ? timeOfDay.Value : TimeSpan.Zero);
+                }
+
+                if (this.ConvertValueToLocal)
+                {
+                    TimeZoneToken utcToken = this.LocalTimeZoneToken;
+                    dt = utcToken != null ? utcToken.ConvertToUtc(dt) : dt.ToUniversalTime();
                 }
 
                 this.Value = new ManualDateTime(dt);
