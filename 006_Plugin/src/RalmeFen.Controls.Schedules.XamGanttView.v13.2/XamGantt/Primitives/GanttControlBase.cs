@@ -242,6 +242,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 	{
 		#region Members
 		private bool _recalculateDifferences = true;
+		private Infragistics.Controls.Schedules.IProjectTask _lastTask;
 		#endregion // Members
 
 		#region HasDurationDifference
@@ -495,10 +496,11 @@ namespace Infragistics.Controls.Schedules.Primitives
 		}
 		private void VerifyDifferenceInfo()
 		{
-			if (!_recalculateDifferences)
+			if (!_recalculateDifferences && _lastTask == this.Task)
 				return;
 
 			_recalculateDifferences = false;
+			_lastTask = this.Task;
 
 			Infragistics.Controls.Schedules.IProjectTask task = this.Task;
 
