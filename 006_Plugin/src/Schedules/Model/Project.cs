@@ -802,7 +802,7 @@ namespace Infragistics.Controls.Schedules
 
 			public bool OnTaskChanging(ProjectTask task)
 			{
-				return !_isCancelling;
+				return !this.IsCancelling;
 			}
 
 			public void Dispose()
