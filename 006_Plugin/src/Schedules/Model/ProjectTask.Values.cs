@@ -374,6 +374,7 @@ namespace Infragistics.Controls.Schedules
 			{
 				ProjectDuration actual = this.ActualDuration;
 				this.ScheduledDuration = this.ScheduledDuration.UpdateDuration(actual.Duration + value.Duration);
+				this.ActualDuration = actual;
 			}
 		}
 
