@@ -153,8 +153,6 @@ namespace Infragistics.Controls.Schedules
 					if (found != null)
 						return found;
 				}
-
-				return null;
 			}
 
 			return error.Severity >= ErrorSeverity.Blocking ? error : null;
