@@ -239,9 +239,23 @@ namespace Infragistics
 		internal int GetNextSeparator(string text, int startIndex)
 		{
 			bool isWithinQuote = false;  // we don't need to nest quotes
+			char expectedCloseQuote = '\0';
 			for (int i = startIndex, loopEnd = text.Length; i < loopEnd; i++)
-				if (!isWithinQuote && this._itemsSeparatorChar == text[i])
+			{
+				char c = text[i];
+				if (isWithinQuote)
+				{
+					if (c == expectedCloseQuote)
+						isWithinQuote = false;
+				}
+				else if (this._itemsSeparatorChar == c)
 					return i;
+				else if (this.IsOpenQuoteChar(c))
+				{
+					expectedCloseQuote = this.GetCorrespondingCloseQuoteChar(c);
+					isWithinQuote = true;
+				}
+			}
 			return -1;
 		}
 
