@@ -221,7 +221,7 @@ namespace Infragistics.Controls.Editors.Primitives
 
             decimal convertedValue = decimal.Parse(text, System.Globalization.NumberStyles.Any, culture);
             decimal factor = this.FromStringFactor;
-            return convertedValue / factor;
+            return convertedValue * factor;
         }
 
         protected override string ConvertToText(decimal? value)
