@@ -232,6 +232,9 @@ namespace Infragistics.Controls.Schedules
 
 		protected override void SetItem( int index, ProjectTask item )
 		{
+			// verify that tasks can be modified
+			_parent.VerifyCanModify();
+
 			using ( ITransaction t = _parent.CreateTransaction( true ) )
 			{
 				base.SetItem( index, item );
