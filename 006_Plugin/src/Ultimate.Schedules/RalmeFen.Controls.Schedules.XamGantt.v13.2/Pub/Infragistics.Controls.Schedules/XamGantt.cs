@@ -425,7 +425,9 @@ namespace Infragistics.Controls.Schedules
 						Infragistics.Controls.Grids.CellBase actualCellActual = grid.ActiveCell;
 						if (actualCellActual == null || string.IsNullOrEmpty(newActiveElement.Value.ColumnKey) == false || actualCellActual.Column is Infragistics.Controls.Grids.Primitives.FillerColumn == false)
 						{
-							instance.ActiveCell = new GanttGridCell?(CreateGanttGridCell(actualCellActual));
+							instance.ActiveCell = actualCellActual != null
+								? new GanttGridCell?(CreateGanttGridCell(actualCellActual))
+								: null;
 						}
 					}
 				}
