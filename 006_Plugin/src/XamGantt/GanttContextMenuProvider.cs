@@ -123,9 +123,10 @@ namespace Infragistics.Controls.Schedules
 		{
 			// need to remove it first since it will (or at least could) have been 
 			// cached within the owning dictionary
+			int count = source.Count;
 			source.Remove(id);
 
-			bool hasResource = source[id] != source;
+			bool hasResource = source.Count != count;
 
 			// We aren't retrieving the dictionary based on the key from the resource provider, but rather
 			// from the MergedDictionaries so we shouldn't be falling back to the theme manager 
