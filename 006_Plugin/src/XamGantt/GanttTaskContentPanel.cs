@@ -394,9 +394,9 @@ namespace Infragistics.Controls.Schedules.Primitives
 				// if there is no attachment point then the item is just left to be arranged
 				if (null == location)
 				{
-					adornerRect = new Rect(0,
+					adornerRect = new Rect(barContentArea.X,
 					adornerExtents.Top + middleShapeYOffset,
-					finalSize.Width,
+					barContentArea.Width,
 					middleHeight);
 				}
 				else
