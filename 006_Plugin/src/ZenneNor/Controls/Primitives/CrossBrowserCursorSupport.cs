@@ -451,8 +451,8 @@ namespace Infragistics.Controls.Primitives
 				this._element.ClearValue(FrameworkElement.CursorProperty);
 			else if (oldCursor is BindingExpressionBase)
 			{
-				BindingExpression be = oldCursor as BindingExpression;
-				this._element.SetBinding(FrameworkElement.CursorProperty, be.ParentBinding);
+				BindingExpressionBase be = oldCursor as BindingExpressionBase;
+				this._element.SetBinding(FrameworkElement.CursorProperty, be.ParentBindingBase);
 			}
 			else
 				this._element.Cursor = oldCursor as Cursor;
