@@ -367,7 +367,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 
 				case FormatSegmentType.FullMonthAbbreviation:
 					{
-						segmentResult = GetCachedAbbreviations(info.DateTimeFormat, false, segment.Number ?? 1)[info.Calendar.GetMonth(date)];
+						segmentResult = GetCachedAbbreviations(info.DateTimeFormat, false, segment.Number ?? 1)[info.Calendar.GetMonth(date) - 1];
 					}
 					break;
 
