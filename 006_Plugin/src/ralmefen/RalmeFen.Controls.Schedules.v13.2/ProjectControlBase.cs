@@ -221,6 +221,8 @@ namespace Infragistics.Controls.Schedules
 
 			ScheduleUtilities.ManageListenerHelper<ProjectViewProviderBase>(ref control._viewProviderResolved, newValue, control._listener, true);
 
+			control.AggregateBlockingErrors();
+
 			control.OnViewProviderChanged();
 		}
 
