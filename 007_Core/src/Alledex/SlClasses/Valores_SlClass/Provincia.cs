@@ -155,6 +155,7 @@ namespace Zalvovex.Renrerix.Core.Comunes
             ZTCOD = c.ZTCOD;
             REGIACOD = c.REGIACOD;
             PAISCOD = c.PAISCOD;
+            Automatico = c.Automatico;
         }
     }
 }
