@@ -73,6 +73,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Precios
         public UnitarioPrecios(string idBaseDatos, long idUnitario, string codigo, string descripcion,
                                       decimal precioCompra, decimal precioVenta, string naturaleza,
                                       string familia, string subFamilia, string descripcionLarga, string unidadMedida)
+            : this()
         {
             this.idBaseDatos = idBaseDatos;
             this.idUnitario = idUnitario;
