@@ -326,6 +326,11 @@ namespace Zalvovex.Renrerix.Core.Comunes
             this.PorDefecto = ArchivoItem.PorDefecto;
             this.Archivo = ArchivoItem.Archivo;
             this.Size_KB = ArchivoItem.Size_KB;
+            this.Url_Archivo = ArchivoItem.Url_Archivo;
+            this.Url_Imagen_Min = ArchivoItem.Url_Imagen_Min;
+            this.Key_Archivo = ArchivoItem.Key_Archivo;
+            this.Key_Imagen_Min = ArchivoItem.Key_Imagen_Min;
+            this.FolderS3 = ArchivoItem.FolderS3;
 
         }
     }
