@@ -167,6 +167,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
             this.Riesgo = bO.Riesgo;
             this.SeguroVenta = bO.SeguroVenta;
             this.FactSinDirec = bO.FactSinDirec;
+            this.CodClienteExterno = bO.CodClienteExterno;
         }
         #endregion Equals, GetHashCode, Clone, Copy
 
