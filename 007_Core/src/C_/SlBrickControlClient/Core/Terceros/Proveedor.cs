@@ -1155,6 +1155,15 @@ namespace Zalvovex.Renrerix.Core.Terceros
             this.cuentaExistencias = prov.cuentaExistencias;
             this.cuentaBancaria = prov.cuentaBancaria;
             this.codigoBanco = prov.codigoBanco;
+            this.NombreComercial = prov.NombreComercial;
+            this.Generico = prov.Generico;
+            this.ImagenPorDefecto = prov.ImagenPorDefecto;
+            this.ProveedorContactos = prov.ProveedorContactos;
+            this.ProveedorDirecciones = prov.ProveedorDirecciones;
+            this.ProveedorRentas = prov.ProveedorRentas;
+            this.ProveedorImagenes = prov.ProveedorImagenes;
+            this.ProveedorArchivos = prov.ProveedorArchivos;
+            this.TagsTipos = prov.TagsTipos;
 
         }
 
