@@ -335,6 +335,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
             this.nivel = c.nivel;
             this.idNodo = c.idNodo;
             this.idNodoPadre = c.idNodoPadre;
+            this.porcentaje = c.porcentaje;
         }
     }
 }
