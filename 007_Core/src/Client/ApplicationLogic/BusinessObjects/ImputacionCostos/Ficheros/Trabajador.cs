@@ -112,7 +112,7 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros
                           string nroSeguridadSocial, string email, string situacion, string codigoCat, string descCat,
                           decimal costoDieta, decimal costoMediaDieta, decimal costoOtrosGastos, decimal costoKilometro,
                           Int32 ultLinea1, Int32 ultLinea2, decimal dietaEx, Int32 hijos, Int32 traSitFa, Int32 traFor, String traMon)
-            : base()
+            : this()
         {
             this.orden = orden;
             this.codigo = codigo;
@@ -1053,6 +1053,7 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros
             this.FechaNacimiento = itemTrabajador.FechaNacimiento;
             this.DNI = itemTrabajador.DNI;
             this.NroSeguridadSocial = itemTrabajador.NroSeguridadSocial;
+            this.Email = itemTrabajador.Email;
             this.Situacion = itemTrabajador.Situacion;
             this.CodCategoria = itemTrabajador.CodCategoria;
             this.DescCategoria = itemTrabajador.DescCategoria;
@@ -1190,7 +1191,7 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros
         {
             get
             {
-                String codstring = traOrdenM.TrimEnd();
+                String codstring = (traOrdenM ?? String.Empty).TrimEnd();
                 string nombre = this.nombre.TrimEnd();
                 string apellido1 = this.apellido1.TrimEnd();
                 string apellido2 = this.apellido2.TrimEnd();
