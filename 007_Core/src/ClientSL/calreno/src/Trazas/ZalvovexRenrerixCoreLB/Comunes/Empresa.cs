@@ -1169,7 +1169,7 @@ namespace Zalvovex.Renrerix.Core.Comunes
 
         public override bool Equals(object obj)
         {
-            return obj is EmpresaBCtl && this.CodEmpresa.Equals(((EmpresaBCtl)obj).CodEmpresa);
+            return obj is Empresa && this.CodEmpresa.Equals(((Empresa)obj).CodEmpresa);
         }
 
         public override void Copy(BusinessObject objBO)
@@ -1536,14 +1536,20 @@ namespace Zalvovex.Renrerix.Core.Comunes
             {
                 foreach (ArchivoEmpresa arch in this.Archivos)
                 {
-                    arch.PersistenceState = PersistenceStateEnum.Unchanged;
+                    if (arch.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
+                        arch.PersistenceState = PersistenceStateEnum.Unchanged;
+                    else
+                        arch.PersistenceState = PersistenceStateEnum.Deleted;
                 }
             }
             if (this.Imagenes != null)
             {
                 foreach (ArchivoEmpresa img in this.Imagenes)
                 {
-                    img.PersistenceState = PersistenceStateEnum.Unchanged;
+                    if (img.PersistenceState != PersistenceStateEnum.MarkedForDeletion)
+                        img.PersistenceState = PersistenceStateEnum.Unchanged;
+                    else
+                        img.PersistenceState = PersistenceStateEnum.Deleted;
                 }
             }
         }
