@@ -217,6 +217,7 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
              ImporteMonedaOrigen = auxMovimientoArticuloInfo.ImporteMonedaOrigen;
              MonedaOrigen = auxMovimientoArticuloInfo.MonedaOrigen;
              Empresa = auxMovimientoArticuloInfo.Empresa;
+             IsRecepcionMaterialesFacturada = auxMovimientoArticuloInfo.IsRecepcionMaterialesFacturada;
         }
 
     }
