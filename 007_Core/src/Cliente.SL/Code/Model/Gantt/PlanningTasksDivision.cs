@@ -60,6 +60,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
 
         #region Properties
         private string obrCod;
+        [DataMember]
         [ValidateRequired("Campo obligatorio.")]
         [ValidateMaxLength(5, "El largo no puede superar 5 caracteres.")]
         [ValidateNotBlankString("El Código no puede quedar en blanco.")]
@@ -78,6 +79,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
         }
 
         private string tPreCod;
+        [DataMember]
         [ValidateRequired("Campo obligatorio.")]
         [ValidateMaxLength(10, "El largo no puede superar 10 caracteres.")]
         [ValidateNotBlankString("El Código no puede quedar en blanco.")]
@@ -96,6 +98,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
         }
 
         private Int64 idVersion;
+        [DataMember]
         [ValidateRequired("Campo obligatorio.")]
         [ValidateMaxLength(10, "El largo no puede superar 10 dígitos.")]
         public Int64 IdVersion
@@ -113,6 +116,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
         }
 
         private Int64 idTarea;
+        [DataMember]
         [ValidateRequired("Campo obligatorio.")]
         [ValidateMaxLength(10, "El largo no puede superar 10 dígitos.")]
         public Int64 IdTarea
@@ -130,6 +134,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
         }
 
         private Int64 idTareaDiVision;
+        [DataMember]
         [ValidateRequired("Campo obligatorio.")]
         [ValidateMaxLength(10, "El largo no puede superar 10 dígitos.")]
     	public Int64 IdTareaDiVision
@@ -147,6 +152,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
     	}
         
         private DateTime fechaInicio;
+        [DataMember]
         public DateTime FechaInicio
         {
             get { return fechaInicio; }
@@ -161,6 +167,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
         }
 
         private DateTime fechaFin;
+        [DataMember]
         public DateTime FechaFin
         {
             get { return fechaFin; }
@@ -175,6 +182,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
         }
 
         private decimal duracion;
+        [DataMember]
         [ValidateMaxLength(8, "El largo no puede superar 8 dígitos.")]
         public decimal Duracion
         {
@@ -190,6 +198,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
         }
 
         private string duracionTipo;
+        [DataMember]
         [ValidateMaxLength(3, "El largo no puede superar 3 caracteres.")]
         public string DuracionTipo
         {
@@ -205,6 +214,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
         }
 
         private string estimada;
+        [DataMember]
         [ValidateMaxLength(1, "El largo no puede superar 1 caracteres.")]
         public string Estimada
         {
