@@ -355,10 +355,26 @@ namespace Zalvovex.Renrerix.Core.Almacenes
                 this.CantRecibida = detFact.CantRecibida;
                 this.CantPendiente = detFact.CantPendiente;
                 this.CantARecibir = detFact.CantARecibir;
+                this.CantRecepciones = detFact.CantRecepciones;
+                this.TipoAsignacion = detFact.TipoAsignacion;
                 this.ImgAsignacion = detFact.ImgAsignacion;
                 this.DescrAsignacion = detFact.DescrAsignacion;
                 this.Ampliacion = detFact.Ampliacion;
                 this.PrecioNetoMonedaOrigen = detFact.PrecioNetoMonedaOrigen;
+                this.DescrArticulo = detFact.DescrArticulo;
+                this.PrecioMonedaOrigen = detFact.PrecioMonedaOrigen;
+                this.Descuento = detFact.Descuento;
+                this.CodTipoIva = detFact.CodTipoIva;
+                this.TipoCentroCosto = detFact.TipoCentroCosto;
+                this.CodProyecto = detFact.CodProyecto;
+                this.CodAlmacenProyecto = detFact.CodAlmacenProyecto;
+                this.CodPresupuesto = detFact.CodPresupuesto;
+                this.CodCapitulo = detFact.CodCapitulo;
+                this.CodDescompuesto = detFact.CodDescompuesto;
+                this.CodContrato = detFact.CodContrato;
+                this.CodUnitario = detFact.CodUnitario;
+                this.CodTrabajador = detFact.CodTrabajador;
+                this.NroCorrelativo = detFact.NroCorrelativo;
             }
         }
     }
