@@ -20,7 +20,7 @@ namespace Zalvovex.Renrerix.Core.Comunes
         {
             this.id = id; 
             this.descripcion = descripcion;            
-            this.tipoFijo = tipoFijo;
+            this.TipoFijo = tipoFijo;
         }
         [ValidateRequired("Campo obligatorio.")]
         [ValidateMaxLength(10, "El largo no puede superar 10 dígitos.")]
