@@ -194,10 +194,13 @@ namespace Zalvovex.Renrerix.Core.Comunes
             codigoPostalId = aux.CodigoPostalId;
             codigoPostal = aux.CodigoPostal;
             poblacion = aux.Poblacion;
+            codProvinciaId = aux.CodProvinciaId;
             codProvincia = aux.CodProvincia;
             nomProvincia = aux.NomProvincia;
             codPais = aux.CodPais;
             nomPais = aux.NomPais;
+            isNew = aux.IsNew;
+            direccion = aux.Direccion;
         }
 
         public override string ToString()
