@@ -278,7 +278,8 @@ namespace Zalvovex.Renrerix.Core.Comunes
             this.CodigoPostal = aux.CodigoPostal;
             this.Tipo = aux.Tipo;
             this.Almacen = aux.Almacen;
-            this.ContadorAlvaranesVenta = aux.ContadorAlvaranesCompra;
+            this.ContadorAlvaranesVenta = aux.ContadorAlvaranesVenta;
+            this.ContadorAlvaranesCompra = aux.ContadorAlvaranesCompra;
             this.NumeroRecibo = aux.NumeroRecibo;
         }
 
@@ -291,7 +292,8 @@ namespace Zalvovex.Renrerix.Core.Comunes
                     && this.CodigoPostal == delegacion.CodigoPostal
                     && this.Tipo == delegacion.Tipo
                     && this.Almacen == delegacion.Almacen
-                    && this.ContadorAlvaranesVenta == delegacion.ContadorAlvaranesCompra
+                    && this.ContadorAlvaranesVenta == delegacion.ContadorAlvaranesVenta
+                    && this.ContadorAlvaranesCompra == delegacion.ContadorAlvaranesCompra
                     && this.NumeroRecibo == delegacion.NumeroRecibo;
         }
 
