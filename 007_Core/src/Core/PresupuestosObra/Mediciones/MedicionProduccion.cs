@@ -210,7 +210,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 
         public override int GetHashCode()
         {
-            return (this.obra.GetHashCode() + this.presupuesto.GetHashCode() + this.fecha.ToString().GetHashCode() + this.LineaNumero.GetHashCode() + this.UltimaLinea.GetHashCode());
+            return (this.obra.GetHashCode() + this.presupuesto.GetHashCode() + this.fecha.ToString().GetHashCode());
         }
 
 
