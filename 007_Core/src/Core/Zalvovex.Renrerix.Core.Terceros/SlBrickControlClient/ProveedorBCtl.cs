@@ -130,6 +130,10 @@ namespace Zalvovex.Renrerix.Core.Terceros
 		public override void Copy(BusinessObject objBO)
 		{
 			base.Copy(objBO);
+			ProveedorBCtl aux = (ProveedorBCtl)objBO;
+			this.PrrCodM = aux.PrrCodM;
+			this.Activo = aux.Activo;
+			this.GenericoEditable = aux.GenericoEditable;
 		}
 
 		public void notifyChanges()
