@@ -279,6 +279,11 @@ namespace Zalvovex.Renrerix.Core.Terceros
 			this.Cargo = aux.Cargo;
 			this.Telefono = aux.Telefono;
 			this.Mail = aux.Mail;
+			this.TelMovil = aux.TelMovil;
+			this.Fax = aux.Fax;
+			this.Secretaria = aux.Secretaria;
+			this.TelSecretaria = aux.TelSecretaria;
+			this.EMailSecretaria = aux.EMailSecretaria;
 		}
 
 		public override bool IsValid()
