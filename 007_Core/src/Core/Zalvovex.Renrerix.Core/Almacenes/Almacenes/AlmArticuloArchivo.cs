@@ -320,6 +320,11 @@ namespace Zalvovex.Renrerix.Core.Almacenes
             this.IdTipoArchivo = objAlmArticuloArchivo.IdTipoArchivo;
             this.PorDefecto = objAlmArticuloArchivo.PorDefecto;
             this.Size_KB = objAlmArticuloArchivo.Size_KB;
+            this.Url_Archivo = objAlmArticuloArchivo.Url_Archivo;
+            this.Url_Imagen_Min = objAlmArticuloArchivo.Url_Imagen_Min;
+            this.Key_Archivo = objAlmArticuloArchivo.Key_Archivo;
+            this.Key_Imagen_Min = objAlmArticuloArchivo.Key_Imagen_Min;
+            this.FolderS3 = objAlmArticuloArchivo.FolderS3;
             this.Archivo = objAlmArticuloArchivo.Archivo;
             this.Usuario = objAlmArticuloArchivo.Usuario;
             this.FechaAlta = objAlmArticuloArchivo.FechaAlta;
