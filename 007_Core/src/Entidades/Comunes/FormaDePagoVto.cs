@@ -141,6 +141,7 @@ namespace Zalvovex.Renrerix.Core.Comunes
 			this.CodigoFPago = objFormaDePagoVto.CodigoFPago;
 			this.Vencimiento = objFormaDePagoVto.Vencimiento;
 			this.Porcentaje = objFormaDePagoVto.Porcentaje;
+			this.Tipo = objFormaDePagoVto.Tipo;
 			this.IdTipoDocumento = objFormaDePagoVto.IdTipoDocumento;
 		}
 	}
