@@ -115,7 +115,7 @@ namespace Zalvovex.Renrerix.Core.CRM
         #region Public Methods
         public override bool Equals(object obj)
         {
-            return obj is CrmOportunidadesTagTipoValor && idoportunidad.Equals(((CrmOportunidadesTagTipoValor)obj).IdOportunidad);
+            return obj is CrmOportunidadesTagTipoValor && idoportunidad.Equals(((CrmOportunidadesTagTipoValor)obj).IdOportunidad) && idoportunidadversion.Equals(((CrmOportunidadesTagTipoValor)obj).IdOportunidadVersion);
         }
 
         public override int GetHashCode()
