@@ -385,6 +385,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Informes
             NodoAnalisisCostos r = (NodoAnalisisCostos)objBO;
 
             this.obra = r.obra;
+            this.obraM = r.obraM;
             this.presupuesto = r.presupuesto;
             this.capitulo = r.capitulo;
             this.descompuesto = r.descompuesto;
