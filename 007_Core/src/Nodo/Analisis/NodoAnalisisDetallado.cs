@@ -307,6 +307,10 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Informes
             this.descompuesto = tmpNodoAnalisisCostosDetallado.Descompuesto;
             this.unitario = tmpNodoAnalisisCostosDetallado.Unitario;
             this.descUnitario = tmpNodoAnalisisCostosDetallado.DescUnitario;
+            this.descDescompuesto = tmpNodoAnalisisCostosDetallado.DescDescompuesto;
+            this.articulo = tmpNodoAnalisisCostosDetallado.Articulo;
+            this.descArticulo = tmpNodoAnalisisCostosDetallado.DescArticulo;
+            this.idArticulo = tmpNodoAnalisisCostosDetallado.IdArticulo;
             this.unidadesPrev = tmpNodoAnalisisCostosDetallado.UnidadesPrev;
             this.precioPrev = tmpNodoAnalisisCostosDetallado.PrecioPrev;
             this.importePrev = tmpNodoAnalisisCostosDetallado.ImportePrev;
