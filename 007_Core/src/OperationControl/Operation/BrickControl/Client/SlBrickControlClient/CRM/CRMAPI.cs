@@ -1034,8 +1034,8 @@ namespace Zalvovex.Renrerix.Core.CRM
         {
             get
             {
-                string codigoAux = CodigoContacto;
-                string nombreAux = NombreContacto;
+                string codigoAux = CodigoContacto ?? string.Empty;
+                string nombreAux = NombreContacto ?? string.Empty;
                 string apellido1Aux = Apellido1Contacto;
                 string apellido2Aux = Apellido2Contacto;
                 string punto1 = string.Empty;
