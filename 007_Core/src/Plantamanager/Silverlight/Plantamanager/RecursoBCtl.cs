@@ -68,6 +68,8 @@ namespace Zalvovex.Renrerix.Utils.WCF
             this.descripcion = r.descripcion;
             this.id = r.id;
             paletas = r.paletas;
+            diccionarios = r.diccionarios;
+            inDebugMode = r.inDebugMode;
         }
 
         public override int GetHashCode()
