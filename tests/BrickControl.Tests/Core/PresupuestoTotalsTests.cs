@@ -1,5 +1,6 @@
 using Xunit;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Precios;
 using Zalvovex.Renrerix.Utils;
 using MidpointRounding = Zalvovex.Renrerix.Utils.MidpointRounding;
 
@@ -48,6 +49,15 @@ namespace BrickControl.Tests.Core
 
             recurso.TotalCosto = 99m;                   // only chapters take a total
             Assert.Equal(4.68m, recurso.TotalCosto);
+        }
+
+        [Fact]
+        public void PriceBaseSubItemTotalsItsSaleAsItsCost()
+        {
+            NodoPresupuesto subpartida = new NodoPresupuesto();
+            subpartida.Elemento = new DescompuestoPrecios { Tipo = DescompuestoPrecios.TIPO_SUB_DESCOMP, Unidades = 2m, PrecioCompra = 1.5m, PrecioVenta = 2.25m };
+            Assert.Equal(3m, subpartida.TotalCosto);
+            Assert.Equal(4.5m, subpartida.TotalVenta);
         }
 
         [Fact]

@@ -1011,6 +1011,12 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                     case TipoNodoPres.Capitulo:
                         prgTotalVenta = totalVentaCap;
                         break;
+                    case TipoNodoPres.DescompuestoPrecios:
+                        if ((Elemento as DescompuestoPrecios).Tipo == "2")
+                        {
+                            prgTotalVenta = MathExt.Round(unidadesAux * precioVentaAux, DigitosTotalVenta, MidpointRounding.AwayFromZero);
+                        }
+                        break;
                     case TipoNodoPres.Descompuesto:
                         prgTotalVenta = MathExt.Round(unidadesAux * precioVentaAux, DigitosTotalVenta, MidpointRounding.AwayFromZero);
                         break;
