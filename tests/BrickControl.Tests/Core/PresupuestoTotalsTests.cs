@@ -73,5 +73,16 @@ namespace BrickControl.Tests.Core
             Assert.Equal(4m, ((Descompuesto)nodo.Elemento).UnidadesUnidadObra);
             Assert.Equal(20m, nodo.TotalCosto);
         }
+
+        [Fact]
+        public void CodingASubItemKeepsTheKeyOfItsUnitOfWork()
+        {
+            Descompuesto subdescompuesto = new Descompuesto { Tipo = Descompuesto.TIPO_SUB_DESCOMP, CodigoUnidadObra = "E01" };
+
+            subdescompuesto.Codigo = "E01.2";
+
+            Assert.Equal("E01", subdescompuesto.CodigoUnidadObra);
+            Assert.Equal("E01.2", subdescompuesto.CodigoSubdescompuesto);
+        }
     }
 }

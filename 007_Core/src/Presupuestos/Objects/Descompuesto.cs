@@ -411,7 +411,8 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
             }
             set
             {
-                this.parDesCod = value;
+                if (this.Tipo == TIPO_UNIDAD_OBRA)
+                    this.parDesCod = value;
                 this.parDesCoH = value;
                 this.IsKeyChanged = true;
                 if (this.Tipo == TIPO_UNIDAD_OBRA)
@@ -1705,8 +1706,9 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                             && this.tpreCod.Equals(((Descompuesto)obj).Presupuesto)
                             && this.capCod.Equals(((Descompuesto)obj).Capitulo)
                             && this.parDesCon.Equals(((Descompuesto)obj).Contrato)
-                            && this.parDesCod.Equals(((Descompuesto)obj).CodigoUnidadObra);
-                if ((((Descompuesto)obj).Tipo == TIPO_SUB_DESCOMP))
+                            && this.parDesCod.Equals(((Descompuesto)obj).CodigoUnidadObra)
+                            && string.Equals(this.Tipo, ((Descompuesto)obj).Tipo);
+                if (this.Tipo == TIPO_SUB_DESCOMP)
                 {
                     result = result
                         && this.parDesCoP.Equals(((Descompuesto)obj).CodigoPadreSubdescompuesto)
@@ -1792,10 +1794,15 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
             this.RutaLogotipo = objTyped.RutaLogotipo;
             this.ProduccionDiara = objTyped.ProduccionDiara;
             this.DescripcionLarga = objTyped.DescripcionLarga;
-            this.parDesCoP = objTyped.parDesCoP;
-            this.parDesCoH = objTyped.parDesCoH;
-            this.parDesUniH = objTyped.parDesUniH;
-            this.parDesOrden = objTyped.parDesOrden;
+            this.IdBaseDatos = objTyped.IdBaseDatos;
+            this.HayPadreSucontratado = objTyped.HayPadreSucontratado;
+            this.CodigoExterno = objTyped.CodigoExterno;
+            this.DescripcionExterna = objTyped.DescripcionExterna;
+            this.DescripcionLargaExterna = objTyped.DescripcionLargaExterna;
+            this.CodigoPadreSubdescompuesto = objTyped.CodigoPadreSubdescompuesto;
+            this.CodigoSubdescompuesto = objTyped.CodigoSubdescompuesto;
+            this.UnidadesSubdescompuesto = objTyped.UnidadesSubdescompuesto;
+            this.Orden = objTyped.Orden;
             this.tipo = objTyped.tipo;
             this.parDesSit = objTyped.parDesSit;
             this.ParDesCodAjusteBase = objTyped.ParDesCodAjusteBase;
