@@ -419,6 +419,7 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos.Facturas
             IdTipoArchivo = facturaProveedor.IdTipoArchivo;
             FechaVencimiento = facturaProveedor.FechaVencimiento;
             PorDefecto = facturaProveedor.PorDefecto;
+            Size_KB = facturaProveedor.Size_KB;
         }
 
         #endregion
