@@ -54,11 +54,11 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros
 
 		public override void Copy(BusinessObject objBO)
 		{
-			HijoTrabajador objCopyMe = (HijoTrabajador)objBO;
+			NietoTrabajador objCopyMe = (NietoTrabajador)objBO;
 
 			this.nombre = objCopyMe.Nombre;
 			this.edad = objCopyMe.Edad;
-			this.otros = objCopyMe.Estudios;
+			this.otros = objCopyMe.Otros;
 		}
 	}
 }
