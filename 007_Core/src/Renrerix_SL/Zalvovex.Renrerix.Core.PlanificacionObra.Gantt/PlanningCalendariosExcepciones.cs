@@ -33,6 +33,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
 
 		[ValidateRequired("Campo obligatorio.")]
 		[ValidateMaxLength(10, "El largo no puede superar 10 dígitos.")]
+		[DataMember]
 		public decimal IdCalendario
 		{
 			get { return idCalendario; }
@@ -47,6 +48,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
 			}
 		}
 
+		[DataMember]
 		public DateTime FechaExcepcion
 		{
 			get { return fechaExcepcion; }
@@ -61,6 +63,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
 		}
 
 		[ValidateMaxLength(255, "El largo no puede superar 255 caracteres.")]
+		[DataMember]
 		public string Motivo
 		{
 			get { return motivo; }
