@@ -531,6 +531,20 @@ namespace Zalvovex.Renrerix.Core.Almacenes
             UsuarionUltimaActualizacion = info.UsuarionUltimaActualizacion;
             Lineas = info.Lineas;
             Ampliaciones = info.Ampliaciones;
+            Imagenes = info.Imagenes;
+            Documentos = info.Documentos;
+            ImagenPorDefecto = info.ImagenPorDefecto;
+            IdPedidoTipo = info.IdPedidoTipo;
+            DireccionEntregaManual = info.DireccionEntregaManual;
+            CosteTransporte = info.CosteTransporte;
+            IdPedidoTipoEmbalaje = info.IdPedidoTipoEmbalaje;
+            EntregaParcial = info.EntregaParcial;
+            CodigoTrabajo = info.CodigoTrabajo;
+            Equipo = info.Equipo;
+            FormaPagoDescripcionManual = info.FormaPagoDescripcionManual;
+            FechaVencimientoDescripcionManual = info.FechaVencimientoDescripcionManual;
+            FechaCreacion = info.FechaCreacion;
+            UsuarioCreacion = info.UsuarioCreacion;
 		}
         #endregion
 
