@@ -1778,6 +1778,7 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos
             this.UsuarionUltimaActualizacion = aux.UsuarionUltimaActualizacion;
 
             this.Lineas = new BusinessContainer<FacturaDeCompraLinea>();
+            if (aux.Lineas != null)
             foreach (FacturaDeCompraLinea facturaDeCompraLinea in aux.Lineas)
             {
                 FacturaDeCompraLinea facturaDeCompraLineaAux = new FacturaDeCompraLinea();
@@ -1786,6 +1787,7 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos
             }
 
             this.Vencimientos = new BusinessContainer<FacturaDeCompraVencimiento>();
+            if (aux.Vencimientos != null)
             foreach (FacturaDeCompraVencimiento facturaDeCompraVencimiento in aux.Vencimientos)
             {
                 FacturaDeCompraVencimiento facturaDeCompraVencimientoAux = new FacturaDeCompraVencimiento();
