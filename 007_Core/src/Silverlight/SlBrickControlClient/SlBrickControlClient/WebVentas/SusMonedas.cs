@@ -106,6 +106,8 @@ namespace Zalvovex.Renrerix.Core.WebVentas
 			SusMonedas aux = (SusMonedas)objBO;
 			Codigo = aux.Codigo;
 			Nombre = aux.Nombre;
+			Activa = aux.Activa;
+			Orden = aux.Orden;
 		}
 	}
 }
