@@ -125,7 +125,8 @@ namespace Zalvovex.Renrerix.Core.WebVentas
 			Codigo = aux.Codigo;
 			Nombre = aux.Nombre;
 			ZonaImpuestos = aux.ZonaImpuestos;
-			moneda = aux.Moneda;
+			Moneda = aux.Moneda;
+			Prefijo = aux.Prefijo;
 		}
 	}
 }
