@@ -706,7 +706,7 @@ namespace Zalvovex.Renrerix.Core.WebVentas
 			this.SusProductoCodigo = obj.SusProductoCodigo;
 			this.SusEdicionCodigo = obj.SusEdicionCodigo;
 			this.SusProductoFechaDesde = obj.SusProductoFechaDesde;
-			this.susProductoIdMovimiento = obj.SusProductoIdMovimiento;
+			this.SusProductoIdMovimiento = obj.SusProductoIdMovimiento;
 			this.SusProductoFechaHasta = obj.SusProductoFechaHasta;
 			this.SusProductoCantidad = obj.SusProductoCantidad;
 			this.SusProductoImporte = obj.SusProductoImporte;
