@@ -72,6 +72,7 @@ public class NodoAsociacionUsuarioBCtl : BusinessObject
         inicializar();
         this.usuario = usuario;
         this.rol = rol;
+        this.codigoRol = rol.Codigo;
         if (rol.Predeterminado == "S")
         {
             this.rolPredeterminado = "TRUE";
@@ -94,6 +95,7 @@ public class NodoAsociacionUsuarioBCtl : BusinessObject
         inicializar();
         this.usuario = usuario;
         this.empresa = empresa;
+        this.codigoEmpresa = empresa.CodEmpresa;
         this.eTipoAsociacion = TipoAsociacionUser.Empresa;
     }
 
@@ -108,6 +110,7 @@ public class NodoAsociacionUsuarioBCtl : BusinessObject
         inicializar();
         this.usuario = usuario;
         this.obra = obra;
+        this.codigoObra = obra.Codigo;
         this.eTipoAsociacion = TipoAsociacionUser.Obra;
     }
 
@@ -170,6 +173,12 @@ public class NodoAsociacionUsuarioBCtl : BusinessObject
     {
         NodoAsociacionUsuarioBCtl asocUser = (NodoAsociacionUsuarioBCtl)objBO;
         this.eTipoAsociacion = asocUser.TipoNodo;
+        this.usuario = asocUser.UsuarioBCtl;
+        this.codigoUsuario = asocUser.codigoUsuario;
+        this.codigoEmpresa = asocUser.codigoEmpresa;
+        this.codigoObra = asocUser.codigoObra;
+        this.codigoRol = asocUser.codigoRol;
+        this.rolPredeterminado = asocUser.rolPredeterminado;
         switch (this.eTipoAsociacion)
         {
             case TipoAsociacionUser.Rol:
