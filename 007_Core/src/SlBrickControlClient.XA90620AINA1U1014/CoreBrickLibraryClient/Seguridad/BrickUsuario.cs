@@ -877,7 +877,34 @@ namespace Zalvovex.Renrerix.Core.Seguridad
         {
             base.Copy(objBO);
             UsuarioBCtl objBOU = objBO as UsuarioBCtl;
+            if (objBOU == null)
+            {
+                return;
+            }
             this.Suscripcion = objBOU.Suscripcion;
+            this.SusID = objBOU.SusID;
+            this.NumeroRegistrosGrid = objBOU.NumeroRegistrosGrid;
+            this.NumeroRegistrosInforme = objBOU.NumeroRegistrosInforme;
+            this.CargarDatosGrid = objBOU.CargarDatosGrid;
+            this.RegID = objBOU.RegID;
+            this.UltimoLogin = objBOU.UltimoLogin;
+            this.Ticket = objBOU.Ticket;
+            this.TipoMenu = objBOU.TipoMenu;
+            this.Estilo = objBOU.Estilo;
+            this.Paleta = objBOU.Paleta;
+            this.AnimacionPanel = objBOU.AnimacionPanel;
+            this.AnimacionPanelTiempo = objBOU.AnimacionPanelTiempo;
+            this.AnimacionSubPanel = objBOU.AnimacionSubPanel;
+            this.AnimacionSubPanelTiempo = objBOU.AnimacionSubPanelTiempo;
+            this.SeparadoresNumericos = objBOU.SeparadoresNumericos;
+            this.FormatoFecha = objBOU.FormatoFecha;
+            this.AnimacionListaEdicionTipo = objBOU.AnimacionListaEdicionTipo;
+            this.AnimacionListaEdicionTiempo = objBOU.AnimacionListaEdicionTiempo;
+            this.AnimacionEdicionTabsTipo = objBOU.AnimacionEdicionTabsTipo;
+            this.AnimacionEdicionTabsTiempo = objBOU.AnimacionEdicionTabsTiempo;
+            this.CorreoGoogle = objBOU.CorreoGoogle;
+            this.ClaveGoogle = objBOU.ClaveGoogle;
+            this.DescEstado = objBOU.DescEstado;
         }
     }
 }
