@@ -277,6 +277,8 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras
             this.FormaPagoRetencion = obraRenrerix.FormaPagoRetencion;
             this.CodigoCuentaVenta = obraRenrerix.CodigoCuentaVenta;
             this.DevolucionRetenciones = obraRenrerix.DevolucionRetenciones;
+            this.PorcIncrMediciones = obraRenrerix.PorcIncrMediciones;
+            this.MinimoUnidadesCertificar = obraRenrerix.MinimoUnidadesCertificar;
             this.DesgloceMediciones = obraRenrerix.DesgloceMediciones;
             this.Almacen = obraRenrerix.almacen;
         }
