@@ -27,6 +27,18 @@ namespace BrickControl.Tests.Core
         }
 
         [Fact]
+        public void CertificationWithPriceAdjustmentPricesCurrentPeriodAtCurrentPrice()
+        {
+            MedicionCertificacion medicion = new MedicionCertificacion { MedidasCertificadas = 3.335m, MedidasCertificadasAnterior = 1.2m, MedidasProducidas = 5m };
+            NodoMedicionCertificacion nodo = new NodoMedicionCertificacion(Partida(10m, 8m, 20m), medicion, true);
+            nodo.PrecioMedidasCertificadasAnterior = 8m;
+            nodo.PrecioMedidasCertificadasActual = 9m;
+
+            Assert.Equal(19.26m, nodo.TotalAOrigenActual);    // 2.14 x 9
+            Assert.Equal(nodo.TotalAOrigen, nodo.TotalAOrigenAnterior + nodo.TotalAOrigenActual);
+        }
+
+        [Fact]
         public void CertifiedPercentageAndQuantityFollowEachOther()
         {
             MedicionCertificacion medicion = new MedicionCertificacion();

@@ -528,7 +528,28 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
                     return tempTotalOrigen;
                 }
 
-                return decimal.Zero;
+                decimal tempMedPorCertifAct2 = Renrerix.Utils.MathExt.Round(MedidasPorCertificarActual, nodoPresupuesto.DigitosCantidad, Renrerix.Utils.MidpointRounding.AwayFromZero);
+
+                decimal tempPCost2 = Renrerix.Utils.MathExt.Round(PrecioMedidasCertificadasActual, nodoPresupuesto.DigitosPCosto, Renrerix.Utils.MidpointRounding.AwayFromZero);
+
+                decimal tempTotalOrigen2 = 0;
+
+                switch (nodoPresupuesto.TipoNodo)
+                {
+                    case TipoNodoPres.Capitulo:
+                        {
+                            tempTotalOrigen2 = totalCostoCapActual;
+                            break;
+                        }
+                    case TipoNodoPres.Descompuesto:
+                        {
+                            tempTotalOrigen2 = Renrerix.Utils.MathExt.Round(tempMedPorCertifAct2 * tempPCost2, nodoPresupuesto.DigitosTotalCosto, Renrerix.Utils.MidpointRounding.AwayFromZero);
+
+                            break;
+                        }
+                }
+
+                return tempTotalOrigen2;
             }
 
             set
@@ -631,7 +652,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
             }
             this.ElementoPresupuesto.Copy(actNodoMedicionCertificacion.ElementoPresupuesto);
 
-            if (this.medicionCertificacion != null && actNodoMedicionCertificacion.medicionCertificacion != null)
+            if (actNodoMedicionCertificacion.medicionCertificacion != null)
             {
                 this.ElementoMedicionCertificacion = new MedicionCertificacion();
 
