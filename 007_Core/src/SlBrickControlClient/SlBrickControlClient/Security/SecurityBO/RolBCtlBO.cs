@@ -97,6 +97,11 @@ namespace Zalvovex.Renrerix.Core.Seguridad
         public override void Copy(BusinessObject objBO)
         {
             base.Copy(objBO);
+            RolBCtl rolBCtl = objBO as RolBCtl;
+            if (rolBCtl != null)
+            {
+                this.Predeterminado = rolBCtl.Predeterminado;
+            }
         }
 
         #endregion
