@@ -37,7 +37,7 @@ namespace Zalvovex.Renrerix.Core.Seguridad
         {
             this.codigo = codigo;
             this.denominacion = denominacion;
-            this.rolPermiso = new BusinessContainer<RolPermiso>();
+            this.rolPermiso = rolPermiso;
         }
 
         #endregion
