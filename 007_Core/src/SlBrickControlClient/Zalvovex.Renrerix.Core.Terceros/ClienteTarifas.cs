@@ -20,6 +20,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         #region Propiedades
         [ValidateRequired("Campo obligatorio.")]
         [ValidateMaxLength(5, "El largo no puede superar 5 dígitos.")]
+        [DataMember]
         public int Codigo
         {
             get
@@ -38,6 +39,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         }
 
         [ValidateRequired("Campo obligatorio."), ValidateNotBlankString("El Código no puede quedar en blanco."), ValidateMaxLength(10, "El largo no puede superar 10 caracteres.")]
+        [DataMember]
         public string Empresa
         {
             get
@@ -56,6 +58,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         }
 
         [ValidateRequired("Campo obligatorio."), ValidateMaxValue(99999, "El largo no puede superar 5 dígitos.")]
+        [DataMember]
         public int CodTarifa
         {
             get
@@ -73,6 +76,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
             }
         }
 
+        [DataMember]
         public DateTime FechaInicio
         {
             get
@@ -88,6 +92,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
                 }
             }
         }
+        [DataMember]
         public DateTime FechaFin
         {
             get
@@ -108,6 +113,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// </summary>
         string descripcionTarifa = string.Empty;
 
+        [DataMember]
         public string DescripcionTarifa
         {
             get
