@@ -128,6 +128,7 @@ namespace Zalvovex.Renrerix.Core.WebVentas
 			this.EMail = myParam.EMail;
 			this.Nombre = myParam.Nombre;
 			this.Pais = myParam.Pais;
+			this.RegistroPassword = myParam.RegistroPassword;
 			this.FechaAlta = myParam.FechaAlta;
 			this.DiasPrueba = myParam.DiasPrueba;
 			this.IPServidorBBDD = myParam.IPServidorBBDD;
@@ -161,6 +162,7 @@ namespace Zalvovex.Renrerix.Core.WebVentas
             this.AWSSecretKey = myParam.AWSSecretKey;
             this.AWSRegion = myParam.AWSRegion;
             this.AWSS3BucketID = myParam.AWSS3BucketID;
+            this.AWSS3RootFolder = myParam.AWSS3RootFolder;
         }
 		#endregion
 		
