@@ -127,7 +127,8 @@ namespace Zalvovex.Renrerix.Core.CRM
         {
             if ((obj is CrmOportunidadesTagTipo))
             { 
-                return this.IdOportunidad.Equals(((CrmOportunidadesTagTipo)(obj)).IdOportunidad);
+                return this.IdOportunidad.Equals(((CrmOportunidadesTagTipo)(obj)).IdOportunidad)
+                    && this.IdOportunidadVersion.Equals(((CrmOportunidadesTagTipo)(obj)).IdOportunidadVersion);
             }
             else
             {
