@@ -277,7 +277,7 @@ namespace Zalvovex.Renrerix.Core.WebVentas
 
         public override int GetHashCode()
         {
-            return this.pagoTransaccionId.GetHashCode();
+            return (this.facturaSerie == null ? 0 : this.facturaSerie.GetHashCode()) ^ this.facturaNumero.GetHashCode();
         }
 
         #region Métodos generados
