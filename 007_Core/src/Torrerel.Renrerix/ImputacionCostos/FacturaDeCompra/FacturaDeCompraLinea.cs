@@ -2256,6 +2256,7 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos
             this.PrecioVenta = aux.PrecioVenta;
             this.NroLineaImfra = aux.NroLineaImfra;
             this.PCompraEmp = aux.PCompraEmp;
+            this.PCompraTipo = aux.PCompraTipo;
             this.PCompraId = aux.PCompraId;
             this.PCompraLinea = aux.PCompraLinea;
             this.Unitario = aux.Unitario;
@@ -2289,6 +2290,9 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos
             this.AnticipoDarPorPagado = aux.AnticipoDarPorPagado;
             this.MonedaOrigen = aux.MonedaOrigen;
             this.MonedaLegal = aux.monedaLegal;
+            this.Lote = aux.Lote;
+            this.Ubicacion = aux.Ubicacion;
+            this.Referencia1 = aux.Referencia1;
         }
     }
 }
