@@ -51,6 +51,26 @@ namespace Zalvovex.Renrerix.Core
                 }
                 break;
               }
+              case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
+              {
+                foreach (T bo in e.OldItems)
+                {
+                  bo.KeyChanged -= new EventHandler(bo_KeyChanged);
+                  if (diccObjetos.ContainsKey(bo.GetHashCode()))
+                    diccObjetos.Remove(bo.GetHashCode());
+                }
+                foreach (T bo in e.NewItems)
+                {
+                  bo.KeyChanged += new EventHandler(bo_KeyChanged);
+
+                  bo.IsLocalDuplicated = diccObjetos.ContainsKey(bo.GetHashCode());
+                  if (!bo.IsLocalDuplicated)
+                  {
+                      diccObjetos.Add(bo.GetHashCode(), bo);
+                  }
+                }
+                break;
+              }
               case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
               {
                 foreach (T bo in diccObjetos.Values)
