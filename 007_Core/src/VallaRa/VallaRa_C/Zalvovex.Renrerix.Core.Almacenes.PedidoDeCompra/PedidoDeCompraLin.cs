@@ -231,19 +231,19 @@ namespace Zalvovex.Renrerix.Core.Almacenes
             {
                 string x = string.Empty;
 
-                if ((Convert.ToString(CodUnitario).Trim() != string.Empty) && (Convert.ToString(DescrUnitario).Trim() != string.Empty))
+                if (!string.IsNullOrWhiteSpace(CodUnitario) && !string.IsNullOrWhiteSpace(DescrUnitario))
                 {
                     x = DescrUnitario + " " + "[" + CodUnitario + "]";
                 }
                 else
                 {
-                    if (Convert.ToString(CodUnitario).Trim() != string.Empty)
+                    if (!string.IsNullOrWhiteSpace(CodUnitario))
                     {
                         x = "------" + " " + "[" + CodUnitario + "]";
                     }
                     else
                     {
-                        if (Convert.ToString(DescrUnitario).Trim() != string.Empty)
+                        if (!string.IsNullOrWhiteSpace(DescrUnitario))
                         {
                             x = DescrUnitario;
                         }
@@ -986,6 +986,17 @@ namespace Zalvovex.Renrerix.Core.Almacenes
             PELREQTIP  = pedidoDeCompraLin.PELREQTIP;
             PELREQCON  = pedidoDeCompraLin.PELREQCON;
             PELREQLCON = pedidoDeCompraLin.PELREQLCON;
+            CodPresupuesto = pedidoDeCompraLin.CodPresupuesto;
+            DescrArticulo = pedidoDeCompraLin.DescrArticulo;
+            EntregaParcialDescripcion = pedidoDeCompraLin.EntregaParcialDescripcion;
+            Incoterm = pedidoDeCompraLin.Incoterm;
+            Ampliacion = pedidoDeCompraLin.Ampliacion;
+            UmCod = pedidoDeCompraLin.UmCod;
+            Asignacion = pedidoDeCompraLin.Asignacion;
+            Proyecto = pedidoDeCompraLin.Proyecto;
+            ProyectoUsr = pedidoDeCompraLin.ProyectoUsr;
+            DescrAsignacion = pedidoDeCompraLin.DescrAsignacion;
+            EstadoEntrega = pedidoDeCompraLin.EstadoEntrega;
         }
 		#endregion
 
@@ -1160,10 +1171,10 @@ namespace Zalvovex.Renrerix.Core.Almacenes
         {
             return this.ProyectoUsr
                         + " " + this.CodPresupuesto
-                        + ((Convert.ToString(this.CodCapitulo).Trim() != string.Empty ) ? " " + this.CodCapitulo : "")
-                        + ((Convert.ToString(this.CodDescompuesto).Trim() != string.Empty) ? " " + this.CodDescompuesto : "")
+                        + ((!string.IsNullOrWhiteSpace(this.CodCapitulo)) ? " " + this.CodCapitulo : "")
+                        + ((!string.IsNullOrWhiteSpace(this.CodDescompuesto)) ? " " + this.CodDescompuesto : "")
                         + ((this.CodContrato > 0) ? " " + Convert.ToString(this.CodContrato) : "")
-                        + ((Convert.ToString(this.CodUnitario).Trim() != string.Empty) ? " " + this.CodUnitario : "");
+                        + ((!string.IsNullOrWhiteSpace(this.CodUnitario)) ? " " + this.CodUnitario : "");
         }
 
         #region Menbers
