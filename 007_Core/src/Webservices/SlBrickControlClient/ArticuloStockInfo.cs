@@ -389,6 +389,13 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes {
 			ValorEnStock = objInfo.ValorEnStock;
 			Moneda = objInfo.Moneda;
 			UltimoInventario = objInfo.UltimoInventario;
+			IdUltimoInventario = objInfo.IdUltimoInventario;
+			TipoAlmacen = objInfo.TipoAlmacen;
+			CodAlmacen = objInfo.CodAlmacen;
+			DescrAlmacen = objInfo.DescrAlmacen;
+			CodEmpresa = objInfo.CodEmpresa;
+			DescrEmpresa = objInfo.DescrEmpresa;
+			Retirar = objInfo.Retirar;
         }
         #endregion // Métodos
 
