@@ -357,6 +357,8 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos
             this.ContRecepcion = objFacturaDeRecepcionLin.ContRecepcion;
             this.ImporteMonedaBaseRecepcion = objFacturaDeRecepcionLin.ImporteMonedaBaseRecepcion;
             this.ImporteMonedaOrigenRecepcion = objFacturaDeRecepcionLin.ImporteMonedaOrigenRecepcion;
+            this.ImporteMonedaBaseRecepcionConImp = objFacturaDeRecepcionLin.ImporteMonedaBaseRecepcionConImp;
+            this.ImporteMonedaOrigenRecepcionConImp = objFacturaDeRecepcionLin.ImporteMonedaOrigenRecepcionConImp;
         }
     }
 }
