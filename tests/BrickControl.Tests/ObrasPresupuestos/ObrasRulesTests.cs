@@ -2,7 +2,11 @@ using System;
 using Xunit;
 using Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion;
 using Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos;
+using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
+using Zalvovex.WCFClientCommons;
+using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
 
 namespace BrickControl.Tests.ObrasPresupuestos
 {
@@ -91,6 +95,29 @@ namespace BrickControl.Tests.ObrasPresupuestos
             vm.Linea = 9;                  // the base must be a line of the sheet
             vm.recalcularTotalPresupuesto();
             Assert.NotEqual(string.Empty, vm.ErrorLinea);
+        }
+
+        private static ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs llamar(string operacion, params object[] args)
+        {
+            return StandInServer.Call<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(cb =>
+                BrickControlService.Begin(operacion, cb, null, args));
+        }
+
+        // A certification's final sheet saves the lines marked changed (WriteHojaFinalCertificacion): a line whose literal
+        // alone is edited is saved with it.
+        [Fact]
+        public void CertificationFinalSheetSavesALineWhoseLiteralAloneIsEdited()
+        {
+            StandInServer.Start();
+            var linea = new HojaFinalCertificacion { Obra = "OB1", Presupuesto = "VENTA", Certificacion = 1, Linea = 1, Literal = "Importe", Operacion = "M" };
+            Assert.Null(llamar("WriteHojaFinalCertificacion", new BusinessContainer<HojaFinalCertificacion> { linea }).ReturnValue);
+
+            var leidas = llamar("ReadHojaFinalCertificacion", "OB1", "VENTA", 1).LoadResult<BusinessContainer<HojaFinalCertificacion>>();
+            leidas[0].Literal = "Importe ejecución";
+            Assert.Null(llamar("WriteHojaFinalCertificacion", leidas).ReturnValue);
+
+            var guardadas = llamar("ReadHojaFinalCertificacion", "OB1", "VENTA", 1).LoadResult<BusinessContainer<HojaFinalCertificacion>>();
+            Assert.Equal("Importe ejecución", Assert.Single(guardadas).Literal);
         }
 
         [Fact]

@@ -688,6 +688,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
                             if (linea.Literal == "Importe Certificación")
                             {
                                 linea.Literal = Utility.Translator.Translate(linea.Literal);
+                                linea.setUnchanged();
                             }
                         }
 

@@ -193,6 +193,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
                 if (this.literal != value)
                 {
                     this.literal = value;
+                    ChangePersistenceState(PersistenceStateEnum.Modified, "Literal");
                 }
             }
         }
