@@ -12,6 +12,7 @@ using Zalvovex.Renrerix.Core.Almacenes;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.Facturacion;
 using Zalvovex.Renrerix.Core.ImputacionCostos;
+using Zalvovex.Renrerix.Core.PresupuestosObra;
 
 namespace BrickControl.Tests.GastosAlmacenes
 {
@@ -89,6 +90,28 @@ namespace BrickControl.Tests.GastosAlmacenes
             Assert.Same(factura, avisado);
             Assert.Empty(factura.Vencimientos);
             Assert.False(vm.IsBusy);
+        }
+
+        // The timesheet grid (its container checks repeated keys): a worker's project lines of one day on other tasks are
+        // both taken, and a new line put on a project but not yet given one can be dropped (confirmar removes it).
+        [Fact]
+        public void TimesheetTakesADaysProjectLinesOnOtherTasksAndDropsAnUnfinishedOne()
+        {
+            DateTime dia = new DateTime(2024, 5, 6, 0, 0, 0, DateTimeKind.Utc);
+            var partes = new BusinessContainer<NodoParteTrabajador> { CheckDuplicatedKeys = true };
+            var tarea1 = new NodoParteTrabajador { Fecha = dia, CodTrabajador = 7, CentroCostos = "OB", CodObra = "OB1", PresupObra = "VENTA", CodCapitulo = "01", CodDescompuesto = "01.01", CodUnitario = "" };
+            var tarea2 = new NodoParteTrabajador { Fecha = dia, CodTrabajador = 7, CentroCostos = "OB", CodObra = "OB1", PresupObra = "VENTA", CodCapitulo = "01", CodDescompuesto = "01.02", CodUnitario = "" };
+            partes.Add(tarea1);
+            partes.Add(tarea2);
+            Assert.False(tarea2.IsLocalDuplicated);
+
+            var primera = new NodoParteTrabajador { Fecha = dia, CodTrabajador = 7, CentroCostos = "OB" };
+            var segunda = new NodoParteTrabajador { Fecha = dia, CodTrabajador = 7, CentroCostos = "OB" };
+            partes.Insert(0, primera);   // nuevaFilaEnGrid puts each new row first
+            partes.Insert(0, segunda);
+            partes.Remove(primera);
+
+            Assert.Equal(new[] { segunda, tarea1, tarea2 }, partes);
         }
 
         // Billing a certification made on a base certification opens that certification, with the base beside it.

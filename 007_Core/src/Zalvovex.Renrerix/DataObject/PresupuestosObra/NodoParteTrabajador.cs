@@ -633,10 +633,11 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra
             return (getSHA1(Fecha.ToShortDateString() +
                             CodTrabajador.ToString() +
                             CentroCostos +
+                            (CentroCostos != IMPUTACION_OBRA ? "" :
                             CodObra +
                             CodUnitario +
                             CodDescompuesto +
-                            CodCapitulo)
+                            CodCapitulo))
                             ).GetHashCode();
         }
 
@@ -668,12 +669,12 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra
                  flagCompare =  (this.Fecha == obj2.Fecha &&
                               this.CodTrabajador == obj2.CodTrabajador &&
                               this.CentroCostos == obj2.CentroCostos &&
-                              this.CodObra.Trim() == obj2.CodObra.Trim() &&
-                              this.PresupObra.Trim() == obj2.PresupObra.Trim() &&
-                              this.CodCapitulo.Trim() == obj2.CodCapitulo.Trim() &&
-                              this.CodDescompuesto.Trim() == obj2.CodDescompuesto.Trim() &&
+                              (this.CodObra ?? string.Empty).Trim() == (obj2.CodObra ?? string.Empty).Trim() &&
+                              (this.PresupObra ?? string.Empty).Trim() == (obj2.PresupObra ?? string.Empty).Trim() &&
+                              (this.CodCapitulo ?? string.Empty).Trim() == (obj2.CodCapitulo ?? string.Empty).Trim() &&
+                              (this.CodDescompuesto ?? string.Empty).Trim() == (obj2.CodDescompuesto ?? string.Empty).Trim() &&
                               this.CodContrato == obj2.CodContrato &&
-                              this.CodUnitario.Trim() == obj2.CodUnitario.Trim() && 
+                              (this.CodUnitario ?? string.Empty).Trim() == (obj2.CodUnitario ?? string.Empty).Trim() && 
                               this.GPTrabajador == obj2.GPTrabajador);
             }
             else
