@@ -672,6 +672,11 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra
             this.TipoUnidad = objOriginal.TipoUnidad;
             this.CodUnitario = objOriginal.CodUnitario;
             this.GPTrabajador = objOriginal.GPTrabajador;
+            this.CodMonedaOrigen = objOriginal.CodMonedaOrigen;
+            this.CodMonedaDestino = objOriginal.CodMonedaDestino;
+            this.ImpTipoCambio = objOriginal.ImpTipoCambio;
+            this.FechaTipoCambio = objOriginal.FechaTipoCambio;
+            this.ImpMonedaOrigen = objOriginal.ImpMonedaOrigen;
         }
 
         public override int GetHashCode()
@@ -733,9 +738,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra
 
         public override int GetHashCode()
         {
-            return (getSHA1(this.fecha.ToShortDateString() + this.codLinea.ToString() + this.codTrabajador.ToString() +
-                            this.tipoUnidad + this.tipoHora + this.centroCosto + this.codObra + this.codCapitulo + this.codDescompuesto + this.codUnitario +
-                            this.gpTrabajador.ToString())).GetHashCode();
+            return (getSHA1(this.fecha.ToShortDateString() + this.codLinea.ToString())).GetHashCode();
         }
 
         public override void Copy(BusinessObject objBO)
