@@ -5,8 +5,11 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 	[DataContract(Namespace = "Core", Name = "AdjustType")]
     public enum TipoAjuste
 	{
+		[EnumMember]
 		Todo, 
+		[EnumMember]
 		NivelActual,
+		[EnumMember]
 		NivelActualInferior
 	};
 }
