@@ -298,6 +298,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras
             this.PorDefecto = c.porDefecto;
             this.Archivo = c.archivo;
             this.Size_KB = c.Size_KB;
+            this.IdExterno = c.idExterno;
         }
     }
 }
