@@ -985,6 +985,25 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
             ImporteIVAExceso = mc.ImporteIVAExceso;
             IvaCodigo = mc.IvaCodigo;
             Observacion = mc.Observacion;
+            Linea = mc.Linea;
+            Contrato = mc.Contrato;
+            Capitulo = mc.Capitulo;
+            Descompuesto = mc.Descompuesto;
+            MedidasPorcentaje = mc.MedidasPorcentaje;
+            MedidasCertificadas = mc.MedidasCertificadas;
+            UltimaLineaUnidades = mc.UltimaLineaUnidades;
+            PCDescompuesto = mc.PCDescompuesto;
+            MedidasCertificadasAnterior = mc.MedidasCertificadasAnterior;
+            MedidasProyectadas = mc.MedidasProyectadas;
+            MedidasProducidas = mc.MedidasProducidas;
+            MedidasPorcentajeAnterior = mc.MedidasPorcentajeAnterior;
+            Descripcion = mc.Descripcion;
+            UnidadMedida = mc.UnidadMedida;
+            FacturaDeCert = mc.FacturaDeCert;
+            FormaDePago = mc.FormaDePago;
+            FechaContabilizacion = mc.FechaContabilizacion;
+            FechaBloqueo = mc.FechaBloqueo;
+            EmpresaProyecto = mc.EmpresaProyecto;
       }
 	}
 }
