@@ -489,6 +489,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
             this.ObrCanDec = c.ObrCanDec;
             this.ObrPCosDe = c.ObrPCosDe;
             this.ObrPVenDe = c.ObrPVenDe;
+            this.FinIvaCod = c.FinIvaCod;
             this.ObrMonPC = c.ObrMonPC;
             this.TPreDes = c.TPreDes;
         }
