@@ -34,7 +34,7 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos.Facturas
         {
             get
             {
-                return descripcion + " [" + CodigoIva + "]";
+                return descripcion;
             }
             set
             {
@@ -140,6 +140,9 @@ namespace Zalvovex.Renrerix.Core.ImputacionCostos.Facturas
             this.CodigoIva = objDTO.CodigoIva;
             this.Descripcion = objDTO.Descripcion;
             this.Importe = objDTO.Importe;
+            this.ImporteIva = objDTO.ImporteIva;
+            this.ImporteBaseImponible = objDTO.ImporteBaseImponible;
+            this.PorcentajeIva = objDTO.PorcentajeIva;
         }
 
         #endregion
