@@ -1314,6 +1314,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras
             TipoCertificacion = objOfObj.TipoCertificacion ;
             EmpresaFacturaReformado = objOfObj.EmpresaFacturaReformado ;
             NumeracionFacturas = objOfObj.NumeracionFacturas;
+            ObrCodM = objOfObj.ObrCodM;
             Archivos = objOfObj.Archivos;
             Imagenes = objOfObj.Imagenes;
             Documentos = objOfObj.Documentos;
