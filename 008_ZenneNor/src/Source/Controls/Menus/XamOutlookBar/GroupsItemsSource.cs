@@ -59,7 +59,7 @@ namespace Infragistics
 								continue;
 
 							var obg = this.CreateOutlookBarGroup(group, e.NewStartingIndex + i);
-							this._generatedGroups.Insert(i + e.NewStartingIndex, obg);
+							this._generatedGroups.Insert(System.Math.Min(i + e.NewStartingIndex, this._generatedGroups.Count), obg);
 						}
 
 						this.UpdateKeysFrom(e.NewStartingIndex, this.Items.Count);
@@ -190,7 +190,7 @@ namespace Infragistics
 				}
 			}
 
-			for (index = startIndex; index < this.Items.Count; index++)
+			for (index = startIndex; index < this.Items.Count && index < this._generatedGroups.Count; index++)
 			{
 				var key = GroupsItemsSource.CreateKeyForItem(index);
 
