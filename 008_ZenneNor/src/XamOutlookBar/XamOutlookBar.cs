@@ -987,9 +987,9 @@ namespace Infragistics.Controls.Menus
 
                     int nGroupsInO = Groups.Count - maxNavGroups;
 
-                    GetGroups(_navigationAreaGroups, maxNavGroups, Groups, 0, OutlookBarGroupLocation.NavigationGroupArea);
+                    int overflowStartIndex = GetGroups(_navigationAreaGroups, maxNavGroups, Groups, 0, OutlookBarGroupLocation.NavigationGroupArea);
                     if (nGroupsInO > 0)
-                        GetGroups(_overflowAreaGroups, nGroupsInO, Groups, maxNavGroups, OutlookBarGroupLocation.OverflowArea);
+                        GetGroups(_overflowAreaGroups, nGroupsInO, Groups, overflowStartIndex, OutlookBarGroupLocation.OverflowArea);
 
                     if (_navigationAreaIC != null)
                         _navigationAreaIC.ItemsSource = _navigationAreaGroups;
@@ -1483,6 +1483,9 @@ namespace Infragistics.Controls.Menus
 
 			if (args.Cancel)
 			{
+				if (!_expanding && !double.IsNaN(MinimizedWidth))
+					Width = _originalWidth;
+
 				_internalIsMinimizedChange = true;
 
 				IsMinimized = !IsMinimized;
