@@ -428,7 +428,8 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                                     }
                                     else if (e.Key == Key.Add || KeyInterop.VirtualKeyFromKey(e.Key) == 187)
                                     {
-                                        if (curindex < coll.Count - 1)
+                                        BusinessObject nextItem = curindex < coll.Count - 1 ? coll[curindex + 1] as BusinessObject : null;
+                                        if (nextItem != null && nextItem.isMovable())
                                         {
                                             (datasource as IBusinessContainer).CheckDuplicatedKeys = false;
                                             coll.Insert(curindex + 2, item);
