@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -203,7 +204,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var cellDataList = this.GrdMgr.DataSource;
                     if (cellDataList.Count > 0)
                     {
-                        item.IdArticuloFamiliaSub = cellDataList.Count + 1;
+                        item.IdArticuloFamiliaSub = cellDataList.OfType<AlmArticuloFamiliaSub>().Select(c => c.IdArticuloFamiliaSub).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
@@ -220,7 +221,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var cellDataList = this.GrdMgr.DataSource;
                     if (cellDataList.Count > 0)
                     {
-                        item.IdArticuloClase1Sub = cellDataList.Count + 1;
+                        item.IdArticuloClase1Sub = cellDataList.OfType<AlmArticuloClase1Sub>().Select(c => c.IdArticuloClase1Sub).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
@@ -238,7 +239,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var cellDataList = this.GrdMgr.DataSource;
                     if (cellDataList.Count > 0)
                     {
-                        item.IdClaseGeneralSub = cellDataList.Count + 1;
+                        item.IdClaseGeneralSub = cellDataList.OfType<AlmClaseGeneralSub>().Select(c => c.IdClaseGeneralSub).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
