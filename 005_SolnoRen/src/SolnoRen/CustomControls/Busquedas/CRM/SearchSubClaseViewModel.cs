@@ -3,6 +3,7 @@ using Zalvovex.BrickControl.ViewModel;
 using Zalvovex.Renrerix.Core.CRM;
 using Zalvovex.Renrerix.Core;
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Collections;
 using Zalvovex.BrickControl.Presentation.GridManager.Pagination;
@@ -167,7 +168,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.Codigo = list.Count + 1;
+                        cp.Codigo = list.OfType<CrmContactosClase1Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
                     else
                         cp.Codigo = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -181,7 +182,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.Codigo = list.Count + 1;
+                        cp.Codigo = list.OfType<CrmCuentasClase1Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
                     else
                         cp.Codigo = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -194,7 +195,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.Codigo = list.Count + 1;
+                        cp.Codigo = list.OfType<CrmCuentasClase2Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
                     else
                         cp.Codigo = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -208,7 +209,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase1 = list.Count + 1;
+                        cp.SubClase1 = list.OfType<CrmOportunidadesClase1Sub>().Select(c => c.SubClase1).DefaultIfEmpty().Max() + 1;
                     else
                         cp.SubClase1 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -221,7 +222,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase2 = list.Count + 1;
+                        cp.SubClase2 = list.OfType<CrmOportunidadesClase2Sub>().Select(c => c.SubClase2).DefaultIfEmpty().Max() + 1;
                     else
                         cp.SubClase2 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -234,7 +235,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase3 = list.Count + 1;
+                        cp.SubClase3 = list.OfType<CrmOportunidadesClase3Sub>().Select(c => c.SubClase3).DefaultIfEmpty().Max() + 1;
                     else
                         cp.SubClase3 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -247,7 +248,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase4 = list.Count + 1;
+                        cp.SubClase4 = list.OfType<CrmOportunidadesClase4Sub>().Select(c => c.SubClase4).DefaultIfEmpty().Max() + 1;
                     else
                         cp.SubClase4 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -260,7 +261,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase5 = list.Count + 1;
+                        cp.SubClase5 = list.OfType<CrmOportunidadesClase5Sub>().Select(c => c.SubClase5).DefaultIfEmpty().Max() + 1;
                     else
                         cp.SubClase5 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
