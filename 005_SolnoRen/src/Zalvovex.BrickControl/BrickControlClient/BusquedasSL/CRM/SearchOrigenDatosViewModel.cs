@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ServiceModel;
@@ -239,7 +240,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                     var ds = GrdMgr.DataSource;
                     if (ds.Count > 0)
                     {
-                        origen.Codigo = ds.Count + 1;
+                        origen.Codigo = ds.OfType<CrmOrigenDatos>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
