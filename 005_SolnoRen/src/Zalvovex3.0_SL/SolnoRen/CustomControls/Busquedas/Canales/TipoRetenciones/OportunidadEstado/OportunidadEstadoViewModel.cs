@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Collections.Generic;
 using System.ServiceModel;
@@ -171,7 +172,7 @@ namespace SolnoRen
                     IList col = GrdMgr.DataSource;
                     if (col.Count > 0)
                     {
-                        obj.IdOportunidadEstado = col.Count + 1;
+                        obj.IdOportunidadEstado = col.OfType<CrmOportunidadesEstados>().Select(c => c.IdOportunidadEstado).DefaultIfEmpty().Max() + 1;
                     }
                     else
                     {
