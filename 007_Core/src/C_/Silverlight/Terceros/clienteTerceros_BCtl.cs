@@ -171,6 +171,10 @@ namespace Zalvovex.Renrerix.Core.Terceros
         public override void Copy(BusinessObject objBO)
         {
             base.Copy(objBO);
+            ClienteTercerosBCtl aux = (ClienteTercerosBCtl)objBO;
+            this.CltCodM = aux.CltCodM;
+            this.Activo = aux.Activo;
+            this.GenericoEditable = aux.GenericoEditable;
         }
 
         public void notifyChanges()
