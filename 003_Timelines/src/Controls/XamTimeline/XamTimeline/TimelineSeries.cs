@@ -641,12 +641,12 @@ namespace Infragistics.Controls.Timelines
                     {
                         time = this.FastTimeColumn[e.Position];
                     }
+                    this._fastSourceMinValue = Math.Min(this._fastSourceMinValue, time);
                     if (this.FastDurationColumn != null)
                     {
                         time += this.FastDurationColumn[e.Position];
                     }
                     this._fastSourceMaxValue = Math.Max(this._fastSourceMaxValue, time);
-                    this._fastSourceMinValue = Math.Min(this._fastSourceMinValue, this.FastTimeColumn != null ? this.FastTimeColumn[e.Position] : 0);
                     break;
 
                 case Infragistics.FastItemsSourceEventAction.Remove:
