@@ -2121,17 +2121,8 @@ namespace Zalvovex.Windows.Utils
                             if (data.Count > 0)
                             {
                                 if (TaskBusyIndicator != null)
-                                {
-                                    if (TaskBusyIndicator.IsBusy == false)
-                                    {
-                                        TaskBusyIndicator.IsBusy = true;
-                                        ServiceAccess.GenericService.Begin("DeleteObjects", DeleteObjectsCallback, null, data);
-                                    }
-                                    else
-                                    { ServiceAccess.GenericService.Begin("DeleteObjects", DeleteObjectsCallback, null, data); }
-                                }
-                                else
-                                { ServiceAccess.GenericService.Begin("DeleteObjects", DeleteObjectsCallback, null, data); }
+                                { TaskBusyIndicator.IsBusy = true; }
+                                ServiceAccess.GenericService.Begin("DeleteObjects", DeleteObjectsCallback, null, data);
                             }
                         }
                     }
