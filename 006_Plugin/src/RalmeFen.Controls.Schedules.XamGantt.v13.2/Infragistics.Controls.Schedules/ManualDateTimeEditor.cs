@@ -125,15 +125,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                     value = new ManualDateTime(text);
                 }
                 else if (ConvertValueToLocal)
-                {
-                    TimeZoneToken timeZoneToken = LocalTimeZoneToken;
-                    DateTime valueDateTime = value.Value.Value;
-
-                    if (timeZoneToken != null)
-                        value = timeZoneToken.ConvertToUtc(valueDateTime);
-                    else
-                        value = valueDateTime.ToUniversalTime();
-                }
+                    value = this.ToUtc(value.Value.Value);
             }
             return value;
         }
@@ -148,15 +140,7 @@ namespace Infragistics.Controls.Schedules.Primitives
         protected override string ConvertToText(ManualDateTime value)
         {
             if (ConvertValueToLocal && value.Type == ManualValueType.Value)
-            {
-                TimeZoneToken timeZoneToken = LocalTimeZoneToken;
-                DateTime valueDateTime = value.Value.Value;
-
-                if (timeZoneToken != null)
-                    value = timeZoneToken.ConvertFromUtc(valueDateTime);
-                else
-                    value = valueDateTime.ToLocalTime();
-            }
+                value = this.ToLocal(value.Value.Value);
 
             return ManualDateTimeConverter.ToString(value, StringFormat, System.Globalization.CultureInfo.CurrentCulture);
         }
@@ -551,7 +535,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                 return;
 
             if (date.HasValue && this.ConvertValueToLocal)
-                date = this.LocalTimeZoneToken != null ? this.LocalTimeZoneToken.ConvertFromUtc(date.Value) : date.Value.ToLocalTime();
+                date = this.ToLocal(date.Value);
 
             bool verify = this._initializingSelectedDate;
 
@@ -569,6 +553,21 @@ namespace Infragistics.Controls.Schedules.Primitives
             }
         }
         #endregion // InitializeSelectedDate
+
+        #region ToLocal / ToUtc
+        // The value is kept in UTC when ConvertValueToLocal is set; what the user reads and picks is in the local time zone.
+        private DateTime ToLocal(DateTime utc)
+        {
+            TimeZoneToken timeZoneToken = this.LocalTimeZoneToken;
+            return timeZoneToken != null ? timeZoneToken.ConvertFromUtc(utc) : utc.ToLocalTime();
+        }
+
+        private DateTime ToUtc(DateTime local)
+        {
+            TimeZoneToken timeZoneToken = this.LocalTimeZoneToken;
+            return timeZoneToken != null ? timeZoneToken.ConvertToUtc(local) : local.ToUniversalTime();
+        }
+        #endregion // ToLocal / ToUtc
 
         #endregion // Internal
 
@@ -613,10 +612,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                     DateTime dt2 = value.Value.Value;
 
                     if (this.ConvertValueToLocal)
-                    {
-                        TimeZoneToken localToken = this.LocalTimeZoneToken;
-                        dt2 = localToken != null ? localToken.ConvertFromUtc(dt2) : dt2.ToLocalTime();
-                    }
+                        dt2 = this.ToLocal(dt2);
 
                     // only preserve the portion that is time of day from the existing value. we will pull the date portion from the 
                     // one that was selected. (the date portion of the DateTime may be for the week before or after the current).
@@ -629,10 +625,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                 }
 
                 if (this.ConvertValueToLocal)
-                {
-                    TimeZoneToken utcToken = this.LocalTimeZoneToken;
-                    dt = utcToken != null ? utcToken.ConvertToUtc(dt) : dt.ToUniversalTime();
-                }
+                    dt = this.ToUtc(dt);
 
                 this.Value = new ManualDateTime(dt);
             }
