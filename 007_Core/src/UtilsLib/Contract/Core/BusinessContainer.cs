@@ -42,15 +42,6 @@ namespace Zalvovex.Renrerix.Core
                 break;
               }
               case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
-              {
-                foreach (T bo in e.OldItems)
-                {
-                  bo.KeyChanged -= new EventHandler(bo_KeyChanged);
-                  if (diccObjetos.ContainsKey(bo.GetHashCode()))
-                    diccObjetos.Remove(bo.GetHashCode());
-                }
-                break;
-              }
               case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
               {
                 foreach (T bo in e.OldItems)
@@ -59,16 +50,8 @@ namespace Zalvovex.Renrerix.Core
                   if (diccObjetos.ContainsKey(bo.GetHashCode()))
                     diccObjetos.Remove(bo.GetHashCode());
                 }
-                foreach (T bo in e.NewItems)
-                {
-                  bo.KeyChanged += new EventHandler(bo_KeyChanged);
-
-                  bo.IsLocalDuplicated = diccObjetos.ContainsKey(bo.GetHashCode());
-                  if (!bo.IsLocalDuplicated)
-                  {
-                      diccObjetos.Add(bo.GetHashCode(), bo);
-                  }
-                }
+                if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Replace)
+                  goto case System.Collections.Specialized.NotifyCollectionChangedAction.Add;   // a replaced item goes as removed, its new one as added
                 break;
               }
               case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
