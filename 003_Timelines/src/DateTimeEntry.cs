@@ -129,8 +129,7 @@ namespace Infragistics.Controls.Timelines
 		{
 			get
 			{
-                double end = DateTimeHelper.ToDouble(this.EndTime);
-                return end;
+                return DateTimeHelper.ToDouble(this.EndTime);
 			}
 		}
 

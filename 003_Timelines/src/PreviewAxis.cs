@@ -120,8 +120,7 @@ namespace Infragistics.Controls.Timelines
         public override double GetPixelValue(double pixelPosition)
         {
             TimelineAxis axis = this.Timeline.Axis;
-            double result = pixelPosition * (axis.InternalMaximum - axis.InternalMinimum) / this.SizeInPixels + axis.InternalMinimum;
-            return result;
+            return pixelPosition * (axis.InternalMaximum - axis.InternalMinimum) / this.SizeInPixels + axis.InternalMinimum;
         }
 
         /// <summary>
@@ -144,8 +143,7 @@ namespace Infragistics.Controls.Timelines
         public override double GetPosition(double valuePosition)
         {
             TimelineAxis axis = this.Timeline.Axis;
-            double result = SizeInPixels / (axis.InternalMaximum - axis.InternalMinimum) * (valuePosition - axis.InternalMinimum);
-            return result;
+            return SizeInPixels / (axis.InternalMaximum - axis.InternalMinimum) * (valuePosition - axis.InternalMinimum);
         }
 
         /// <summary>
@@ -350,8 +348,8 @@ namespace Infragistics.Controls.Timelines
                             {
                                 endTime = time + series.FastDurationColumn[i];
                             }
-                            bool isEventEntry = time != endTime;
-                            if (this.WindowMinimum < endTime && this.WindowMaximum > time && !isEventEntry)
+                            bool isSpan = time != endTime;
+                            if (this.WindowMinimum < endTime && this.WindowMaximum > time && !isSpan)
                             {
                                 AddItemPoint(null, series, fastSource[i], time, useMoreIntelligentSearch);
                             }

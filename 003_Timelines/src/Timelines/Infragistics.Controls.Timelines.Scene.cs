@@ -506,8 +506,8 @@ namespace Infragistics.Controls.Timelines
 			// draw minor grid lines at the minor offset
 			if (this.Axis.ShowMinorGridLines)
 			{
-				IEnumerable<double> hTM = this.GetMinorGridLineIntervals();
-				foreach (object hValue in hTM)
+				IEnumerable<double> intervals = this.GetMinorGridLineIntervals();
+				foreach (object hValue in intervals)
 				{
 					double value = (double)hValue;
 					if (value < this.Axis.WindowMinimum || value > this.Axis.WindowMaximum)
@@ -530,9 +530,9 @@ namespace Infragistics.Controls.Timelines
 			// draw major grid lines at the major offset
 			if (this.Axis.ShowMajorGridLines)
 			{
-				IEnumerable<double> hTM = GetMajorGridLineIntervals();
+				IEnumerable<double> intervals = GetMajorGridLineIntervals();
 
-				foreach (object item in hTM)
+				foreach (object item in intervals)
 				{
 					double value = (double)item;
 					if (value<this.Axis.WindowMinimum || value>this.Axis.WindowMaximum)
@@ -553,28 +553,28 @@ namespace Infragistics.Controls.Timelines
 
 		private IEnumerable<double> GetMajorGridLineIntervals()
 		{
-			Mark he = new Mark();
+			Mark gridLine = new Mark();
 
 			if (this.Axis.MajorGridLineStyle != null)
 			{
-				he.Style = this.Axis.MajorGridLineStyle;
+				gridLine.Style = this.Axis.MajorGridLineStyle;
 			}
 
-			double unit = he.Unit != 0 ? he.Unit : this.Axis.ActualUnit;
+			double unit = gridLine.Unit != 0 ? gridLine.Unit : this.Axis.ActualUnit;
 
 			return this.Axis.GetIntervals(unit);
 		}
 
 		private IEnumerable<double> GetMinorGridLineIntervals()
 		{
-			Mark he = new Mark();
+			Mark gridLine = new Mark();
 
 			if (this.Axis.MinorGridLineStyle != null)
 			{
-				he.Style = this.Axis.MinorGridLineStyle;
+				gridLine.Style = this.Axis.MinorGridLineStyle;
 			}
 
-			double unit = he.Unit != 0 ? he.Unit : this.Axis.ActualUnit/2;
+			double unit = gridLine.Unit != 0 ? gridLine.Unit : this.Axis.ActualUnit/2;
 
 			return this.Axis.GetIntervals(unit);
 		}

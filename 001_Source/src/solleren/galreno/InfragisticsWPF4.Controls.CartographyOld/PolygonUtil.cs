@@ -108,23 +108,23 @@ namespace Infragistics.Controls.Maps
 		public static Point GetPolygonCentroid(this IList<Point> points)
 		{
 			int count = points.Count;
-			double pgnnarea = 0;
+			double twiceArea = 0;
 			double tcx = 0;
 			double tcy = 0;
 
 			for (int j = count - 1, k = 0; k < count; )
 			{
-				double temp = points[j].X * points[k].Y - points[k].X * points[j].Y;
-				pgnnarea += temp;
-				tcx += (points[k].X + points[j].X) * temp;
-				tcy += (points[k].Y + points[j].Y) * temp;
+				double cross = points[j].X * points[k].Y - points[k].X * points[j].Y;
+				twiceArea += cross;
+				tcx += (points[k].X + points[j].X) * cross;
+				tcy += (points[k].Y + points[j].Y) * cross;
 				j = k++;
 			}
 
-			if (pgnnarea == 0)
+			if (twiceArea == 0)
 				return points.GetCentroid();
 			else
-				return new Point(tcx / (3 * pgnnarea), tcy / (3 * pgnnarea));
+				return new Point(tcx / (3 * twiceArea), tcy / (3 * twiceArea));
 		}
 
 		// The signed area of the simple polygon described by V  

@@ -3,7 +3,7 @@ using System.Resources;
 
 internal class AssemblyRef
 {
-    internal const string AssemblyName = "RalmeFen.Controls.Menus.XamTree.v13.2";
+    internal const string AssemblyName = "InfragisticsSL5.Controls.Menus.XamTree.v13.2";
 
     internal const string AssemblyProduct = "Infragistics Ultimate";
 

@@ -178,12 +178,12 @@ namespace Infragistics.AutomationPeers
 			{
 				if (item is XamTreeItem)
 				{
-					DependencyObject peer = this.OwningTreeItem.ItemContainerGenerator.ContainerFromItem(item as XamTreeItem);
-					AutomationPeer childPeer = FrameworkElementAutomationPeer.FromElement(peer as UIElement);
+					DependencyObject container = this.OwningTreeItem.ItemContainerGenerator.ContainerFromItem(item);
+					AutomationPeer childPeer = FrameworkElementAutomationPeer.FromElement(container as UIElement);
 
 					if (childPeer == null)
 					{
-						childPeer = FrameworkElementAutomationPeer.CreatePeerForElement(peer as UIElement);
+						childPeer = FrameworkElementAutomationPeer.CreatePeerForElement(container as UIElement);
 					}
 
 					if (childPeer != null)
@@ -198,8 +198,7 @@ namespace Infragistics.AutomationPeers
 
 		protected override string GetClassNameCore()
 		{
-			string owner = this.Owner.GetType().Name;
-			return owner;
+			return this.Owner.GetType().Name;
 		}
 
 		protected override string GetNameCore()

@@ -54,11 +54,11 @@ namespace Infragistics.Controls.Timelines
             {
                 var el = elements[i];
                 // entry time
-                double top = axis.GetWindowBasedPosition(el.EventEntry.TimeValue);
-                double actualLeft = window.Left + top;
+                double position = axis.GetWindowBasedPosition(el.EventEntry.TimeValue);
+                double actualLeft = window.Left + position;
                 // measure element width
-                double w = (double)el.DesiredSize.Width + horizontalOffset;
-                double h = (double)el.DesiredSize.Height + verticalOffset;
+                double w = el.DesiredSize.Width + horizontalOffset;
+                double h = el.DesiredSize.Height + verticalOffset;
 
                 if (actualLeft + w > window.Right)
                 {
@@ -74,11 +74,11 @@ namespace Infragistics.Controls.Timelines
             {
                 var el = elements[i];
                 // entry time
-                double top = axis.GetWindowBasedPosition(el.EventEntry.TimeValue);
-                double actualLeft = window.Left + top;
+                double position = axis.GetWindowBasedPosition(el.EventEntry.TimeValue);
+                double actualLeft = window.Left + position;
                 // measure element width
-                double w = (double)el.DesiredSize.Width + horizontalOffset;
-                double h = (double)el.DesiredSize.Height + verticalOffset;
+                double w = el.DesiredSize.Width + horizontalOffset;
+                double h = el.DesiredSize.Height + verticalOffset;
 
                 if (actualLeft + w <= window.Right)
                 {

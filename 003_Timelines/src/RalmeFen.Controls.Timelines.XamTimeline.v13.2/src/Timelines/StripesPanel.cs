@@ -77,8 +77,8 @@ namespace Infragistics.Controls.Timelines
                 return finalSize;
             }
 
-            double left = 0.0;
-            double right = 0.0;
+            double top = 0.0;
+            double start = 0.0;
             double end = 0.0;
             double h = finalSize.Height;
             TimelineAxis axis = this.Timeline.Axis;
@@ -88,9 +88,9 @@ namespace Infragistics.Controls.Timelines
             }
             foreach (Stripe stripe in base.Children)
             {
-                right = axis.GetWindowBasedPosition(stripe.StripeValue);
+                start = axis.GetWindowBasedPosition(stripe.StripeValue);
                 end = axis.GetWindowBasedPosition(stripe.StripeValue + stripe.ActualUnit);
-                Rect finalRect = new Rect(right, left, end - right, h);
+                Rect finalRect = new Rect(start, top, end - start, h);
                 stripe.Arrange(finalRect);
             }
             return finalSize;

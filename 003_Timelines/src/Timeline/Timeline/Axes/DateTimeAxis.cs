@@ -42,27 +42,27 @@ namespace Infragistics.Controls.Timelines
 		{
 			add
 			{
-				EventHandler<DateTimeChangedEventArgs> @event = _selectedTimeChanged;
-				EventHandler<DateTimeChangedEventArgs> event2;
+				EventHandler<DateTimeChangedEventArgs> current = _selectedTimeChanged;
+				EventHandler<DateTimeChangedEventArgs> expected;
 				do
 				{
-					event2 = @event;
-					EventHandler<DateTimeChangedEventArgs> value2 = (EventHandler<DateTimeChangedEventArgs>)Delegate.Combine(event2, value);
-					@event = System.Threading.Interlocked.CompareExchange<EventHandler<DateTimeChangedEventArgs>>(ref _selectedTimeChanged, value2, event2);
+					expected = current;
+					EventHandler<DateTimeChangedEventArgs> updated = (EventHandler<DateTimeChangedEventArgs>)Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<EventHandler<DateTimeChangedEventArgs>>(ref _selectedTimeChanged, updated, expected);
 				}
-				while (@event != event2);
+				while (current != expected);
 			}
 			remove
 			{
-				EventHandler<DateTimeChangedEventArgs> @event = _selectedTimeChanged;
-				EventHandler<DateTimeChangedEventArgs> event2;
+				EventHandler<DateTimeChangedEventArgs> current = _selectedTimeChanged;
+				EventHandler<DateTimeChangedEventArgs> expected;
 				do
 				{
-					event2 = @event;
-					EventHandler<DateTimeChangedEventArgs> value2 = (EventHandler<DateTimeChangedEventArgs>)Delegate.Remove(event2, value);
-					@event = System.Threading.Interlocked.CompareExchange<EventHandler<DateTimeChangedEventArgs>>(ref _selectedTimeChanged, value2, event2);
+					expected = current;
+					EventHandler<DateTimeChangedEventArgs> updated = (EventHandler<DateTimeChangedEventArgs>)Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<EventHandler<DateTimeChangedEventArgs>>(ref _selectedTimeChanged, updated, expected);
 				}
-				while (@event != event2);
+				while (current != expected);
 			}
 		}
 
@@ -391,8 +391,7 @@ namespace Infragistics.Controls.Timelines
 				double subtraction =
 					GetNextPosition(range.Minimum, false, calculatedUnit, _actualUnitType);
 
-				double newMin = range.Minimum - (subtraction - range.Minimum);
-				return newMin;
+				return range.Minimum - (subtraction - range.Minimum);
 			}
 
 			return this.InternalMinimum;

@@ -29,27 +29,27 @@ namespace Infragistics.Controls.Timelines
 		{
 			add
 			{
-				EventHandler<NumericTimeChangedEventArgs> @event = _selectedTimeChanged;
-				EventHandler<NumericTimeChangedEventArgs> event2;
+				EventHandler<NumericTimeChangedEventArgs> current = _selectedTimeChanged;
+				EventHandler<NumericTimeChangedEventArgs> expected;
 				do
 				{
-					event2 = @event;
-					EventHandler<NumericTimeChangedEventArgs> value2 = (EventHandler<NumericTimeChangedEventArgs>)Delegate.Combine(event2, value);
-					@event = System.Threading.Interlocked.CompareExchange<EventHandler<NumericTimeChangedEventArgs>>(ref _selectedTimeChanged, value2, event2);
+					expected = current;
+					EventHandler<NumericTimeChangedEventArgs> updated = (EventHandler<NumericTimeChangedEventArgs>)Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<EventHandler<NumericTimeChangedEventArgs>>(ref _selectedTimeChanged, updated, expected);
 				}
-				while (@event != event2);
+				while (current != expected);
 			}
 			remove
 			{
-				EventHandler<NumericTimeChangedEventArgs> @event = _selectedTimeChanged;
-				EventHandler<NumericTimeChangedEventArgs> event2;
+				EventHandler<NumericTimeChangedEventArgs> current = _selectedTimeChanged;
+				EventHandler<NumericTimeChangedEventArgs> expected;
 				do
 				{
-					event2 = @event;
-					EventHandler<NumericTimeChangedEventArgs> value2 = (EventHandler<NumericTimeChangedEventArgs>)Delegate.Remove(event2, value);
-					@event = System.Threading.Interlocked.CompareExchange<EventHandler<NumericTimeChangedEventArgs>>(ref _selectedTimeChanged, value2, event2);
+					expected = current;
+					EventHandler<NumericTimeChangedEventArgs> updated = (EventHandler<NumericTimeChangedEventArgs>)Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<EventHandler<NumericTimeChangedEventArgs>>(ref _selectedTimeChanged, updated, expected);
 				}
-				while (@event != event2);
+				while (current != expected);
 			}
 		}
 

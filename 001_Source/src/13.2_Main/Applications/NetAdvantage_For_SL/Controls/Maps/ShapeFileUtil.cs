@@ -299,8 +299,7 @@ namespace Infragistics.Controls.Maps
                     collections.Add(points);
                 }
             }
-            ShapefileRow shape = new ShapefileRow { Type = ShapefileRow.RowType.PolyLine, PointCollections = collections, Bounds = bounds };
-            return shape;
+            return new ShapefileRow { Type = ShapefileRow.RowType.PolyLine, PointCollections = collections, Bounds = bounds };
         }
 
         private static ShapefileRow ReadPath(BinaryReader shpReader)

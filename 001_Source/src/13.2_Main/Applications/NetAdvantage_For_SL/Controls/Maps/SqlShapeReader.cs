@@ -127,12 +127,12 @@ namespace Infragistics.Controls.Maps
                 foreach (string shape in shapeList)
                 {
                     List<Point> pointList = SplitPoints(shape);
-                    MapPolyline point = new MapPolyline();
+                    MapPolyline polyline = new MapPolyline();
                     foreach (Point pt in pointList)
                     {
-                        point.Add(pt);
+                        polyline.Add(pt);
                     }
-                    srcList.Add(point);
+                    srcList.Add(polyline);
                 }
                 currentElement = new SurfaceElement { Polylines = srcList };
                 SetMapElementAttributes(currentElement, currentRow);
@@ -143,13 +143,13 @@ namespace Infragistics.Controls.Maps
                 MapPolylineCollection srcList = new MapPolylineCollection();
                 foreach (string shape in shapeList)
                 {
-                    MapPolyline point = new MapPolyline();
+                    MapPolyline polyline = new MapPolyline();
                     List<Point> pointList = SplitPoints(shape);
                     foreach (Point pt in pointList)
                     {
-                        point.Add(pt);
+                        polyline.Add(pt);
                     }
-                    srcList.Add(point);
+                    srcList.Add(polyline);
                 }
                 currentElement = new PathElement { Polylines = srcList };
                 SetMapElementAttributes(currentElement, currentRow);
