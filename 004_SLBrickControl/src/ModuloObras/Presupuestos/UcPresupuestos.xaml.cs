@@ -118,7 +118,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                 // ¿El usuario puede modificar el precio de venta? ¿La celda es la del precio de venta?
                 if (key == "ObrMonPC")
                 {
-                    //  #802 desactivado poder editar PVenta en Presupuestos de Costos
+                    //  desactivado poder editar PVenta en Presupuestos de Costos
                     if (rowData.ObrTPreCos)
                     {
                         e.Cancel = true;

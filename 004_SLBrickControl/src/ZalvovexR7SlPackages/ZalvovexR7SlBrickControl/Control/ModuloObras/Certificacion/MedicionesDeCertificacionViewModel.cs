@@ -186,7 +186,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Certificacion
             {
                 this.IsBusy = false;
                 
-                this.objMedCerti = ((NodoMedicionCertificacion)nodo).ElementoMedicionCertificacion;
+                this.objMedCerti = nodo.ElementoMedicionCertificacion;
 
                 this.Obra = this.objMedCerti.Obra;
                 this.TipoPresupuesto = this.objMedCerti.Presupuesto;

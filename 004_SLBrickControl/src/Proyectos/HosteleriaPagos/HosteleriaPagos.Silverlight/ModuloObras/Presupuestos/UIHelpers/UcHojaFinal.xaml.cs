@@ -53,7 +53,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
             {
                 CodeDescription ucCodDesc = sender as CodeDescription;
 
-                vm.loadIva((object)ucCodDesc.SelectedObject as TipoIva);
+                vm.loadIva(ucCodDesc.SelectedObject as TipoIva);
 
                 
 
