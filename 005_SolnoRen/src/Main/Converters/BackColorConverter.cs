@@ -27,9 +27,9 @@ namespace Zalvovex.BrickControl.Presentation.Converters
         /// </summary>
         /// <param name="value">valor a convertir</param>
         /// <param name="targetType">tipo tipo de dato de la propiedad que esta siendo enlazada</param>
-        /// <param name="CollectionItems">valor addicional a ser usado en la conversión</param>
+        /// <param name="parameter">valor addicional a ser usado en la conversión</param>
         /// <param name="culture">localización</param>
-        public object ConvertBack(object value, System.Type targetType, object CollectionItems, System.Globalization.CultureInfo culture)
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             return new SolidColorBrush(hexToColor(value.ToString()));
         }

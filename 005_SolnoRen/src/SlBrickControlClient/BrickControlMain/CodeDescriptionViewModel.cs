@@ -1252,7 +1252,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                                 break;
                             case "Pais":
                                 {
-                                    SusPaises susPaises = (SusPaises)clientEventArgs.LoadResult<SusPaises>();
+                                    SusPaises susPaises = clientEventArgs.LoadResult<SusPaises>();
                                     if (susPaises != null)
                                     {
                                         codeDescription = new CodeDescription { Code = susPaises.Codigo, Description = susPaises.Nombre, SelectedObject = susPaises };

@@ -29,12 +29,12 @@ namespace Zalvovex.Renrerix.Core.WebBrickPoints
 
         public override void Copy(BusinessObject objBO)
         {
-            WebBPoints aux = (WebBPoints)objBO;
-            Codigo = aux.Codigo;
-            Descripcion = aux.Descripcion;
-            Puntos = aux.Puntos;
-            WebBPointsPrecios = aux.WebBPointsPrecios;
+            WebBPoints source = (WebBPoints)objBO;
+            Codigo = source.Codigo;
+            Descripcion = source.Descripcion;
+            Puntos = source.Puntos;
+            WebBPointsPrecios = source.WebBPointsPrecios;
         }
     }
-    // (its prices, WebBPointsPrecios, are the first commit's class in 007)
+    // (its prices, WebBPointsPrecios, are a class in 007)
 }

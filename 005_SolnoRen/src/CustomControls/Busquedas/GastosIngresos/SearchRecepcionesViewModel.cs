@@ -152,7 +152,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas.GastosIngresos
                         BusinessReadResult<FacturaDeCompra> business = clientEventArgs.LoadResult<BusinessReadResult<FacturaDeCompra>>();
                         if (business.IsSuccess)
                         {
-                            recepcionesContainer = (BusinessContainer<FacturaDeCompra>)business.Objects;
+                            recepcionesContainer = business.Objects;
                             GrdMgr.SetSource(typeof(FacturaDeCompra), recepcionesContainer);
                             GrdMgr.Refresh();
                         }

@@ -179,7 +179,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                    }
                    else
                    {
-                       FaultException exception = (FaultException)clientEventArgs.LoadResult<FaultException>();
+                       FaultException exception = clientEventArgs.LoadResult<FaultException>();
                        this.InformException = exception;
                    }
                }

@@ -8,14 +8,12 @@ namespace SlBrickControl.GridManager.ColumnBackColor
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            SolidColorBrush result = new SolidColorBrush(hexToColor(value.ToString()));
-            return result;
+            return new SolidColorBrush(hexToColor(value.ToString()));
         }
 
-        public object ConvertBack(object value, Type targetType, object CollectionItems, System.Globalization.CultureInfo culture)
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            SolidColorBrush result = new SolidColorBrush(hexToColor(value.ToString()));
-            return result;
+            return new SolidColorBrush(hexToColor(value.ToString()));
         }
 
         private Color hexToColor(string hexValue)

@@ -40,8 +40,8 @@ namespace Zalvovex.BrickControl.Presentation.Controls
 
         private void zalvovexTilePane_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            var sht = (sender as ZalvovexTilePane);
-            switch (sht.State)
+            var tilePane = (sender as ZalvovexTilePane);
+            switch (tilePane.State)
             {
                 case TileState.Normal:
                 case TileState.Maximized:
@@ -88,8 +88,7 @@ namespace Zalvovex.BrickControl.Presentation.Controls
                 }
             }
 
-            var sht = (this.State);
-            switch (sht)
+            switch (this.State)
             {
                 case TileState.Normal:
                 case TileState.Minimized:

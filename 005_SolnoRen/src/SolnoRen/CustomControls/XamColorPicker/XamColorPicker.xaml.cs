@@ -236,8 +236,8 @@ namespace Zalvovex.BrickControl.Silverlight.ControlesPersonalizados
         /// <param name="yPos"></param>
         private void updateSample(int xPos, int yPos)
         {
-            SampleSelector.SetValue(Canvas.LeftProperty, (double)(xPos - SampleSelector.Height / 2));
-            SampleSelector.SetValue(Canvas.TopProperty, (double)(yPos - SampleSelector.Height / 2));
+            SampleSelector.SetValue(Canvas.LeftProperty, xPos - SampleSelector.Height / 2);
+            SampleSelector.SetValue(Canvas.TopProperty, yPos - SampleSelector.Height / 2);
 
             double Value = 1.0 - ((double)yPos / (double)rectSample.Height);
             double Sat = (double)xPos / (double)rectSample.Width;
@@ -259,7 +259,7 @@ namespace Zalvovex.BrickControl.Silverlight.ControlesPersonalizados
             rectSample.Fill = new SolidColorBrush(sampleColor);
 
             // Positiona el cursor en el nuevo color seleccionado.
-            HueSelector.SetValue(Canvas.TopProperty, (double)(yPos - HueSelector.Height / 2));
+            HueSelector.SetValue(Canvas.TopProperty, yPos - HueSelector.Height / 2);
             m_selectedHue = (double)(yPos / rectHueMonitor.Height) * 360.0;
 
             updateSample(m_sampleX, m_sampleY);

@@ -248,7 +248,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        BusinessReadResult<Idiomas> business = (BusinessReadResult<Idiomas>)clientEventArgs.LoadResult<BusinessReadResult<Idiomas>>();
+                        BusinessReadResult<Idiomas> business = clientEventArgs.LoadResult<BusinessReadResult<Idiomas>>();
                         if (business.IsSuccess)
                         {
                             GrdMgr.TotalCount = business.Count;
@@ -285,7 +285,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        BusinessReadResult<Idiomas> business = (BusinessReadResult<Idiomas>)clientEventArgs.LoadResult<BusinessReadResult<Idiomas>>();
+                        BusinessReadResult<Idiomas> business = clientEventArgs.LoadResult<BusinessReadResult<Idiomas>>();
                         if (business.IsSuccess)
                         {
                             container = business.Objects;

@@ -836,7 +836,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                 catch (FaultException ex)
                 {
                     setBusy(false);
-                    NotifyErrorsHelper.NotifyException(ex as Exception);
+                    NotifyErrorsHelper.NotifyException(ex);
                     this.ShowMessage(Utility.Translator.Translate("GridManager"), Utility.Translator.Translate("Error en solicitud de confirmación"), InformMessageType.Error, InformMessageButton.Ok);
                 }
             });
@@ -874,7 +874,7 @@ namespace Zalvovex.BrickControl.Presentation.GridManager
                 catch (FaultException ex)
                 {
                     setBusy(false);
-                    NotifyErrorsHelper.NotifyException(ex as Exception);
+                    NotifyErrorsHelper.NotifyException(ex);
                     this.ShowMessage(Utility.Translator.Translate("GridManager"), Utility.Translator.Translate("Error en solicitud de confirmación"), InformMessageType.Error, InformMessageButton.Ok);
                 }
             });

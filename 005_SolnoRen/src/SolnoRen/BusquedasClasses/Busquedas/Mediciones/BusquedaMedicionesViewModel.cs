@@ -61,7 +61,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
             set
             {
                 this._selectedObra = value;
-                foreach (Presupuesto pp in ((Obra)_selectedObra).Presupuestos)
+                foreach (Presupuesto pp in _selectedObra.Presupuestos)
                 {
                     if (pp.ObrTPreCos)
                     {

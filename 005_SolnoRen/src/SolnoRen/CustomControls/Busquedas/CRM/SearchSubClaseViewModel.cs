@@ -532,7 +532,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                         this.IsBusy = false;
                         _contactosubclase = clientEventArgs.LoadResult<BusinessContainer<CrmContactosClase1Sub>>();
 
-                        this.GrdMgr.SetSource(typeof(CrmContactosClase1Sub), (IEnumerable)_contactosubclase);
+                        this.GrdMgr.SetSource(typeof(CrmContactosClase1Sub), _contactosubclase);
                         this.GrdMgr.AvoidEditingKeys = true;
                         this.GrdMgr.Refresh();
                     }
@@ -608,23 +608,23 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                         {
                             case "CRMOPORTUNIDADCLASE1":
                                 _oportunidadessubclase1 = clientEventArgs.LoadResult<BusinessContainer<CrmOportunidadesClase1Sub>>();
-                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase1Sub), (IEnumerable)_oportunidadessubclase1);
+                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase1Sub), _oportunidadessubclase1);
                                 break;
                             case "CRMOPORTUNIDADCLASE2":
                                 _oportunidadessubclase2 = clientEventArgs.LoadResult<BusinessContainer<CrmOportunidadesClase2Sub>>();
-                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase2Sub), (IEnumerable)_oportunidadessubclase2);
+                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase2Sub), _oportunidadessubclase2);
                                 break;
                             case "CRMOPORTUNIDADCLASE3":
                                 _oportunidadessubclase3 = clientEventArgs.LoadResult<BusinessContainer<CrmOportunidadesClase3Sub>>();
-                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase3Sub), (IEnumerable)_oportunidadessubclase3);
+                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase3Sub), _oportunidadessubclase3);
                                 break;
                             case "CRMOPORTUNIDADCLASE4":
                                 _oportunidadessubclase4 = clientEventArgs.LoadResult<BusinessContainer<CrmOportunidadesClase4Sub>>();
-                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase4Sub), (IEnumerable)_oportunidadessubclase4);
+                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase4Sub), _oportunidadessubclase4);
                                 break;
                             case "CRMOPORTUNIDADCLASE5":
                                 _oportunidadessubclase5 = clientEventArgs.LoadResult<BusinessContainer<CrmOportunidadesClase5Sub>>();
-                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase5Sub), (IEnumerable)_oportunidadessubclase5);
+                                this.GrdMgr.SetSource(typeof(CrmOportunidadesClase5Sub), _oportunidadessubclase5);
                                 break;
                             default: break;
                         }
@@ -683,7 +683,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                         this.IsBusy = false;
                         _cuentasubclase1 = clientEventArgs.LoadResult<BusinessContainer<CrmCuentasClase1Sub>>();
 
-                        this.GrdMgr.SetSource(typeof(CrmCuentasClase1Sub), (IEnumerable)_cuentasubclase1);
+                        this.GrdMgr.SetSource(typeof(CrmCuentasClase1Sub), _cuentasubclase1);
                         this.GrdMgr.AvoidEditingKeys = true;
                         this.GrdMgr.Refresh();
                     }
@@ -739,7 +739,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                         this.IsBusy = false;
                         _cuentasubclase2 = clientEventArgs.LoadResult<BusinessContainer<CrmCuentasClase2Sub>>();
 
-                        this.GrdMgr.SetSource(typeof(CrmCuentasClase2Sub), (IEnumerable)_cuentasubclase2);
+                        this.GrdMgr.SetSource(typeof(CrmCuentasClase2Sub), _cuentasubclase2);
                         this.GrdMgr.AvoidEditingKeys = true;
                         this.GrdMgr.Refresh();
                     }

@@ -113,8 +113,8 @@ namespace Zalvovex.BrickControl.Presentation.Util
                 ZalvovexContentPane Contenido = MainDocking.FindPane(getGuidFromKey(key)) as ZalvovexContentPane;
                 if (Contenido != null)
                 {
-                    (Contenido as FrameworkElement).Tag = null;
-                    ((PaneBase)Contenido).ClosePane();
+                    Contenido.Tag = null;
+                    Contenido.ClosePane();
                     updateCantPantallas(key);
                 }
 

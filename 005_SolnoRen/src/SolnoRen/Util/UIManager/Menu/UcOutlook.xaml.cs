@@ -50,7 +50,7 @@ namespace Zalvovex.BrickControl.Presentation.Util
             _menu.Groups.Clear();
             foreach (string tituloGroup in pantallas.Keys)
             {
-                NodoInfoBCtl tmpNodo = pantallas[tituloGroup] as NodoInfoBCtl;
+                NodoInfoBCtl tmpNodo = pantallas[tituloGroup];
                 if (tmpNodo.IsActivo)
                 {
                     OutlookBarGroup Group = crearGroup(tmpNodo);

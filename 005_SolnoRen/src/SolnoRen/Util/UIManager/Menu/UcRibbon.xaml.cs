@@ -33,7 +33,7 @@ namespace Zalvovex.BrickControl.Presentation.Util
             _ribbon.Items.Clear();
             foreach (string titulo in pantallas.Keys)
             {
-                NodoInfoBCtl tmpNodo = pantallas[titulo] as NodoInfoBCtl;
+                NodoInfoBCtl tmpNodo = pantallas[titulo];
                 if (tmpNodo.IsActivo)
                 {
                     RadRibbonTab RibbonTab = crearGroup(tmpNodo);

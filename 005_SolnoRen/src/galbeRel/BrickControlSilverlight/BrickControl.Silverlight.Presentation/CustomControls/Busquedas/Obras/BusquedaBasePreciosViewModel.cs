@@ -131,7 +131,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                     else
                     {
                         GrdMgr.TotalCount = Convert.ToInt32(clientEventArgs.ReturnValue);
-                        BrickControlService.Begin("ReadMaestrosPreciosPagination", readBasePreciosBCtlCallback, null, Filtro,(Int32)GrdMgr.BeginCount,(Int32)GrdMgr.EndCount);
+                        BrickControlService.Begin("ReadMaestrosPreciosPagination", readBasePreciosBCtlCallback, null, Filtro,GrdMgr.BeginCount,GrdMgr.EndCount);
                     }
                 }
                 catch (Exception ex)

@@ -380,7 +380,7 @@ namespace Zalvovex.BrickControl.Silverlight.Busquedas
                     else
                     {
                         GrdMgr.TotalCount = Convert.ToInt32(clientEventArgs.ReturnValue);
-                        BrickControlService.Begin("readAcopNecePagination", readUnitariosBCtlCallback, null, SelectedObra, PresuCod, CapituloCod, DescompuestoCod, (Int32)ContratoCod,Filtro, (Int32)GrdMgr.BeginCount, (Int32)GrdMgr.EndCount);
+                        BrickControlService.Begin("readAcopNecePagination", readUnitariosBCtlCallback, null, SelectedObra, PresuCod, CapituloCod, DescompuestoCod, ContratoCod,Filtro, GrdMgr.BeginCount, GrdMgr.EndCount);
                     }
                 }
                 catch (Exception ex)

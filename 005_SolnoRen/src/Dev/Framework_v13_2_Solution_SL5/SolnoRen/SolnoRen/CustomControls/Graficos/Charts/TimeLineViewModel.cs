@@ -284,8 +284,8 @@ namespace Zalvovex.BrickControl.Presentation.Controls
                     }
                     else
                     {
-                        System.ServiceModel.FaultException carException = (System.ServiceModel.FaultException)clientEventArgs.LoadResult<System.ServiceModel.FaultException>();
-                        this.InformException = carException;
+                        System.ServiceModel.FaultException exception = clientEventArgs.LoadResult<System.ServiceModel.FaultException>();
+                        this.InformException = exception;
                     }
                 }
                 catch (Exception ex)
