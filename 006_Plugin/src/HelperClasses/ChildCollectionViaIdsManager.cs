@@ -329,7 +329,7 @@ namespace Infragistics.Controls.Schedules
 
                 case NotifyCollectionChangedAction.Remove:
                     // remove from parent id map dictionary
-                    foreach (TParent parent in (IList)args.OldItems)
+                    foreach (TParent parent in args.OldItems)
                     {
                         // skip this if we don't have any 
                         if (this._lastChildIdsStore.HasValue(parent))

@@ -322,8 +322,7 @@ namespace Infragistics.Controls.Schedules
 		}
 		internal void ToString(bool isPredecessor, StringBuilder sb, IFormatProvider formatProvider, int minutesPerDay = 480, int minutesPerWeek = 2400, int daysPerMonth = 20, ProjectDurationFormat numericOnlyUnit = ProjectDurationFormat.Days, Func<ProjectTask, string> idProvider = null)
 		{
-			var isP = isPredecessor;
-			var t = isP ? this.From : this.To;
+			var t = isPredecessor ? this.From : this.To;
 
 			if (null != idProvider)
 			{

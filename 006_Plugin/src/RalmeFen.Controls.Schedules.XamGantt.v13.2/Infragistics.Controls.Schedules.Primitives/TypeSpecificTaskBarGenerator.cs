@@ -253,7 +253,7 @@ namespace Infragistics.Controls.Schedules.Primitives
                 _barPresenter.TaskStates = taskStates;
                 _barPresenter.SetValue(GanttTaskPresenterBase.BarHeightProperty, barHeight);
 
-                AllowedGanttTaskDragAreaTypes allowableDragAreas = ProjectUtilities.GetAllowableTaskDragStates(task, (GanttTaskPresenterBase)_barPresenter);
+                AllowedGanttTaskDragAreaTypes allowableDragAreas = ProjectUtilities.GetAllowableTaskDragStates(task, _barPresenter);
 
                 if (false == this.CanEditLinks)
                     allowableDragAreas &= ~(AllowedGanttTaskDragAreaTypes.StartLink | AllowedGanttTaskDragAreaTypes.FinishLink);

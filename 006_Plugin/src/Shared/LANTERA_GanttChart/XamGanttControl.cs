@@ -94,8 +94,7 @@ namespace Infragistics.Controls.Schedules
             if (project.AllTaskColumns.TryGetItem(column.Key, out c))
             {
                 string columnKey = ProjectTableGrid.GetGridColumnKey(c);
-                Grids.Column gridCol = grid.RowsManager.ColumnLayout.Columns[columnKey] as Grids.Column;
-                return gridCol;
+                return grid.RowsManager.ColumnLayout.Columns[columnKey] as Grids.Column;
             }
 
             return null;

@@ -288,9 +288,9 @@ namespace Infragistics.Controls.Schedules
 						var cell = grid.ActiveCell;
 						Point pt = e.GetPosition( grid );
 						Point ptd = this._lastGridUnhandledMouseDownPoint.Value;
-						Rect rectAge = new Rect( ptd.X - 4, ptd.Y - 4, 8, 8 );
+						Rect mouseDownRect = new Rect( ptd.X - 4, ptd.Y - 4, 8, 8 );
 
-						if ( rectAge.Contains( pt ) )
+						if ( mouseDownRect.Contains( pt ) )
 						{
 							var cellControl = cell!=null ? cell.Control : null;
 

@@ -205,8 +205,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 
 			// call our helper method to try and initiate the drag operation
 			//
-			bool result = InitiateDragHelper(sourceElement, sourceElementPoint_TaskArea, newDragInfo);
-			return result;
+			return InitiateDragHelper(sourceElement, sourceElementPoint_TaskArea, newDragInfo);
 		}
 
 		private bool BeginDrag(GanttTaskPresenterBase sourceElement, GanttTaskDragAreaType areaType, Point sourceElementPoint, bool isForAutomationPeer)
@@ -489,8 +488,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 
 			// call our helper method to try and initiate the drag operation
 			//
-			bool result = InitiateDragHelper(sourceElement, sourceElementPoint_TaskArea, newDragInfo);
-			return result;
+			return InitiateDragHelper(sourceElement, sourceElementPoint_TaskArea, newDragInfo);
 
 			#endregion //Initialize Common State
 		}
@@ -785,12 +783,12 @@ namespace Infragistics.Controls.Schedules.Primitives
 			if (workingTimes == null)
 				workingTimes = ProjectCalendar.DefaultWorkingTimeRanges;
 
-			long totalWorkingMilliseconds = 0;
+			long totalWorkingTicks = 0;
 
 			foreach (TimeRange workingTime in workingTimes)
-				totalWorkingMilliseconds += workingTime.End.Subtract(workingTime.Start).Ticks;
+				totalWorkingTicks += workingTime.End.Subtract(workingTime.Start).Ticks;
 
-			long middleTime = (long)(totalWorkingMilliseconds / 2);
+			long middleTime = totalWorkingTicks / 2;
 
 			foreach (TimeRange workingTime in workingTimes)
 			{

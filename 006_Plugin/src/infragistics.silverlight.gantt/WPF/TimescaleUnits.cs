@@ -306,8 +306,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 
 			try
 			{
-				string result = date.ToString(format, info.DateTimeFormat);
-				return result;
+				return date.ToString(format, info.DateTimeFormat);
 			}
 			catch (FormatException)
 			{

@@ -61,7 +61,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 			if ( _draggedBarElement != null )
 			{
 				GanttTimescaleArea gantt = Gantt;
-				IProjectTask task = _draggedBarElement.Task as IProjectTask;
+				IProjectTask task = _draggedBarElement.Task;
 
 				// get the y for the row
 				VisibleRowsManager visibleRows = gantt.VisibleRowsManager;

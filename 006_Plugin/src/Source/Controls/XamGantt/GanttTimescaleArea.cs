@@ -117,7 +117,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 		public static readonly DependencyProperty TaskBarHeightProperty =
 			DependencyPropertyUtilities.Register("TaskBarHeight",
 				typeof(double), typeof(GanttTimescaleArea),
-				DependencyPropertyUtilities.CreateMetadata((double)12d, new PropertyChangedCallback(OnTaskBarHeightChanged))
+				DependencyPropertyUtilities.CreateMetadata(12d, new PropertyChangedCallback(OnTaskBarHeightChanged))
 			);
 
 		#endregion //TaskBarHeight
@@ -137,7 +137,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 		public static readonly DependencyProperty TaskDependencyLineTypeProperty =
 			DependencyPropertyUtilities.Register("TaskDependencyLineType",
 				typeof(ProjectTaskDependencyLineType), typeof(GanttTimescaleArea),
-				DependencyPropertyUtilities.CreateMetadata((ProjectTaskDependencyLineType)ProjectTaskDependencyLineType.Direct, new PropertyChangedCallback(OnTaskDependencyLineTypeChanged))
+				DependencyPropertyUtilities.CreateMetadata(ProjectTaskDependencyLineType.Direct, new PropertyChangedCallback(OnTaskDependencyLineTypeChanged))
 			);
 
 		#endregion //TaskDependencyLineType
@@ -147,7 +147,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 		private static readonly DependencyPropertyKey VerticalScrollOffsetPropertyKey =
 			DependencyPropertyUtilities.RegisterReadOnly("VerticalScrollOffset",
 				typeof(double), typeof(GanttTimescaleArea),
-				(double)0d,
+				0d,
 				new PropertyChangedCallback(OnVerticalScrollOffsetChanged));
 
 		/// <summary>

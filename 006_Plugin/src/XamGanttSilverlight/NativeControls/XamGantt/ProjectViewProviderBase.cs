@@ -220,7 +220,7 @@ namespace Infragistics.Controls.Schedules
             else
             {
                 var info = DataErrorInfo.CreateFromList(errors);
-                this.BlockingError = (DataErrorInfo)ScheduleUtilities.FindBlockingErrors(info);
+                this.BlockingError = ScheduleUtilities.FindBlockingErrors(info);
             }
         }
 

@@ -52,7 +52,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 			for (int i = _items.Count - 1; i >= 0; i--)
 			{
 				// Get the corresponding presenter. It may have been created this layout pass.
-				ISupportRecycling recyclingElement = _items[i] as ISupportRecycling;
+				ISupportRecycling recyclingElement = _items[i];
 				FrameworkElement elem = recyclingElement.AttachedElement;
 
 				if (null != elem)
@@ -97,7 +97,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 			for (int i = _items.Count - 1; i >= 0; i--)
 			{
 				// Get the corresponding presenter. It may have been created this layout pass.
-				ISupportRecycling recyclingElement = _items[i] as ISupportRecycling;
+				ISupportRecycling recyclingElement = _items[i];
 				FrameworkElement elem = recyclingElement.AttachedElement;
 
 				if (null == elem)

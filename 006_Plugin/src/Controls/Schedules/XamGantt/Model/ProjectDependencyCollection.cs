@@ -504,7 +504,7 @@ namespace Infragistics.Controls.Schedules
 
         private ProjectTaskDependencyCollection GetOtherCollection(ProjectTask task)
         {
-            return (_isPredecessors ? task.Successors : task.Predecessors) as ProjectTaskDependencyCollection;
+            return _isPredecessors ? task.Successors : task.Predecessors;
         }
 
         private void OnAfterItemAdded(ProjectTaskDependency item)

@@ -140,8 +140,8 @@ namespace Infragistics.Controls.Schedules.Primitives
                 ProjectTaskModeResourceProvider info = column.InfoProviderResolved;
                 IProjectTask task = cell.Row.Data as IProjectTask;
                 bool isActive = (task == null) || task.IsActive;
-                this._combo.Items.Add(Tuple.Create((object)KnownBoxes.TrueBox, info[isActive ? ProjectTaskModeResource.EditManuallyScheduled : ProjectTaskModeResource.EditInactiveManuallyScheduled]));
-                this._combo.Items.Add(Tuple.Create((object)KnownBoxes.FalseBox, info[isActive ? ProjectTaskModeResource.EditAutomaticallyScheduled : ProjectTaskModeResource.EditInactiveAutomaticallyScheduled]));
+                this._combo.Items.Add(Tuple.Create(KnownBoxes.TrueBox, info[isActive ? ProjectTaskModeResource.EditManuallyScheduled : ProjectTaskModeResource.EditInactiveManuallyScheduled]));
+                this._combo.Items.Add(Tuple.Create(KnownBoxes.FalseBox, info[isActive ? ProjectTaskModeResource.EditAutomaticallyScheduled : ProjectTaskModeResource.EditInactiveAutomaticallyScheduled]));
                 this._combo.SelectedValuePath = "Item1";
                 if (_comboItemTemplate == null)
                 {

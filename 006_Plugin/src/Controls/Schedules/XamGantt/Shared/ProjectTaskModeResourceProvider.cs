@@ -29,8 +29,7 @@ namespace Infragistics.Controls.Schedules
 		protected override object GetResource(ProjectTaskModeResource id)
         {
             this.VerifyResources();
-            object o = base.GetResource(id);
-            return o;
+            return base.GetResource(id);
         }
         #endregion //Base class overrides - GetResource
 

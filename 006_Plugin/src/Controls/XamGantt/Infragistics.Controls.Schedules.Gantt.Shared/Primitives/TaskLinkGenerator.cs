@@ -228,25 +228,25 @@ namespace Infragistics.Controls.Schedules.Primitives
 						{
 							foreach (Path lineBit in lineBits)
 							{
-								var tup = manager.GetRowPosition(dependency.From);
-								var uip = manager.GetRowPosition(dependency.To);
+								var fromRowPosition = manager.GetRowPosition(dependency.From);
+								var toRowPosition = manager.GetRowPosition(dependency.To);
 
 								Path newPath;
 								if (IntersectsVertically(fromRect.Value, toRect.Value))
 								{
 									newPath = CreateIntersectingLine(dependency.Link, arcSize,
-										tup == null ? fromRect.Value.Top - 1 : tup.Value.Start,
-										tup == null ? fromRect.Value.Bottom + 1 : tup.Value.End,
-										uip == null ? toRect.Value.Top - 1 : uip.Value.Start,
-										uip == null ? toRect.Value.Bottom + 1 : uip.Value.End,
+										fromRowPosition == null ? fromRect.Value.Top - 1 : fromRowPosition.Value.Start,
+										fromRowPosition == null ? fromRect.Value.Bottom + 1 : fromRowPosition.Value.End,
+										toRowPosition == null ? toRect.Value.Top - 1 : toRowPosition.Value.Start,
+										toRowPosition == null ? toRect.Value.Bottom + 1 : toRowPosition.Value.End,
 										fromRect.Value, toRect.Value, fromPt, toPt,
 										extraStart, extraEnd);
 								}
 								else
 								{
 									newPath = CreateNonIntersectingLine(dependency.Link, isStraightLine, arcSize,
-										tup == null ? fromRect.Value.Top - 1 : tup.Value.Start,
-										tup == null ? fromRect.Value.Bottom + 1 : tup.Value.End,
+										fromRowPosition == null ? fromRect.Value.Top - 1 : fromRowPosition.Value.Start,
+										fromRowPosition == null ? fromRect.Value.Bottom + 1 : fromRowPosition.Value.End,
 										fromPt, toPt,
 										extraStart, extraEnd);
 								}

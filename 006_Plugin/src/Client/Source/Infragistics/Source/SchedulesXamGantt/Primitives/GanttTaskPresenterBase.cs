@@ -142,7 +142,7 @@ namespace Infragistics.Controls.Schedules.Primitives
         /// </summary>
         public static readonly DependencyProperty BarHeightProperty = DependencyPropertyUtilities.Register("BarHeight",
                 typeof(double), typeof(GanttTaskPresenterBase),
-                DependencyPropertyUtilities.CreateMetadata((double)12.0));
+                DependencyPropertyUtilities.CreateMetadata(12.0));
 
         /// <summary>
         /// Gets or sets the height of the bars that the task to be displayed by this control are associated with.
