@@ -64,9 +64,9 @@ namespace Zalvovex.Renrerix.Core.Comunes
         {
             if (obj is TraduccionPendiente)
             {
-                TraduccionPendiente ptro = obj as TraduccionPendiente;
-                string frase = ptro.Frase;
-                string codigoIdioma = ptro.CodigoIdioma;
+                TraduccionPendiente otra = obj as TraduccionPendiente;
+                string frase = otra.Frase;
+                string codigoIdioma = otra.CodigoIdioma;
                 return ((this.frase != null) && (this.codigoIdioma != null) && (this.frase == frase) && (this.codigoIdioma == codigoIdioma));
             }
             return false;

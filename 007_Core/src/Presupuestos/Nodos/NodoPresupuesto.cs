@@ -255,7 +255,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                         sCodigo = (Elemento as Capitulo).Codigo;
                         break;
                     case TipoNodoPres.Descompuesto:
-                        if ((Elemento as Descompuesto).Tipo == "1")
+                        if ((Elemento as Descompuesto).Tipo == Descompuesto.TIPO_UNIDAD_OBRA)
                         {
                             sCodigo = (Elemento as Descompuesto).CodigoUnidadObra;
                         }
@@ -295,7 +295,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                             break;
                         case TipoNodoPres.Descompuesto:
                             IsKeyChanged = true;
-                            if ((Elemento as Descompuesto).Tipo == "1")
+                            if ((Elemento as Descompuesto).Tipo == Descompuesto.TIPO_UNIDAD_OBRA)
                             {
                                 (Elemento as Descompuesto).CodigoUnidadObra = value;
                             }
@@ -577,7 +577,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                 switch (TipoNodo)
                 {
                     case TipoNodoPres.Descompuesto:
-                        if ((Elemento as Descompuesto).Tipo == "1")
+                        if ((Elemento as Descompuesto).Tipo == Descompuesto.TIPO_UNIDAD_OBRA)
                         {
                             result = (Elemento as Descompuesto).UnidadesUnidadObra;
                         }
@@ -587,7 +587,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                         }
                         break;
                     case TipoNodoPres.DescompuestoPrecios:
-                        if ((Elemento as DescompuestoPrecios).Tipo == "2")
+                        if ((Elemento as DescompuestoPrecios).Tipo == DescompuestoPrecios.TIPO_SUB_DESCOMP)
                         {
                             result = (Elemento as DescompuestoPrecios).Unidades;
                         }
@@ -618,7 +618,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                             (Elemento as Descompuesto).UnidadesSubdescompuesto = value;
                             break;
                         case TipoNodoPres.DescompuestoPrecios:
-                            if ((Elemento as DescompuestoPrecios).Tipo == "2")
+                            if ((Elemento as DescompuestoPrecios).Tipo == DescompuestoPrecios.TIPO_SUB_DESCOMP)
                             {
                                 (Elemento as DescompuestoPrecios).Unidades = value;
                             }
@@ -740,10 +740,10 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
             {
 
                 case TipoNodoPres.Descompuesto:
-                    (Elemento as Descompuesto).EsPartida = 1;
+                    (Elemento as Descompuesto).EsPartida = Descompuesto.PARTIDA;
                     break;
                 case TipoNodoPres.DescompuestoPrecios:
-                    (Elemento as DescompuestoPrecios).Partida = 1;
+                    (Elemento as DescompuestoPrecios).Partida = DescompuestoPrecios.PARTIDA;
                     break;
             }
 
@@ -758,7 +758,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                     (Elemento as Descompuesto).EsPartida = 0;
                     break;
                 case TipoNodoPres.DescompuestoPrecios:
-                    (Elemento as DescompuestoPrecios).Partida = 0;
+                    (Elemento as DescompuestoPrecios).Partida = DescompuestoPrecios.NO_PARTIDA;
                     break;
             }
 
@@ -812,7 +812,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                 switch (TipoNodo)
                 {
                     case TipoNodoPres.Descompuesto:
-                        if ((this.Elemento as Descompuesto).Tipo == "1")
+                        if ((this.Elemento as Descompuesto).Tipo == Descompuesto.TIPO_UNIDAD_OBRA)
                         {
                             nro = (Elemento as Descompuesto).CodigoDeLinea;
                         }
@@ -866,31 +866,31 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                 {
                     case TipoNodoPres.Capitulo:
                         Capitulo cap = (Capitulo)Elemento;
-                        if (cap.SubcontrataManoObra.Equals(1) || 
-                            cap.SubcontrataMaquinaria.Equals(1) ||
-                            cap.SubcontrataMaterial.Equals(1) ||
+                        if (cap.SubcontrataManoObra.Equals(Capitulo.SUBCONTRATADO) || 
+                            cap.SubcontrataMaquinaria.Equals(Capitulo.SUBCONTRATADO) ||
+                            cap.SubcontrataMaterial.Equals(Capitulo.SUBCONTRATADO) ||
                             cap.Partida.Equals(1))
                         {
                             resultado = SUBCONTRATA_PARCIAL;
                         }
-                        if (cap.SubcontrataTotal.Equals(1))
+                        if (cap.SubcontrataTotal.Equals(Capitulo.SUBCONTRATADO))
                         {
                             resultado = SUBCONTRATA_TOTAL;
                         }
                         break;
                     case TipoNodoPres.Descompuesto:
                         Descompuesto descomp = (Descompuesto)Elemento;
-                        if (descomp.Tipo == "1")
+                        if (descomp.Tipo == Descompuesto.TIPO_UNIDAD_OBRA)
                         {
-                            if (descomp.SubcontrataManoObra.Equals(1) ||
-                                descomp.SubcontrataMaquinaria.Equals(1) ||
-                                descomp.SubcontrataMaterial.Equals(1) ||
-                                descomp.SubcontrataTotal.Equals(1) ||
+                            if (descomp.SubcontrataManoObra.Equals(Descompuesto.SUBCONTRATADO) ||
+                                descomp.SubcontrataMaquinaria.Equals(Descompuesto.SUBCONTRATADO) ||
+                                descomp.SubcontrataMaterial.Equals(Descompuesto.SUBCONTRATADO) ||
+                                descomp.SubcontrataTotal.Equals(Descompuesto.SUBCONTRATADO) ||
                                 descomp.Partida.Equals(1))
                             {
                                 resultado = SUBCONTRATA_PARCIAL;
                             }
-                            if (descomp.SubcontrataTotal.Equals(1))
+                            if (descomp.SubcontrataTotal.Equals(Descompuesto.SUBCONTRATADO))
                             {
                                 resultado = SUBCONTRATA_TOTAL;
                             }
@@ -926,7 +926,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                         prgTotalCosto = totalCostoCap;
                         break;
                     case TipoNodoPres.DescompuestoPrecios:
-                        if ((Elemento as DescompuestoPrecios).Tipo == "2")
+                        if ((Elemento as DescompuestoPrecios).Tipo == DescompuestoPrecios.TIPO_SUB_DESCOMP)
                         {
                             prgTotalCosto = MathExt.Round(unidadesAux * precioCostoAux, DigitosTotalCosto, MidpointRounding.AwayFromZero);
                         }
@@ -978,7 +978,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                     switch (TipoNodo)
                     {
                         case TipoNodoPres.Descompuesto:
-                            if ((Elemento as Descompuesto).Tipo == "1")
+                            if ((Elemento as Descompuesto).Tipo == Descompuesto.TIPO_UNIDAD_OBRA)
                             {
                                 (Elemento as Descompuesto).PrecioVentaManual = value;
                                 (Elemento as Descompuesto).PrecioVentaPartida = value;
@@ -1012,7 +1012,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
                         prgTotalVenta = totalVentaCap;
                         break;
                     case TipoNodoPres.DescompuestoPrecios:
-                        if ((Elemento as DescompuestoPrecios).Tipo == "2")
+                        if ((Elemento as DescompuestoPrecios).Tipo == DescompuestoPrecios.TIPO_SUB_DESCOMP)
                         {
                             prgTotalVenta = MathExt.Round(unidadesAux * precioVentaAux, DigitosTotalVenta, MidpointRounding.AwayFromZero);
                         }
@@ -1184,8 +1184,8 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
             get
             {
                 return
-                    (TipoNodo == TipoNodoPres.Descompuesto && (Elemento as Descompuesto).EsPartida == 1) ||
-                    (TipoNodo == TipoNodoPres.DescompuestoPrecios && (Elemento as DescompuestoPrecios).Partida == 1);
+                    (TipoNodo == TipoNodoPres.Descompuesto && (Elemento as Descompuesto).EsPartida == Descompuesto.PARTIDA) ||
+                    (TipoNodo == TipoNodoPres.DescompuestoPrecios && (Elemento as DescompuestoPrecios).Partida == DescompuestoPrecios.PARTIDA);
             }
         }
 
@@ -1252,33 +1252,33 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos
         #region MÉTODOS HEREDADOS COPIADOR
         public override void Copy(BusinessObject objBO)
         {
-            NodoPresupuesto ne = (NodoPresupuesto)objBO;
-            TipoNodo = ne.TipoNodo;
-            switch (ne.TipoNodo)
+            NodoPresupuesto source = (NodoPresupuesto)objBO;
+            TipoNodo = source.TipoNodo;
+            switch (source.TipoNodo)
             {
                 case TipoNodoPres.Capitulo:
                     Elemento = new Capitulo();
-                    Elemento.Copy((Capitulo)ne.Elemento);
+                    Elemento.Copy((Capitulo)source.Elemento);
                     break;
                 case TipoNodoPres.Descompuesto:
                     Elemento = new Descompuesto();
-                    Elemento.Copy((Descompuesto)ne.Elemento);
+                    Elemento.Copy((Descompuesto)source.Elemento);
                     break;
                 case TipoNodoPres.Unitario:
                     Elemento = new Unitario();
-                    Elemento.Copy((Unitario)ne.Elemento);
+                    Elemento.Copy((Unitario)source.Elemento);
                     break;
                 case TipoNodoPres.NivelPrecios:
                     Elemento = new NivelPrecios();
-                    Elemento.Copy((NivelPrecios)ne.Elemento);
+                    Elemento.Copy((NivelPrecios)source.Elemento);
                     break;
                 case TipoNodoPres.DescompuestoPrecios:
                     Elemento = new DescompuestoPrecios();
-                    Elemento.Copy((DescompuestoPrecios)ne.Elemento);
+                    Elemento.Copy((DescompuestoPrecios)source.Elemento);
                     break;
                 case TipoNodoPres.UnitarioPrecios:
                     Elemento = new UnitarioPrecios();
-                    Elemento.Copy((UnitarioPrecios)ne.Elemento);
+                    Elemento.Copy((UnitarioPrecios)source.Elemento);
                     break;
             }
         } 

@@ -282,17 +282,17 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 
         public override void Copy(BusinessObject objBO)
         {
-            LineaMedicionCertificacion alio = (LineaMedicionCertificacion)objBO;
-			Obra = alio.Obra;
-            Presupuesto = alio.Presupuesto;
-            Codigo = alio.Codigo;
-            LineaDescomp = alio.LineaDescomp;
-            Linea = alio.Linea;
-            Descripcion = alio.Descripcion;
-            Unidades = alio.Unidades;
-            Altura = alio.Altura;
-            Latitud = alio.Latitud;
-            Longitud = alio.Longitud;
+            LineaMedicionCertificacion source = (LineaMedicionCertificacion)objBO;
+			Obra = source.Obra;
+            Presupuesto = source.Presupuesto;
+            Codigo = source.Codigo;
+            LineaDescomp = source.LineaDescomp;
+            Linea = source.Linea;
+            Descripcion = source.Descripcion;
+            Unidades = source.Unidades;
+            Altura = source.Altura;
+            Latitud = source.Latitud;
+            Longitud = source.Longitud;
         }
 
         public bool tieneDimensiones()

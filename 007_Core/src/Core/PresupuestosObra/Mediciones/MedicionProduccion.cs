@@ -221,11 +221,11 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 
         public override void Copy(BusinessObject objBO)
         {
-            MedicionProduccion alio = (MedicionProduccion)objBO;
-			Obra = alio.Obra;
-            Presupuesto = alio.Presupuesto;
-            Fecha = alio.Fecha;
-            UltimaLinea = alio.UltimaLinea;
+            MedicionProduccion source = (MedicionProduccion)objBO;
+			Obra = source.Obra;
+            Presupuesto = source.Presupuesto;
+            Fecha = source.Fecha;
+            UltimaLinea = source.UltimaLinea;
         }
 	}
 }

@@ -411,20 +411,20 @@ namespace Zalvovex.Renrerix.Core.Seguridad
             }
             set
             {
-                string iSsi;
+                string siNo;
                 if (value)
                 {
-                    iSsi = Constants.SI;
+                    siNo = Constants.SI;
                 }
                 else
                 {
-                    iSsi = Constants.NO;
+                    siNo = Constants.NO;
                 }
-                if (iSsi != this.cargarDatosGrid)
+                if (siNo != this.cargarDatosGrid)
                 {
                     this.ChangePersistenceState(PersistenceStateEnum.Modified, "CargarDatosGrid");
                 }
-                this.cargarDatosGrid = iSsi;
+                this.cargarDatosGrid = siNo;
             }
         }
 

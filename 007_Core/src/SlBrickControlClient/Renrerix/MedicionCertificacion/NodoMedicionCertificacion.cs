@@ -363,8 +363,8 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
                     return tempTotalOrigen;
                 }
 
-                decimal tempOld = Renrerix.Utils.MathExt.Round(this.MedidasCertificadasAnterior, nodoPresupuesto.DigitosCantidad, Renrerix.Utils.MidpointRounding.AwayFromZero);
-                decimal tempOld2 = Renrerix.Utils.MathExt.Round(this.MedidasCertificadas, nodoPresupuesto.DigitosCantidad, Renrerix.Utils.MidpointRounding.AwayFromZero) - tempOld;
+                decimal tempMedCertAnt = Renrerix.Utils.MathExt.Round(this.MedidasCertificadasAnterior, nodoPresupuesto.DigitosCantidad, Renrerix.Utils.MidpointRounding.AwayFromZero);
+                decimal tempMedCertPeriodo = Renrerix.Utils.MathExt.Round(this.MedidasCertificadas, nodoPresupuesto.DigitosCantidad, Renrerix.Utils.MidpointRounding.AwayFromZero) - tempMedCertAnt;
 
                 decimal tempPCost1 = Renrerix.Utils.MathExt.Round(this.PrecioMedidasCertificadasAnterior, nodoPresupuesto.DigitosPCosto, Renrerix.Utils.MidpointRounding.AwayFromZero);
                 decimal tempPCost2 = Renrerix.Utils.MathExt.Round(this.PrecioMedidasCertificadasActual, nodoPresupuesto.DigitosPCosto, Renrerix.Utils.MidpointRounding.AwayFromZero);
@@ -380,8 +380,8 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
                         }
                     case TipoNodoPres.Descompuesto:
                         {
-                            tempTotalOrigen2 = Renrerix.Utils.MathExt.Round(tempOld * tempPCost1, nodoPresupuesto.DigitosTotalCosto, Renrerix.Utils.MidpointRounding.AwayFromZero) +
-                                Renrerix.Utils.MathExt.Round(tempOld2 * tempPCost2, nodoPresupuesto.DigitosTotalCosto, Renrerix.Utils.MidpointRounding.AwayFromZero);
+                            tempTotalOrigen2 = Renrerix.Utils.MathExt.Round(tempMedCertAnt * tempPCost1, nodoPresupuesto.DigitosTotalCosto, Renrerix.Utils.MidpointRounding.AwayFromZero) +
+                                Renrerix.Utils.MathExt.Round(tempMedCertPeriodo * tempPCost2, nodoPresupuesto.DigitosTotalCosto, Renrerix.Utils.MidpointRounding.AwayFromZero);
 
                             break;
                         }

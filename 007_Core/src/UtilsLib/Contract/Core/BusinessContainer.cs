@@ -123,7 +123,7 @@ namespace Zalvovex.Renrerix.Core
 
         public T getAt( int iPos)
         {
-            return (T)this[iPos];
+            return this[iPos];
         }
 
         public void Add(T bo)

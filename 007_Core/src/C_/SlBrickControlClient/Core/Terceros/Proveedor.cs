@@ -1110,9 +1110,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         public override int GetHashCode()
         {
             string cad = this.codigo.ToString();
-            int tam = cad.GetHashCode();
-
-            return tam;
+            return cad.GetHashCode();
         }
 
         public override void Copy(BusinessObject objBO)

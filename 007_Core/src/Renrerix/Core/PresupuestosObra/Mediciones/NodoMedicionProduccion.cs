@@ -360,13 +360,13 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
             }
             get
             {
-                decimal redAbscisaQ, redPrecioCosto;
+                decimal redMedidasProducidas, redPrecioCosto;
                 decimal totalCosto = 0, totalCostoPPC = 0, totalCostoPAC = 0;
 
                 if (!hayAjusteDePrecio)
                 {
-                    redAbscisaQ = (decimal)MathExt.Round(MedidasProducidas, nodoPresupuesto.DigitosCantidad, MidpointRounding.AwayFromZero);
-                    redPrecioCosto = (decimal)MathExt.Round(nodoPresupuesto.PrecioCosto, nodoPresupuesto.DigitosPCosto, MidpointRounding.AwayFromZero);
+                    redMedidasProducidas = MathExt.Round(MedidasProducidas, nodoPresupuesto.DigitosCantidad, MidpointRounding.AwayFromZero);
+                    redPrecioCosto = MathExt.Round(nodoPresupuesto.PrecioCosto, nodoPresupuesto.DigitosPCosto, MidpointRounding.AwayFromZero);
 
                     switch (nodoPresupuesto.TipoNodo)
                     {
@@ -374,7 +374,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
                             totalCosto = totalCostoCap;
                             break;
                         case TipoNodoPres.Descompuesto:
-                            totalCosto = (decimal)MathExt.Round(redAbscisaQ * redPrecioCosto, nodoPresupuesto.DigitosTotalCosto, MidpointRounding.AwayFromZero);
+                            totalCosto = MathExt.Round(redMedidasProducidas * redPrecioCosto, nodoPresupuesto.DigitosTotalCosto, MidpointRounding.AwayFromZero);
                             break;
                         case TipoNodoPres.Desglose:
                             break;
@@ -389,11 +389,11 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
 
                 //Caso de que hay AjustePrecio ---------------------------------------------------
 
-                decimal medProducidas_anterior = (decimal)MathExt.Round(this.MedidasProducidasAnterior, nodoPresupuesto.DigitosCantidad, MidpointRounding.AwayFromZero);
-                decimal medProducidas_periodo = (decimal)MathExt.Round(this.MedidasProducidas, nodoPresupuesto.DigitosCantidad, MidpointRounding.AwayFromZero) - medProducidas_anterior;
+                decimal medProducidas_anterior = MathExt.Round(this.MedidasProducidasAnterior, nodoPresupuesto.DigitosCantidad, MidpointRounding.AwayFromZero);
+                decimal medProducidas_periodo = MathExt.Round(this.MedidasProducidas, nodoPresupuesto.DigitosCantidad, MidpointRounding.AwayFromZero) - medProducidas_anterior;
 
-                decimal precioMedProducidas_anterior = (decimal)MathExt.Round(this.PrecioMedidasProducidasAnterior, nodoPresupuesto.DigitosPCosto, MidpointRounding.AwayFromZero);
-                decimal precioMedProducidas_actual = (decimal)MathExt.Round(this.precioMedidasProducidasActual, nodoPresupuesto.DigitosPCosto, MidpointRounding.AwayFromZero);
+                decimal precioMedProducidas_anterior = MathExt.Round(this.PrecioMedidasProducidasAnterior, nodoPresupuesto.DigitosPCosto, MidpointRounding.AwayFromZero);
+                decimal precioMedProducidas_actual = MathExt.Round(this.precioMedidasProducidasActual, nodoPresupuesto.DigitosPCosto, MidpointRounding.AwayFromZero);
 
                 decimal totalCostoTotal = 0;
 
@@ -404,8 +404,8 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
                         break;
                     case TipoNodoPres.Descompuesto:
 
-                        totalCostoPAC = (decimal)MathExt.Round(medProducidas_anterior * precioMedProducidas_anterior, nodoPresupuesto.DigitosTotalCosto, MidpointRounding.AwayFromZero);
-                        totalCostoPPC = (decimal)MathExt.Round(medProducidas_periodo * precioMedProducidas_actual, nodoPresupuesto.DigitosTotalCosto, MidpointRounding.AwayFromZero);
+                        totalCostoPAC = MathExt.Round(medProducidas_anterior * precioMedProducidas_anterior, nodoPresupuesto.DigitosTotalCosto, MidpointRounding.AwayFromZero);
+                        totalCostoPPC = MathExt.Round(medProducidas_periodo * precioMedProducidas_actual, nodoPresupuesto.DigitosTotalCosto, MidpointRounding.AwayFromZero);
 
                         totalCostoTotal = totalCostoPAC + totalCostoPPC;
                         

@@ -780,7 +780,7 @@ namespace Zalvovex.Renrerix.Core.Facturacion
         }
 		public override void Copy(BusinessObject objBO)
 		{
-			FacturaDeVentaLinea pOCL = (FacturaDeVentaLinea)(object)objBO;
+			FacturaDeVentaLinea pOCL = (FacturaDeVentaLinea)objBO;
 
 			Empresa = pOCL.Empresa;
 			Serie = pOCL.Serie;

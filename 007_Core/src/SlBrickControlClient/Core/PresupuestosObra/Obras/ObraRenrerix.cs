@@ -270,7 +270,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras
         /// <param name="objbo"></param>
         public override void Copy(BusinessObject objBO)
         {
-            ObraRenrerix obraRenrerix = (ObraRenrerix)(object)objBO;
+            ObraRenrerix obraRenrerix = (ObraRenrerix)objBO;
             base.Copy(objBO);
 
             this.CuentaGastos = obraRenrerix.CuentaGastos;

@@ -140,7 +140,7 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras
         /// <param name="objbo"></param>
         public override void Copy(BusinessObject objBO)
         {
-            ObraTagTipo objCopiar = (ObraTagTipo)(object)objBO;
+            ObraTagTipo objCopiar = (ObraTagTipo)objBO;
 
             this.Codigo = objCopiar.Codigo;
             this.Entidad = objCopiar.Entidad;

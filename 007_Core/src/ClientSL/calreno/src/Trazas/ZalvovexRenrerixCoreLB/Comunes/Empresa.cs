@@ -1450,9 +1450,9 @@ namespace Zalvovex.Renrerix.Core.Comunes
             {
                 string valor = string.Empty;
                 if (!string.IsNullOrEmpty(this.nomPaisEmpresa) && !this.nomPaisEmpresa.Replace(" ",string.Empty).Equals(string.Empty) && !string.IsNullOrEmpty(this.paisDeEmpresa) && !this.paisDeEmpresa.Replace(" ",string.Empty).Equals(string.Empty))
-                    valor = (string)this.nomPaisEmpresa + " [" + this.paisDeEmpresa + "]";
+                    valor = this.nomPaisEmpresa + " [" + this.paisDeEmpresa + "]";
                 else if (!string.IsNullOrEmpty(this.paisDeEmpresa) && !this.paisDeEmpresa.Replace(" ", string.Empty).Equals(string.Empty))
-                    valor = "[" + (string)this.paisDeEmpresa + "]";
+                    valor = "[" + this.paisDeEmpresa + "]";
                 return valor;
             }
         }
@@ -1467,9 +1467,9 @@ namespace Zalvovex.Renrerix.Core.Comunes
                 {
                     string valor = string.Empty;
                     if (!string.IsNullOrEmpty(this.monedaDesc) && !this.monedaDesc.Replace(" ",string.Empty).Equals(string.Empty) && !string.IsNullOrEmpty(this.monedaLegal) && !this.monedaLegal.Replace(" ",string.Empty).Equals(string.Empty))
-                        valor = (string)this.monedaDesc + " [" + this.monedaLegal + "]";
+                        valor = this.monedaDesc + " [" + this.monedaLegal + "]";
                     else if (!string.IsNullOrEmpty(this.monedaLegal) && !this.monedaLegal.Replace(" ",string.Empty).Equals(string.Empty))
-                        valor = "[" + (string)this.monedaLegal + "]";
+                        valor = "[" + this.monedaLegal + "]";
                     return valor;
                 }
         }
