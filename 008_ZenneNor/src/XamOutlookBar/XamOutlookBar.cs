@@ -782,8 +782,8 @@ namespace Infragistics.Controls.Menus
             get
             {
                 double headerHeight = _selectedGroupHeader != null ? _selectedGroupHeader.ActualHeight : 0;
-                double firedoorHeight = _groupOverflowArea != null ? _groupOverflowArea.ActualHeight : 0;
-                double popupHeight = ActualHeight - (headerHeight + firedoorHeight);
+                double overflowAreaHeight = _groupOverflowArea != null ? _groupOverflowArea.ActualHeight : 0;
+                double popupHeight = ActualHeight - (headerHeight + overflowAreaHeight);
                 return popupHeight > 0 ? popupHeight : ActualHeight;
             }
         }
@@ -978,9 +978,8 @@ namespace Infragistics.Controls.Menus
         {
                 if (refreshCollections)
                 {
-                    // 06/20/2011 - TFS78922
+                    // 06/20/2011
                     // We need to clear all UI collections before we refresh them because there is a chance for memory leak if we don't do it here.
-                    // This is case 1, second issue in TFS78922.
                     ClearUIcollections();
 
                     int maxNavGroups = (moveAllToNavigationArea || !_isLoaded) ? Groups.Count : NavigationAreaMaxGroupsResolved;
@@ -1257,14 +1256,13 @@ namespace Infragistics.Controls.Menus
                 {
                     if( SelectedGroup == null)
                     {
-                        // Bug fix in TFS54746 (load state)
-						// Asking for _isLoaded property fixes the issue TFS72323: OutlookBar.IsLoaded may be true while the inner elements are still not loaded.
+						// Asking for _isLoaded, as OutlookBar.IsLoaded may be true while the inner elements are still not loaded.
                         if (_isLoaded || DesignerProperties.GetIsInDesignMode(this))
                         {
                             SelectedGroup = group;
                         }
                     }
-                    // Bug fix in TFS54746 (load state) when the selection is set before the OutlookBar has been loaded.
+                    // For a selection set before the OutlookBar has been loaded.
                     else if (group != SelectedGroup)
                         group.IsSelected = false;
                         
@@ -1272,7 +1270,7 @@ namespace Infragistics.Controls.Menus
                 }
             }
             
-            // 6/7/11: TFS78380 - SelectedGroup always returns null on a New Layout
+            // 6/7/11: otherwise SelectedGroup stays null on a new layout
             if (forceSelectedGroup && !selectedGroupSet && Groups.Count > 0)
                 SelectedGroup = Groups[0];
             
@@ -1334,7 +1332,6 @@ namespace Infragistics.Controls.Menus
                 {
                     // 06/20/2011
                     // We need to set the locaition to none if we find invisible element
-                    // This is case 2, first issue in TFS78922.
                     group.Location = OutlookBarGroupLocation.None;
                 }
                 ++copiedItems;
@@ -1893,7 +1890,7 @@ namespace Infragistics.Controls.Menus
                 outlookBar.GroupsSource = null;
             }
             else
-            // 6/7/11: TFS79785 - Error as groups collection must be empty when moving XamAppNavigation in VS designer
+            // 6/7/11: avoids an error in the VS designer when moving XamAppNavigation, as the groups collection must be empty
               {
                 if (outlookBar._isLoaded)
                     outlookBar.ApplyGroupsSource(true);
@@ -2062,7 +2059,7 @@ namespace Infragistics.Controls.Menus
                 outlookBar._restoringOldSelection = false;
                 return;
             }
-            // 9/12/11 - TFS87517 - Error attempting to close the dropdown in a new layout
+            // 9/12/11 - avoids an error closing the dropdown in a new layout
             // Only if the selection is approved, do not make this logic inside approve selection.
             if ( !outlookBar.ApproveNewSelection((OutlookBarGroup)args.NewValue, (OutlookBarGroup)args.OldValue) )
             {
@@ -2092,7 +2089,7 @@ namespace Infragistics.Controls.Menus
 
             if( SelectedGroup == gr && ! isSelectedNewValue )
             {
-                // TFS65280 : Unable to programatically toggle off the OutlookBarGroup.IsSelected property
+                // Lets code toggle off the OutlookBarGroup.IsSelected property
                 SelectedGroup = null;
                 return false;
             }
@@ -2111,7 +2108,7 @@ namespace Infragistics.Controls.Menus
             bool isSelected = SelectedGroup == gr;  // the SelectedGroupChanging event may have cancelled the change
 
             if (isSelected && old != null && old != SelectedGroup)
-            // 8/5/11 - TFS82948
+            // 8/5/11
             // variable old is valid to use when the group is really selected
                 old.IsSelected = false;
             
