@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Infragistics.Controls.Schedules
 {
-	// the part of ChildCollectionViaIdsManager (HelperClasses/ChildCollectionViaIdsManager.cs) that fills a parent's child collection
+	// the part of ChildCollectionViaIdsManager (ChildCollectionViaIdsManager.cs) that fills a parent's child collection
 	internal partial class ChildCollectionViaIdsManager<TParent, TChild, TCollection>
 	{
 		/// <summary>

@@ -3,7 +3,7 @@ using Infragistics.Controls.Schedules.Primitives;
 
 namespace Infragistics.Controls.Schedules
 {
-	// the events of the gantt (their handler fields are declared in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs)
+	// the events of the gantt (their handler fields are declared in XamGantt.cs)
 	public partial class XamGantt
 	{
 		/// <summary>Occurs after the user showed or hid a grid column.</summary>

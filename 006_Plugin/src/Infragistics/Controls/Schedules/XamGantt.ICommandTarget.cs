@@ -4,7 +4,7 @@ using Infragistics.Controls;
 namespace Infragistics.Controls.Schedules
 {
 	// Missing in the sources: XamGantt declares ICommandTarget and holds SupportsCommand/GetParameter
-	// (Src/XamGantt.cs), but nothing implemented the interface with them.
+	// (XamGantt.Methods.cs), but nothing implemented the interface with them.
 	public partial class XamGantt
 	{
 		#region ICommandTarget Members

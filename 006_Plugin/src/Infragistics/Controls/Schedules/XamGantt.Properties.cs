@@ -447,7 +447,7 @@ namespace Infragistics.Controls.Schedules
 		/// <seealso cref="XamGantt.ActiveColumn"/>
 		/// <seealso cref="XamGantt.ActiveRow"/>
 		/// <seealso cref="XamGantt.ActiveCellChanged"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ActiveCellProperty = DependencyProperty.Register ("ActiveCell",
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty ActiveCellProperty = DependencyProperty.Register ("ActiveCell",
 			// typeof(GanttGridCell?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridCell?)null , OnActiveCellChanged));
    
 
@@ -510,7 +510,7 @@ namespace Infragistics.Controls.Schedules
 		/// <seealso cref="XamGantt.ActiveColumn"/>
 		/// <seealso cref="XamGantt.ActiveRow"/>
 		/// <seealso cref="XamGantt.ActiveCellChanged"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ActiveColumnProperty = DependencyProperty.Register ("ActiveColumn",
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty ActiveColumnProperty = DependencyProperty.Register ("ActiveColumn",
 			// typeof(GanttGridColumn?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridColumn?)null , OnActiveColumnChanged));
 
 		/// <summary>
@@ -598,7 +598,7 @@ namespace Infragistics.Controls.Schedules
 		/// <seealso cref="XamGantt.ActiveColumn"/>
 		/// <seealso cref="XamGantt.ActiveRow"/>
 		/// <seealso cref="XamGantt.ActiveCellChanged"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ActiveRowProperty = DependencyProperty.Register ("ActiveRow",
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty ActiveRowProperty = DependencyProperty.Register ("ActiveRow",
 			// typeof(GanttGridRow?), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata((GanttGridRow?)null , OnActiveRowChanged));
 
 		/// <summary>
@@ -629,7 +629,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.AreSelectedTasksActive"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.AreSelectedTasksActive"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty AreSelectedTasksActiveProperty = AreSelectedTasksActivePropertyKey.DependencyProperty;
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty AreSelectedTasksActiveProperty = AreSelectedTasksActivePropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Indicates whether the selected tasks are active.
@@ -661,7 +661,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.AreSelectedTasksManual"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.AreSelectedTasksManual"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty AreSelectedTasksManualProperty = AreSelectedTasksManualPropertyKey.DependencyProperty;
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty AreSelectedTasksManualProperty = AreSelectedTasksManualPropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Indicates whether the selected tasks are manual.
@@ -721,7 +721,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.ContextMenuProvider"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.ContextMenuProvider"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ContextMenuProviderProperty = DependencyProperty.Register("ContextMenuProvider", typeof(GanttContextMenuProvider), typeof(XamGantt), new PropertyMetadata(null, new PropertyChangedCallback(OnContextMenuProviderChanged)));
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty ContextMenuProviderProperty = DependencyProperty.Register("ContextMenuProvider", typeof(GanttContextMenuProvider), typeof(XamGantt), new PropertyMetadata(null, new PropertyChangedCallback(OnContextMenuProviderChanged)));
 
 		/// <summary>
 		/// Gets or sets the <see cref="GanttContextMenuProvider"/> that programmatically provides content for context menus in the gantt.
@@ -755,7 +755,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.ContextMenuProviderResolved"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.ContextMenuProviderResolved"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ContextMenuProviderResolvedProperty = ContextMenuProviderResolvedPropertyKey.DependencyProperty;
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty ContextMenuProviderResolvedProperty = ContextMenuProviderResolvedPropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Gets the resolved context menu provider to use content for context menus in the gantt.
@@ -807,7 +807,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.DefaultColumnSettings"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.DefaultColumnSettings"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty DefaultColumnSettingsProperty = DependencyProperty.Register("DefaultColumnSettings", typeof(ProjectColumnSettings), typeof(XamGantt), new PropertyMetadata(null, new PropertyChangedCallback(OnDefaultColumnSettingsChanged)));
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty DefaultColumnSettingsProperty = DependencyProperty.Register("DefaultColumnSettings", typeof(ProjectColumnSettings), typeof(XamGantt), new PropertyMetadata(null, new PropertyChangedCallback(OnDefaultColumnSettingsChanged)));
 
 		/// <summary>
 		/// Gets or sets the default column settings for the gantt.
@@ -835,7 +835,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.ExpansionIndicatorStyle"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.ExpansionIndicatorStyle"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ExpansionIndicatorStyleProperty = DependencyProperty.Register("ExpansionIndicatorStyle", typeof(Style), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata(null));
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty ExpansionIndicatorStyleProperty = DependencyProperty.Register("ExpansionIndicatorStyle", typeof(Style), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata(null));
 
 		/// <summary>
 		/// Gets or sets the style applied to the project row primitive's indicator.
@@ -863,7 +863,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.ManualValueTextBlockStyle"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.ManualValueTextBlockStyle"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ManualValueTextBlockStyleProperty = DependencyProperty.Register("ManualValueTextBlockStyle", typeof(Style), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata(null));
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty ManualValueTextBlockStyleProperty = DependencyProperty.Register("ManualValueTextBlockStyle", typeof(Style), typeof(XamGantt), new ValueAssignedAwarePropertyMetadata(null));
 
 		/// <summary>
 		/// Gets or sets the style applied for manual values.
@@ -982,7 +982,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.Table"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.Table"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TableProperty = TablePropertyKey.DependencyProperty;	
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty TableProperty = TablePropertyKey.DependencyProperty;	
 
 		/// <summary>
 		/// Gets the project table used by the gantt.
@@ -1021,7 +1021,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TaskBarHeight"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TaskBarHeight"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TaskBarHeightProperty = DependencyProperty.Register("TaskBarHeight", typeof(double), typeof(XamGantt), new PropertyMetadata(16.0, new PropertyChangedCallback(OnTaskBarHeightChanged)));
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty TaskBarHeightProperty = DependencyProperty.Register("TaskBarHeight", typeof(double), typeof(XamGantt), new PropertyMetadata(16.0, new PropertyChangedCallback(OnTaskBarHeightChanged)));
 
 		/// <summary>
 		/// Gets or sets the height of the gantt chart task bars.
@@ -1061,7 +1061,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TaskBarRoundingBehavior"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TaskBarRoundingBehavior"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TaskBarRoundingBehaviorProperty = DependencyProperty.Register("TaskBarRoundingBehavior", typeof(GanttTaskBarRoundingBehavior), typeof(XamGantt), new PropertyMetadata(GanttTaskBarRoundingBehavior.Normal, new PropertyChangedCallback(OnTaskBarRoundingBehaviorChanged)));
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty TaskBarRoundingBehaviorProperty = DependencyProperty.Register("TaskBarRoundingBehavior", typeof(GanttTaskBarRoundingBehavior), typeof(XamGantt), new PropertyMetadata(GanttTaskBarRoundingBehavior.Normal, new PropertyChangedCallback(OnTaskBarRoundingBehaviorChanged)));
 
 		/// <summary>
 		/// Gets or sets whether and how task bars are rounded to the time scale.
@@ -1101,7 +1101,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TaskDependencyLineType"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TaskDependencyLineType"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TaskDependencyLineTypeProperty = DependencyProperty.Register("TaskDependencyLineType", typeof(ProjectTaskDependencyLineType), typeof(XamGantt), new PropertyMetadata(ProjectTaskDependencyLineType.RightAngle, new PropertyChangedCallback(OnTaskDependencyLineTypeChanged)));
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty TaskDependencyLineTypeProperty = DependencyProperty.Register("TaskDependencyLineType", typeof(ProjectTaskDependencyLineType), typeof(XamGantt), new PropertyMetadata(ProjectTaskDependencyLineType.RightAngle, new PropertyChangedCallback(OnTaskDependencyLineTypeChanged)));
 
 		/// <summary>
 		/// Gets or sets the shape of the task dependency line in the chart.
@@ -1133,7 +1133,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TaskModeResourceProvider"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TaskModeResourceProvider"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TaskModeResourceProviderProperty = DependencyProperty.Register("TaskModeResourceProvider", typeof(ProjectTaskModeResourceProvider), typeof(XamGantt), new PropertyMetadata(new ProjectTaskModeResourceProvider(), new PropertyChangedCallback(OnTaskModeResourceProviderChanged)));
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty TaskModeResourceProviderProperty = DependencyProperty.Register("TaskModeResourceProvider", typeof(ProjectTaskModeResourceProvider), typeof(XamGantt), new PropertyMetadata(new ProjectTaskModeResourceProvider(), new PropertyChangedCallback(OnTaskModeResourceProviderChanged)));
 
 		/// <summary>
 		/// Gets or sets an object which can be used to customize the graphical appearance and labels used for manual task.
@@ -1166,7 +1166,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.TimescaleResolved"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.TimescaleResolved"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty TimescaleResolvedProperty = TimescaleResolvedPropertyKey.DependencyProperty;
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty TimescaleResolvedProperty = TimescaleResolvedPropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Gets the resolved chart timescale to use.
@@ -1236,7 +1236,7 @@ namespace Infragistics.Controls.Schedules
 		/// Identifies the <see cref="XamGantt.View"/> dependency property
 		/// </summary>
 		/// <seealso cref="XamGantt.View"/>
-		// declared once, in InfragisticsWP8...v15.1.source/src/Schedules/XamGantt.cs: public static readonly DependencyProperty ViewProperty = ViewPropertyKey.DependencyProperty;
+		// declared once, in XamGantt.cs: public static readonly DependencyProperty ViewProperty = ViewPropertyKey.DependencyProperty;
 
 		/// <summary>
 		/// Gets the resolved project view used by the gantt.
