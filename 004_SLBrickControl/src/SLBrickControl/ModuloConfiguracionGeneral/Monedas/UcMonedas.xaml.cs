@@ -29,14 +29,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Monedas
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            object t = ((KeyValuePair<object, object>)value).Value;
-            return t;
+            return ((KeyValuePair<object, object>)value).Value;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            object t = ((KeyValuePair<object, object>)value).Key;
-            return t;
+            return ((KeyValuePair<object, object>)value).Key;
         }
     }
     #endregion

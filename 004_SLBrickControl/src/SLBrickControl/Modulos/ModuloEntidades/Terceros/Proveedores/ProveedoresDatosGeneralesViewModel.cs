@@ -1322,8 +1322,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
         /// <returns></returns>
         public TagTipo crearTagTipo(long idtagtipo, string nombre, bool editable)
         {
-            TagTipo tagtipo = new TagTipo(ENTIDAD, idtagtipo, nombre, editable);
-            return tagtipo;
+            return new TagTipo(ENTIDAD, idtagtipo, nombre, editable);
         }
 
         /// <summary>
