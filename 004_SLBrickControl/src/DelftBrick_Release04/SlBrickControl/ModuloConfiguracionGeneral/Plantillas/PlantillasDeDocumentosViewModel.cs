@@ -36,19 +36,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantilla
 
         public string Tipo
         {
-            get { return (string)_tipo; }
+            get { return _tipo; }
             set { _tipo = value; }
         }
 
         public string Idioma
         {
-            get { return (string)_idioma; }
+            get { return _idioma; }
             set { _idioma = value; }
         }
 
         public string SearchText
         {
-            get { return (string)_searchText; }
+            get { return _searchText; }
             set
             {
                 _searchText = value;
@@ -57,7 +57,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantilla
         }
         public string Entidad
         {
-            get { return (string)_entidad; }
+            get { return _entidad; }
             set { _entidad = value; }
         }
         BusinessContainer<Zalvovex.Renrerix.Core.Comunes.PlantillaWord> containerPlantillas = new BusinessContainer<Zalvovex.Renrerix.Core.Comunes.PlantillaWord>();

@@ -36,30 +36,30 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloConfiguracionGeneral.Plantilla
 
         public string Tipo
         {
-            get { return (string)_tipo; }
+            get { return _tipo; }
             set { _tipo = value; vm.Tipo = value; }
         }
 
         public string TipoDescripcion
         {
-            get { return (string)_tipoDescripcion; }
+            get { return _tipoDescripcion; }
             set { _tipoDescripcion = value; }
         }
 
         public string Idioma
         {
-            get { return (string)_idioma; }
+            get { return _idioma; }
             set { _idioma = value; vm.Idioma = value; }
         }
 
         public string SearchText
         {
-            get { return (string)_searchText; }
+            get { return _searchText; }
             set { _searchText = value; vm.SearchText = value; }
         }
         public string Entidad
         {
-            get { return (string)_Entidad; }
+            get { return _Entidad; }
             set { _Entidad = value; vm.Entidad = value; }
         }
         
