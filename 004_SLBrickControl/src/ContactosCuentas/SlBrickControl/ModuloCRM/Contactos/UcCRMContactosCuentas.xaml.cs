@@ -211,22 +211,22 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         /// <returns></returns>
         KeyValuePair<string ,bool>  PermisosLink(int orden, string screenId = "B110102")
         {
-            KeyValuePair<string, bool> login = new KeyValuePair<string, bool>();;
+            KeyValuePair<string, bool> resultado = new KeyValuePair<string, bool>();
 
             NodoInfoBCtl infoNode;
             bool tieneAcceso = false;
             int cont = 0;
 
-            string s = screenId;
-            if (UserInfo.Pantallas.TryGetValue(s.Substring(0, 3), out infoNode))
+            string nuevoScreenId = screenId;
+            if (UserInfo.Pantallas.TryGetValue(nuevoScreenId.Substring(0, 3), out infoNode))
             {
-                tieneAcceso = infoNode.Hijos.getAt(orden).Tag != null && infoNode.Hijos.getAt(orden).Tag == (string)s
+                tieneAcceso = infoNode.Hijos.getAt(orden).Tag != null && infoNode.Hijos.getAt(orden).Tag == nuevoScreenId
                      && infoNode.Hijos.getAt(orden).IsActivo;
                 cont = infoNode.Hijos.getAt(orden).Count++;
-                s = s + cont.ToString();
-                login = new KeyValuePair<string, bool>(s, tieneAcceso);
+                nuevoScreenId = nuevoScreenId + cont.ToString();
+                resultado = new KeyValuePair<string, bool>(nuevoScreenId, tieneAcceso);
             }
-            return login;
+            return resultado;
         }
         private void Hyperlink_Click(object sender, System.Windows.RoutedEventArgs e)
         {
