@@ -752,31 +752,31 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         {
             clearErrors();
 
-            bool flag = true;
+            bool destinoValido = true;
             switch (Destino)
             {
                 case "almacen_de_empresa":
-                    flag = !string.IsNullOrWhiteSpace(EmpresaDestCodigo);
+                    destinoValido = !string.IsNullOrWhiteSpace(EmpresaDestCodigo);
                     break;
                 case "almacen_de_delegacion":
                     if (!string.IsNullOrWhiteSpace(EmpresaDestCodigo))
                     {
-                        flag = DelegacionDestCodigo > 0;
+                        destinoValido = DelegacionDestCodigo > 0;
                     }
                     else
                     {
-                        flag = false;
+                        destinoValido = false;
                     }
                     break;
                 case "almacen_de_proyecto":
-                    flag = !string.IsNullOrWhiteSpace(ProyectoDestCodigo);
+                    destinoValido = !string.IsNullOrWhiteSpace(ProyectoDestCodigo);
                     break;
                 case "proyecto":
                     bool puedoImputarCualquierObra = false;
-                    NodoInfoBCtl B120002;
-                    if (Zalvovex.BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out B120002))
+                    NodoInfoBCtl nodoModulo;
+                    if (Zalvovex.BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out nodoModulo))
                     {
-                        NodoInfoBCtl nodoInfoOpcionMenu = Zalvovex.BrickControl.Auxiliares.UserInfo.getNodoScreenId("B120102", B120002);
+                        NodoInfoBCtl nodoInfoOpcionMenu = Zalvovex.BrickControl.Auxiliares.UserInfo.getNodoScreenId("B120102", nodoModulo);
                         if (nodoInfoOpcionMenu != null)
                         {
                             foreach (object obj in nodoInfoOpcionMenu.PermisosEspeciales)
@@ -791,20 +791,20 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                     }
                     if (puedoImputarCualquierObra)
                     {
-                        flag = !string.IsNullOrWhiteSpace(ObraDestCodigo);
+                        destinoValido = !string.IsNullOrWhiteSpace(ObraDestCodigo);
                     }
                     else
                     {
-                        flag = !string.IsNullOrWhiteSpace(ObraDestCodigo) && isValidNivelAsignacion(ASIGNACION_DESTINO);
+                        destinoValido = !string.IsNullOrWhiteSpace(ObraDestCodigo) && isValidNivelAsignacion(ASIGNACION_DESTINO);
 
                     }
                     break;
                 case "personal":
-                    flag = TrabajadorDestCodigo > 0;
+                    destinoValido = TrabajadorDestCodigo > 0;
                     break;
             }
 
-            bool result = flag && FechaTraspaso != DateUtil.NullValueGenexus;
+            bool result = destinoValido && FechaTraspaso != DateUtil.NullValueGenexus;
 
             if (FechaTraspaso == DateUtil.NullValueGenexus)
             {
@@ -1188,65 +1188,65 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
         public bool isValidTraspasoDeMaterial()
         {
             clearErrors();
-            bool flag = true;
+            bool origenValido = true;
             switch (Origen)
             {
                 case "almacen_de_empresa":
-                    flag = !string.IsNullOrWhiteSpace(EmpresaOriCodigo);
+                    origenValido = !string.IsNullOrWhiteSpace(EmpresaOriCodigo);
                     break;
                 case "almacen_de_delegacion":
                     if (!string.IsNullOrWhiteSpace(EmpresaOriCodigo))
                     {
-                        flag = DelegacionOriCodigo > 0;
+                        origenValido = DelegacionOriCodigo > 0;
                     }
                     else
                     {
-                        flag = false;
+                        origenValido = false;
                     }
                     break;
                 case "almacen_de_proyecto":
-                    flag = !string.IsNullOrWhiteSpace(ProyectoOriCodigo);
+                    origenValido = !string.IsNullOrWhiteSpace(ProyectoOriCodigo);
                     break;
                 case "proyecto":
                     if (!string.IsNullOrWhiteSpace(ObraOriCodigo))
                     {
-                        flag = isValidNivelAsignacion(ASIGNACION_ORIGEN);
+                        origenValido = isValidNivelAsignacion(ASIGNACION_ORIGEN);
                     }
                     else
                     {
-                        flag = false;
+                        origenValido = false;
                     }
                     break;
                 case "personal":
-                    flag = TrabajadorOriCodigo > 0;
+                    origenValido = TrabajadorOriCodigo > 0;
                     break;
             }
 
-            bool flag2 = true;
+            bool destinoValido = true;
             switch (Destino)
             {
                 case "almacen_de_empresa":
-                    flag2 = !string.IsNullOrWhiteSpace(EmpresaDestCodigo);
+                    destinoValido = !string.IsNullOrWhiteSpace(EmpresaDestCodigo);
                     break;
                 case "almacen_de_delegacion":
                     if (!string.IsNullOrWhiteSpace(EmpresaDestCodigo))
                     {
-                        flag2 = DelegacionDestCodigo > 0;
+                        destinoValido = DelegacionDestCodigo > 0;
                     }
                     else
                     {
-                        flag2 = false;
+                        destinoValido = false;
                     }
                     break;
                 case "almacen_de_proyecto":
-                    flag2 = !string.IsNullOrWhiteSpace(ProyectoDestCodigo);
+                    destinoValido = !string.IsNullOrWhiteSpace(ProyectoDestCodigo);
                     break;
                 case "proyecto":
                     bool puedoImputarCualquierObra = false;
-                    NodoInfoBCtl B120002;
-                    if (Zalvovex.BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out B120002))
+                    NodoInfoBCtl nodoModulo;
+                    if (Zalvovex.BrickControl.Auxiliares.UserInfo.Pantallas.TryGetValue("B12", out nodoModulo))
                     {
-                        NodoInfoBCtl nodoInfoOpcionMenu = Zalvovex.BrickControl.Auxiliares.UserInfo.getNodoScreenId("B120102", B120002);
+                        NodoInfoBCtl nodoInfoOpcionMenu = Zalvovex.BrickControl.Auxiliares.UserInfo.getNodoScreenId("B120102", nodoModulo);
                         if (nodoInfoOpcionMenu != null)
                         {
                             foreach (object obj in nodoInfoOpcionMenu.PermisosEspeciales)
@@ -1261,20 +1261,20 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.TraspasosDeMateriale
                     }
                     if (puedoImputarCualquierObra)
                     {
-                        flag2 = !string.IsNullOrWhiteSpace(ObraDestCodigo);
+                        destinoValido = !string.IsNullOrWhiteSpace(ObraDestCodigo);
                     }
                     else
                     {
-                        flag2 = !string.IsNullOrWhiteSpace(ObraDestCodigo) && isValidNivelAsignacion(ASIGNACION_DESTINO);
+                        destinoValido = !string.IsNullOrWhiteSpace(ObraDestCodigo) && isValidNivelAsignacion(ASIGNACION_DESTINO);
 
                     }
                     break;
                 case "personal":
-                    flag2 = TrabajadorDestCodigo > 0;
+                    destinoValido = TrabajadorDestCodigo > 0;
                     break;
             }
 
-            bool result = flag && flag2 && FechaTraspaso != DateUtil.NullValueGenexus && ArticuloId > 0 && Cantidad != 0;
+            bool result = origenValido && destinoValido && FechaTraspaso != DateUtil.NullValueGenexus && ArticuloId > 0 && Cantidad != 0;
 
             if (FechaTraspaso == DateUtil.NullValueGenexus)
             {
