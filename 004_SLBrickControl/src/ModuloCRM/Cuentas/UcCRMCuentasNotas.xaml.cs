@@ -29,8 +29,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         {
             try
             {
-                bool flag = this.loaded;
-                if (!flag)
+                if (!this.loaded)
                 {
                     this.loaded = true;
                     Estilizar.recorrerControles(base.Content);
@@ -66,8 +65,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
         {
             try
             {
-                bool flag = e.Row is Infragistics.Controls.Grids.Primitives.AddNewRow;
-                if (flag)
+                if (e.Row is Infragistics.Controls.Grids.Primitives.AddNewRow)
                 {
                     this.vm.SetValoresPorDefecto(e.Row.Data);
                 }
