@@ -213,9 +213,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos
         {
             try
             {
-                int num;
-                int.TryParse(Trabajador, out num);
-                _parteTrab.CodTrabajador = num;
+                int codTrabajador;
+                int.TryParse(Trabajador, out codTrabajador);
+                _parteTrab.CodTrabajador = codTrabajador;
                 DateTime dt = new DateTime(FechaInicio.Ticks, DateTimeKind.Utc);
                 DateTime dt2 = new DateTime(FechaFin.Ticks, DateTimeKind.Utc);
                 BrickControlService.Begin("CountParteTrabajadorBCtlAgrupado", this.countParteTrabajadorBCtlCallback,

@@ -172,12 +172,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
                                 result = hasAccessToScreen("B120102");
                                 if (result.Value)
                                 {
-                                    long num;
-                                    Int64.TryParse(sel.Numero, out num);
+                                    long idTraspaso;
+                                    Int64.TryParse(sel.Numero, out idTraspaso);
                                     UcTraspasoDeMaterialEdit ctrRetorno = new UcTraspasoDeMaterialEdit();
                                     ctrRetorno.edicionExterna(result.Key);
                                     ContenedorPantallasManager.addPantalla(ctrRetorno, result.Key, Translator.Translate("Traspaso de Material"));
-                                    ctrRetorno.editTraspasoDeMaterial(num);
+                                    ctrRetorno.editTraspasoDeMaterial(idTraspaso);
                                 }
                                 break;
                             }
