@@ -282,7 +282,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 						throw (FaultException)clientEventArgs.ReturnValue;
 					else
 					{
-						_containerDescompuestos = (BusinessContainer<Descompuesto>)clientEventArgs.LoadResult<BusinessContainer<Descompuesto>>();
+						_containerDescompuestos = clientEventArgs.LoadResult<BusinessContainer<Descompuesto>>();
                         GrdMgr.SetSource(typeof(Descompuesto), _containerDescompuestos);
 						GrdMgr.Refresh();
 						this.IsBusy = false;
@@ -337,7 +337,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 						throw (FaultException)clientEventArgs.ReturnValue;
 					else
 					{
-						_containerDescompuestosPrecios = (BusinessContainer<DescompuestoPrecios>)clientEventArgs.LoadResult<BusinessContainer<DescompuestoPrecios>>();
+						_containerDescompuestosPrecios = clientEventArgs.LoadResult<BusinessContainer<DescompuestoPrecios>>();
                         GrdMgr.SetSource(typeof(DescompuestoPrecios), _containerDescompuestosPrecios);
 						GrdMgr.Refresh();
 						this.IsBusy = false;

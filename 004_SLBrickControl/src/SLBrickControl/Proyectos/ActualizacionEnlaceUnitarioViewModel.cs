@@ -286,7 +286,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
         {
           if (clientEventArgs.ReturnValue is Exception)
             throw (FaultException)clientEventArgs.ReturnValue;
-          bcUnitarios = (BusinessContainer<Unitario>)clientEventArgs.LoadResult<BusinessContainer<Unitario>>();
+          bcUnitarios = clientEventArgs.LoadResult<BusinessContainer<Unitario>>();
 
           IniciarGridUnitarios();
           dataSource(bcUnitarios);
@@ -309,7 +309,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
         {
           if (!(clientEventArgs.ReturnValue is Exception))
           {
-            NodoAnalisisGlobal nodo = (NodoAnalisisGlobal)clientEventArgs.LoadResult<NodoAnalisisGlobal>();
+            NodoAnalisisGlobal nodo = clientEventArgs.LoadResult<NodoAnalisisGlobal>();
             IsBusy = false;
             if (OnNotifyComplete != null)
             {

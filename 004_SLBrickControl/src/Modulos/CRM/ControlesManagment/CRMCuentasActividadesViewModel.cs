@@ -330,7 +330,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        BusinessReadResult<CRMActividad> crmCuentaLst = (BusinessReadResult<CRMActividad>)clientEventArgs.LoadResult<BusinessReadResult<CRMActividad>>();
+                        BusinessReadResult<CRMActividad> crmCuentaLst = clientEventArgs.LoadResult<BusinessReadResult<CRMActividad>>();
                         if (crmCuentaLst.IsSuccess)
                         {
                             this.GrdMgr.SetSource(typeof(CRMActividad), crmCuentaLst.Objects);

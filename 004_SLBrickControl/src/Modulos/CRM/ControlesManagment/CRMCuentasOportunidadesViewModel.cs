@@ -221,7 +221,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     {
                         if (ehCargarOportunidad != null)
                         {
-                            CrmOportunidades crmOportunidades = (CrmOportunidades)clientEventArgs.LoadResult<CrmOportunidades>();
+                            CrmOportunidades crmOportunidades = clientEventArgs.LoadResult<CrmOportunidades>();
                             ehCargarOportunidad(crmOportunidades, new EventArgs());
                         }
                     }
@@ -262,7 +262,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     this.IsBusy = false;
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var cuenta = (CrmCuentas)clientEventArgs.LoadResult<CrmCuentas>();
+                        var cuenta = clientEventArgs.LoadResult<CrmCuentas>();
                         if (ehCargarCuenta != null)
                             ehCargarCuenta(cuenta, clientEventArgs);
                     }

@@ -384,7 +384,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Ingres
 				if (!(clientEventArgs.ReturnValue is Exception))
 				{
 					IsBusy = false;
-					factura.Lineas = (BusinessContainer<FacturaDeVentaLinea>)clientEventArgs.LoadResult<BusinessContainer<FacturaDeVentaLinea>>();
+					factura.Lineas = clientEventArgs.LoadResult<BusinessContainer<FacturaDeVentaLinea>>();
 					if (EndNiveles != null)
 					{
 						EndNiveles(GrdMgr.Grid.ActiveCell, new EventArgs());

@@ -821,7 +821,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var LectCuent = (CrmCuentas)clientEventArgs.LoadResult<CrmCuentas>();
+                        var LectCuent = clientEventArgs.LoadResult<CrmCuentas>();
 
                         if (ehCargarCuenta != null)
                         {
@@ -872,7 +872,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var TagTipo = (TagTipo)clientEventArgs.LoadResult<TagTipo>();
+                        var TagTipo = clientEventArgs.LoadResult<TagTipo>();
 
                         if (TagTipo != null && TagTipo.Valores.Count > 0)
                         {

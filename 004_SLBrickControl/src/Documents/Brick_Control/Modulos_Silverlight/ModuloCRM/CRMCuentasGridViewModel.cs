@@ -276,7 +276,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                  {
                      if (clientEventArgs.ReturnValue is Exception == false)
                      {
-                         BusinessReadResult<CrmCuentas> brr = (BusinessReadResult<CrmCuentas>)clientEventArgs.LoadResult<BusinessReadResult<CrmCuentas>>();
+                         BusinessReadResult<CrmCuentas> brr = clientEventArgs.LoadResult<BusinessReadResult<CrmCuentas>>();
                          if (brr.IsSuccess)
                          {
                              _container = brr.Objects;
@@ -322,7 +322,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 {
                     if (clientEventArgs.ReturnValue is Exception == false)
                     {
-                        TagTipo tagTipo = (TagTipo)clientEventArgs.LoadResult<TagTipo>();
+                        TagTipo tagTipo = clientEventArgs.LoadResult<TagTipo>();
                         if (tagTipo != null && tagTipo.Valores.Count > 0)
                         {
                             if (_loadTags == 0 || _loadTags == 1)

@@ -136,7 +136,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                         throw (FaultException)clientEventArgs.ReturnValue;
                     else
                     {
-                        BusinessContainer<NodoPresupuesto> nodoPresupuesto = (BusinessContainer<NodoPresupuesto>)clientEventArgs.LoadResult<BusinessContainer<NodoPresupuesto>>();
+                        BusinessContainer<NodoPresupuesto> nodoPresupuesto = clientEventArgs.LoadResult<BusinessContainer<NodoPresupuesto>>();
 
                         decimal dCostoTotal = 0;
                         foreach (NodoPresupuesto nodo in nodoPresupuesto)
@@ -194,7 +194,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                         throw clientEventArgs.ReturnValue as FaultException;
                     else
                     {
-                        BusinessResult oBusinessResult = (BusinessResult)clientEventArgs.LoadResult<BusinessResult>();
+                        BusinessResult oBusinessResult = clientEventArgs.LoadResult<BusinessResult>();
                         if (oBusinessResult.IsSuccess)
                         {
                             this.ajustar();

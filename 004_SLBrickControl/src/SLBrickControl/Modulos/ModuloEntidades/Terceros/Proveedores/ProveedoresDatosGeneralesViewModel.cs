@@ -1221,7 +1221,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Proveedores
 
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        TagTipo tagTipo = (TagTipo)clientEventArgs.LoadResult<TagTipo>();
+                        TagTipo tagTipo = clientEventArgs.LoadResult<TagTipo>();
                         if (tagTipo != null)
                         {
                             if (tagTipo.Valores.Count > 0)
