@@ -821,11 +821,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
 
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var LectCuent = clientEventArgs.LoadResult<CrmCuentas>();
+                        var cuenta = clientEventArgs.LoadResult<CrmCuentas>();
 
                         if (ehCargarCuenta != null)
                         {
-                            ehCargarCuenta(LectCuent, clientEventArgs);
+                            ehCargarCuenta(cuenta, clientEventArgs);
                         }
 
                     }
@@ -872,13 +872,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                 {
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        var TagTipo = clientEventArgs.LoadResult<TagTipo>();
+                        var tagTipo = clientEventArgs.LoadResult<TagTipo>();
 
-                        if (TagTipo != null && TagTipo.Valores.Count > 0)
+                        if (tagTipo != null && tagTipo.Valores.Count > 0)
                         {
                             
                             _itemsTagsValores = new ObservableCollection<KeyValuePair<long, string>>();
-                            foreach (TagTipoValor tag in TagTipo.Valores)
+                            foreach (TagTipoValor tag in tagTipo.Valores)
                             {
                                 _itemsTagsValores.Add(new KeyValuePair<long, string>(tag.IdTagValor, tag.Nombre));
                             }
