@@ -191,7 +191,7 @@ public void initGridLineas(){
   public void setValoresPorDefecto(Zalvovex.Renrerix.Core.ImputacionCostos.FacturaDeCompraLinea facturaDeCompraLinea, string codEmpresa, string monedaEmpresa, int codProveedor, string codIvaProveedor, string nroFactura, DateTime fechaFactura, string monedaOrigen) {
     if (facturaDeCompraLinea != null) {
       int lastCodLinea = 0;
-      foreach (Zalvovex.Renrerix.Core.ImputacionCostos.FacturaDeCompraLinea linea in (IEnumerable)this.GrdMgr.DataSource) {
+      foreach (Zalvovex.Renrerix.Core.ImputacionCostos.FacturaDeCompraLinea linea in this.GrdMgr.DataSource) {
         if (linea.CodLinea > lastCodLinea)
           lastCodLinea = linea.CodLinea;
       }

@@ -410,7 +410,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
             BusinessContainer<BusinessObject> _containerParaEliminar = new BusinessContainer<BusinessObject>();
             if (GrdMgr.DataSource != null)
             {
-                foreach (BusinessObject bc in (IEnumerable)GrdMgr.DataSource)
+                foreach (BusinessObject bc in GrdMgr.DataSource)
                 {
                     bc.CleanBrokenrules();
                     bc.CleanExternalErrors();

@@ -84,7 +84,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo
 
             GrdMgr.BeginPagination();
             GrdMgr.Start();
-            GrdMgr.SetSource(typeof(TipoArchivo), (IEnumerable)_container);
+            GrdMgr.SetSource(typeof(TipoArchivo), _container);
             GrdMgr.AvoidEditingKeys = true;
             GrdMgr.Refresh();
         }
@@ -130,7 +130,7 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls.Busquedas.TiposArchivo
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
                         _container = clientEventArgs.LoadResult<Zalvovex.Renrerix.Core.BusinessContainer<TipoArchivo>>();
-                        GrdMgr.SetSource(typeof(TipoArchivo), (IEnumerable)_container);
+                        GrdMgr.SetSource(typeof(TipoArchivo), _container);
                         GrdMgr.AvoidEditingKeys = true;
                         GrdMgr.Refresh();
                     }
