@@ -53,7 +53,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
         {
             if (!this.vm.GrdMgr.HasDataChanged && this.vm._container.Count > 0)
             {
-                this.CerrarVentana(this.vm._container, (EventArgs)e);
+                this.CerrarVentana(this.vm._container, e);
             }
         }        
 

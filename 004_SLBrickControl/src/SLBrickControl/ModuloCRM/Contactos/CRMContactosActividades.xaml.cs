@@ -279,7 +279,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             XamMenuItem xm = sender as XamMenuItem;
             if (xm != null)
             {
-                nuevaActividad(((XamMenuItem)xm).Name);
+                nuevaActividad(xm.Name);
             }
         }
 
