@@ -91,7 +91,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloSeguridad.Roles
             }
         }
 
-        public void Timer1_Tick(object o, EventArgs sender)
+        public void Timer1_Tick(object sender, EventArgs e)
         {
             myDispatcherTimer1.Stop();
             xamWebTree.ItemCheckChanging += new EventHandler<CheckChangingEventArgs>(xamWebTree_ItemCheckChanging);

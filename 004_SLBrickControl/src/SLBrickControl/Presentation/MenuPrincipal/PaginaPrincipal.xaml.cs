@@ -98,7 +98,7 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal
             myDispatcherTimer3.Tick += Timer3_Tick;
         }
 
-        public void Timer1_Tick(Object o, EventArgs sender)
+        public void Timer1_Tick(Object sender, EventArgs e)
         {
             try
             {
@@ -132,7 +132,7 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal
             }
         }
 
-        public void Timer2_Tick(Object o, EventArgs sender)
+        public void Timer2_Tick(Object sender, EventArgs e)
         {
             try
             {
@@ -168,7 +168,7 @@ namespace Zalvovex.BrickControl.Silverlight.MenuPrincipal
             }
         }
 
-        public void Timer3_Tick(Object o, EventArgs sender)
+        public void Timer3_Tick(Object sender, EventArgs e)
         {
             try
             {
