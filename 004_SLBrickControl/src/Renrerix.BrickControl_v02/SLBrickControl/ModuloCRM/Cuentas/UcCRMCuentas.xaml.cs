@@ -308,27 +308,27 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     {
                         if (contentGrid.Children[0] is UcChart)
                         {
-                            UcChart gyn = (contentGrid.Children[0]) as UcChart;
+                            UcChart chart = (contentGrid.Children[0]) as UcChart;
                             if (currentTile.IsMaximized)
-                                gyn.minimizar();
+                                chart.minimizar();
                             else
-                                gyn.maximizar();
+                                chart.maximizar();
                         }
                         else if (contentGrid.Children[0] is UcTimeLine)
                         {
-                            UcTimeLine gyn = (contentGrid.Children[0]) as UcTimeLine;
+                            UcTimeLine timeLine = (contentGrid.Children[0]) as UcTimeLine;
                             if (currentTile.IsMaximized)
-                                gyn.minimizar();
+                                timeLine.minimizar();
                             else
-                                gyn.maximizar();
+                                timeLine.maximizar();
                         }
                         else if (contentGrid.Children[0] is UcWebMap)
                         {
-                            UcWebMap gyn = (contentGrid.Children[0]) as UcWebMap;
+                            UcWebMap webMap = (contentGrid.Children[0]) as UcWebMap;
                             if (currentTile.IsMaximized)
-                                gyn.minimizar();
+                                webMap.minimizar();
                             else
-                                gyn.maximizar();
+                                webMap.maximizar();
                         }
                     }
                 }

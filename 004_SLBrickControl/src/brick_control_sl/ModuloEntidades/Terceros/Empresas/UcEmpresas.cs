@@ -414,41 +414,41 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
 
                         if (contenido.Children[0] is UcChart)
                         {
-                            UcChart obj = contenido.Children[0] as UcChart;
+                            UcChart chart = contenido.Children[0] as UcChart;
 
                             if (pane.IsMaximized)
                             {
-                                obj.maximizar();
+                                chart.maximizar();
                             }
                             else
                             {
-                                obj.minimizar();
+                                chart.minimizar();
                             }
                         }
                         else if (contenido.Children[0] is UcTimeLine)
                         {
-                            UcTimeLine obj = contenido.Children[0] as UcTimeLine;
+                            UcTimeLine timeLine = contenido.Children[0] as UcTimeLine;
 
                             if (pane.IsMaximized)
                             {
-                                obj.maximizar();
+                                timeLine.maximizar();
                             }
                             else
                             {
-                                obj.minimizar();
+                                timeLine.minimizar();
                             }
                         }
                         else if (contenido.Children[0] is UcWebMap)
                         {
-                            UcWebMap obj = contenido.Children[0] as UcWebMap;
+                            UcWebMap webMap = contenido.Children[0] as UcWebMap;
 
                             if (pane.IsMaximized)
                             {
-                                obj.maximizar();
+                                webMap.maximizar();
                             }
                             else
                             {
-                                obj.minimizar();
+                                webMap.minimizar();
                             }
                         }
                     }

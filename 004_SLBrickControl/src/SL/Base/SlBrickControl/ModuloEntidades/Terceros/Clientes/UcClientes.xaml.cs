@@ -341,27 +341,27 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Terceros.Clientes
                 {
                     if (contenido.Children[0] is UcChart)
                     {
-                        UcChart todo = contenido.Children[0] as UcChart;
+                        UcChart chart = contenido.Children[0] as UcChart;
                         if (TilePane.IsMaximized)
-                            todo.maximizar();
+                            chart.maximizar();
                         else
-                            todo.minimizar();
+                            chart.minimizar();
                     }
                     else if (contenido.Children[0] is UcTimeLine)
                     {
-                        UcTimeLine todo = contenido.Children[0] as UcTimeLine;
+                        UcTimeLine timeLine = contenido.Children[0] as UcTimeLine;
                         if (TilePane.IsMaximized)
-                            todo.maximizar();
+                            timeLine.maximizar();
                         else
-                            todo.minimizar();
+                            timeLine.minimizar();
                     }
                     else if (contenido.Children[0] is UcWebMap)
                     {
-                        UcWebMap todo = contenido.Children[0] as UcWebMap;
+                        UcWebMap webMap = contenido.Children[0] as UcWebMap;
                         if (TilePane.IsMaximized)
-                            todo.maximizar();
+                            webMap.maximizar();
                         else
-                            todo.minimizar();
+                            webMap.minimizar();
                     }
 
                 }
