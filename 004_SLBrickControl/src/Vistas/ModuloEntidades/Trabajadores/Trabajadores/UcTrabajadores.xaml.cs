@@ -252,35 +252,35 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
             {
                 if (sender is Infragistics.Controls.Layouts.XamTileManager)
                 {
-                    Infragistics.Controls.Layouts.XamTileManager mit = sender as Infragistics.Controls.Layouts.XamTileManager;
-                    int count = mit.Items.Count + 1;
+                    Infragistics.Controls.Layouts.XamTileManager tileManager = sender as Infragistics.Controls.Layouts.XamTileManager;
+                    int count = tileManager.Items.Count + 1;
                     double height = (Application.Current.RootVisual as FrameworkElement).ActualHeight;
                     double width = (Application.Current.RootVisual as FrameworkElement).ActualWidth;
 
-                    if (mit.MaximizedModeSettings == null)
+                    if (tileManager.MaximizedModeSettings == null)
                     {
-                        mit.MaximizedModeSettings = new Infragistics.Controls.Layouts.MaximizedModeSettings();
+                        tileManager.MaximizedModeSettings = new Infragistics.Controls.Layouts.MaximizedModeSettings();
                     }
 
                     Infragistics.Controls.Layouts.TileConstraints mtcMax = new Infragistics.Controls.Layouts.TileConstraints() { PreferredHeight = height };
                     Infragistics.Controls.Layouts.TileConstraints mtcMin = new Infragistics.Controls.Layouts.TileConstraints() { PreferredHeight = height / (count - 1), PreferredWidth = width / count };
                     Infragistics.Controls.Layouts.TileConstraints mtcMinEx = new Infragistics.Controls.Layouts.TileConstraints() { PreferredHeight = height / (count - 1), PreferredWidth = width / count };
 
-                    mit.MaximizedModeSettings.MaximizedTileConstraints = mtcMax;
-                    mit.MaximizedModeSettings.MinimizedTileConstraints = mtcMin;
-                    mit.MaximizedModeSettings.MinimizedExpandedTileConstraints = mtcMinEx;
+                    tileManager.MaximizedModeSettings.MaximizedTileConstraints = mtcMax;
+                    tileManager.MaximizedModeSettings.MinimizedTileConstraints = mtcMin;
+                    tileManager.MaximizedModeSettings.MinimizedExpandedTileConstraints = mtcMinEx;
 
-                    Infragistics.Controls.Layouts.TileConstraints tc = new Infragistics.Controls.Layouts.TileConstraints() { PreferredHeight = height / (Math.Ceiling((double)mit.Items.Count) / 2), PreferredWidth = width / (Math.Ceiling((double)mit.Items.Count) / 2) };
+                    Infragistics.Controls.Layouts.TileConstraints tc = new Infragistics.Controls.Layouts.TileConstraints() { PreferredHeight = height / (Math.Ceiling((double)tileManager.Items.Count) / 2), PreferredWidth = width / (Math.Ceiling((double)tileManager.Items.Count) / 2) };
 
-                    if (mit.NormalModeSettings == null)
+                    if (tileManager.NormalModeSettings == null)
                     {
-                        mit.NormalModeSettings = new Infragistics.Controls.Layouts.NormalModeSettings();
+                        tileManager.NormalModeSettings = new Infragistics.Controls.Layouts.NormalModeSettings();
                     }
                     
-                    mit.NormalModeSettings.ShowAllTiles = true;
-                    mit.NormalModeSettings.MaxRows = (int)(Math.Ceiling((double)mit.Items.Count) / 2);
-                    mit.NormalModeSettings.MaxColumns = (int)(Math.Ceiling((double)mit.Items.Count) / 2);
-                    mit.NormalModeSettings.TileConstraints = tc;
+                    tileManager.NormalModeSettings.ShowAllTiles = true;
+                    tileManager.NormalModeSettings.MaxRows = (int)(Math.Ceiling((double)tileManager.Items.Count) / 2);
+                    tileManager.NormalModeSettings.MaxColumns = (int)(Math.Ceiling((double)tileManager.Items.Count) / 2);
+                    tileManager.NormalModeSettings.TileConstraints = tc;
                 }
             }
             catch (Exception ex)
@@ -291,23 +291,23 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
 
         private void TilePane_SizeChanged(object sender, SizeChangedEventArgs e)
         {            
-            Infragistics.Controls.Layouts.XamTile x = sender as Infragistics.Controls.Layouts.XamTile;
+            Infragistics.Controls.Layouts.XamTile tile = sender as Infragistics.Controls.Layouts.XamTile;
 
-            if (x.Tag != null && x.Tag.ToString() == "GRAFICO")
+            if (tile.Tag != null && tile.Tag.ToString() == "GRAFICO")
             {
-                Grid xg = x.Content as Grid;
-                if (((Grid)(xg)).Children.Count > 0)
+                Grid grid = tile.Content as Grid;
+                if (grid.Children.Count > 0)
                 {
-                    if (((Grid)(xg)).Children[0] is UcChart)
+                    if (grid.Children[0] is UcChart)
                     {
-                        UcChart xgg = ((Grid)(xg)).Children[0] as UcChart;
-                        if (x.IsMaximized)
+                        UcChart chart = grid.Children[0] as UcChart;
+                        if (tile.IsMaximized)
                         {
-                            xgg.maximizar();
+                            chart.maximizar();
                         }
                         else
                         {
-                            xgg.minimizar();
+                            chart.minimizar();
                         }
                     }
                 }
