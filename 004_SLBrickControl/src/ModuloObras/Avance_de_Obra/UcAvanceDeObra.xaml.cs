@@ -259,10 +259,10 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.AvanceDeObra
                 {
                     case "abrir":
 
-                        var upca = new UcAbrirAvanceDeObra();
-                        upca.Aceptar += ucAbrirAvanceDeObra_Aceptar;
+                        var ucAbrirAvanceDeObra = new UcAbrirAvanceDeObra();
+                        ucAbrirAvanceDeObra.Aceptar += ucAbrirAvanceDeObra_Aceptar;
 
-                        new ZalvovexChildWindow(Translator.Translate("Abrir avance de proyecto"), upca).Show();
+                        new ZalvovexChildWindow(Translator.Translate("Abrir avance de proyecto"), ucAbrirAvanceDeObra).Show();
                         break;
 
                     case "actualizar":

@@ -446,18 +446,18 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
             KeyValuePair<string, bool> r = new KeyValuePair<string, bool>();
             NodoInfoBCtl node;
 
-            bool EHA = false;
+            bool tieneAcceso = false;
             int conta = 0;
             string idScreen = screenId;
             if (UserInfo.Pantallas.TryGetValue(idScreen.Substring(0, 3), out node))
             {
-                EHA = (node.Hijos.getAt(orden).Tag != null
+                tieneAcceso = (node.Hijos.getAt(orden).Tag != null
                     && node.Hijos.getAt(orden).Tag == idScreen
                     && node.Hijos.getAt(orden).IsActivo);
 
                 conta = node.Hijos.getAt(orden).Count++;
                 idScreen += conta.ToString();
-                r = new KeyValuePair<string, bool>(idScreen, EHA);
+                r = new KeyValuePair<string, bool>(idScreen, tieneAcceso);
 
             }
             return r;
