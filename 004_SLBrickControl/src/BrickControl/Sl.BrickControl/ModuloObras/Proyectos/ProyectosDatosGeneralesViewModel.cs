@@ -1686,7 +1686,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                     {
                         BusinessContainer<Delegacion> listaDelegacion = ObjetoEmpresa.Delegaciones;
                         _itemsDelegacionEmpresa = new ObservableCollection<KeyValuePair<int, string>>();
-                        int iind = 0;
+                        int indiceSeleccionado = 0;
                         _itemsDelegacionEmpresa.Add(new KeyValuePair<int, string>(0, Translator.Translate("No especificado")));
                         if (listaDelegacion.Count > 0)
                         {
@@ -1698,7 +1698,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                                 {
                                     if (objObraBCtl.CodigoDelegacion == item.Codigo)
                                     {
-                                        iind = _itemsDelegacionEmpresa.Count - 1;
+                                        indiceSeleccionado = _itemsDelegacionEmpresa.Count - 1;
                                     }
                                 }
                             }
@@ -1708,7 +1708,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
 
                         if (EstadoFormaE == "LOAD")
                         {
-                            SelectionDelegacionEmpresa = ItemsDelegacionEmpresa[iind];
+                            SelectionDelegacionEmpresa = ItemsDelegacionEmpresa[indiceSeleccionado];
                             EstadoFormaE = "EDIT";
 
                             objObraBCtl.PersistenceState = PersistenceStateEnum.Unchanged;
@@ -1739,7 +1739,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                     {
                         BusinessContainer<ClienteDireccionEntrega> listaDelegacion = ObjetoCliente.ClienteDireccionesEntrega;
                         _itemsDelegacionCliente = new ObservableCollection<KeyValuePair<string, string>>();
-                        int iind = 0;
+                        int indiceSeleccionado = 0;
                         _itemsDelegacionCliente.Add(new KeyValuePair<string, string>("", Translator.Translate("No especificado")));
                         if (listaDelegacion.Count > 0)
                         {
@@ -1751,7 +1751,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
                                 {
                                     if (objObraBCtl.DelegacionCliente == item.CodDireccion)
                                     {
-                                        iind = _itemsDelegacionCliente.Count - 1;
+                                        indiceSeleccionado = _itemsDelegacionCliente.Count - 1;
                                     }
                                 }
                             }
@@ -1761,7 +1761,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Proyectos
 
                         if (EstadoFormaC == "LOAD")
                         {
-                            SelectionDelegacionCliente = ItemsDelegacionCliente[iind];
+                            SelectionDelegacionCliente = ItemsDelegacionCliente[indiceSeleccionado];
                             EstadoFormaC = "EDIT";
 
                             objObraBCtl.PersistenceState = PersistenceStateEnum.Unchanged;

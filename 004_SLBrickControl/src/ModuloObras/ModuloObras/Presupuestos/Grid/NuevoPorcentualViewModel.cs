@@ -371,11 +371,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                         {
                             if (this.TipoEntidad == TiposEntidades.BD_PRECIOS)
                             {
-                                var rcr = clientEventArgs.LoadResult<UnitarioPrecios>();
-                                if (rcr != null)
+                                var unitarioPrecios = clientEventArgs.LoadResult<UnitarioPrecios>();
+                                if (unitarioPrecios != null)
                                 {
-                                    this.Descripcion = rcr.Descripcion;
-                                    this.ValorPorcentaje = rcr.PrecioCompra;
+                                    this.Descripcion = unitarioPrecios.Descripcion;
+                                    this.ValorPorcentaje = unitarioPrecios.PrecioCompra;
                                 }
                                 else
                                 {
@@ -385,11 +385,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                             }
                             else
                             {
-                                var rcr = clientEventArgs.LoadResult<Unitario>();
-                                if (rcr != null)
+                                var unitario = clientEventArgs.LoadResult<Unitario>();
+                                if (unitario != null)
                                 {
-                                    this.Descripcion = rcr.Descripcion;
-                                    this.ValorPorcentaje = rcr.PrecioCompra;
+                                    this.Descripcion = unitario.Descripcion;
+                                    this.ValorPorcentaje = unitario.PrecioCompra;
                                 }
                                 else
                                 {
@@ -481,19 +481,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
 
                         if (!(clientEventArgs.ReturnValue is Exception))
                         {
-                            var rcr = clientEventArgs.LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>();
-                            if (rcr.IsSuccess)
+                            var resultado = clientEventArgs.LoadResult<Zalvovex.Renrerix.Utils.BusinessResult>();
+                            if (resultado.IsSuccess)
                             {
                                 if (this.TipoEntidad == TiposEntidades.BD_PRECIOS)
                                 {
-                                    var idTas = rcr.PrimaryKey.FirstOrDefault(vp => vp.Name == "ResourceId");
+                                    var idTas = resultado.PrimaryKey.FirstOrDefault(vp => vp.Name == "ResourceId");
                                     if (idTas != null && this.UnitarioPrecios != null)
                                     {
                                         Int64 tmp;
                                         Int64.TryParse(idTas.Value, out tmp);
                                         this.UnitarioPrecios.IdUnitario = tmp;
                                     }
-                                    idTas = rcr.PrimaryKey.FirstOrDefault(vp => vp.Name == "TaskId");
+                                    idTas = resultado.PrimaryKey.FirstOrDefault(vp => vp.Name == "TaskId");
                                     if (idTas != null && this.UnitarioPrecios != null)
                                     {
                                         Int64 tmp;
@@ -507,7 +507,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.Presupuestos
                                     this.OnCreated(null, null);
                                 }
                             }
-                            else throw new Exception(rcr.getMessageErrors());
+                            else throw new Exception(resultado.getMessageErrors());
                         }
                         else throw clientEventArgs.ReturnValue as FaultException;
                     }
