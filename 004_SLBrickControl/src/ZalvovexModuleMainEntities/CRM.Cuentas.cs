@@ -328,11 +328,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                                 {
                                     bool encontrado = false;
 
-                                    foreach (var item in resultado.BusinessErrors)
-                                        foreach (var item2 in item.Fields)
-                                            if (item2.Name == "AccountCodeExist")
+                                    foreach (var businessError in resultado.BusinessErrors)
+                                        foreach (var fieldError in businessError.Fields)
+                                            if (fieldError.Name == "AccountCodeExist")
                                             {
-                                                ehExisteCodigo(item2.Error, clientEventArgs);
+                                                ehExisteCodigo(fieldError.Error, clientEventArgs);
                                                 encontrado = true;
 
                                                 break;

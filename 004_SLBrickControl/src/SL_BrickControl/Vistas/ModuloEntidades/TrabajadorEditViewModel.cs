@@ -256,11 +256,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades
                   bool existError = false;
                   foreach (BusinessError be in result.BusinessErrors)
                   {
-                     foreach (FieldErrorPair fey in be.Fields)
+                     foreach (FieldErrorPair fieldError in be.Fields)
                      {
-                        if (fey.Name == "CodigoTrabajadorExist")
+                        if (fieldError.Name == "CodigoTrabajadorExist")
                         {
-                           ehExisteCodigo(fey.Error, clientEventArgs);
+                           ehExisteCodigo(fieldError.Error, clientEventArgs);
                            existError = true;
                            break;
                         }
