@@ -451,8 +451,8 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloObras.CalculoDeRecursos
             foreach (NodoCalculoRecursoN1 nodo in objNodoCalculoRecursoN1Container)
             {
                 //genero las acopio de necesidades
-                AcopiodeNecesidades and = getNodoCalculoRecursoN1(nodo);
-                objAcopNeceContainer.Add(and);
+                AcopiodeNecesidades acopio = getNodoCalculoRecursoN1(nodo);
+                objAcopNeceContainer.Add(acopio);
             }
         }
 
