@@ -207,14 +207,12 @@ namespace Infragistics.Controls.Timelines
 				{
 					usedEntries.Add(series, new Dictionary<object, EventEntry>());
 				}
+				Dictionary<object, EventEntry> dict = usedEntries[series];
+				foreach (object entry in this.UsedPreviewAxisItems[series])
 				{
-					Dictionary<object, EventEntry> dict = usedEntries[series];
-					foreach (object entry in this.UsedPreviewAxisItems[series])
+					if (!dict.ContainsKey(entry))
 					{
-						if (!dict.ContainsKey(entry))
-						{
-							dict.Add(entry, dictAxis[entry]);
-						}
+						dict.Add(entry, dictAxis[entry]);
 					}
 				}
 			}
