@@ -267,9 +267,10 @@ namespace Zalvovex.BrickControl.Silverlight.UserControls
             {
                 try
                 {
+                    IsBusy = false;
+
                     if (!(clientEventArgs.ReturnValue is Exception))
                     {
-                        IsBusy = false;
                         bcIdiomas = clientEventArgs.LoadResult<BusinessContainer<IdiomaGen>>();
 
                         foreach (var idioma in bcIdiomas)
