@@ -1297,7 +1297,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                 }
                 if (delegacionDestCodigo <= 0)
                 {
-                    if (ProyectoDestCodigo == null || ProyectoDestCodigo.Trim() == string.Empty)
+                    if (ProyectoDestCodigo != null && ProyectoDestCodigo.Trim() != string.Empty)
                     {
                         Destino = "almacen_de_proyecto";
                     }
