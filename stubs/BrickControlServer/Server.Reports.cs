@@ -48,7 +48,7 @@ namespace BrickControlServer
             { "Roles", new[] { "filtro" } },
             { "TipoCambio", new[] { "filtroMonBase", "filtroMonExtr", "fechaCotizacion" } },
             { "Proyectos", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "filtroCli", "filtroEmp", "selectionCombo" } },
-            { "FCompra", new[] { "filtroEmpresa", "filtroProveedor", "filtroMonedaO", "userCode", "fechaFactura" } },
+            { "FCompra", new[] { "filtroEmpresa", "filtroProveedor", "filtroMonedaO", "userCode", "tipoBusqueda", "fechaFactura" } },
             { "Partes", new[] { "filtroNombre", "tipoUnidad", "tipoHora", "cCosto", "filtroCosto", "fecha" } },
             { "FVenta", new[] { "filtroEmpresa", "filtroCliente", "filtroMonedaO", "filtroSerie", "userCode", "fecha" } },
             { "Cobros", new[] { "filtroEmpresa", "filtroCliente", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "fechaVencimiento" } },

@@ -403,7 +403,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Gastos
                                             Translator.Translate("Fecha Tipo \nCambio"),
                                             Translator.Translate("Tipo \nCambio")
                                           };
-                    string[] filtros = { FiltroEmpresa, FiltroProveedor, FiltroMonedaO, UserInfo.CurrentUser.Codigo };
+                    string codProv = (TipoBusqueda == Zalvovex.Renrerix.Utils.Constants.BUSQUEDA_PROVEEDOR) ? CodProveedor.ToString() : FiltroProveedor;
+                    string codEmpr = (TipoBusqueda == Zalvovex.Renrerix.Utils.Constants.BUSQUEDA_EMPRESA) ? CodEmpresa : FiltroEmpresa;
+                    string[] filtros = { codEmpr, codProv, FiltroMonedaO, UserInfo.CurrentUser.Codigo, TipoBusqueda };
                     BrickControlService.Begin("ImprimirInformeBC",
                                               imprimirCallback,
                                               null,
