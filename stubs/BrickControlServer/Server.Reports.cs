@@ -47,7 +47,7 @@ namespace BrickControlServer
             { "Usuarios", new[] { "filtroEmp", "filtroObra", "filtroRol" } },
             { "Roles", new[] { "filtro" } },
             { "TipoCambio", new[] { "filtroMonBase", "filtroMonExtr", "fechaCotizacion" } },
-            { "Proyectos", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "filtroCli", "filtroEmp", "selectionCombo" } },
+            { "Proyectos", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "filtroCli", "filtroEmp", "selectionCombo", "tipoBusqueda" } },
             { "FCompra", new[] { "filtroEmpresa", "filtroProveedor", "filtroMonedaO", "userCode", "tipoBusqueda", "fechaFactura" } },
             { "Partes", new[] { "filtroNombre", "tipoUnidad", "tipoHora", "cCosto", "filtroCosto", "fecha" } },
             { "FVenta", new[] { "filtroEmpresa", "filtroCliente", "filtroMonedaO", "filtroSerie", "userCode", "fecha" } },

@@ -470,7 +470,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Proyectos
                         Utility.Translator.Translate("Empresa"), Utility.Translator.Translate("Cliente"), Utility.Translator.Translate("País"), Utility.Translator.Translate("Estado/ \nProvincia"), 
                         Utility.Translator.Translate("Población"), Utility.Translator.Translate("Código \nPostal"), Utility.Translator.Translate("Dirección"), Utility.Translator.Translate("Teléfono") };
 
-                    string[] parametros = { FiltroPais, FiltroProv, FiltroPob, FiltroCP, FiltroCli, FiltroEmp, this.SelectionCombo.Key };
+                    string codCli = TipoBusqueda == Constants.BUSQUEDA_CLIENTE ? CodCliente.ToString() : FiltroCli;
+                    string codEmp = TipoBusqueda == Constants.BUSQUEDA_EMPRESA ? CodEmpresa : FiltroEmp;
+                    string[] parametros = { FiltroPais, FiltroProv, FiltroPob, FiltroCP, codCli, codEmp, this.SelectionCombo.Key, this.TipoBusqueda };
                    
                     BrickControlService.Begin("ImprimirInformeBC", imprimirCallback, null, "Proyectos",
                                        UserInfo.UserName, NombreColumnas, parametros, _grdMgr.TotalCount, null, null);
