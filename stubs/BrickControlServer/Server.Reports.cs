@@ -42,7 +42,7 @@ namespace BrickControlServer
         {
             { "Empresas", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "selectionCombo", "userCode" } },
             { "Clientes", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "selectionCombo" } },
-            { "Proveedores", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP" } },
+            { "Proveedores", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "selectionCombo" } },
             { "Trabajadores", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "userCode", "filtroEstado", "filtroCategoria", "filtroEmpresa" } },
             { "Usuarios", new[] { "filtroEmp", "filtroObra", "filtroRol" } },
             { "Roles", new[] { "filtro" } },

@@ -487,7 +487,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Entidades
                     IsBusy = true;
 
                     string[] cabecera = new string[] { Utility.Translator.Translate("Listado de Proveedores"), Utility.Translator.Translate("Nombre"), Utility.Translator.Translate("Nombre \nComercial"), Utility.Translator.Translate("Identificador \nFiscal"), Utility.Translator.Translate("Dirección"), Utility.Translator.Translate("Código \nPostal"), Utility.Translator.Translate("Población"), Utility.Translator.Translate("Estado/ \nProvincia"), Utility.Translator.Translate("País"), Utility.Translator.Translate("Teléfono"), Utility.Translator.Translate("Fax"), Utility.Translator.Translate("Email"), Utility.Translator.Translate("Sitio Web") };
-                    string[] filtros = new string[] { FiltroPais, FiltroProv, FiltroPob, FiltroCP };
+                    string[] filtros = new string[] { FiltroPais, FiltroProv, FiltroPob, FiltroCP, SelectionCombo.Key };
 
                     ServiceAccess.BrickControlService.Begin("ImprimirInformeBC", imprimirCallback, null, "Proveedores", UserInfo.UserName, cabecera, filtros, GrdMgr.TotalCount, null, null);
                 }
