@@ -49,10 +49,10 @@ namespace BrickControlServer
             { "TipoCambio", new[] { "filtroMonBase", "filtroMonExtr", "fechaCotizacion" } },
             { "Proyectos", new[] { "filtroPais", "filtroProv", "filtroPob", "filtroCP", "filtroCli", "filtroEmp", "selectionCombo", "tipoBusqueda" } },
             { "FCompra", new[] { "filtroEmpresa", "filtroProveedor", "filtroMonedaO", "userCode", "tipoBusqueda", "fechaFactura" } },
-            { "Partes", new[] { "filtroNombre", "tipoUnidad", "tipoHora", "cCosto", "filtroCosto", "fecha" } },
-            { "FVenta", new[] { "filtroEmpresa", "filtroCliente", "filtroMonedaO", "filtroSerie", "userCode", "fecha" } },
-            { "Cobros", new[] { "filtroEmpresa", "filtroCliente", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "fechaVencimiento" } },
-            { "Pagos", new[] { "filtroEmpresa", "filtroProveedor", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "fechaVencimiento" } },
+            { "Partes", new[] { "filtroNombre", "tipoUnidad", "tipoHora", "cCosto", "filtroCosto", "tipoBusqueda", "fecha" } },
+            { "FVenta", new[] { "filtroEmpresa", "filtroCliente", "filtroMonedaO", "filtroSerie", "userCode", "tipoBusqueda", "filtroReferencia", "fecha" } },
+            { "Cobros", new[] { "filtroEmpresa", "filtroCliente", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "tipoBusqueda", "fechaVencimiento" } },
+            { "Pagos", new[] { "filtroEmpresa", "filtroProveedor", "filtroMoneda", "filtroFPago", "selectedEstadoIndex", "tipoBusqueda", "fechaVencimiento" } },
         };
 
         private const string XPS = "http://schemas.microsoft.com/xps/2005/06";

@@ -357,11 +357,14 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Tesoreria
                                                      Translator.Translate("Número Factura"), 
                                                      Translator.Translate("Fecha Factura") };
 
-                    string[] filtros = new string[] {this.FiltroEmpresa, 
-                                                     this.FiltroCliente,                                                     
+                    string codCliente = TipoBusqueda == Constants.BUSQUEDA_CLIENTE ? CodCliente.ToString() : this.FiltroCliente;
+                    string codEmpresa = TipoBusqueda == Constants.BUSQUEDA_EMPRESA ? CodEmpresa : this.FiltroEmpresa;
+                    string[] filtros = new string[] {codEmpresa, 
+                                                     codCliente,                                                     
                                                      this.FiltroMoneda,
                                                      this.FiltroFPago,
-                                                     this.SelectedEstadoIndex.ToString()
+                                                     this.SelectedEstadoIndex.ToString(),
+                                                     this.TipoBusqueda
                                                     };
 
                     BrickControlService.Begin("ImprimirInformeBC",

@@ -463,7 +463,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.Tesoreria
                                         Utility.Translator.Translate("Número Factura"),
                                         Utility.Translator.Translate("Fecha Factura"),
                                         Utility.Translator.Translate("Número de \nVencimiento")};
-                    string[] Filters = { FiltroEmpresa, FiltroProveedor, FiltroMoneda, FiltroFPago, SelectedEstadoIndex.ToString() };
+                    string filtroProv = TipoBusqueda == Constants.BUSQUEDA_PROVEEDOR ? CodProveedor.ToString() : FiltroProveedor;
+                    string filtroEmpresa = TipoBusqueda == Constants.BUSQUEDA_EMPRESA ? CodEmpresa : FiltroEmpresa;
+                    string[] Filters = { filtroEmpresa, filtroProv, FiltroMoneda, FiltroFPago, SelectedEstadoIndex.ToString(), TipoBusqueda };
                     BrickControlService.Begin("ImprimirInformeBC", this.imprimirCallback, null, "Pagos", UserInfo.UserName,
                            headers, Filters, GrdMgr.TotalCount, FiltroFechaD, FiltroFechaH);
                 }

@@ -473,11 +473,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Gastos
                                         Translator.Translate("Moneda \nDestino"),
                                         Translator.Translate("Importe \nMoneda \nDestino")};
 
-                    string[] strfiltro = {this.FiltroNombre,
+                    string filtro = this.TipoBusqueda == Constants.BUSQUEDA_TRABAJADOR ? this.CodTrabajador.ToString() : this.FiltroNombre;
+                    string[] strfiltro = {filtro,
                                             this._tipoUnidad,
                                             this._tipoHora,
                                             this.CCosto,
-                                            this.FiltroCosto};
+                                            this.FiltroCosto,
+                                            this.TipoBusqueda};
 
                     BrickControlService.Begin("ImprimirInformeBC",
                                               new EventHandler<ServiceClient<IBrickControlServices>.ClientEventArgs>(imprimirCallback),

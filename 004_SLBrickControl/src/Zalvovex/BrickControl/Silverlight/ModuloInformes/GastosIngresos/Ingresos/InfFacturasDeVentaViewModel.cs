@@ -415,10 +415,12 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloInformes.GastosIngresos.Ingres
                                                                 Translator.Translate("Moneda Origen"), Translator.Translate("Importe \nMoneda \nOrigen"),
                                                                 Translator.Translate("Moneda Base"), Translator.Translate("Importe \nMoneda \nBase"),
                                                                 Translator.Translate("Fecha Tipo Cambio"), Translator.Translate("Tipo de Cambio")};
+                    var filtroE = TipoBusqueda == Constants.BUSQUEDA_EMPRESA ? CodEmpresa : FiltroEmpresa;
+                    var filtroC = TipoBusqueda == Constants.BUSQUEDA_CLIENTE ? CodCliente.ToString() : FiltroCliente;
                     BrickControlService.Begin("ImprimirInformeBC", imprimirCallback, null, "FVenta",
                                                 ((Usuario)UserInfo.CurrentUser).Codigo, cabeceraColumnas,
-                                                new[] {    FiltroEmpresa,FiltroCliente,FiltroMonedaO,FiltroSerie,
-                                                            ((Usuario)UserInfo.CurrentUser).Codigo}, GrdMgr.TotalCount, FiltroFechaD,FiltroFechaH);
+                                                new[] {    filtroE,filtroC,FiltroMonedaO,FiltroSerie,
+                                                            ((Usuario)UserInfo.CurrentUser).Codigo, TipoBusqueda, FiltroReferencia}, GrdMgr.TotalCount, FiltroFechaD,FiltroFechaH);
                 }
             }
             catch (Exception)
