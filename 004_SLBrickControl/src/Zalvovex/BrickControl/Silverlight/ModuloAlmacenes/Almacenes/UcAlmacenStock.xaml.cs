@@ -118,12 +118,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Almacenes
 
                 if (stock.CantidadEnStock < 0)
                 {
-                    ((TemplateColumn)e.Row.Cells["DescrArticulo"].Column).ItemTemplate =
-                        this.Resources["DT_HyperlinkDescrNegativo"] as DataTemplate;
-
-                    ((TemplateColumn)e.Row.Cells["CantidadEnStock"].Column).ItemTemplate =
-                        this.Resources["DT_HyperlinkStockNegativo"] as DataTemplate;
-
                     e.Row.CellStyle = System.Windows.Application.Current.Resources["CellStyleStockNegativo"] as Style;
 
                 }

@@ -62,7 +62,6 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.Articulos
                     }
                     if (articuloStockInfo.CantidadEnStock < 0)
                     {
-                        ((TemplateColumn)e.Row.Cells[ArticulosStockViewModel.ART_STOCK].Column).ItemTemplate = this.Resources["DT_StockNegativo"] as DataTemplate;
                         e.Row.CellStyle = System.Windows.Application.Current.Resources["CellStyleStockNegativo"] as Style;
                     }
                 }
