@@ -553,6 +553,12 @@ namespace Zalvovex.BrickControl.Silverlight.LoginAplicacion.Componentes
         private void BtnGoogle_Click(object sender, RoutedEventArgs e)
         {
             _isClosingSession = false;
+            // Cargamos las variables que contienen los datos del proveedor Google
+            this.ViewModel.ExternalProviderData.TryGetValue("GoogleAuthorizeUrl", out googleAuthorizeUrl);
+            this.ViewModel.ExternalProviderData.TryGetValue("GoogleClientId", out googletClientId);
+            this.ViewModel.ExternalProviderData.TryGetValue("RedirectUrl", out brickcontrolRedirectUrl);
+            this.ViewModel.ExternalProviderData.TryGetValue("GoogleScope", out googleScope);
+            this.ViewModel.ExternalProviderData.TryGetValue("GoogleSignOutUrl", out googleSignOutUrl);
             // WebBrowser para realizar el login de Google, previa autorización por parte del usuario (por eso está oculto)
             this.wb.LoadCompleted -= new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
             this.wb.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(wb_LoadCompleted);
