@@ -836,7 +836,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
 
 
         /// <summary>
-        /// Metodo para cargar la cuenta a la que pertenece el contacto
+        /// Metodo para cargar la cuenta de la actividad
         /// </summary>
         public void CargarCuenta()
         {
@@ -845,7 +845,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
                 IsBusy = true;
                 BrickControlService.Begin("ReadCrmCuentasConImagenPorDefecto",
                                           new EventHandler<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(
-                                              readCrmCuentaCallback), null, ((CrmContacto)GrdMgr.GetSelectedObject()).IdCuentaActiva);
+                                              readCrmCuentaCallback), null, ((CRMActividad)GrdMgr.GetSelectedObject()).IdCuenta);
             }
             catch (Exception)
             {
@@ -894,7 +894,7 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM.Reportes
                 IsBusy = true;
                 BrickControlService.Begin("ReadCrmContactoConImagenPorDefecto",
                                           new EventHandler<ServiceClient<WCFBrickControlServices.IBrickControlServices>.ClientEventArgs>(
-                                              readCrmContactoCallback), null, ((CrmContacto)GrdMgr.GetSelectedObject()).Codigo);
+                                              readCrmContactoCallback), null, ((CRMActividad)GrdMgr.GetSelectedObject()).IdContacto);
             }
             catch (Exception ex)
             {
