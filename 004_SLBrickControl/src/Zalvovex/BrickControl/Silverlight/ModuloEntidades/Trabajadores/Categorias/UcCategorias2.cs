@@ -161,6 +161,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
                         if (!this.bCloseUC) {
                             this.vm.showCategorias();
                         }
+                        else {
+                            Presentation.Util.ContenedorPantallasManager.cerrarPantalla(this.ScreenId);
+                        }
                         break;
                     default:
                         break;
