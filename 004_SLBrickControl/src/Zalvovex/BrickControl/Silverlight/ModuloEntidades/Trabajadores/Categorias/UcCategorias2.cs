@@ -219,7 +219,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloEntidades.Trabajadores.Categor
         #region IUserControlManager Members
 
         public bool Dispose() {
-            return true;
+            Infragistics.CancellableEventArgs cancel = new Infragistics.CancellableEventArgs();
+            this.UcCategorias_OnTilePaneClosing(this, cancel);
+            return !cancel.Cancel;
         }
 
         public void regionalizar() {
