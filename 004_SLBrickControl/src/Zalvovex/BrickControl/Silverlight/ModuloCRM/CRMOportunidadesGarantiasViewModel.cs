@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Controls.Grids;
@@ -135,13 +136,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     {
                         if (DateTime.Compare(lstModificados[i].FechaInicio, lstModificados[i].FechaFin) > 0)
                         {
-                            GrdMgr.SetRowError(GrdMgr.Grid.Rows[i], Utility.Translator.Translate("La fecha de inicio debe ser menor o igual a la fecha de fin"));
+                            GrdMgr.SetRowError(GrdMgr.Grid.Rows.FirstOrDefault(row => row.Data == lstModificados[i]), Utility.Translator.Translate("La fecha de inicio debe ser menor o igual a la fecha de fin"));
                             hasRowsErrors = true;
                         }
                     }
                     else
                     {
-                        GrdMgr.SetRowError(GrdMgr.Grid.Rows[i], Utility.Translator.Translate("Debe ingresar una fecha de fin"));
+                        GrdMgr.SetRowError(GrdMgr.Grid.Rows.FirstOrDefault(row => row.Data == lstModificados[i]), Utility.Translator.Translate("Debe ingresar una fecha de fin"));
                         hasRowsErrors = true;
                     }
                 }
@@ -151,13 +152,13 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloCRM
                     {
                         if (DateTime.Compare(lstModificados[i].FechaInicio, lstModificados[i].FechaFin) > 0)
                         {
-                            GrdMgr.SetRowError(GrdMgr.Grid.Rows[i], Utility.Translator.Translate("La fecha de inicio debe ser menor o igual a la fecha de fin"));
+                            GrdMgr.SetRowError(GrdMgr.Grid.Rows.FirstOrDefault(row => row.Data == lstModificados[i]), Utility.Translator.Translate("La fecha de inicio debe ser menor o igual a la fecha de fin"));
                             hasRowsErrors = true;
                         }
                     }
                     else
                     {
-                        GrdMgr.SetRowError(GrdMgr.Grid.Rows[i], Utility.Translator.Translate("Debe ingresar una fecha de inicio"));
+                        GrdMgr.SetRowError(GrdMgr.Grid.Rows.FirstOrDefault(row => row.Data == lstModificados[i]), Utility.Translator.Translate("Debe ingresar una fecha de inicio"));
                         hasRowsErrors = true;
                     }
                 }
