@@ -1,6 +1,8 @@
+using System;
 using Xunit;
 using Zalvovex.Renrerix.Core;
 using Zalvovex.Renrerix.Core.Comunes;
+using Zalvovex.Renrerix.Core.PlanificacionObra.Gantt;
 
 namespace BrickControl.Tests.Core
 {
@@ -70,6 +72,25 @@ namespace BrickControl.Tests.Core
             nueva.setMarkedForDeletion();
             nueva.Descripcion = "Metro";
             Assert.Equal(PersistenceStateEnum.MarkedForDeletion, nueva.PersistenceState);
+        }
+
+        // A calendar's exceptions are keyed by calendar and date: two dates are two rows, one date twice is repeated.
+        [Fact]
+        public void CalendarExceptionsOfOneCalendarOnTwoDatesAreNotRepeated()
+        {
+            BusinessContainer<PlanningCalendariosExcepciones> excepciones = new BusinessContainer<PlanningCalendariosExcepciones>();
+            excepciones.CheckDuplicatedKeys = true;
+            PlanningCalendariosExcepciones navidad = new PlanningCalendariosExcepciones(1, new DateTime(2026, 12, 25), "Navidad");
+            PlanningCalendariosExcepciones anoNuevo = new PlanningCalendariosExcepciones(1, new DateTime(2027, 1, 1), "Año nuevo");
+            excepciones.Add(navidad);
+            excepciones.Add(anoNuevo);
+
+            Assert.NotEqual(navidad, anoNuevo);
+            Assert.False(anoNuevo.IsLocalDuplicated);
+
+            anoNuevo.FechaExcepcion = new DateTime(2026, 12, 25);
+            Assert.Equal(navidad, anoNuevo);
+            Assert.True(anoNuevo.IsDuplicated);
         }
     }
 }

@@ -57,6 +57,7 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
 				if (this.fechaExcepcion != value)
 				{
 					this.fechaExcepcion = value;
+					this.IsKeyChanged = true;
 					this.ChangePersistenceState(PersistenceStateEnum.Modified, "FechaExcepcion");
 				}
 			}
@@ -83,14 +84,14 @@ namespace Zalvovex.Renrerix.Core.PlanificacionObra.Gantt
 		public override bool Equals(object obj)
 		{
 			if (obj is PlanningCalendariosExcepciones)
-				return this.idCalendario.Equals(((PlanningCalendariosExcepciones)obj).IdCalendario);
+				return this.idCalendario.Equals(((PlanningCalendariosExcepciones)obj).IdCalendario) && this.fechaExcepcion.Equals(((PlanningCalendariosExcepciones)obj).FechaExcepcion);
 			else
 				return false;
 		}
 
 		public override int GetHashCode()
 		{
-			return this.idCalendario.ToString().GetHashCode();
+			return this.idCalendario.ToString().GetHashCode() + this.fechaExcepcion.ToString().GetHashCode();
 		}
 		#endregion OVERRIDE
 		private PlanningCalendariosExcepciones Clone()
