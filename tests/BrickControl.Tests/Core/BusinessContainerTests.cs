@@ -1,8 +1,10 @@
 using System;
 using Xunit;
 using Zalvovex.Renrerix.Core;
+using Zalvovex.Renrerix.Core.Almacenes.Almacenes;
 using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.PlanificacionObra.Gantt;
+using Zalvovex.Renrerix.Core.PresupuestosObra.Obras;
 
 namespace BrickControl.Tests.Core
 {
@@ -91,6 +93,16 @@ namespace BrickControl.Tests.Core
             anoNuevo.FechaExcepcion = new DateTime(2026, 12, 25);
             Assert.Equal(navidad, anoNuevo);
             Assert.True(anoNuevo.IsDuplicated);
+        }
+
+        [Fact]
+        public void CloneIsACopyOfTheObjectsOwnType()
+        {
+            InventarioArticuloAjuste ajuste = new InventarioArticuloAjuste { IdAjuste = 3 };
+            ObraTipoSub subtipo = new ObraTipoSub { IdTipo = 1, IdTipoSub = 2, Nombre = "Vivienda" };
+
+            Assert.Equal(3, Assert.IsType<InventarioArticuloAjuste>(ajuste.Clone()).IdAjuste);
+            Assert.Equal("Vivienda", Assert.IsType<ObraTipoSub>(subtipo.Clone()).Nombre);
         }
     }
 }

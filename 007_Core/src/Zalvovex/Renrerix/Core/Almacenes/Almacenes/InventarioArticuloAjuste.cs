@@ -290,9 +290,9 @@ namespace Zalvovex.Renrerix.Core.Almacenes.Almacenes
                             this.idAjuste.ToString()).GetHashCode());
         }
 
-        public new InventarioArticulo Clone()
+        public new InventarioArticuloAjuste Clone()
         {
-            return (InventarioArticulo)base.GetClone();
+            return (InventarioArticuloAjuste)base.GetClone();
         }
 
         public override void Copy(BusinessObject objBO)

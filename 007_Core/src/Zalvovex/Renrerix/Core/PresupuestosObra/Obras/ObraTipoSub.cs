@@ -141,9 +141,9 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Obras
             this.Editable = c.Editable;
         }
 
-        public ObraTipo Clone() 
+        public ObraTipoSub Clone() 
         {
-            return (ObraTipo)GetClone();
+            return (ObraTipoSub)GetClone();
         }
     }
 }
