@@ -1232,10 +1232,12 @@ namespace Infragistics.Controls.Schedules.Primitives
         #endregion //OnBeforeRenderRow
 
         #region OnAfterRenderRow
-        internal void OnAfterRenderRow( RowBase row, Size desiredSize )
+        internal Size OnAfterRenderRow( RowBase row, Size desiredSize )
         {
             if ( _afterRenderRowCallback != null )
                 desiredSize = _afterRenderRowCallback( row, desiredSize );
+
+            return desiredSize;
         } 
         #endregion //OnAfterRenderRow
 

@@ -63,7 +63,7 @@ namespace Infragistics.Controls.Schedules.Primitives
 			Size size = base.RenderRow(row, availableWidth);
 
 			if (grid != null)
-				grid.OnAfterRenderRow(row, size);
+				size = grid.OnAfterRenderRow(row, size);
 
 			return size;
 		} 
