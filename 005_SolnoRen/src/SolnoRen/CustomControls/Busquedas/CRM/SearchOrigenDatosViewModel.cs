@@ -240,7 +240,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                     var ds = GrdMgr.DataSource;
                     if (ds.Count > 0)
                     {
-                        origen.Codigo = ds.OfType<CrmOrigenDatos>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
+                        origen.Codigo = Math.Max(GrdMgr.TotalCount, ds.OfType<CrmOrigenDatos>().Select(c => c.Codigo).DefaultIfEmpty().Max()) + 1;
                     }
                     else
                     {
@@ -254,7 +254,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
 
         public void initOrigenDatos(CrmOrigenDatos origen)
         {
-            long max = 0;
+            long max = GrdMgr.TotalCount;
 
             foreach (CrmOrigenDatos  guardado in _container)
             {

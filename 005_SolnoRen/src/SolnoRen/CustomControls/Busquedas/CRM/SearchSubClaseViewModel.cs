@@ -168,7 +168,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.Codigo = list.OfType<CrmContactosClase1Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
+                        cp.Codigo = Math.Max(this.GrdMgr.TotalCount, list.OfType<CrmContactosClase1Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max()) + 1;
                     else
                         cp.Codigo = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -182,7 +182,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.Codigo = list.OfType<CrmCuentasClase1Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
+                        cp.Codigo = Math.Max(this.GrdMgr.TotalCount, list.OfType<CrmCuentasClase1Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max()) + 1;
                     else
                         cp.Codigo = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -195,7 +195,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.Codigo = list.OfType<CrmCuentasClase2Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
+                        cp.Codigo = Math.Max(this.GrdMgr.TotalCount, list.OfType<CrmCuentasClase2Sub>().Select(c => c.Codigo).DefaultIfEmpty().Max()) + 1;
                     else
                         cp.Codigo = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -209,7 +209,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase1 = list.OfType<CrmOportunidadesClase1Sub>().Select(c => c.SubClase1).DefaultIfEmpty().Max() + 1;
+                        cp.SubClase1 = Math.Max(this.GrdMgr.TotalCount, list.OfType<CrmOportunidadesClase1Sub>().Select(c => c.SubClase1).DefaultIfEmpty().Max()) + 1;
                     else
                         cp.SubClase1 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -222,7 +222,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase2 = list.OfType<CrmOportunidadesClase2Sub>().Select(c => c.SubClase2).DefaultIfEmpty().Max() + 1;
+                        cp.SubClase2 = Math.Max(this.GrdMgr.TotalCount, list.OfType<CrmOportunidadesClase2Sub>().Select(c => c.SubClase2).DefaultIfEmpty().Max()) + 1;
                     else
                         cp.SubClase2 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -235,7 +235,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase3 = list.OfType<CrmOportunidadesClase3Sub>().Select(c => c.SubClase3).DefaultIfEmpty().Max() + 1;
+                        cp.SubClase3 = Math.Max(this.GrdMgr.TotalCount, list.OfType<CrmOportunidadesClase3Sub>().Select(c => c.SubClase3).DefaultIfEmpty().Max()) + 1;
                     else
                         cp.SubClase3 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -248,7 +248,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase4 = list.OfType<CrmOportunidadesClase4Sub>().Select(c => c.SubClase4).DefaultIfEmpty().Max() + 1;
+                        cp.SubClase4 = Math.Max(this.GrdMgr.TotalCount, list.OfType<CrmOportunidadesClase4Sub>().Select(c => c.SubClase4).DefaultIfEmpty().Max()) + 1;
                     else
                         cp.SubClase4 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -261,7 +261,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                 {
                     IList list = this.GrdMgr.DataSource;
                     if (list.Count > 0)
-                        cp.SubClase5 = list.OfType<CrmOportunidadesClase5Sub>().Select(c => c.SubClase5).DefaultIfEmpty().Max() + 1;
+                        cp.SubClase5 = Math.Max(this.GrdMgr.TotalCount, list.OfType<CrmOportunidadesClase5Sub>().Select(c => c.SubClase5).DefaultIfEmpty().Max()) + 1;
                     else
                         cp.SubClase5 = 1;
                     cp.PersistenceState = PersistenceStateEnum.New;
@@ -272,7 +272,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
 
         public void initSubClases(Object cellData)
         {
-            long id = 0;
+            long id = this.GrdMgr.TotalCount;
 
             if (cellData is CrmContactosClase1Sub)
             {
