@@ -214,7 +214,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var lista = GrdMgr.DataSource;
                     if(lista.Count > 0)
                     {
-                        artfamilia.IdArticuloFamilia = lista.OfType<AlmArticuloFamilia>().Select(c => c.IdArticuloFamilia).DefaultIfEmpty().Max() + 1;
+                        artfamilia.IdArticuloFamilia = System.Math.Max(GrdMgr.TotalCount, lista.OfType<AlmArticuloFamilia>().Select(c => c.IdArticuloFamilia).DefaultIfEmpty().Max()) + 1;
                     }
                     else
                     {
@@ -231,7 +231,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var lista = GrdMgr.DataSource;
                     if (lista.Count > 0)
                     {
-                        art1.IdArticuloClase1 = lista.OfType<AlmArticuloClase1>().Select(c => c.IdArticuloClase1).DefaultIfEmpty().Max() + 1;
+                        art1.IdArticuloClase1 = System.Math.Max(GrdMgr.TotalCount, lista.OfType<AlmArticuloClase1>().Select(c => c.IdArticuloClase1).DefaultIfEmpty().Max()) + 1;
                     }
                     else
                     {
@@ -248,7 +248,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var lista = GrdMgr.DataSource;
                     if (lista.Count > 0)
                     {
-                        gen.IdClaseGeneral = lista.OfType<AlmClaseGeneral>().Select(c => c.IdClaseGeneral).DefaultIfEmpty().Max() + 1;
+                        gen.IdClaseGeneral = System.Math.Max(GrdMgr.TotalCount, lista.OfType<AlmClaseGeneral>().Select(c => c.IdClaseGeneral).DefaultIfEmpty().Max()) + 1;
                     }
                     else
                     {
@@ -265,7 +265,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var lista = GrdMgr.DataSource;
                     if (lista.Count > 0)
                     {
-                        gen.IdAjusteClase = lista.OfType<InventarioAjusteClasificacion>().Select(c => c.IdAjusteClase).DefaultIfEmpty().Max() + 1;
+                        gen.IdAjusteClase = System.Math.Max(GrdMgr.TotalCount, lista.OfType<InventarioAjusteClasificacion>().Select(c => c.IdAjusteClase).DefaultIfEmpty().Max()) + 1;
                     }
                     else
                     {
@@ -278,7 +278,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
 
         public void initClases(object cellData)
         {
-            long id = 0;
+            long id = GrdMgr.TotalCount;
             if (cellData is AlmArticuloFamilia)
             {
                 var clase = cellData as AlmArticuloFamilia;
@@ -317,7 +317,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
             }
             if (cellData is PedidoDeCompraTipo)
             {
-                int codigopedidodecompratipo = 0;
+                int codigopedidodecompratipo = GrdMgr.TotalCount;
                 var pedidoDeCompraTipo = cellData as PedidoDeCompraTipo;
                 foreach (PedidoDeCompraTipo pedidoDeCompraTipoitem in pedidoDeCompraTipoContainer)
                 {
@@ -328,7 +328,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
             }
             if (cellData is PedidoDeCompraEmbalajeTipo)
             {
-                int codigopedidodeCompraEmbalajetipo = 0;
+                int codigopedidodeCompraEmbalajetipo = GrdMgr.TotalCount;
                 var pedidoDeCompraEmbalaje = cellData as PedidoDeCompraEmbalajeTipo;
                 foreach (PedidoDeCompraEmbalajeTipo pedidoDeCompraEmbalajeitem in pedidoDeCompraEmbalajeTipoContainer)
                 {

@@ -204,7 +204,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var cellDataList = this.GrdMgr.DataSource;
                     if (cellDataList.Count > 0)
                     {
-                        item.IdArticuloFamiliaSub = cellDataList.OfType<AlmArticuloFamiliaSub>().Select(c => c.IdArticuloFamiliaSub).DefaultIfEmpty().Max() + 1;
+                        item.IdArticuloFamiliaSub = Math.Max(this.GrdMgr.TotalCount, cellDataList.OfType<AlmArticuloFamiliaSub>().Select(c => c.IdArticuloFamiliaSub).DefaultIfEmpty().Max()) + 1;
                     }
                     else
                     {
@@ -221,7 +221,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var cellDataList = this.GrdMgr.DataSource;
                     if (cellDataList.Count > 0)
                     {
-                        item.IdArticuloClase1Sub = cellDataList.OfType<AlmArticuloClase1Sub>().Select(c => c.IdArticuloClase1Sub).DefaultIfEmpty().Max() + 1;
+                        item.IdArticuloClase1Sub = Math.Max(this.GrdMgr.TotalCount, cellDataList.OfType<AlmArticuloClase1Sub>().Select(c => c.IdArticuloClase1Sub).DefaultIfEmpty().Max()) + 1;
                     }
                     else
                     {
@@ -239,7 +239,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
                     var cellDataList = this.GrdMgr.DataSource;
                     if (cellDataList.Count > 0)
                     {
-                        item.IdClaseGeneralSub = cellDataList.OfType<AlmClaseGeneralSub>().Select(c => c.IdClaseGeneralSub).DefaultIfEmpty().Max() + 1;
+                        item.IdClaseGeneralSub = Math.Max(this.GrdMgr.TotalCount, cellDataList.OfType<AlmClaseGeneralSub>().Select(c => c.IdClaseGeneralSub).DefaultIfEmpty().Max()) + 1;
                     }
                     else
                     {
@@ -252,7 +252,7 @@ namespace SolnoRen.CustomControls.Busquedas.Almacenes
 
         public void initSubClases(object cellData)
         {
-            long lastId = 0;
+            long lastId = this.GrdMgr.TotalCount;
 
             if (cellData is AlmArticuloFamiliaSub)
             {

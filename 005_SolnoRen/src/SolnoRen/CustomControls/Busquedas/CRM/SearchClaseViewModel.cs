@@ -302,7 +302,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                                 IList enu = GrdMgr.DataSource;
 					            if (enu.Count > 0 )
 						          {
-							       clase.Codigo = enu.OfType<CrmContactosClase1>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
+							       clase.Codigo = Math.Max(GrdMgr.TotalCount, enu.OfType<CrmContactosClase1>().Select(c => c.Codigo).DefaultIfEmpty().Max()) + 1;
 						            }
 						        else
 						            {
@@ -321,7 +321,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                                 IList enu = GrdMgr.DataSource;
 					            if (enu.Count > 0 )
 						          {
-							       clase.Codigo = enu.OfType<CrmCuentasClase1>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
+							       clase.Codigo = Math.Max(GrdMgr.TotalCount, enu.OfType<CrmCuentasClase1>().Select(c => c.Codigo).DefaultIfEmpty().Max()) + 1;
 						            }
 						        else
 						            {
@@ -339,7 +339,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                                 IList enu = GrdMgr.DataSource;
 					            if (enu.Count > 0 )
 						          {
-							       clase.Codigo = enu.OfType<CrmCuentasClase2>().Select(c => c.Codigo).DefaultIfEmpty().Max() + 1;
+							       clase.Codigo = Math.Max(GrdMgr.TotalCount, enu.OfType<CrmCuentasClase2>().Select(c => c.Codigo).DefaultIfEmpty().Max()) + 1;
 						            }
 						        else
 						            {
@@ -358,7 +358,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                                 IList enu = GrdMgr.DataSource;
 					            if (enu.Count > 0 )
 						          {
-							       clase.IdOportunidadClase1 = enu.OfType<CrmOportunidadesClase1>().Select(c => c.IdOportunidadClase1).DefaultIfEmpty().Max() + 1;
+							       clase.IdOportunidadClase1 = Math.Max(GrdMgr.TotalCount, enu.OfType<CrmOportunidadesClase1>().Select(c => c.IdOportunidadClase1).DefaultIfEmpty().Max()) + 1;
 						            }
 						        else
 						            {
@@ -377,7 +377,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                                 IList enu = GrdMgr.DataSource;
 					            if (enu.Count > 0 )
 						          {
-							       clase.IdOportunidadClase2 = enu.OfType<CrmOportunidadesClase2>().Select(c => c.IdOportunidadClase2).DefaultIfEmpty().Max() + 1;
+							       clase.IdOportunidadClase2 = Math.Max(GrdMgr.TotalCount, enu.OfType<CrmOportunidadesClase2>().Select(c => c.IdOportunidadClase2).DefaultIfEmpty().Max()) + 1;
 						            }
 						        else
 						            {
@@ -396,7 +396,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                                 IList enu = GrdMgr.DataSource;
 					            if (enu.Count > 0 )
 						          {
-							       clase.IdOportunidadClase3 = enu.OfType<CrmOportunidadesClase3>().Select(c => c.IdOportunidadClase3).DefaultIfEmpty().Max() + 1;
+							       clase.IdOportunidadClase3 = Math.Max(GrdMgr.TotalCount, enu.OfType<CrmOportunidadesClase3>().Select(c => c.IdOportunidadClase3).DefaultIfEmpty().Max()) + 1;
 						            }
 						        else
 						            {
@@ -415,7 +415,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                                 IList enu = GrdMgr.DataSource;
 					            if (enu.Count > 0 )
 						          {
-							       clase.IdOportunidadClase4 = enu.OfType<CrmOportunidadesClase4>().Select(c => c.IdOportunidadClase4).DefaultIfEmpty().Max() + 1;
+							       clase.IdOportunidadClase4 = Math.Max(GrdMgr.TotalCount, enu.OfType<CrmOportunidadesClase4>().Select(c => c.IdOportunidadClase4).DefaultIfEmpty().Max()) + 1;
 						            }
 						        else
 						            {
@@ -434,7 +434,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
                                 IList enu = GrdMgr.DataSource;
 					            if (enu.Count > 0 )
 						          {
-							       clase.IdOportunidadClase5 = enu.OfType<CrmOportunidadesClase5>().Select(c => c.IdOportunidadClase5).DefaultIfEmpty().Max() + 1;
+							       clase.IdOportunidadClase5 = Math.Max(GrdMgr.TotalCount, enu.OfType<CrmOportunidadesClase5>().Select(c => c.IdOportunidadClase5).DefaultIfEmpty().Max()) + 1;
 						            }
 						        else
 						            {
@@ -450,7 +450,7 @@ namespace SolnoRen.CustomControls.Busquedas.CRM
           public void initClases(Object cellData)
           {
 
-              long lastVal = 0; 
+              long lastVal = GrdMgr.TotalCount; 
                 if (cellData is CrmContactosClase1)
                 {
                     CrmContactosClase1 clase = cellData as CrmContactosClase1;

@@ -301,7 +301,7 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
                     System.Collections.IList source = this.GrdMgr.DataSource;
                     if (source.Count > 0)
                     {
-                        int maxId = 0;
+                        int maxId = this.GrdMgr.TotalCount;
                         foreach (object item in source)
                         {
                             ObraTipoSub other = item as ObraTipoSub;
@@ -328,7 +328,7 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
         /// </summary>
         public void initSubClases(object cellData)
         {
-            int valor = 0;
+            int valor = this.GrdMgr.TotalCount;
 
             if (cellData is ObraTipoSub)
             {

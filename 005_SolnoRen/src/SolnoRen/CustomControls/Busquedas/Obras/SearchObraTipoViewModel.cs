@@ -295,7 +295,7 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
                     System.Collections.IList source = this.GrdMgr.DataSource;
                     if (source.Count > 0)
                     {
-                        int maxId = 0;
+                        int maxId = this.GrdMgr.TotalCount;
                         foreach (object item in source)
                         {
                             ObraTipo ot = item as ObraTipo;
@@ -322,7 +322,7 @@ namespace SolnoRen.CustomControls.Busquedas.Obras
         /// </summary>
         public void initClases(object cellData)
         {
-            int valor = 0;
+            int valor = this.GrdMgr.TotalCount;
 
             if (cellData is ObraTipo)
             {
