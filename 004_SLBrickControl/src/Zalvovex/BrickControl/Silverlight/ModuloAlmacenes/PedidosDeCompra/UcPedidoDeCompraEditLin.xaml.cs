@@ -33,6 +33,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
         public PedidoDeCompraEditLinViewModel vm;
         private bool loaded;
         private bool asignandoCostos; // Bloquea nuevas asignaciones de costo mientras hay una en curso
+        private PedidoDeCompraLin lineaPrecioSinIVA; // Última línea cuyo precio se pasó a sin IVA, ese precio y el IVA con el que se pasó
+        private decimal precioSinIVA;
+        private string codIvaPrecioSinIVA;
         private const string MENU_ITEM_POCANCEL = "PO_CANCEL";
         private List<PedidoDeCompraLin> selectedLines;
         public event EventHandler OnRelacionesDeshechas;
@@ -725,10 +728,18 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloAlmacenes.PedidosDeCompra
                                     if (vm.PrecioOrigenAnterior != pedidoDeCompraLin.PrecioMonedaOrigen ||
                                         vm.TipoIVAAnterior != pedidoDeCompraLin.CodTipoIva)
                                     {
-                                        pedidoDeCompraLin.PrecioMonedaOrigen = MathExt.Round(pedidoDeCompraLin.PrecioMonedaOrigen / (vm.devolverTipoIVA(pedidoDeCompraLin.CodTipoIva) / 100 + 1), 6, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
+                                        decimal precioConIVA = pedidoDeCompraLin.PrecioMonedaOrigen;
+                                        if (ReferenceEquals(lineaPrecioSinIVA, pedidoDeCompraLin) && precioSinIVA == pedidoDeCompraLin.PrecioMonedaOrigen && !String.IsNullOrWhiteSpace(codIvaPrecioSinIVA))
+                                        {
+                                            precioConIVA = pedidoDeCompraLin.PrecioMonedaOrigen * (vm.devolverTipoIVA(codIvaPrecioSinIVA) / 100 + 1);
+                                        }
+                                        pedidoDeCompraLin.PrecioMonedaOrigen = MathExt.Round(precioConIVA / (vm.devolverTipoIVA(pedidoDeCompraLin.CodTipoIva) / 100 + 1), 6, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
                                         pedidoDeCompraLin.ImporteMonedaOrigen = MathExt.Round(pedidoDeCompraLin.Cantidad * pedidoDeCompraLin.PrecioMonedaOrigen * (1 - (pedidoDeCompraLin.Descuento / 100)), 2, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
                                         vm.PrecioOrigenAnterior = pedidoDeCompraLin.PrecioMonedaOrigen;
                                         vm.TipoIVAAnterior = pedidoDeCompraLin.CodTipoIva;
+                                        lineaPrecioSinIVA = pedidoDeCompraLin;
+                                        precioSinIVA = pedidoDeCompraLin.PrecioMonedaOrigen;
+                                        codIvaPrecioSinIVA = pedidoDeCompraLin.CodTipoIva;
                                     }
                                 }
                             }

@@ -23,6 +23,9 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
         private FacturasCompraEditLinViewModel vm;
         private bool loaded;
         private bool asignandoCostos;
+        private FacturaDeCompraLinea lineaBaseSinIVA;
+        private decimal baseSinIVA;
+        private string codIvaBaseSinIVA;
 
         public GridManager GrdMgrLineas { get { return vm.GrdMgr; } }
 
@@ -352,9 +355,17 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Facturas
                             {
                                 if (vm.BaseImponibleOrigenAnterior != facturaDeCompraLinea.BaseImpOrigen || vm.TipoIVAAnterior != facturaDeCompraLinea.CodIva)
                                 {
-                                    facturaDeCompraLinea.BaseImpOrigen = MathExt.Round(facturaDeCompraLinea.BaseImpOrigen / ((vm.devolverTipoIVA( facturaDeCompraLinea.CodIva)/100) + 1), 2, MidpointRounding.AwayFromZero);
+                                    decimal baseConIVA = facturaDeCompraLinea.BaseImpOrigen;
+                                    if (ReferenceEquals(lineaBaseSinIVA, facturaDeCompraLinea) && baseSinIVA == facturaDeCompraLinea.BaseImpOrigen && !string.IsNullOrWhiteSpace(codIvaBaseSinIVA))
+                                    {
+                                        baseConIVA = facturaDeCompraLinea.BaseImpOrigen * ((vm.devolverTipoIVA(codIvaBaseSinIVA) / 100) + 1);
+                                    }
+                                    facturaDeCompraLinea.BaseImpOrigen = MathExt.Round(baseConIVA / ((vm.devolverTipoIVA( facturaDeCompraLinea.CodIva)/100) + 1), 2, MidpointRounding.AwayFromZero);
                                     vm.BaseImponibleOrigenAnterior = facturaDeCompraLinea.BaseImpOrigen;
                                     vm.TipoIVAAnterior = facturaDeCompraLinea.CodIva;
+                                    lineaBaseSinIVA = facturaDeCompraLinea;
+                                    baseSinIVA = facturaDeCompraLinea.BaseImpOrigen;
+                                    codIvaBaseSinIVA = facturaDeCompraLinea.CodIva;
                                 }
                             }
                         }

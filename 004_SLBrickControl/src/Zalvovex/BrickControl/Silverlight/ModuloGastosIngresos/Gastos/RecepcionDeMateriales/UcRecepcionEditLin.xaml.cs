@@ -38,6 +38,11 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
 
         // Indica si se está en proceso de asignar el centro de costes a una línea.
         bool asignandoCostos;
+
+        // Última línea cuyo precio se pasó a sin IVA, ese precio y el IVA con el que se pasó.
+        FacturaDeCompraLinea lineaPrecioSinIVA;
+        decimal precioSinIVA;
+        string codIvaPrecioSinIVA;
         #endregion
 
 
@@ -326,11 +331,19 @@ namespace Zalvovex.BrickControl.Silverlight.ModuloGastosIngresos.Gastos.Recepcio
                             {
                                 if (vm.PrecioOrigenAnterior != recepcionDeMateriales.PrecioMonedaOrigen || vm.TipoIVAAnterior != recepcionDeMateriales.CodIva)
                                 {
-                                    recepcionDeMateriales.PrecioMonedaOrigen = Zalvovex.Renrerix.Utils.MathExt.Round((recepcionDeMateriales.PrecioMonedaOrigen / ((vm.devolverTipoIVA(recepcionDeMateriales.CodIva) / 100) + 1)), 6, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
+                                    decimal precioConIVA = recepcionDeMateriales.PrecioMonedaOrigen;
+                                    if (ReferenceEquals(lineaPrecioSinIVA, recepcionDeMateriales) && precioSinIVA == recepcionDeMateriales.PrecioMonedaOrigen && !String.IsNullOrWhiteSpace(codIvaPrecioSinIVA))
+                                    {
+                                        precioConIVA = recepcionDeMateriales.PrecioMonedaOrigen * ((vm.devolverTipoIVA(codIvaPrecioSinIVA) / 100) + 1);
+                                    }
+                                    recepcionDeMateriales.PrecioMonedaOrigen = Zalvovex.Renrerix.Utils.MathExt.Round((precioConIVA / ((vm.devolverTipoIVA(recepcionDeMateriales.CodIva) / 100) + 1)), 6, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
                                     recepcionDeMateriales.BaseImpOrigen = Zalvovex.Renrerix.Utils.MathExt.Round((recepcionDeMateriales.Unidades * recepcionDeMateriales.PrecioMonedaOrigen * (1 - (recepcionDeMateriales.Descuento / 100))), 2, Zalvovex.Renrerix.Utils.MidpointRounding.AwayFromZero);
 
                                     vm.PrecioOrigenAnterior = recepcionDeMateriales.PrecioMonedaOrigen;
                                     vm.TipoIVAAnterior = recepcionDeMateriales.CodIva;
+                                    lineaPrecioSinIVA = recepcionDeMateriales;
+                                    precioSinIVA = recepcionDeMateriales.PrecioMonedaOrigen;
+                                    codIvaPrecioSinIVA = recepcionDeMateriales.CodIva;
                                 }
                             }
                         }
