@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones;
 using Zalvovex.Renrerix.Core.PresupuestosObra.Presupuestos;
@@ -62,6 +63,17 @@ namespace BrickControl.Tests.Core
 
             nodo.MedidasPorcentaje = 50m;
             Assert.Equal(5m, medicion.MedidasProducidas);
+        }
+
+        [Fact]
+        public void ProductionMeasurementCopyTakesItsProgress()
+        {
+            MedicionProduccion origen = new MedicionProduccion("OB1", "P1", new DateTime(2026, 5, 1), 3) { MedidasPorcentaje = 40m, MedidasProducidas = 4m, MedidasPorcentajeAnterior = 10m, MedidasProducidasAnterior = 1m };
+            MedicionProduccion destino = new MedicionProduccion();
+
+            destino.Copy(origen);
+
+            Assert.Equal(new[] { 40m, 4m, 10m, 1m }, new[] { destino.MedidasPorcentaje, destino.MedidasProducidas, destino.MedidasPorcentajeAnterior, destino.MedidasProducidasAnterior });
         }
 
         [Fact]

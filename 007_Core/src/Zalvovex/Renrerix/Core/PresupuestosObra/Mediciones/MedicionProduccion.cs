@@ -226,6 +226,10 @@ namespace Zalvovex.Renrerix.Core.PresupuestosObra.Mediciones
             Presupuesto = source.Presupuesto;
             Fecha = source.Fecha;
             UltimaLinea = source.UltimaLinea;
+            MedidasPorcentaje = source.MedidasPorcentaje;
+            MedidasProducidas = source.MedidasProducidas;
+            MedidasPorcentajeAnterior = source.MedidasPorcentajeAnterior;
+            MedidasProducidasAnterior = source.MedidasProducidasAnterior;
         }
 	}
 }
