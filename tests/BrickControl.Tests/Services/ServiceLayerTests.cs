@@ -1,8 +1,14 @@
 using System;
+using System.IO;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Threading;
 using Xunit;
+using Zalvovex.Renrerix.Core.Comunes;
 using Zalvovex.Renrerix.Core.ImputacionCostos.Ficheros;
+using Zalvovex.Renrerix.Core.Terceros;
+using Zalvovex.Renrerix.Core.WebVentas;
+using Zalvovex.Renrerix.Utils;
 using Zalvovex.Renrerix.Utils.WCF;
 using Zalvovex.WCFClientCommons;
 using static Zalvovex.BrickControl.WCFClient.ServiceAccess;
@@ -47,6 +53,28 @@ namespace BrickControl.Tests.Services
 
             Assert.True(context.CallbackRan.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal(1, context.Posts);
+        }
+
+        // What the data contracts carry between client and server: every stored field, and not the admin's mail password.
+        [Fact]
+        public void DataContractsCarryTheirDataAndNoSecrets()
+        {
+            DateTime baja = new DateTime(2026, 3, 31);
+            Assert.Equal(baja, Wire(new WebRegistro { FechaBaja = baja }).FechaBaja);
+            Assert.Equal(15m, Wire(new ClienteTercerosOrathor { Retencion = 15m }).Retencion);
+            Assert.Equal(TipoPlantilla.Certificacion, Wire(TipoPlantilla.Certificacion));
+            Assert.Null(Wire(new LoginInfo { AdminGoogleMail = "admin@example.com", AdminGooglePass = "secreto" }).AdminGooglePass);
+        }
+
+        private static T Wire<T>(T value)
+        {
+            DataContractSerializer serializer = new DataContractSerializer(typeof(T));
+            using (MemoryStream stream = new MemoryStream())
+            {
+                serializer.WriteObject(stream, value);
+                stream.Position = 0;
+                return (T)serializer.ReadObject(stream);
+            }
         }
 
         private class RecordingContext : SynchronizationContext

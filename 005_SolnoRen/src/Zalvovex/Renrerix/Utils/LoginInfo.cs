@@ -63,7 +63,7 @@ namespace Zalvovex.Renrerix.Utils
         [DataMember] public List<RecursoEstiloBCtl> Estilos { get; set; }
         [DataMember] public List<RecursoBCtl> Diccionarios { get; set; }
         [DataMember] public string AdminGoogleMail { get; set; }
-        [DataMember] public string AdminGooglePass { get; set; }
+        public string AdminGooglePass { get; set; }
         [DataMember] public string TipoSuscripcion { get; set; }
         [DataMember] public int DiasPrueba { get; set; }
         [DataMember] public DateTime SuscrFechaHasta { get; set; }

@@ -179,6 +179,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// Retencion
         /// </summary>
         [ValidateMaxLength(6, "El largo no puede superar 6 dígitos.")]
+        [DataMember]
         public decimal Retencion
         {
             get { return retencion; }
@@ -197,6 +198,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// CodRetencion
         /// </summary>
         [ValidateMaxLength(2, "El largo no puede superar 2 caracteres.")]
+        [DataMember]
         public string CodRetencion
         {
             get { return codRetencion; }
@@ -215,6 +217,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// CodProvincia
         /// </summary>
         [ValidateMaxLength(10, "El largo no puede superar 10 dígitos.")]
+        [DataMember]
         public long CodProvincia
         {
             get { return codProvincia; }
@@ -233,6 +236,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// RetencionIRPF
         /// </summary>
         [ValidateMaxLength(6, "El largo no puede superar 6 dígitos.")]
+        [DataMember]
         public decimal RetencionIRPF
         {
             get { return retencionIRPF; }
@@ -251,6 +255,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// TipoIVA
         /// </summary>
         [ValidateMaxLength(2, "El largo no puede superar 2 caracteres.")]
+        [DataMember]
         public string TipoIVA
         {
             get { return tipoIVA; }
@@ -269,6 +274,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// TipoDto
         /// </summary>
         [ValidateMaxLength(3, "El largo no puede superar 3 dígitos.")]
+        [DataMember]
         public int TipoDto
         {
             get { return tipoDto; }
@@ -287,6 +293,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// CodZona
         /// </summary>
         [ValidateMaxLength(5, "El largo no puede superar 5 caracteres.")]
+        [DataMember]
         public string CodZona
         {
             get { return codZona; }
@@ -305,6 +312,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// CodMoneda
         /// </summary>
         [ValidateMaxLength(5, "El largo no puede superar 5 caracteres.")]
+        [DataMember]
         public string CodMoneda
         {
             get { return codMoneda; }
@@ -322,6 +330,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// <summary>
         /// GIVA
         /// </summary>
+        [DataMember]
         public Boolean GIVA
         {
             get
@@ -345,6 +354,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// <summary>
         /// GRecargo
         /// </summary>
+        [DataMember]
         public Boolean GRecargo
         {
             get
@@ -368,6 +378,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// <summary>
         /// GAceptacion
         /// </summary>
+        [DataMember]
         public Boolean GAceptacion
         {
             get
@@ -392,6 +403,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// Riesgo
         /// </summary>
         [ValidateMaxLength(17, "El largo no puede superar 17 dígitos.")]
+        [DataMember]
         public decimal Riesgo
         {
             get { return riesgo; }
@@ -409,6 +421,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// <summary>
         /// SeguroVenta
         /// </summary>
+        [DataMember]
         public Boolean SeguroVenta
         {
             get
@@ -432,6 +445,7 @@ namespace Zalvovex.Renrerix.Core.Terceros
         /// <summary>
         /// FactSinDirec
         /// </summary>
+        [DataMember]
         public Boolean FactSinDirec
         {
             get

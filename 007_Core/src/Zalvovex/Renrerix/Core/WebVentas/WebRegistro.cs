@@ -464,6 +464,7 @@ namespace Zalvovex.Renrerix.Core.WebVentas
 			}
 		}
 		
+		[DataMember]
 		public DateTime FechaBaja
 		{
 			get { return this.fechaBaja; }
